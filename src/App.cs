@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using BehaviorDesigner.Runtime;
 #region App单例
 /// <summary>
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BehaviorDesigner.Runtime;
 using UnityEngine.UI;
 
 public class CountDown_Fight : MonoBehaviour

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.AI;
 using System.Text.RegularExpressions;
 using random = UnityEngine.Random;
 using UnityEngine.SceneManagement;

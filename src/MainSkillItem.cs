@@ -1,4 +1,3 @@
-using BehaviorDesigner.Runtime;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Debugger;
 using UnityEngine;
 
 public class Unit16001 : Unit

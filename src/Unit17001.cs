@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BehaviorDesigner.Runtime;
 using DG.Tweening;
-using KFrame;
 using UnityEngine;
 using UnityEngine.UI;
 
