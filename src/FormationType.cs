@@ -1,0 +1,8 @@
+/// <summary>
+/// What a formation slot holds.
+/// </summary>
+public enum FormationType
+{
+    Soldier,
+    Skill
+}
