@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using random = UnityEngine.Random;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
+using _32001;
 
 
 /// <summary>

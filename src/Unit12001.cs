@@ -300,7 +300,7 @@ public class Unit12001 : Unit
 	public void OnDead()
 	{
 		CancelInvoke("SoldierAttackSpeed");
-		GameManager.Instance.RemoveSoldierData(SoldierInfo.UUID, IsAI: false);
+		GameManager.Instance.RemoveSoldierData(SoldierInfo.UUID, isLife: false);
 		if ((bool)Enemy && Enemy.Enemys.Contains(this))
 		{
 			Enemy.Enemys.Remove(this);
