@@ -182,7 +182,7 @@ public class BoxAnimWindow : UIWindowBase
     /// type indexes boxAniS and must be in range. All chests are stopped first, so only the chosen
     /// one plays "GoldBox", from its start.
     /// </summary>
-    public void initAni(int type)
+    public void initAni(int type = 0)
     {
         m_type = type;
         for (int i = 0; i < boxAniS.Length; i++)

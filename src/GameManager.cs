@@ -768,7 +768,7 @@ public class GameManager : MonoBehaviour
 	/// <param name="R">半径</param>
 	/// <param name="num">数量</param>
 	/// <returns></returns>
-	public List<string> SelectEnemySoldierId(bool isSelf, Vector3 pos, float R, int num)
+	public List<string> SelectEnemySoldierId(bool isSelf, Vector3 pos, float R, int num = 0)
 	{
 		List<string> delList = new List<string>();
 		Collider[] colliders = Physics.OverlapSphere(pos, R);

@@ -490,7 +490,7 @@ public class GuideWindow : UIWindowBase
         }
     }
 
-    public void HideTalk(int num)
+    public void HideTalk(int num = 0)
     {
         TextTalk.gameObject.SetActive(false);
         Character.gameObject.SetActive(false);

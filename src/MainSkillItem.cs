@@ -90,7 +90,7 @@ public class MainSkillItem : MonoBehaviour, IPointerClickHandler, IBeginDragHand
         SkillLvTable = DataGenerateManager<SkillLvTableGenerate>.GetData(SkillTable.m_LVId[lv - 1]);
         ReleaseType = (SkillReleaseType)SkillLvTable.m_ReleaseType;
         SkillId = id;
-        IconBG.sprite = ResManager.GetBtnBGAtlas().GetSprite(sprName: "Main_SkillBG_" + SkillTable.m_SkillBG);
+        IconBG.sprite = ResManager.GetBtnBGAtlas().GetSprite("Main_SkillBG_" + SkillTable.m_SkillBG);
         Icon.sprite = ResManager.GetItemAtlas().GetSprite(SkillTable.m_Icon);
         CDIcon.sprite = IconBG.sprite;
         Name.text = GameManager.GetLanguageByString(SkillTable.m_NameId);
@@ -190,13 +190,13 @@ public class MainSkillItem : MonoBehaviour, IPointerClickHandler, IBeginDragHand
                 // During guide state four, taps count only at tutorial steps 3, 5, 7 or from step
                 // 8 on; any other step swallows the tap before a cast.
                 if (PVPGuideManager.Instance && PVPGuideManager.Instance.Step != 3 && PVPGuideManager.Instance.Step != 5 && PVPGuideManager.Instance.Step != 7 && PVPGuideManager.Instance.Step < 8) return;
-                GuideWindow.Instance.Next(_type: 2, GuideState.four);
+                GuideWindow.Instance.Next(MaskType: 2, GuideState.four);
             }
             if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.six))
             {
                 if (GuideWindow.Instance.IsGuiding())
                 {
-                    GuideWindow.Instance.Next(_type: 2, GuideState.six);
+                    GuideWindow.Instance.Next(MaskType: 2, GuideState.six);
                     PlayerManager.GetInstance().GuiState = GuideState.seven;
                     // Reports the new guide stage to the server after moving on to state seven.
                     NetworkManager.SendMessage(new Dictionary<string, object>()
@@ -209,21 +209,21 @@ public class MainSkillItem : MonoBehaviour, IPointerClickHandler, IBeginDragHand
             {
                 if (GuideWindow.Instance.IsGuiding())
                 {
-                    GuideWindow.Instance.Next(_type: 2, GuideState.seven);
+                    GuideWindow.Instance.Next(MaskType: 2, GuideState.seven);
                     PlayerManager.GetInstance().GuiState = GuideState.over;
                     NetworkManager.SendMessage(new Dictionary<string, object>()
                     {
                     { "actionId", "10125" },{ "stage", (int)PlayerManager.GetInstance().GuiState }
                     });
-                    GuideWindow.Instance.HideTalk(_type: 10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_27"), _type: 10, false);
+                    GuideWindow.Instance.HideTalk(num: 10);
+                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_27"), number: 10, false);
                     // After 2.1 s the guide window is closed and the static reference cleared. It
                     // is checked again because the window may already be gone by then.
                     GameManager.DelayedFunc(2.1f, fund =>
                     {
                         if (GuideWindow.Instance != null)
                         {
-                            GuideWindow.Instance.HideTalk(_type: 2);
+                            GuideWindow.Instance.HideTalk(num: 2);
                             GuideWindow.Instance.Close();
                             GuideWindow.Instance = null;
                         }
@@ -504,7 +504,7 @@ public class MainSkillItem : MonoBehaviour, IPointerClickHandler, IBeginDragHand
         if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.four))
         {
             if (PVPGuideManager.Instance && PVPGuideManager.Instance.Step != 3 && PVPGuideManager.Instance.Step != 5 && PVPGuideManager.Instance.Step != 7 && PVPGuideManager.Instance.Step < 8) return;
-            GuideWindow.Instance.Next(_type: 2, GuideState.four);
+            GuideWindow.Instance.Next(MaskType: 2, GuideState.four);
         }
         position = eventData.position;
         CreateIconTemp(eventData);

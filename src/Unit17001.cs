@@ -267,7 +267,7 @@ public class Unit17001 : Unit
 	public void OnDead()
 	{
 		CancelInvoke("SoldierAttackSpeed");
-		GameManager.Instance.RemoveSoldierData(SoldierInfo.UUID, recycle: false);
+		GameManager.Instance.RemoveSoldierData(SoldierInfo.UUID, isLife: false);
 		// The unit removes itself from its target's attacker list so that list holds no dead
 		// units.
 		if ((bool)Enemy && Enemy.Enemys.Contains(this))

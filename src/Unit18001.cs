@@ -301,7 +301,7 @@ public class Unit18001 : Unit
 	public void OnDead()
 	{
 		CancelInvoke("SoldierAttackSpeed");
-		GameManager.Instance.RemoveSoldierData(SoldierInfo.UUID, _disConnection: false);
+		GameManager.Instance.RemoveSoldierData(SoldierInfo.UUID, isLife: false);
 		if ((bool)Enemy && Enemy.Enemys.Contains(this))
 		{
 			Enemy.Enemys.Remove(this);

@@ -1420,8 +1420,8 @@ public class NetworkData
 			good.key = dictionary["itemId"].ToString();
 			good.count = int.Parse(dictionary["itemNum"].ToString());
 			good.openTime = long.Parse(dictionary["openTime"].ToString());
-			ItemTableGenerate data = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
-			good.itemType = (ItemType)data.m_ItemType;
+			ItemTableGenerate data1 = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
+			good.itemType = (ItemType)data1.m_ItemType;
 			BackpackManager.GetInstance().AddGood(good.itemUUID, good);
 			if (good.itemType == ItemType.Box1)
 			{
@@ -1443,8 +1443,8 @@ public class NetworkData
 			good.key = dictionary2["itemId"].ToString();
 			good.count = int.Parse(dictionary2["itemNum"].ToString());
 			good.openTime = long.Parse(dictionary2["openTime"].ToString());
-			ItemTableGenerate data = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
-			good.itemType = (ItemType)data.m_ItemType;
+			ItemTableGenerate data1 = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
+			good.itemType = (ItemType)data1.m_ItemType;
 			BackpackManager.GetInstance().AddGood(good.itemUUID, good);
 			list2.Add(good);
 			// Gains are collected only during a match, and only the first count for each item id
@@ -1589,8 +1589,8 @@ public class NetworkData
 			// next level means the maximum is reached, and a different notice is shown.
 			if (num2 == 0)
 			{
-				SoldierTableGenerate data = DataGenerateManager<SoldierTableGenerate>.GetData(key);
-				UpgradeSoldierSkillWindow.Instance.UpgradeSoldier(data, SkillDataManager.GetInstance().GetLvID(key, num, num2), SkillDataManager.GetInstance().GetLvID(key, num + 1, num2));
+				SoldierTableGenerate data1 = DataGenerateManager<SoldierTableGenerate>.GetData(key);
+				UpgradeSoldierSkillWindow.Instance.UpgradeSoldier(data1, SkillDataManager.GetInstance().GetLvID(key, num, num2), SkillDataManager.GetInstance().GetLvID(key, num + 1, num2));
 				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, num + 1, num2)))
 				{
 					GUIData.AddNotifyData(GameManager.GetLanguageByString("AddNotify_1"), 3f);
