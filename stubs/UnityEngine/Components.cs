@@ -220,7 +220,10 @@ namespace UnityEngine
     public class Texture : Object { }
     public class Texture2D : Texture { }
     public class RenderTexture : Texture { }
-    public class Sprite : Object { }
+    public class Sprite : Object
+    {
+        public Rect rect = new Rect(0, 0, 100, 100);
+    }
     public class AudioClip : Object { }
     public class Shader : Object { }
 

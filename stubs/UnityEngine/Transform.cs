@@ -165,5 +165,14 @@ namespace UnityEngine
             else sizeDelta = new Vector2(sizeDelta.x, size);
         }
         public enum Axis { Horizontal, Vertical }
+        public enum Edge { Left, Right, Top, Bottom }
+        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+        {
+            bool horizontal = edge == Edge.Left || edge == Edge.Right;
+            SetSizeWithCurrentAnchors(horizontal ? Axis.Horizontal : Axis.Vertical, size);
+            float sign = edge == Edge.Left || edge == Edge.Bottom ? 1 : -1;
+            float along = sign * (inset + size / 2);
+            anchoredPosition = horizontal ? new Vector2(along, anchoredPosition.y) : new Vector2(anchoredPosition.x, along);
+        }
     }
 }
