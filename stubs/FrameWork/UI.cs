@@ -15,12 +15,14 @@ public class UIWindowBase : MonoBehaviour
 {
     /// <summary>The child that holds the window's content; hiding it hides the window's view.</summary>
     public GameObject m_uiRoot;
+    /// <summary>The window's background mask.</summary>
+    public GameObject m_bgMask;
     readonly Dictionary<(string, System.Reflection.MethodInfo), UnityEngine.Events.UnityAction> m_clicks =
         new Dictionary<(string, System.Reflection.MethodInfo), UnityEngine.Events.UnityAction>();
 
     internal void Init()
     {
-        if (m_uiRoot == null) m_uiRoot = transform.Find("uiRoot").gameObject;
+        if (m_uiRoot == null) m_uiRoot = transform.Find("m_uiRoot").gameObject;
     }
 
     public virtual void OnOpen() { }
