@@ -28,6 +28,7 @@ namespace GameServer
         public readonly Dictionary<int, DateTime> AchieveReached = new Dictionary<int, DateTime>();
         public int SignDay;
         public DateTime SignedOn, TaskDay;
+        public readonly Dictionary<string, int> ShopBought = new Dictionary<string, int>();
         public readonly Dictionary<string, int> TaskProgress = new Dictionary<string, int>();
         public readonly HashSet<string> TaskClaimed = new HashSet<string>();
         public bool ActivityBoxOpen, SeasonReceived;

@@ -25,6 +25,7 @@ namespace GameServer
             p.TaskProgress.Clear();
             p.TaskClaimed.Clear();
             p.ActivityBoxOpen = false;
+            p.ShopBought.Clear();
         }
 
         /// <summary>The activity level: the ActivityLevel of the daily tasks claimed today.</summary>
