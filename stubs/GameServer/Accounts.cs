@@ -76,6 +76,7 @@ namespace GameServer
             });
             p.Send(Season(p, new Msg(20012)));
             p.Send(new Msg(20002) { ["items"] = ItemList(p.Items.Values) });
+            PushSkins(p, T("SkinTable").Keys);
         }
 
         static void On10031(Player p, Req r)

@@ -20,6 +20,9 @@ namespace GameServer
         public readonly Dictionary<string, int> Soldiers = new Dictionary<string, int>(), Skills = new Dictionary<string, int>();
         public readonly SortedDictionary<string, List<string>> Formations = new SortedDictionary<string, List<string>>();
         public string CurFormation = "0";
+        /// <summary>Skin fragments held, and the skin worn by soldier and skin type ("soldier_type").</summary>
+        public readonly Dictionary<string, int> SkinFragments = new Dictionary<string, int>();
+        public readonly Dictionary<string, string> SkinWorn = new Dictionary<string, string>();
         /// <summary>Items by uid: stackable items use their item id as uid, each box a uid of its own.</summary>
         public readonly Dictionary<string, Item> Items = new Dictionary<string, Item>();
         public readonly List<Mail> Mails = new List<Mail>();

@@ -10,7 +10,7 @@ namespace GameServer
         const int NoLimit = 999;
         static int s_Uid;
 
-        /// <summary>Credits items (coins and diamonds to the purse, each box under a uid of its own that
+        /// <summary>Credits items (coins and diamonds to the purse, skin fragments to their skin, each box under a uid of its own that
         /// opens after the item's Time in seconds, other items stacked under their id), pushes the purse
         /// (20006) and the items (20004), and gives the flat [id, count, ...] list.</summary>
         static List<object> Grant(Player p, List<KeyValuePair<string, int>> items)
@@ -25,6 +25,11 @@ namespace GameServer
                 int kind = t.I(kv.Key, "ItemType");
                 if (kv.Key == ItemKind.CoinId || kind == ItemKind.Coin) p.Coin += kv.Value;
                 else if (kv.Key == ItemKind.DiamondId || kind == ItemKind.Diamond) p.Ingot += kv.Value;
+                else if (T("SkinTable").Has(kv.Key))
+                {
+                    p.SkinFragments[kv.Key] = (p.SkinFragments.TryGetValue(kv.Key, out int held) ? held : 0) + kv.Value;
+                    PushSkins(p, new[] { kv.Key });
+                }
                 else if (kind == ItemKind.Box)
                 {
                     for (int i = 0; i < kv.Value; i++)
