@@ -84,6 +84,7 @@ namespace GameServer
 
         static void LogOut(Player p)
         {
+            if (p.Room != null) CloseRoom(p.Room, new Msg(10052) { ["state"] = Matching.CancelSucceed, ["roomId"] = "0" });
             if (p.Session != null) p.Session.Player = null;
             p.Session = null;
             p.LastSeen = DateTime.UtcNow;

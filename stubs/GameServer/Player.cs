@@ -15,6 +15,9 @@ namespace GameServer
         public string Name, Head, Frame, Phiz;
         public int Coin, Ingot, Level = 1, Exp, Trophy, Stage = 1, StageLevel = 1, WinNum, Guide;
         public string RoomId = "0";
+        public Room Room;
+        /// <summary>Friends, and the players whose friend requests wait for an answer.</summary>
+        public readonly List<int> Friends = new List<int>(), Applies = new List<int>();
         public readonly List<string> Phizs = new List<string>();
         /// <summary>Unlocked soldiers and skills: id -> level.</summary>
         public readonly Dictionary<string, int> Soldiers = new Dictionary<string, int>(), Skills = new Dictionary<string, int>();
