@@ -58,9 +58,9 @@ namespace GameServer
                 p.Session.Send(new Msg(10084) { ["code"] = Code.RepeatLogin });
                 LogOut(p);
             }
+            NewDay(p);
             p.Session = s;
             s.Player = p;
-            NewDay(p);
             s.Send(new Msg(10002));
         }
 

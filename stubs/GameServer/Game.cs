@@ -63,6 +63,7 @@ namespace GameServer
                     return;
                 }
                 if (r.Action != 10087) Program.Log("connection " + s.Id + " <- " + line);
+                if (forPlayer) NewDay(s.Player);
                 try
                 {
                     m.Invoke(null, new object[] { forPlayer ? (object)s.Player : s, r });

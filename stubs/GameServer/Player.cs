@@ -32,12 +32,15 @@ namespace GameServer
         /// <summary>Achievement counts by type, and when a type's unclaimed tier was reached.</summary>
         public readonly Dictionary<int, int> Achievements = new Dictionary<int, int>();
         public readonly Dictionary<int, DateTime> AchieveReached = new Dictionary<int, DateTime>();
+        /// <summary>The Param of the highest achievement tier claimed, by type.</summary>
+        public readonly Dictionary<int, int> AchieveClaimed = new Dictionary<int, int>();
         public int SignDay;
         public DateTime SignedOn, TaskDay;
         public readonly Dictionary<string, int> ShopBought = new Dictionary<string, int>();
         public readonly Dictionary<string, int> TaskProgress = new Dictionary<string, int>();
         public readonly HashSet<string> TaskClaimed = new HashSet<string>();
-        public bool ActivityBoxOpen, SeasonReceived;
+        public bool ActivityBoxOpen, SeasonReceived, CumulativeClaimed;
+        public int MailCount;
         public int SeasonWin;
 
         public bool Online

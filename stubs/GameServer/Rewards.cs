@@ -6,6 +6,14 @@ namespace GameServer
 {
     public static partial class Game
     {
+        /// <summary>What a daily task (the type of its param "type,target") and an achievement (its Type)
+        /// count: log in on a day, play a match, win a match, upgrade a soldier or skill, buy in the
+        /// shop, open a box, sign in, make a friend.</summary>
+        public const int DeedLogin = 1, DeedMatch = 2, DeedWin = 3, DeedUpgrade = 4, DeedBuy = 5, DeedBox = 6, DeedSignIn = 7, DeedFriend = 8;
+        /// <summary>The daily task row that is the activity box, not a task.</summary>
+        const string ActivityBox = "11";
+        /// <summary>The activity level that opens the activity box.</summary>
+        const int ActivityFull = 4;
         /// <summary>A claimed achievement's time: never reached again.</summary>
         static readonly long Never = Ms(DateTime.MaxValue.Date);
 
@@ -26,13 +34,14 @@ namespace GameServer
             p.TaskClaimed.Clear();
             p.ActivityBoxOpen = false;
             p.ShopBought.Clear();
+            Deed(p, DeedLogin, 1);
         }
 
         /// <summary>The activity level: the ActivityLevel of the daily tasks claimed today.</summary>
         static int Activity(Player p)
         {
             int level = 0;
-            foreach (string key in p.TaskClaimed) level += T("DailyTaskTable").I(key, "ActivityLevel");
+            foreach (string key in p.TaskClaimed) level += key == ActivityBox ? 0 : T("DailyTaskTable").I(key, "ActivityLevel");
             return level;
         }
 
@@ -53,17 +62,27 @@ namespace GameServer
         static void WelcomeMail(Player p)
         {
             Table t = T("Mail");
-            foreach (string key in t.Keys)
+            foreach (string key in t.Keys) SendMail(p, t.S(key, "Name"), t.S(key, "Content"), Pairs(t.S(key, "Items")));
+        }
+
+        /// <summary>Puts a mail in the player's box, pushed (10094) when online.</summary>
+        static void SendMail(Player p, string name, string content, List<KeyValuePair<string, int>> items)
+        {
+            var mail = new Mail { Id = ++p.MailCount, Name = name, Content = content, Status = items.Count > 0 ? MailState.Open : MailState.Done };
+            foreach (var item in items)
             {
-                var mail = new Mail { Id = p.Mails.Count + 1, Name = t.S(key, "Name"), Content = t.S(key, "Content") };
-                foreach (var item in Pairs(t.S(key, "Items")))
-                {
-                    mail.Items.Add(item.Key);
-                    mail.Items.Add(item.Value);
-                }
-                mail.Status = mail.Items.Count > 0 ? MailState.Open : MailState.Done;
-                p.Mails.Add(mail);
+                mail.Items.Add(item.Key);
+                mail.Items.Add(item.Value);
             }
+            p.Mails.Add(mail);
+            p.Send(new Msg(10094) { ["email"] = MailData(mail) });
+        }
+
+        static List<KeyValuePair<string, int>> Pairs(List<object> flat)
+        {
+            var list = new List<KeyValuePair<string, int>>();
+            for (int i = 0; i + 1 < flat.Count; i += 2) list.Add(new KeyValuePair<string, int>((string)flat[i], (int)flat[i + 1]));
+            return list;
         }
 
         /// <summary>Reward text "id,count" items separated by ';' or '|', quotes ignored.</summary>
@@ -121,10 +140,185 @@ namespace GameServer
             p.Send(new Msg(10170) { ["counts"] = counts, ["status"] = status });
         }
 
-        /// <summary>When the type's reached tier became claimable, or Never when none is unclaimed.</summary>
+        /// <summary>When the type's unclaimed tier was reached; 0 while no tier is reached (so one reached
+        /// later shows as claimable), Never when every tier reached is claimed.</summary>
         static long AchieveTime(Player p, int type)
         {
-            return p.AchieveReached.TryGetValue(type, out DateTime at) ? Ms(at) : Never;
+            if (p.AchieveReached.TryGetValue(type, out DateTime at)) return Ms(at);
+            return p.AchieveClaimed.ContainsKey(type) ? Never : 0;
+        }
+    
+        static Mail FindMail(Player p, Req r)
+        {
+            return p.Mails.Find(m => m.Id == r.I("emailId"));
+        }
+
+        static void On10097(Player p, Req r)
+        {
+            Mail m = FindMail(p, r);
+            if (m == null) return;
+            m.ReadStatus = MailState.Done;
+            p.Send(new Msg(10098) { ["emailId"] = m.Id, ["readStatus"] = m.ReadStatus });
+        }
+
+        static void On10095(Player p, Req r)
+        {
+            Mail m = FindMail(p, r);
+            if (m == null || m.Status != MailState.Open) return;
+            m.Status = m.ReadStatus = MailState.Done;
+            Grant(p, Pairs(m.Items));
+            p.Send(new Msg(10096) { ["emailId"] = m.Id, ["status"] = m.Status, ["items"] = m.Items });
+        }
+
+        static void On10099(Player p, Req r)
+        {
+            var items = new List<KeyValuePair<string, int>>();
+            var list = new List<object>();
+            foreach (Mail m in p.Mails)
+            {
+                if (m.Status != MailState.Open) continue;
+                m.Status = m.ReadStatus = MailState.Done;
+                items.AddRange(Pairs(m.Items));
+                list.Add(MailData(m));
+            }
+            if (list.Count == 0) return;
+            Grant(p, items);
+            p.Send(new Msg(10100) { ["emails"] = list });
+        }
+
+        /// <summary>Deletes the read mails that hold nothing unclaimed.</summary>
+        static void On10103(Player p, Req r)
+        {
+            p.Mails.RemoveAll(m => m.ReadStatus == MailState.Done && m.Status != MailState.Open);
+            p.Send(new Msg(10104));
+        }
+
+        /// <summary>Signs today: the SignInTable row of the day gives its Reward.</summary>
+        static void On10003(Player p, Req r)
+        {
+            if (p.SignedOn != DateTime.Today)
+            {
+                p.SignDay = SignDay(p);
+                if (p.SignDay == 1) p.CumulativeClaimed = false;
+                p.SignedOn = DateTime.Today;
+                Grant(p, Pairs(T("SignInTable").S(p.SignDay.ToString(), "Reward")));
+                Deed(p, DeedSignIn, 1);
+            }
+            p.Send(new Msg(10004) { ["signinDay"] = p.SignDay, ["todaySignin"] = 0 });
+        }
+
+        /// <summary>The reward for a whole cycle of sign-ins (the Cumulative of the SignInTable's last row),
+        /// once the last day is signed.</summary>
+        static void On10121(Player p, Req r)
+        {
+            Table t = T("SignInTable");
+            if (t.Keys.Count == 0 || p.SignDay != t.Keys.Count || p.SignedOn != DateTime.Today || p.CumulativeClaimed) return;
+            p.CumulativeClaimed = true;
+            p.Send(new Msg(10122) { ["items"] = Grant(p, Pairs(t.S(t.Keys[t.Keys.Count - 1], "Cumulative"))) });
+        }
+
+        /// <summary>Counts a deed for the daily tasks of its type and the achievements of its Type; an
+        /// achievement's count is pushed (10174), and a tier it reaches becomes claimable.</summary>
+        static void Deed(Player p, int deed, int n)
+        {
+            Table tasks = T("DailyTaskTable");
+            foreach (string key in tasks.Keys)
+            {
+                if (Task(key)[0] == deed) p.TaskProgress[key] = (p.TaskProgress.TryGetValue(key, out int done) ? done : 0) + n;
+            }
+            if (!AchieveTypes().Contains(deed)) return;
+            p.Achievements[deed] = (p.Achievements.TryGetValue(deed, out int count) ? count : 0) + n;
+            if (!p.AchieveReached.ContainsKey(deed) && ReachedTier(p, deed) != null) p.AchieveReached[deed] = DateTime.UtcNow;
+            p.Send(new Msg(10174) { ["countid"] = deed, ["count"] = p.Achievements[deed] });
+        }
+
+        /// <summary>A daily task's type and target from its param "type,target" (a lone target: log in).</summary>
+        static int[] Task(string key)
+        {
+            string[] f = T("DailyTaskTable").S(key, "param").Replace("\"", "").Split(',');
+            int.TryParse(f[f.Length - 1], out int target);
+            return new[] { f.Length > 1 && int.TryParse(f[0], out int type) ? type : DeedLogin, target };
+        }
+
+        static bool TaskDone(Player p, string key)
+        {
+            return key != ActivityBox && T("DailyTaskTable").I(key, "Enable") == 1 && !p.TaskClaimed.Contains(key)
+                && p.TaskProgress.TryGetValue(key, out int done) && done >= Task(key)[1];
+        }
+
+        static void On10111(Player p, Req r)
+        {
+            var list = new List<object>();
+            foreach (string key in T("DailyTaskTable").Keys)
+            {
+                if (T("DailyTaskTable").I(key, "Enable") != 1) continue;
+                list.Add(key);
+                list.Add(p.TaskProgress.TryGetValue(key, out int done) ? done : 0);
+                list.Add(p.TaskClaimed.Contains(key));
+            }
+            p.Send(new Msg(10112) { ["DailyTasks"] = list, ["isOpen"] = p.ActivityBoxOpen });
+        }
+
+        static void On10113(Player p, Req r)
+        {
+            string key = r.S("key");
+            bool done = TaskDone(p, key);
+            if (done)
+            {
+                p.TaskClaimed.Add(key);
+                Grant(p, Pairs(T("DailyTaskTable").S(key, "Reward")));
+            }
+            p.Send(new Msg(10114) { ["key"] = key, ["isGet"] = p.TaskClaimed.Contains(key) ? 1 : 0, ["activity"] = Activity(p) });
+        }
+
+        static void On10115(Player p, Req r)
+        {
+            var items = new List<KeyValuePair<string, int>>();
+            var list = new List<object>();
+            foreach (string key in T("DailyTaskTable").Keys)
+            {
+                if (!TaskDone(p, key)) continue;
+                p.TaskClaimed.Add(key);
+                items.AddRange(Pairs(T("DailyTaskTable").S(key, "Reward")));
+                list.Add(key);
+                list.Add(1);
+            }
+            if (items.Count > 0) Grant(p, items);
+            p.Send(new Msg(10116) { ["Dailys"] = list, ["activity"] = Activity(p) });
+        }
+
+        /// <summary>The activity box, once a day at full activity: the Reward of its DailyTaskTable row.</summary>
+        static void On10117(Player p, Req r)
+        {
+            if (p.ActivityBoxOpen || Activity(p) < ActivityFull) return;
+            p.ActivityBoxOpen = true;
+            Grant(p, Pairs(T("DailyTaskTable").S(ActivityBox, "Reward")));
+            p.Send(new Msg(10118) { ["isOpen"] = true });
+        }
+
+        /// <summary>The highest AchieveTable row of the type that the count reaches and is not claimed.</summary>
+        static string ReachedTier(Player p, int type)
+        {
+            Table t = T("AchieveTable");
+            p.Achievements.TryGetValue(type, out int count);
+            p.AchieveClaimed.TryGetValue(type, out int claimed);
+            string reached = null;
+            foreach (string key in t.Keys)
+            {
+                if (t.I(key, "Type") == type && t.I(key, "Param") <= count && t.I(key, "Param") > claimed) reached = key;
+            }
+            return reached;
+        }
+
+        static void On10171(Player p, Req r)
+        {
+            int type = r.I("achieveid");
+            string tier = ReachedTier(p, type);
+            if (tier == null) return;
+            p.AchieveClaimed[type] = T("AchieveTable").I(tier, "Param");
+            p.AchieveReached.Remove(type);
+            Grant(p, Pairs(T("AchieveTable").S(tier, "Reward")));
+            p.Send(new Msg(10172) { ["achieveid"] = type, ["time"] = Never });
         }
     }
 }

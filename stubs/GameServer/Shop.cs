@@ -127,6 +127,7 @@ namespace GameServer
             for (int i = 0; i < ids.Length && i < counts.Length; i++) items.Add(new KeyValuePair<string, int>(ids[i], int.Parse(counts[i]) * num));
             Grant(p, items);
             p.Send(new Msg(10008) { ["shopID"] = key, ["shopNum"] = num });
+            Deed(p, DeedBuy, num);
         }
 
         /// <summary>Opens a box that is due: its DropTable row (the item's UseValue) gives DropItem/DropNum.</summary>
@@ -142,6 +143,7 @@ namespace GameServer
             var items = new List<KeyValuePair<string, int>>();
             for (int i = 0; i < ids.Length && i < counts.Length; i++) items.Add(new KeyValuePair<string, int>(ids[i], counts[i]));
             p.Send(new Msg(10120) { ["itemUid"] = uid, ["items"] = Grant(p, items) });
+            Deed(p, DeedBox, 1);
         }
     }
 }
