@@ -29,6 +29,7 @@ namespace GameServer
         /// <summary>Items by uid: stackable items use their item id as uid, each box a uid of its own.</summary>
         public readonly Dictionary<string, Item> Items = new Dictionary<string, Item>();
         public readonly List<Mail> Mails = new List<Mail>();
+        public readonly List<Record> Records = new List<Record>();
         /// <summary>Achievement counts by type, and when a type's unclaimed tier was reached.</summary>
         public readonly Dictionary<int, int> Achievements = new Dictionary<int, int>();
         public readonly Dictionary<int, DateTime> AchieveReached = new Dictionary<int, DateTime>();
