@@ -103,7 +103,6 @@ namespace GameServer
                 if (!Pay(p, 2, T(toggle == 0 ? "SoldierPropertyTable" : "SkillLvTable").I(ids[i + 1], "LvCoin"))) return;
                 Owned(p, toggle)[key] = level = levels[i + 1];
                 PushPurse(p);
-                Deed(p, DeedUpgrade, 1);
             }
             p.Send(new Msg(10154) { ["key"] = key, ["level"] = level });
         }

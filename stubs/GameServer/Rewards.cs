@@ -6,10 +6,10 @@ namespace GameServer
 {
     public static partial class Game
     {
-        /// <summary>What a daily task (the type of its param "type,target") and an achievement (its Type)
-        /// count: log in on a day, play a match, win a match, upgrade a soldier or skill, buy in the
-        /// shop, open a box, sign in, make a friend.</summary>
-        public const int DeedLogin = 1, DeedMatch = 2, DeedWin = 3, DeedUpgrade = 4, DeedBuy = 5, DeedBox = 6, DeedSignIn = 7, DeedFriend = 8;
+        /// <summary>What the player does that tasks and achievements count, as [daily task type (of its param
+        /// "type,target"), achievement Type] (0: none): play a match, win one, send a soldier, cast a
+        /// skill, log in on a day.</summary>
+        public static readonly int[] DeedMatch = { 1, 0 }, DeedWin = { 2, 1 }, DeedSoldier = { 3, 2 }, DeedSkill = { 4, 3 }, DeedLogin = { 5, 0 };
         /// <summary>The daily task row that is the activity box, not a task.</summary>
         const string ActivityBox = "11";
         /// <summary>The activity level that opens the activity box.</summary>
@@ -202,42 +202,42 @@ namespace GameServer
                 if (p.SignDay == 1) p.CumulativeClaimed = false;
                 p.SignedOn = DateTime.Today;
                 Grant(p, Pairs(T("SignInTable").S(p.SignDay.ToString(), "Reward")));
-                Deed(p, DeedSignIn, 1);
             }
             p.Send(new Msg(10004) { ["signinDay"] = p.SignDay, ["todaySignin"] = 0 });
         }
 
-        /// <summary>The reward for a whole cycle of sign-ins (the Cumulative of the SignInTable's last row),
+        /// <summary>The reward for a whole cycle of sign-ins (the SumReward of the SignInTable's last row),
         /// once the last day is signed.</summary>
         static void On10121(Player p, Req r)
         {
             Table t = T("SignInTable");
             if (t.Keys.Count == 0 || p.SignDay != t.Keys.Count || p.SignedOn != DateTime.Today || p.CumulativeClaimed) return;
             p.CumulativeClaimed = true;
-            p.Send(new Msg(10122) { ["items"] = Grant(p, Pairs(t.S(t.Keys[t.Keys.Count - 1], "Cumulative"))) });
+            p.Send(new Msg(10122) { ["items"] = Grant(p, Pairs(t.S(t.Keys[t.Keys.Count - 1], "SumReward"))) });
         }
 
         /// <summary>Counts a deed for the daily tasks of its type and the achievements of its Type; an
         /// achievement's count is pushed (10174), and a tier it reaches becomes claimable.</summary>
-        static void Deed(Player p, int deed, int n)
+        static void Deed(Player p, int[] kinds, int n)
         {
             Table tasks = T("DailyTaskTable");
             foreach (string key in tasks.Keys)
             {
-                if (Task(key)[0] == deed) p.TaskProgress[key] = (p.TaskProgress.TryGetValue(key, out int done) ? done : 0) + n;
+                if (Task(key)[0] == kinds[0]) p.TaskProgress[key] = (p.TaskProgress.TryGetValue(key, out int done) ? done : 0) + n;
             }
-            if (!AchieveTypes().Contains(deed)) return;
+            int deed = kinds[1];
+            if (deed == 0 || !AchieveTypes().Contains(deed)) return;
             p.Achievements[deed] = (p.Achievements.TryGetValue(deed, out int count) ? count : 0) + n;
             if (!p.AchieveReached.ContainsKey(deed) && ReachedTier(p, deed) != null) p.AchieveReached[deed] = DateTime.UtcNow;
             p.Send(new Msg(10174) { ["countid"] = deed, ["count"] = p.Achievements[deed] });
         }
 
-        /// <summary>A daily task's type and target from its param "type,target" (a lone target: log in).</summary>
+        /// <summary>A daily task's type and target from its param "type,target" (a lone target: no type).</summary>
         static int[] Task(string key)
         {
             string[] f = T("DailyTaskTable").S(key, "param").Replace("\"", "").Split(',');
             int.TryParse(f[f.Length - 1], out int target);
-            return new[] { f.Length > 1 && int.TryParse(f[0], out int type) ? type : DeedLogin, target };
+            return new[] { f.Length > 1 && int.TryParse(f[0], out int type) ? type : -1, target };
         }
 
         static bool TaskDone(Player p, string key)

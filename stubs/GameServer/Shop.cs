@@ -10,14 +10,16 @@ namespace GameServer
         const int NoLimit = 999;
         static int s_Uid;
 
-        /// <summary>Credits items (coins and diamonds to the purse, skin fragments to their skin, each box under a uid of its own that
-        /// opens after the item's Time in seconds, other items stacked under their id), pushes the purse
-        /// (20006) and the items (20004), and gives the flat [id, count, ...] list.</summary>
+        /// <summary>Credits items (coins and diamonds to the purse, exp to the player, skin fragments to
+        /// their skin, each box under a uid of its own that opens after the item's OpenTime in ms, other
+        /// items stacked under their id), pushes the purse (20006) and the items (20004), and gives the
+        /// flat [id, count, ...] list.</summary>
         static List<object> Grant(Player p, List<KeyValuePair<string, int>> items)
         {
             var flat = new List<object>();
             var gained = new List<Item>();
             Table t = T("ItemTable");
+            int exp = 0;
             foreach (var kv in items)
             {
                 flat.Add(kv.Key);
@@ -25,6 +27,7 @@ namespace GameServer
                 int kind = t.I(kv.Key, "ItemType");
                 if (kv.Key == ItemKind.CoinId || kind == ItemKind.Coin) p.Coin += kv.Value;
                 else if (kv.Key == ItemKind.DiamondId || kind == ItemKind.Diamond) p.Ingot += kv.Value;
+                else if (kv.Key == ItemKind.ExpId) exp += kv.Value;
                 else if (T("SkinTable").Has(kv.Key))
                 {
                     p.SkinFragments[kv.Key] = (p.SkinFragments.TryGetValue(kv.Key, out int held) ? held : 0) + kv.Value;
@@ -34,7 +37,7 @@ namespace GameServer
                 {
                     for (int i = 0; i < kv.Value; i++)
                     {
-                        var box = new Item { Uid = "box" + ++s_Uid, Id = kv.Key, Num = 1, OpenAt = DateTime.UtcNow.AddSeconds(t.I(kv.Key, "Time")) };
+                        var box = new Item { Uid = "box" + ++s_Uid, Id = kv.Key, Num = 1, OpenAt = DateTime.UtcNow.AddMilliseconds(t.I(kv.Key, "OpenTime")) };
                         p.Items[box.Uid] = box;
                         gained.Add(box);
                     }
@@ -48,6 +51,7 @@ namespace GameServer
             }
             PushPurse(p);
             if (gained.Count > 0) p.Send(new Msg(20004) { ["items"] = ItemList(gained) });
+            if (exp > 0) AddExp(p, exp);
             return flat;
         }
 
@@ -127,7 +131,6 @@ namespace GameServer
             for (int i = 0; i < ids.Length && i < counts.Length; i++) items.Add(new KeyValuePair<string, int>(ids[i], int.Parse(counts[i]) * num));
             Grant(p, items);
             p.Send(new Msg(10008) { ["shopID"] = key, ["shopNum"] = num });
-            Deed(p, DeedBuy, num);
         }
 
         /// <summary>Opens a box that is due: its DropTable row (the item's UseValue) gives DropItem/DropNum.</summary>
@@ -143,7 +146,6 @@ namespace GameServer
             var items = new List<KeyValuePair<string, int>>();
             for (int i = 0; i < ids.Length && i < counts.Length; i++) items.Add(new KeyValuePair<string, int>(ids[i], counts[i]));
             p.Send(new Msg(10120) { ["itemUid"] = uid, ["items"] = Grant(p, items) });
-            Deed(p, DeedBox, 1);
         }
     }
 }

@@ -72,8 +72,6 @@ namespace GameServer
             if (!other.Friends.Contains(p.Id)) other.Friends.Add(p.Id);
             p.Send(new Msg(10018) { ["isAgree"] = 0, ["playerId"] = p.Id });
             other.Send((Msg)Card(p, new Msg(10018) { ["isAgree"] = 0 }, "playerId"));
-            Deed(p, DeedFriend, 1);
-            Deed(other, DeedFriend, 1);
         }
 
         static void On10101(Player p, Req r)

@@ -18,6 +18,8 @@ namespace GameServer
     {
         public const int Diamond = 1, Coin = 2, Box = 3, HeadFrame = 4;
         public const string DiamondId = "101001", CoinId = "101002";
+        /// <summary>The item table's exp.</summary>
+        public const string ExpId = "102001";
     }
 
     public static class MailState
