@@ -5,8 +5,7 @@ namespace GameServer
     public static class Code
     {
         public const int LoginFailure = 1, RepeatLogin = 2, ShortageCoin = 3, ShortageDiamond = 4, ShortageResource = 5,
-            NoFormation = 6, AccountError = 7, PasswordError = 8, VersionError = 9, Registered = 10, AlreadyRegistered = 11,
-            Bound = 12, KickOut = 13;
+            NoFormation = 6, AccountError = 7, PasswordError = 8, Registered = 10, AlreadyRegistered = 11, Bound = 12;
     }
 
     public static class Guide
@@ -24,7 +23,7 @@ namespace GameServer
 
     public static class MailState
     {
-        public const int NotYet = 0, Open = 1, Done = 2;
+        public const int Open = 1, Done = 2;
     }
 
     public static class Matching
