@@ -143,3 +143,55 @@ namespace GameTests
         }
     }
 }
+
+namespace GameTests
+{
+    /// <summary>What a player types to get through the account screens.</summary>
+    static class Game
+    {
+        static Dictionary<string, string> s_Texts;
+
+        /// <summary>The Chinese text of a translation key, as the game shows it.</summary>
+        public static string Tr(string key)
+        {
+            if (s_Texts == null)
+            {
+                s_Texts = new Dictionary<string, string>();
+                foreach (string line in File.ReadLines(Path.Combine(Paths.Root, "src", "Resources", "Data", "TranslationTable.txt")).Skip(1))
+                {
+                    string[] cells = line.Split('\t');
+                    if (cells.Length > 1) s_Texts[cells[0]] = cells[1];
+                }
+            }
+            return s_Texts[key];
+        }
+
+        public static void Register(Player p, string user, string password)
+        {
+            p.WaitFor("UserLoginWindow");
+            p.Do("click RegisterBtn");
+            p.Do("type RegisterUser " + user);
+            p.Do("type RegisterPassword " + password);
+            p.Do("type RegisterPassword1 " + password);
+            p.Do("click agreementToggle");
+            p.Do("click confirmBtn");
+            p.WaitFor("MessageBoxWindow", Tr("MessageBox_2"));
+            p.Do("click SureBtn");
+        }
+
+        public static void Login(Player p, string user, string password)
+        {
+            p.Do("type User " + user);
+            p.Do("type Password " + password);
+            p.Do("click LoginBtn");
+        }
+
+        /// <summary>A new account, logged in, on the home screen.</summary>
+        public static void NewPlayer(Player p, string user)
+        {
+            Register(p, user, "abc12345");
+            Login(p, user, "abc12345");
+            p.WaitFor("HomeWindow", "UserName: text " + user);
+        }
+    }
+}

@@ -77,6 +77,9 @@ namespace GameServer
             p.Send(Season(p, new Msg(20012)));
             p.Send(new Msg(20002) { ["items"] = ItemList(p.Items.Values) });
             PushSkins(p, T("SkinTable").Keys);
+            // The formation (10156) and the home screen read the soldier and skill levels, so both lists come unasked.
+            On10151(p, new Req("{\"toggleType\":0}"));
+            On10151(p, new Req("{\"toggleType\":1}"));
         }
 
         static void On10031(Player p, Req r)

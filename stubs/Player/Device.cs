@@ -23,6 +23,32 @@ namespace Player
 
         /// <summary>Frames still to run for the current command before it is acknowledged.</summary>
         public int FramesToRun { get; set; }
+        /// <summary>What the next frame delivers as the device's input.</summary>
+        public Action NextInput { get; private set; }
+
+        public Action TakeInput()
+        {
+            Action a = NextInput;
+            NextInput = null;
+            return a;
+        }
+
+        /// <summary>A touch command: done inside the next frame, where Unity's event system takes input.</summary>
+        void Touch(string line, int frames, Action act)
+        {
+            m_PendingAck = "ok " + line;
+            FramesToRun = frames;
+            NextInput = () =>
+            {
+                try { act(); }
+                catch (DeviceException e)
+                {
+                    m_PendingAck = null;
+                    m_Out.WriteLine("error " + e.Message);
+                }
+                catch (Exception e) { Debug.LogException(e); }
+            };
+        }
         public bool QuitRequested { get; private set; }
 
         public void FinishWait()
@@ -52,16 +78,13 @@ namespace Player
                         Ack(line, 0);
                         break;
                     case "click":
-                        Click(Resolve(Arg(w, 1)));
-                        Ack(line, 1);
+                        Touch(line, 1, () => Click(Resolve(Arg(w, 1))));
                         break;
                     case "type":
-                        Type(Resolve(Arg(w, 1)), w.Length > 2 ? w[2] : "");
-                        Ack(line, 1);
+                        Touch(line, 1, () => Type(Resolve(Arg(w, 1)), w.Length > 2 ? w[2] : ""));
                         break;
                     case "drag":
-                        Drag(Resolve(Arg(w, 1)), Resolve(Arg(w, 2)));
-                        Ack(line, 1);
+                        Touch(line, 2, () => Drag(Resolve(Arg(w, 1)), Resolve(Arg(w, 2))));
                         break;
                     case "tap":
                         Tap(Resolve(Arg(w, 1)));
@@ -198,7 +221,7 @@ namespace Player
             input.onEndEdit.Invoke(input.text);
         }
 
-        static void Drag(GameObject from, GameObject to)
+        void Drag(GameObject from, GameObject to)
         {
             Vector2 start = ScreenPoint(from), end = ScreenPoint(to);
             var data = Pointer(start);
@@ -210,8 +233,7 @@ namespace Player
             data.position = end;
             Input.Point(end);
             foreach (IDragHandler h in from.GetComponents<IDragHandler>()) h.OnDrag(data);
-            EngineLoop.Frame();
-            foreach (IEndDragHandler h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+            NextInput = () => { foreach (IEndDragHandler h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(data); };
         }
 
         static void Tap(GameObject go)

@@ -43,7 +43,7 @@ namespace Player
                 if (device.FramesToRun > 0)
                 {
                     device.FramesToRun--;
-                    RunFrame(fast, clock, ref frames);
+                    RunFrame(fast, clock, ref frames, device.TakeInput());
                     if (device.FramesToRun == 0) device.FinishWait();
                     continue;
                 }
@@ -55,7 +55,7 @@ namespace Player
                 else if (!lines.TryTake(out command))
                 {
                     if (lines.IsCompleted) break;
-                    RunFrame(fast, clock, ref frames);
+                    RunFrame(fast, clock, ref frames, null);
                     continue;
                 }
                 device.Execute(command);
@@ -66,9 +66,9 @@ namespace Player
             return 0;
         }
 
-        static void RunFrame(bool fast, Stopwatch clock, ref long frames)
+        static void RunFrame(bool fast, Stopwatch clock, ref long frames, Action input)
         {
-            EngineLoop.Frame();
+            EngineLoop.Frame(input);
             frames++;
             if (fast) return;
             long due = (long)(frames * 1000 / 30.0);

@@ -49,7 +49,8 @@ namespace UnityEngine
                     yield return f;
         }
 
-        static bool IsSceneType(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+        static bool IsSceneType(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || IsAsset(t);
+        static bool IsAsset(Type t) => t == typeof(Sprite) || t == typeof(Texture) || t == typeof(Material) || t == typeof(AudioClip);
 
         /// <summary>Fills each null or empty serialized GameObject/Component field with a placeholder child named after it.</summary>
         internal static void FillFields(Component c)
@@ -88,7 +89,18 @@ namespace UnityEngine
 
         static object Make(GameObject owner, Type type, string name)
         {
+            if (IsAsset(type))
+            {
+                var asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = name;
+                return asset;
+            }
             if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type) && !CanCreate(type)) return null;
+            // A script that the object or one of its parents carries is the one the field refers to
+            // (an item's reference to the window it sits in), not a new one.
+            if (typeof(MonoBehaviour).IsAssignableFrom(type))
+                for (Transform t = owner.transform; t != null; t = t.m_Parent)
+                    if (t.gameObject.GetExisting(type) is Component found) return found;
             Transform child = owner.transform.Find(name);
             if (child == null) child = CreateChild(owner.transform, name);
             child.gameObject.m_FillDepth = owner.m_FillDepth + 1;
@@ -209,7 +221,7 @@ namespace UnityEngine
     /// <summary>
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
-    ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive
+    ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
     ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
@@ -224,6 +236,7 @@ namespace UnityEngine
             public string Tag;
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
+            public string Text;
         }
 
         internal sealed class AnimEvent
@@ -295,6 +308,7 @@ namespace UnityEngine
                             case "rotation": e.Rotation = V(p); break;
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
+                            case "text": e.Text = seg.Trim().Substring(5); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -326,29 +340,19 @@ namespace UnityEngine
         }
 
         /// <summary>Builds an asset tree (no lifecycle) from the entries of one prefab or scene root.</summary>
-        static GameObject Build(string kind, string rootPath, IEnumerable<Entry> entries)
+        static GameObject Build(string rootPath, IEnumerable<Entry> entries)
         {
-            GameObject root = null;
+            var root = new GameObject(rootPath, false, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
             foreach (Entry e in entries)
             {
-                string[] parts = e.Path.Split('/');
-                GameObject go;
-                if (e.Path == rootPath)
-                {
-                    go = root = new GameObject(parts[parts.Length - 1], false, true) { IsPlaceholder = true };
-                }
-                else
-                {
-                    Transform parent = root.transform;
-                    string rel = e.Path.Substring(rootPath.Length + 1);
-                    go = parent.Find(rel).gameObject;
-                }
+                GameObject go = e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject;
                 go.m_ManifestKey = go.name;
                 if (e.Tag != null) go.tag = e.Tag;
                 if (e.Position.HasValue) go.transform.localPosition = e.Position.Value;
                 if (e.Rotation.HasValue) go.transform.localEulerAngles = e.Rotation.Value;
                 if (e.Scale.HasValue) go.transform.localScale = e.Scale.Value;
                 if (e.Inactive) go.m_ActiveSelf = false;
+                if (e.Text != null) go.GetComponent<UI.Text>().text = e.Text;
                 foreach (var (typeName, args) in e.Components)
                 {
                     Type type = FindType(typeName);
@@ -365,13 +369,7 @@ namespace UnityEngine
         {
             if (s_Prefabs.TryGetValue(name, out GameObject go) && go) return go;
             var entries = Entries.Where(e => e.Kind == "prefab" && (e.Path == name || e.Path.StartsWith(name + "/"))).ToList();
-            go = entries.Count > 0 && entries[0].Path == name ? Build("prefab", name, entries) : null;
-            if (go == null)
-            {
-                go = new GameObject(name, false, true) { IsPlaceholder = true };
-                go.m_ManifestKey = name;
-            }
-            return s_Prefabs[name] = go;
+            return s_Prefabs[name] = Build(name, entries);
         }
 
         /// <summary>Builds the roots of a scene and brings them to life.</summary>
@@ -379,11 +377,11 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())
-                roots.Add(Build("scene", rootName, mine.Where(e => e.Path == rootName || e.Path.StartsWith(rootName + "/"))));
+                roots.Add(Build(rootName, mine.Where(e => e.Path == rootName || e.Path.StartsWith(rootName + "/"))));
             foreach (GameObject root in roots) EngineLoop.Bring(root, scene);
         }
     }

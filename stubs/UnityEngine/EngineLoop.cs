@@ -185,8 +185,8 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour mb) => !mb.m_Destroyed && mb.m_Enabled && mb.gameObject.activeInHierarchy;
 
-        /// <summary>One frame of the player loop.</summary>
-        public static void Frame()
+        /// <summary>One frame of the player loop; the device's input, if any, is delivered after Start and before Update.</summary>
+        public static void Frame(Action input = null)
         {
             Time.Advance(FrameStep);
             foreach (string scene in s_PendingScenes.ToArray())
@@ -207,6 +207,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in all) if (Live(mb) && mb.m_Started) CallMessage(mb, "FixedUpdate", null);
             Physics.Contacts();
+            input?.Invoke();
             foreach (MonoBehaviour mb in all) if (Live(mb) && mb.m_Started) CallMessage(mb, "Update", null);
             RunCoroutinesAndInvokes(all);
             Animator.Tick();
