@@ -39,7 +39,7 @@ namespace UnityEngine
         }
 
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static IEnumerable<FieldInfo> UserFields(Type type)
@@ -182,7 +182,7 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(src.GetType()))
             {
                 bool engine = f.DeclaringType.Assembly == typeof(Object).Assembly;
-                if (f.IsStatic || f.IsNotSerialized || f.IsInitOnly) continue;
+                if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                 if (!all && !engine && !Placeholders.IsSerialized(f)) continue;
                 if (engine && (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(MonoBehaviour))) continue;
                 f.SetValue(dst, CopyValue(f.GetValue(src), map));
@@ -206,7 +206,7 @@ namespace UnityEngine
                     return nl;
                 default:
                     Type t = v.GetType();
-                    if (t.IsClass && t != typeof(string) && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t))
+                    if (t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t))
                     {
                         object n = Activator.CreateInstance(t, true);
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
