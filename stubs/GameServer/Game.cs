@@ -62,7 +62,7 @@ namespace GameServer
                     Program.Log("connection " + s.Id + ": not logged in for " + line);
                     return;
                 }
-                if (r.Action != 10087) Program.Log("connection " + s.Id + " <- " + line);
+                if (r.Action != 10087 && r.Action != 10057) Program.Log("connection " + s.Id + " <- " + line);
                 if (forPlayer) NewDay(s.Player);
                 try
                 {
@@ -85,7 +85,8 @@ namespace GameServer
 
         static void LogOut(Player p)
         {
-            if (p.Room != null) CloseRoom(p.Room, new Msg(10052) { ["state"] = Matching.CancelSucceed, ["roomId"] = "0" });
+            if (p.Room != null && p.Room.Sides == null) CloseRoom(p.Room, new Msg(10052) { ["state"] = Matching.CancelSucceed, ["roomId"] = "0" });
+            s_Waiting.Remove(p);
             if (p.Session != null) p.Session.Player = null;
             p.Session = null;
             p.LastSeen = DateTime.UtcNow;

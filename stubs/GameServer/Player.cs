@@ -43,6 +43,8 @@ namespace GameServer
         public bool ActivityBoxOpen, SeasonReceived, CumulativeClaimed;
         public int MailCount;
         public int SeasonWin;
+        /// <summary>The highest dan stage reached.</summary>
+        public int TopStage = 1;
 
         public bool Online
         {

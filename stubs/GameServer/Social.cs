@@ -84,7 +84,7 @@ namespace GameServer
         }
 
         /// <summary>Matching requests: 7 challenges a friend (both get AgreedAsk naming the asker), 9 accepts
-        /// and 10 withdraws or refuses (both get CancelMatchSucceed). The match itself is the match part's.</summary>
+        /// (the match begins) and 10 withdraws or refuses (both get CancelMatchSucceed). The match itself is the match part's.</summary>
         static void On10051(Player p, Req r)
         {
             switch (r.I("state"))
@@ -102,14 +102,14 @@ namespace GameServer
                     break;
                 case Matching.Accept:
                     if (p.Room == null || p.Room.Players[0] == p) return;
-                    Program.Log("room " + p.Room.Id + ": challenge accepted; the match is not served yet");
+                    BeginMatch(p.Room);
                     break;
                 case Matching.Refuse:
                     if (p.Room == null) return;
                     CloseRoom(p.Room, new Msg(10052) { ["state"] = Matching.CancelSucceed, ["roomId"] = "0" });
                     break;
                 default:
-                    Program.Log("matching state " + r.I("state") + " is not served yet");
+                    MatchRequest(p, r.I("state"));
                     break;
             }
         }
@@ -160,8 +160,8 @@ namespace GameServer
         }
     }
 
-    /// <summary>Players brought together for a match (now: a friend's challenge waiting for an answer).</summary>
-    public class Room
+    /// <summary>Players brought together for a match (a friend's challenge waiting for an answer, a match).</summary>
+    public partial class Room
     {
         public string Id;
         public readonly List<Player> Players = new List<Player>();

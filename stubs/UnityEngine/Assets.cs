@@ -222,7 +222,7 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T   (RectTransform: a UI root)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
@@ -339,10 +339,12 @@ namespace UnityEngine
             return s_Types[name] = t;
         }
 
-        /// <summary>Builds an asset tree (no lifecycle) from the entries of one prefab or scene root.</summary>
+        /// <summary>Builds an asset tree (no lifecycle) from the entries of one prefab or scene root; a
+        /// root listing RectTransform is a UI object.</summary>
         static GameObject Build(string rootPath, IEnumerable<Entry> entries)
         {
-            var root = new GameObject(rootPath, false, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
+            bool ui = entries.Any(e => e.Path == rootPath && e.Components.Any(c => c.type == nameof(RectTransform)));
+            var root = new GameObject(rootPath, ui, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
             foreach (Entry e in entries)
             {
                 GameObject go = e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject;

@@ -310,10 +310,12 @@ namespace UnityEngine
     /// <summary>
     /// Keeps the parameters and the state played; when an int parameter or a played state matches
     /// an "event" line of the manifest for this object, that method is called at its time on the
-    /// behaviours of this object or, failing that, of its nearest parent that has it.
+    /// behaviours of this object or, failing that, of its nearest parent that has it. The state
+    /// "enable" is entered each time the object becomes active (the clip it starts with).
     /// </summary>
     public class Animator : Behaviour
     {
+        internal const string EnableState = "enable";
         [NonSerialized] readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
         [NonSerialized] List<(float at, Manifest.AnimEvent ev)> m_Pending = new List<(float, Manifest.AnimEvent)>();
         [NonSerialized] string m_State;

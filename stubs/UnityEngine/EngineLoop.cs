@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop. The Player calls Frame() 30 times a game second; each frame
 // runs, in Unity's order: pending scene loads, input, Start, FixedUpdate and trigger contacts,
 // Update, coroutines and invokes, LateUpdate, end-of-frame coroutines, then due Destroy calls.
+// Invokes, as in Unity, run on inactive objects too; only CancelInvoke and Destroy stop them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,6 +104,7 @@ namespace UnityEngine
                 if (g.m_Destroyed || g.m_IsAsset || g.activeInHierarchy != active) continue;
                 foreach (Component c in g.m_Components.ToArray())
                 {
+                    if (active && c is Animator an && an.enabled) an.Play(Animator.EnableState);
                     if (!(c is MonoBehaviour mb) || mb.m_Destroyed) continue;
                     if (!s_Behaviours.Contains(mb)) s_Behaviours.Add(mb);
                     if (active) Activate(mb);
@@ -238,7 +240,7 @@ namespace UnityEngine
                 {
                     if (e.Cancelled || mb.m_Destroyed || e.Time > Time.time + 1e-4f) continue;
                     if (e.Repeat > 0) e.Time += e.Repeat; else e.Cancelled = true;
-                    if (mb.gameObject.activeInHierarchy) CallMessage(mb, e.Method, null);
+                    CallMessage(mb, e.Method, null);
                 }
                 mb.m_Invokes.RemoveAll(e => e.Cancelled);
             }
