@@ -140,7 +140,8 @@ namespace Player
 
         static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-        /// <summary>One line per active object that shows something.</summary>
+        /// <summary>One line per active object that shows something: UI, a text drawn in the world, a
+        /// renderer's texture.</summary>
         void Show(string path)
         {
             IEnumerable<GameObject> objects = path == null
@@ -165,6 +166,10 @@ namespace Player
             var parts = new List<string>();
             Text text = Get<Text>(go);
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) parts.Add("text " + text.text.Replace("\n", "\\n"));
+            TextMesh mesh = Get<TextMesh>(go);
+            if (mesh != null && !string.IsNullOrEmpty(mesh.text)) parts.Add("text " + mesh.text);
+            Renderer renderer = Get<Renderer>(go);
+            if (renderer != null && renderer.enabled && renderer.sharedMaterial?.mainTexture != null) parts.Add("texture " + renderer.sharedMaterial.mainTexture.name);
             InputField input = Get<InputField>(go);
             if (input != null) parts.Add("input " + input.text);
             Toggle toggle = Get<Toggle>(go);

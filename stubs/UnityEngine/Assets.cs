@@ -222,7 +222,7 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T   (RectTransform: a UI root)
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r), Slider(min max); tag T   (RectTransform: a UI root)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
@@ -361,6 +361,7 @@ namespace UnityEngine
                     if (type == null) { Debug.LogError("Manifest: no component type " + typeName); continue; }
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
+                    if (c is UI.Slider slider && args.Length == 2) { slider.minValue = args[0]; slider.maxValue = args[1]; }
                 }
             }
             return root;

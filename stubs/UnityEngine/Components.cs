@@ -324,8 +324,10 @@ namespace UnityEngine
         public float speed = 1;
         static readonly List<Animator> s_Running = new List<Animator>();
 
+        /// <summary>A new value starts its state; the value it holds already starts nothing.</summary>
         public void SetInteger(string name, int value)
         {
+            if (GetInteger(name) == value && m_Params.ContainsKey(name)) return;
             m_Params[name] = value;
             Enter(name + "=" + value);
         }
