@@ -110,7 +110,7 @@ namespace GameServer
             p.Send(new Msg(10126) { ["stage"] = p.Guide });
         }
 
-        /// <summary>A new account: the coins and diamonds of GAME_SERVER_PURSE, the first head, frame and emotion group of the tables, the soldiers and
+        /// <summary>A new account: the coins and diamonds of GAME_SERVER_PURSE, the level of GAME_SERVER_LEVEL, the first head, frame and emotion group of the tables, the soldiers and
         /// skills open at level 1, and a formation of those soldiers unless the tutorial (guide state
         /// one) is to have the player make it.</summary>
         static Player NewPlayer(string user, string password, bool tourist)
@@ -118,6 +118,7 @@ namespace GameServer
             var p = new Player { Id = 10001 + s_Players.Count, User = user, Password = password, Tourist = tourist, Guide = s_NewGuide };
             p.Coin = s_Purse[0];
             p.Ingot = s_Purse[1];
+            p.Level = s_Level;
             p.Name = tourist ? "游客" + p.Id : user;
             p.Head = First(T("HeadTable").Keys);
             p.Phiz = First(T("PhizGroupTable").Keys);

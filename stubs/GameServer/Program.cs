@@ -9,6 +9,8 @@
 //   GAME_SERVER_VERSION  the current client version that 20016 names (default 1.0.0)
 //   GAME_SERVER_NOTICE   the notice of 20010 as "title|content" (empty: none)
 //   GAME_SERVER_PURSE    coins and diamonds of a new account as "coins,diamonds" (500,50)
+//   GAME_SERVER_LEVEL    level of a new account, which opens its soldiers and skills (1)
+//   GAME_SERVER_MATCH_*, GAME_SERVER_FLAG_RATE, GAME_SERVER_RES_RATE: the match's (Match.cs)
 // Logs to standard error; standard output gets only "listening <port>" once ready.
 using System;
 using System.IO;

@@ -131,8 +131,13 @@ namespace UnityEngine
         /// <summary>A touch at a screen point: down (and touch 0 began) for the next frame, up the frame after.</summary>
         public static void Tap(Vector2 screenPosition) { s_Pending = (screenPosition, false); }
 
-        /// <summary>Moves the pointer without pressing (a drag's position).</summary>
-        public static void Point(Vector2 screenPosition) { s_MousePosition = screenPosition; }
+        /// <summary>A finger dragged there: touch 0 moves to that point now and lifts the next frame.</summary>
+        public static void Point(Vector2 screenPosition)
+        {
+            s_MousePosition = screenPosition;
+            s_Held = true;
+            s_Touch = new Touch { fingerId = 0, position = screenPosition, phase = TouchPhase.Moved };
+        }
 
         internal static void BeginFrame()
         {

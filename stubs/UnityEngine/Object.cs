@@ -159,12 +159,25 @@ namespace UnityEngine
             Component c;
             if (typeof(Transform).IsAssignableFrom(type))
                 return m_Transform;
+            if (typeof(UI.Graphic).IsAssignableFrom(type) && !(m_Transform is RectTransform)) ToRect();
             c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
             if (IsPlaceholder) Placeholders.FillFields(c);
             EngineLoop.ComponentAdded(c);
             return c;
+        }
+
+        /// <summary>A UI graphic needs a RectTransform: it takes the Transform's place, as in Unity.</summary>
+        void ToRect()
+        {
+            Transform old = m_Transform;
+            var rt = new RectTransform { m_GameObject = this, m_Parent = old.m_Parent, m_LocalPosition = old.m_LocalPosition, m_LocalRotation = old.m_LocalRotation, m_LocalScale = old.m_LocalScale };
+            rt.m_Children.AddRange(old.m_Children);
+            foreach (Transform child in old.m_Children) child.m_Parent = rt;
+            if (old.m_Parent != null) old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = rt;
+            m_Components[m_Components.IndexOf(old)] = rt;
+            m_Transform = rt;
         }
 
         internal Component GetExisting(Type type)
