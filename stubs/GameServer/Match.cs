@@ -119,30 +119,35 @@ namespace GameServer
         {
             lock (Gate)
             {
-                DateTime now = DateTime.UtcNow;
-                foreach (Player p in s_Waiting.ToList())
+                try { Rooms(DateTime.UtcNow); }
+                catch (Exception e) { Program.Log("match clock failed: " + e); }
+            }
+        }
+
+        static void Rooms(DateTime now)
+        {
+            foreach (Player p in s_Waiting.ToList())
+            {
+                if (!p.Online) s_Waiting.Remove(p);
+                else if ((now - s_WaitingSince[p]).TotalSeconds >= MatchWait) BeginMatch(NewRoom(p));
+            }
+            foreach (Room room in s_Rooms.Values.ToList())
+            {
+                if (room.Sides == null || room.Over) continue;
+                if (room.Start == default)
                 {
-                    if (!p.Online) s_Waiting.Remove(p);
-                    else if ((now - s_WaitingSince[p]).TotalSeconds >= MatchWait) BeginMatch(NewRoom(p));
+                    if ((now - room.Matched).TotalSeconds >= LoadTime) StartMatch(room, now);
+                    continue;
                 }
-                foreach (Room room in s_Rooms.Values.ToList())
+                foreach (var later in room.Later.Where(l => l.at <= now).ToList())
                 {
-                    if (room.Sides == null || room.Over) continue;
-                    if (room.Start == default)
-                    {
-                        if ((now - room.Matched).TotalSeconds >= LoadTime) StartMatch(room, now);
-                        continue;
-                    }
-                    foreach (var later in room.Later.Where(l => l.at <= now).ToList())
-                    {
-                        room.Later.Remove(later);
-                        if (!room.Over) later.act();
-                    }
-                    while (!room.Over && now >= room.NextSecond)
-                    {
-                        room.NextSecond = room.NextSecond.AddSeconds(1);
-                        Second(room, now);
-                    }
+                    room.Later.Remove(later);
+                    if (!room.Over) later.act();
+                }
+                while (!room.Over && now >= room.NextSecond)
+                {
+                    room.NextSecond = room.NextSecond.AddSeconds(1);
+                    Second(room, now);
                 }
             }
         }

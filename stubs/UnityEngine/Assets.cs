@@ -224,7 +224,8 @@ namespace UnityEngine
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
     ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r), Slider(min max); tag T   (RectTransform: a UI root)
     ///   size Type.field N                    (a serialized collection's size)
-    ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
+    ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds; the state
+    ///                                        "enable" is entered when the object becomes active)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
     /// </summary>
     public static class Manifest
