@@ -1,5 +1,7 @@
 // Stand-in for the device's screen and touches: the typed commands of DESIGN.md.
-//   show [PATH] | click PATH | type PATH TEXT | drag PATH TO | tap PATH | wait SECONDS | quit
+//   show [PATH] | click PATH | type PATH TEXT | drag PATH TO | tap PATH | scroll PATH Y | wait SECONDS | quit
+// (scroll: a swipe on the scroll view at or above PATH that leaves it at vertical position Y, 1 the
+// top, 0 the bottom.)
 // A PATH is names joined by '/', each step any descendant of that name, "#N" picking the Nth
 // match (from 1). Every line the screen prints starts with its own word: "screen" for what show
 // prints, "ok" when a command is done, "error" when it cannot be done, "url" and "quit".
@@ -85,6 +87,10 @@ namespace Player
                         break;
                     case "drag":
                         Touch(line, 2, () => Drag(Resolve(Arg(w, 1)), Resolve(Arg(w, 2))));
+                        break;
+                    case "scroll":
+                        float y = float.Parse(Arg(w, 2), CultureInfo.InvariantCulture);
+                        Touch(line, 1, () => Scroll(Resolve(Arg(w, 1)), y));
                         break;
                     case "tap":
                         Tap(Resolve(Arg(w, 1)));
@@ -195,8 +201,9 @@ namespace Player
             Transform t = go.transform;
             while (t != null && !Handles(t.gameObject)) t = t.parent;
             if (t == null) throw new DeviceException("nothing takes a tap at " + go.name);
+            var data = Pointer(ScreenPoint(t.gameObject));
+            data.pointerEnter = go;
             go = t.gameObject;
-            var data = Pointer(ScreenPoint(go));
             data.pointerPress = go;
             EventSystem.s_PointerOverUI = true;
             try
@@ -234,6 +241,13 @@ namespace Player
             Input.Point(end);
             foreach (IDragHandler h in from.GetComponents<IDragHandler>()) h.OnDrag(data);
             NextInput = () => { foreach (IEndDragHandler h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(data); };
+        }
+
+        static void Scroll(GameObject go, float y)
+        {
+            ScrollRect view = go.GetComponentInParent<ScrollRect>();
+            if (view == null || !view.enabled) throw new DeviceException("no scroll view at " + go.name);
+            view.verticalNormalizedPosition = y;
         }
 
         static void Tap(GameObject go)

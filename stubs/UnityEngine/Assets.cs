@@ -53,9 +53,12 @@ namespace UnityEngine
         static bool IsAsset(Type t) => t == typeof(Sprite) || t == typeof(Texture) || t == typeof(Material) || t == typeof(AudioClip);
 
         /// <summary>Fills each null or empty serialized GameObject/Component field with a placeholder child named after it.</summary>
-        internal static void FillFields(Component c)
+        internal static void FillFields(Component c) => FillFields(c, c.gameObject);
+
+        /// <summary>A serializable class field is always there, as Unity deserializes it; its fields fill
+        /// under a child named after it.</summary>
+        static void FillFields(object c, GameObject go)
         {
-            GameObject go = c.gameObject;
             if (go.m_FillDepth >= MaxFillDepth) return;
             foreach (FieldInfo f in UserFields(c.GetType()))
             {
@@ -83,6 +86,12 @@ namespace UnityEngine
                     int n = Manifest.CollectionSize(c.GetType(), f.Name);
                     for (int i = 0; i < n; i++) list.Add(Make(go, ft.GetGenericArguments()[0], f.Name + i));
                     f.SetValue(c, list);
+                }
+                else if (ft.IsClass && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(ft)
+                    && ft.Assembly != typeof(Object).Assembly && !(ft.Namespace ?? "").StartsWith("System"))
+                {
+                    if (value == null) f.SetValue(c, value = Activator.CreateInstance(ft, true));
+                    FillFields(value, (GameObject)Make(go, typeof(GameObject), f.Name));
                 }
             }
         }
@@ -195,7 +204,10 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object m) ? m : o;
-                case Events.UnityEventBase e: return Activator.CreateInstance(e.GetType());
+                case Events.UnityEventBase e:
+                    var ne = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
+                    foreach (var (target, method, arg) in e.m_Persistent) ne.m_Persistent.Add(((Object)CopyValue(target, map), method, arg));
+                    return ne;
                 case Array a:
                     Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
@@ -222,7 +234,8 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; onclick Method [Arg]
+    ///     (onclick: its Button calls Method of the nearest component up from it that has one)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
@@ -237,6 +250,7 @@ namespace UnityEngine
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
             public string Text;
+            public (string method, string arg)? OnClick;
         }
 
         internal sealed class AnimEvent
@@ -309,6 +323,7 @@ namespace UnityEngine
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
+                            case "onclick": e.OnClick = (p[1], p.Length > 2 ? p[2] : null); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -360,6 +375,13 @@ namespace UnityEngine
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
                 }
+                if (e.OnClick is var (method, arg))
+                {
+                    Component target = null;
+                    for (Transform t = go.transform; target == null && t != null; t = t.m_Parent)
+                        target = t.gameObject.m_Components.FirstOrDefault(c => c.GetType().GetMethod(method) != null);
+                    go.GetComponent<UI.Button>().onClick.m_Persistent.Add((target, method, arg));
+                }
             }
             return root;
         }
@@ -377,7 +399,7 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, OnClick = e.OnClick })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())

@@ -3,6 +3,7 @@
 // commands drive them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -12,6 +13,19 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
+        /// <summary>The calls the prefab sets (the manifest's onclick): a method of a component, with its
+        /// argument; they run before the listeners added by code and stay with a clone.</summary>
+        internal readonly List<(Object target, string method, string arg)> m_Persistent = new List<(Object, string, string)>();
+
+        internal void InvokePersistent()
+        {
+            foreach (var (target, method, arg) in m_Persistent)
+            {
+                if (!target) continue;
+                var m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+                m.Invoke(target, arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
+            }
+        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -20,7 +34,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
         public void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke() { foreach (UnityAction c in m_Calls.ToArray()) c(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction c in m_Calls.ToArray()) c(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
