@@ -140,6 +140,13 @@ namespace GameTests
                 p.Do("wait 0.5");
                 Assert.DoesNotContain(p.Show(), l => l.Contains("LogOutWindow"));
                 p.Do("click LogOutBtn");
+                p.Do("click LogOutLoginBtn");
+                p.WaitFor("UserLoginWindow", "LoginText: text Log in");
+                Login(p, "set@example.com", "abc12345");
+                p.Do("show LogingWindow");
+                p.WaitFor("HomeWindow", "UserName: text set@example.com");
+                Assert.Throws<InvalidOperationException>(() => p.Do("show LogingWindow"));
+                p.Do("click LogOutBtn");
                 p.WaitFor("LogOutWindow", "LogOutGameText");
                 p.Do("click LogOutGameBtn");
                 Assert.True(p.Exited(5000));
