@@ -386,7 +386,7 @@ public class FormationTipsWindow : UIWindowBase
     /// </summary>
     /// <param name="soldierId"></param>
     /// <param name="soldierGroup"></param>
-    public static void ShowSoldierTips(string soldierId, SoldierGroup soldierGroup, bool isTiHuan = true)
+    public static void ShowSoldierTips(string soldierId, SoldierGroup soldierGroup, bool isTiHuan = false)
     {
         // The setup runs in the open callback, after Awake has set Instance to the new window.
         UIManager.OpenUIWindow("FormationTipsWindow", (a, b) => {

@@ -205,7 +205,11 @@ namespace Player
                 foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
                 foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
                 Button button = Get<Button>(go);
-                if (button != null && button.enabled && button.interactable) button.onClick.Invoke();
+                if (button != null && button.enabled && button.interactable)
+                {
+                    button.CallWired();
+                    button.onClick.Invoke();
+                }
                 Toggle toggle = Get<Toggle>(go);
                 if (toggle != null && toggle.enabled && toggle.interactable && !(toggle.isOn && toggle.group != null && !toggle.group.allowSwitchOff))
                     toggle.isOn = !toggle.isOn;

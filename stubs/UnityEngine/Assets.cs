@@ -222,7 +222,8 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; call Method
+    ///     (call: the method its Button's click or Toggle's change runs, on the nearest script upwards)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
@@ -236,7 +237,7 @@ namespace UnityEngine
             public string Tag;
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
-            public string Text;
+            public string Text, Call;
         }
 
         internal sealed class AnimEvent
@@ -309,6 +310,7 @@ namespace UnityEngine
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
+                            case "call": e.Call = p[1]; break;
                         }
                     }
                     s_Entries.Add(e);
@@ -360,6 +362,7 @@ namespace UnityEngine
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
                 }
+                if (e.Call != null) foreach (UI.Selectable s in go.GetComponents<UI.Selectable>()) s.m_Call = e.Call;
             }
             return root;
         }
@@ -377,7 +380,7 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Call = e.Call, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())

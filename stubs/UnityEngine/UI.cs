@@ -71,6 +71,17 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
+        /// <summary>The method the prefab wires to this widget's event (the manifest's "call").</summary>
+        internal string m_Call;
+
+        /// <summary>Runs the wired method on the nearest script from here upwards that has it.</summary>
+        internal void CallWired()
+        {
+            if (m_Call == null) return;
+            for (Transform t = transform; t != null; t = t.parent)
+                foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())
+                    if (EngineLoop.FindMethod(mb.GetType(), m_Call) != null) { EngineLoop.CallMessage(mb, m_Call, null); return; }
+        }
     }
 
     public class Button : Selectable
@@ -93,6 +104,7 @@ namespace UnityEngine.UI
                 if (m_IsOn == value) return;
                 m_IsOn = value;
                 if (value && group != null) group.NotifyOn(this);
+                CallWired();
                 onValueChanged.Invoke(value);
             }
         }
