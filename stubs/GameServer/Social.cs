@@ -84,7 +84,7 @@ namespace GameServer
         }
 
         /// <summary>Matching requests: 7 challenges a friend (both get AgreedAsk naming the asker), 9 accepts
-        /// and 10 withdraws or refuses (both get CancelMatchSucceed). The match itself is the match part's.</summary>
+        /// and 10 withdraws or refuses (both get CancelMatchSucceed).</summary>
         static void On10051(Player p, Req r)
         {
             switch (r.I("state"))
@@ -102,7 +102,7 @@ namespace GameServer
                     break;
                 case Matching.Accept:
                     if (p.Room == null || p.Room.Players[0] == p) return;
-                    Program.Log("room " + p.Room.Id + ": challenge accepted; the match is not served yet");
+                    Pair(p.Room);
                     break;
                 case Matching.Refuse:
                     if (p.Room == null) return;
@@ -112,6 +112,13 @@ namespace GameServer
                     Program.Log("matching state " + r.I("state") + " is not served yet");
                     break;
             }
+        }
+
+        /// <summary>The pairing the match part starts from: both players of the room are told the match is
+        /// found (MatchSucceed). What follows (the match's data and play) is the match part's.</summary>
+        static void Pair(Room room)
+        {
+            foreach (Player each in room.Players) each.Send(new Msg(10052) { ["state"] = Matching.MatchSucceed, ["roomId"] = room.Id });
         }
 
         static void CloseRoom(Room room, Msg tell)

@@ -12,6 +12,23 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
+        /// <summary>Calls the prefab sets (the manifest's "calls"): a public method of the named script on
+        /// the owner or its parents, given the event's argument when it takes one; run before the others.</summary>
+        internal List<(GameObject owner, string type, string method)> m_Persistent = new List<(GameObject, string, string)>();
+
+        protected void InvokePersistent(object[] args)
+        {
+            foreach (var (owner, type, method) in m_Persistent.ToArray())
+            {
+                Type t = Manifest.FindType(type);
+                Component target = null;
+                for (Transform p = owner.transform; p != null && target == null; p = p.parent) target = p.gameObject.GetExisting(t);
+                if (target == null) { Debug.LogError("no " + type + " above " + owner.name + " for " + method); continue; }
+                System.Reflection.MethodInfo m = t.GetMethod(method);
+                try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
+                catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -20,7 +37,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
         public void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke() { foreach (UnityAction c in m_Calls.ToArray()) c(); }
+        public void Invoke() { InvokePersistent(null); foreach (UnityAction c in m_Calls.ToArray()) c(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
@@ -29,7 +46,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
         public void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke(T0 arg) { foreach (UnityAction<T0> c in m_Calls.ToArray()) c(arg); }
+        public void Invoke(T0 arg) { InvokePersistent(new object[] { arg }); foreach (UnityAction<T0> c in m_Calls.ToArray()) c(arg); }
     }
 }
 
