@@ -39,7 +39,7 @@ namespace UnityEngine
         }
 
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static IEnumerable<FieldInfo> UserFields(Type type)
@@ -182,7 +182,7 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(src.GetType()))
             {
                 bool engine = f.DeclaringType.Assembly == typeof(Object).Assembly;
-                if (f.IsStatic || f.IsNotSerialized || f.IsInitOnly) continue;
+                if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                 if (!all && !engine && !Placeholders.IsSerialized(f)) continue;
                 if (engine && (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(MonoBehaviour))) continue;
                 f.SetValue(dst, CopyValue(f.GetValue(src), map));
@@ -195,7 +195,10 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object m) ? m : o;
-                case Events.UnityEventBase e: return Activator.CreateInstance(e.GetType());
+                case Events.UnityEventBase e:
+                    var ne = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
+                    foreach (var (owner, type, method) in e.m_Persistent) ne.m_Persistent.Add(((GameObject)CopyValue(owner, map), type, method));
+                    return ne;
                 case Array a:
                     Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
@@ -206,7 +209,7 @@ namespace UnityEngine
                     return nl;
                 default:
                     Type t = v.GetType();
-                    if (t.IsClass && t != typeof(string) && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t))
+                    if (t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t))
                     {
                         object n = Activator.CreateInstance(t, true);
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -222,8 +225,8 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; call Method
-    ///     (call: the method its Button's click or Toggle's change runs, on the nearest script upwards)
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; calls Script.Method
+    ///   ("calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
@@ -237,7 +240,8 @@ namespace UnityEngine
             public string Tag;
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
-            public string Text, Call;
+            public string Text;
+            public List<string> Calls = new List<string>();
         }
 
         internal sealed class AnimEvent
@@ -310,7 +314,7 @@ namespace UnityEngine
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
-                            case "call": e.Call = p[1]; break;
+                            case "calls": e.Calls.Add(p[1]); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -362,7 +366,12 @@ namespace UnityEngine
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
                 }
-                if (e.Call != null) foreach (UI.Selectable s in go.GetComponents<UI.Selectable>()) s.m_Call = e.Call;
+                foreach (string call in e.Calls)
+                {
+                    var ev = go.GetExisting(typeof(UI.Button)) is UI.Button b ? b.onClick : (Events.UnityEventBase)(go.GetExisting(typeof(UI.Toggle)) as UI.Toggle)?.onValueChanged;
+                    int dot = call.LastIndexOf('.');
+                    ev?.m_Persistent.Add((go, call.Substring(0, dot), call.Substring(dot + 1)));
+                }
             }
             return root;
         }
@@ -380,7 +389,7 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Call = e.Call, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())
