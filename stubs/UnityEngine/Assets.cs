@@ -39,7 +39,7 @@ namespace UnityEngine
         }
 
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static IEnumerable<FieldInfo> UserFields(Type type)
@@ -191,7 +191,7 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(src.GetType()))
             {
                 bool engine = f.DeclaringType.Assembly == typeof(Object).Assembly;
-                if (f.IsStatic || f.IsNotSerialized || f.IsInitOnly) continue;
+                if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                 if (!all && !engine && !Placeholders.IsSerialized(f)) continue;
                 if (engine && (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(MonoBehaviour))) continue;
                 f.SetValue(dst, CopyValue(f.GetValue(src), map));
@@ -206,7 +206,7 @@ namespace UnityEngine
                 case Object o: return map.TryGetValue(o, out Object m) ? m : o;
                 case Events.UnityEventBase e:
                     var ne = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
-                    foreach (var (target, method, arg) in e.m_Persistent) ne.m_Persistent.Add(((Object)CopyValue(target, map), method, arg));
+                    foreach (var (owner, type, method, arg) in e.m_Persistent) ne.m_Persistent.Add(((GameObject)CopyValue(owner, map), type, method, arg));
                     return ne;
                 case Array a:
                     Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
@@ -218,7 +218,7 @@ namespace UnityEngine
                     return nl;
                 default:
                     Type t = v.GetType();
-                    if (t.IsClass && t != typeof(string) && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t))
+                    if (t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t))
                     {
                         object n = Activator.CreateInstance(t, true);
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -234,8 +234,9 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; onclick Method [Arg]
-    ///     (onclick: its Button calls Method of the nearest component up from it that has one)
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; calls Script.Method [Arg]
+    ///   ("calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector,
+    ///   with the argument set there if one is given)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
@@ -250,7 +251,7 @@ namespace UnityEngine
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
             public string Text;
-            public (string method, string arg)? OnClick;
+            public List<(string call, string arg)> Calls = new List<(string, string)>();
         }
 
         internal sealed class AnimEvent
@@ -323,7 +324,7 @@ namespace UnityEngine
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
-                            case "onclick": e.OnClick = (p[1], p.Length > 2 ? p[2] : null); break;
+                            case "calls": e.Calls.Add((p[1], p.Length > 2 ? p[2] : null)); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -375,12 +376,11 @@ namespace UnityEngine
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
                 }
-                if (e.OnClick is var (method, arg))
+                foreach (var (call, arg) in e.Calls)
                 {
-                    Component target = null;
-                    for (Transform t = go.transform; target == null && t != null; t = t.m_Parent)
-                        target = t.gameObject.m_Components.FirstOrDefault(c => c.GetType().GetMethod(method) != null);
-                    go.GetComponent<UI.Button>().onClick.m_Persistent.Add((target, method, arg));
+                    var ev = go.GetExisting(typeof(UI.Button)) is UI.Button b ? b.onClick : (Events.UnityEventBase)(go.GetExisting(typeof(UI.Toggle)) as UI.Toggle)?.onValueChanged;
+                    int dot = call.LastIndexOf('.');
+                    ev?.m_Persistent.Add((go, call.Substring(0, dot), call.Substring(dot + 1), arg));
                 }
             }
             return root;
@@ -399,7 +399,7 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, OnClick = e.OnClick })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())

@@ -3,7 +3,6 @@
 // commands drive them.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -13,17 +12,23 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        /// <summary>The calls the prefab sets (the manifest's onclick): a method of a component, with its
-        /// argument; they run before the listeners added by code and stay with a clone.</summary>
-        internal readonly List<(Object target, string method, string arg)> m_Persistent = new List<(Object, string, string)>();
+        /// <summary>Calls the prefab sets (the manifest's "calls"): a public method of the named script on
+        /// the owner or its parents, given the call's own argument or else the event's when it takes one;
+        /// run before the others.</summary>
+        internal List<(GameObject owner, string type, string method, string arg)> m_Persistent = new List<(GameObject, string, string, string)>();
 
-        internal void InvokePersistent()
+        protected void InvokePersistent(object[] args)
         {
-            foreach (var (target, method, arg) in m_Persistent)
+            foreach (var (owner, type, method, arg) in m_Persistent.ToArray())
             {
-                if (!target) continue;
-                var m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-                m.Invoke(target, arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
+                Type t = Manifest.FindType(type);
+                Component target = null;
+                for (Transform p = owner.transform; p != null && target == null; p = p.parent) target = p.gameObject.GetExisting(t);
+                if (target == null) { Debug.LogError("no " + type + " above " + owner.name + " for " + method); continue; }
+                System.Reflection.MethodInfo m = t.GetMethod(method);
+                object[] given = arg == null ? args : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+                try { m.Invoke(target, m.GetParameters().Length == 0 ? null : given); }
+                catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
         }
     }
@@ -34,7 +39,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
         public void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke() { InvokePersistent(); foreach (UnityAction c in m_Calls.ToArray()) c(); }
+        public void Invoke() { InvokePersistent(null); foreach (UnityAction c in m_Calls.ToArray()) c(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
@@ -43,7 +48,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
         public void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke(T0 arg) { foreach (UnityAction<T0> c in m_Calls.ToArray()) c(arg); }
+        public void Invoke(T0 arg) { InvokePersistent(new object[] { arg }); foreach (UnityAction<T0> c in m_Calls.ToArray()) c(arg); }
     }
 }
 
