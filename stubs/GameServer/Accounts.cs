@@ -80,6 +80,8 @@ namespace GameServer
             // The formation (10156) and the home screen read the soldier and skill levels, so both lists come unasked.
             On10151(p, new Req("{\"toggleType\":0}"));
             On10151(p, new Req("{\"toggleType\":1}"));
+            // The home screen's coin and diamond buttons open the shop on pages listed only from 10006.
+            On10005(p, null);
         }
 
         static void On10031(Player p, Req r)

@@ -9,6 +9,7 @@
 //   GAME_SERVER_VERSION  the current client version that 20016 names (default 1.0.0)
 //   GAME_SERVER_NOTICE   the notice of 20010 as "title|content" (empty: none)
 //   GAME_SERVER_PURSE    coins and diamonds of a new account as "coins,diamonds" (500,50)
+//   GAME_SERVER_BOX_OPEN ms every box takes to open (default: its OpenTime in the item table)
 // Logs to standard error; standard output gets only "listening <port>" once ready.
 using System;
 using System.IO;

@@ -37,7 +37,7 @@ namespace GameServer
                 {
                     for (int i = 0; i < kv.Value; i++)
                     {
-                        var box = new Item { Uid = "box" + ++s_Uid, Id = kv.Key, Num = 1, OpenAt = DateTime.UtcNow.AddMilliseconds(t.I(kv.Key, "OpenTime")) };
+                        var box = new Item { Uid = "box" + ++s_Uid, Id = kv.Key, Num = 1, OpenAt = DateTime.UtcNow.AddMilliseconds(s_BoxOpen >= 0 ? s_BoxOpen : t.I(kv.Key, "OpenTime")) };
                         p.Items[box.Uid] = box;
                         gained.Add(box);
                     }

@@ -226,6 +226,7 @@ namespace UnityEngine
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
+    ///   listen ObjectName Event Method [Arg] (a persistent listener of a widget's event, e.g. a Toggle's onValueChanged)
     /// </summary>
     public static class Manifest
     {
@@ -248,6 +249,7 @@ namespace UnityEngine
         static List<Entry> s_Entries;
         static readonly Dictionary<string, int> s_Sizes = new Dictionary<string, int>();
         internal static readonly List<AnimEvent> Events = new List<AnimEvent>();
+        internal static readonly List<AnimEvent> Listens = new List<AnimEvent>();
         internal static readonly Dictionary<string, float> Loops = new Dictionary<string, float>();
         static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
@@ -278,6 +280,9 @@ namespace UnityEngine
                             continue;
                         case "event":
                             Events.Add(new AnimEvent { Object = words[1], State = words[2], Time = F(words[3]), Method = words[4], Arg = words.Length > 5 ? words[5] : null });
+                            continue;
+                        case "listen":
+                            Listens.Add(new AnimEvent { Object = words[1], State = words[2], Method = words[3], Arg = words.Length > 4 ? words[4] : null });
                             continue;
                         case "loop":
                             Loops[words[1] + " " + words[2]] = F(words[3]);
@@ -314,6 +319,37 @@ namespace UnityEngine
                     s_Entries.Add(e);
                 }
                 return s_Entries;
+            }
+        }
+
+        /// <summary>Runs the "listen" lines of a widget's event, before its runtime listeners as Unity does; a
+        /// method taking the event's value gets it unless the line gives an argument.</summary>
+        internal static void Listen(Component widget, string evt, object value)
+        {
+            string key = widget.gameObject.m_ManifestKey ?? widget.gameObject.name;
+            foreach (AnimEvent l in Listens.Where(l => l.Object == key && l.State == evt).ToArray()) Call(widget.transform, l.Method, l.Arg, value);
+        }
+
+        /// <summary>Calls the method on the behaviours of the object or, failing that, of its nearest parent that has it.</summary>
+        internal static void Call(Transform from, string method, string arg, object value)
+        {
+            for (Transform t = from; t != null; t = t.parent)
+            {
+                var receivers = t.gameObject.m_Components.OfType<MonoBehaviour>().Where(mb => EngineLoop.FindMethod(mb.GetType(), method) != null).ToList();
+                if (receivers.Count == 0) continue;
+                foreach (MonoBehaviour mb in receivers)
+                {
+                    var m = EngineLoop.FindMethod(mb.GetType(), method);
+                    object a = null;
+                    if (m.GetParameters().Length == 1)
+                    {
+                        Type pt = m.GetParameters()[0].ParameterType;
+                        a = arg == null ? (pt.IsInstanceOfType(value) ? value : pt.IsValueType ? Activator.CreateInstance(pt) : null)
+                            : pt == typeof(string) ? arg : Convert.ChangeType(arg, pt, CultureInfo.InvariantCulture);
+                    }
+                    EngineLoop.CallMessage(mb, method, a);
+                }
+                return;
             }
         }
 

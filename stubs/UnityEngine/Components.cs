@@ -367,27 +367,7 @@ namespace UnityEngine
             }
         }
 
-        void Fire(Manifest.AnimEvent ev)
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                var receivers = t.gameObject.m_Components.OfType<MonoBehaviour>().Where(mb => EngineLoop.FindMethod(mb.GetType(), ev.Method) != null).ToList();
-                if (receivers.Count == 0) continue;
-                foreach (MonoBehaviour mb in receivers)
-                {
-                    var m = EngineLoop.FindMethod(mb.GetType(), ev.Method);
-                    object arg = null;
-                    if (m.GetParameters().Length == 1)
-                    {
-                        Type pt = m.GetParameters()[0].ParameterType;
-                        arg = ev.Arg == null ? (pt.IsValueType ? Activator.CreateInstance(pt) : null)
-                            : pt == typeof(string) ? ev.Arg : Convert.ChangeType(ev.Arg, pt, System.Globalization.CultureInfo.InvariantCulture);
-                    }
-                    EngineLoop.CallMessage(mb, ev.Method, arg);
-                }
-                return;
-            }
-        }
+        void Fire(Manifest.AnimEvent ev) => Manifest.Call(transform, ev.Method, ev.Arg, null);
     }
 
     public class Canvas : Behaviour

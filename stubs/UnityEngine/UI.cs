@@ -93,6 +93,7 @@ namespace UnityEngine.UI
                 if (m_IsOn == value) return;
                 m_IsOn = value;
                 if (value && group != null) group.NotifyOn(this);
+                Manifest.Listen(this, "onValueChanged", value);
                 onValueChanged.Invoke(value);
             }
         }
