@@ -408,7 +408,7 @@ public class HomeWindow : UIWindowBase
     public void removeItemBox(string itemUid)
     {
         // Every box with the same id is animated out and removed from the list.
-        for (int i = 0; i < ItemBoxList.Count; i++)
+        for (int i = ItemBoxList.Count - 1; i >= 0; i--)
         {
             if (ItemBoxList[i].m_itemUid == itemUid)
             {

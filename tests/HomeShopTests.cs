@@ -105,8 +105,10 @@ namespace GameTests
             p.Do("click BuyTipsWindow/buyBtn");
             var bought = Stopwatch.StartNew();
             p.WaitFor("BoxItem(Clone)/TimeText: text 1" + Tr("BoxItem_2"));
-            p.Do("click MainToggle");
-            p.Do("wait 1");
+            // A box held shows again after logging in.
+            p.Do("click LogOutBtn");
+            p.Do("click LogOutLoginBtn");
+            Login(p, "jo@example.com", "abc12345");
             p.WaitFor("BoxItem(Clone)/TimeText: text " + Tr("BoxItem_0"));
             // The server opens a box by its own (real) clock.
             Thread.Sleep(System.Math.Max(0, 400 - (int)bought.ElapsedMilliseconds));
