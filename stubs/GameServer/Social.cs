@@ -84,7 +84,8 @@ namespace GameServer
         }
 
         /// <summary>Matching requests: 7 challenges a friend (both get AgreedAsk naming the asker), 9 accepts
-        /// (the match begins) and 10 withdraws or refuses (both get CancelMatchSucceed). The match itself is the match part's.</summary>
+        /// (the match begins) and 10 withdraws or refuses (both get CancelMatchSucceed); 1 and 4 queue
+        /// for a match and leave the queue. The match itself is Match.cs's.</summary>
         static void On10051(Player p, Req r)
         {
             switch (r.I("state"))

@@ -53,9 +53,12 @@ namespace UnityEngine
         static bool IsAsset(Type t) => t == typeof(Sprite) || t == typeof(Texture) || t == typeof(Material) || t == typeof(AudioClip);
 
         /// <summary>Fills each null or empty serialized GameObject/Component field with a placeholder child named after it.</summary>
-        internal static void FillFields(Component c)
+        internal static void FillFields(Component c) => FillFields(c, c.gameObject);
+
+        /// <summary>A serializable class field is always there, as Unity deserializes it; its fields fill
+        /// under a child named after it.</summary>
+        static void FillFields(object c, GameObject go)
         {
-            GameObject go = c.gameObject;
             if (go.m_FillDepth >= MaxFillDepth) return;
             foreach (FieldInfo f in UserFields(c.GetType()))
             {
@@ -83,6 +86,12 @@ namespace UnityEngine
                     int n = Manifest.CollectionSize(c.GetType(), f.Name);
                     for (int i = 0; i < n; i++) list.Add(Make(go, ft.GetGenericArguments()[0], f.Name + i));
                     f.SetValue(c, list);
+                }
+                else if (ft.IsClass && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(ft)
+                    && ft.Assembly != typeof(Object).Assembly && !(ft.Namespace ?? "").StartsWith("System"))
+                {
+                    if (value == null) f.SetValue(c, value = Activator.CreateInstance(ft, true));
+                    FillFields(value, (GameObject)Make(go, typeof(GameObject), f.Name));
                 }
             }
         }
@@ -195,7 +204,10 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object m) ? m : o;
-                case Events.UnityEventBase e: return Activator.CreateInstance(e.GetType());
+                case Events.UnityEventBase e:
+                    var ne = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
+                    foreach (var (owner, type, method, arg) in e.m_Persistent) ne.m_Persistent.Add(((GameObject)CopyValue(owner, map), type, method, arg));
+                    return ne;
                 case Array a:
                     Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
@@ -222,7 +234,9 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r), Slider(min max); tag T   (RectTransform: a UI root)
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r), Slider(min max); tag T; calls Script.Method [Arg]
+    ///   (RectTransform: a UI root; "calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector,
+    ///   with the argument set there if one is given)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds; the state
     ///                                        "enable" is entered when the object becomes active)
@@ -238,6 +252,7 @@ namespace UnityEngine
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
             public string Text;
+            public List<(string call, string arg)> Calls = new List<(string, string)>();
         }
 
         internal sealed class AnimEvent
@@ -310,6 +325,7 @@ namespace UnityEngine
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
+                            case "calls": e.Calls.Add((p[1], p.Length > 2 ? p[2] : null)); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -364,6 +380,12 @@ namespace UnityEngine
                     if (c is Collider col) col.SetShape(args);
                     if (c is UI.Slider slider && args.Length == 2) { slider.minValue = args[0]; slider.maxValue = args[1]; }
                 }
+                foreach (var (call, arg) in e.Calls)
+                {
+                    var ev = go.GetExisting(typeof(UI.Button)) is UI.Button b ? b.onClick : (Events.UnityEventBase)(go.GetExisting(typeof(UI.Toggle)) as UI.Toggle)?.onValueChanged;
+                    int dot = call.LastIndexOf('.');
+                    ev?.m_Persistent.Add((go, call.Substring(0, dot), call.Substring(dot + 1), arg));
+                }
             }
             return root;
         }
@@ -381,7 +403,7 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())
