@@ -132,7 +132,7 @@ namespace GameTests
         [Fact]
         public void The_flag_goes_to_the_side_whose_units_alone_hold_it()
         {
-            using var server = Server.Start(Match("100", "10"));
+            using var server = Server.Start(Match("100", "5", "60"));
             using var p = Player.Start(server);
             InMatch(p, "dee@example.com");
             p.WaitFor(30, "FlagGameManager/Flag: texture qizi_red");
