@@ -97,7 +97,8 @@ namespace GameServer
         static Side HumanSide(Player p)
         {
             var s = new Side { P = p, Id = p.Id.ToString(), Name = p.Name, Head = p.Head, Frame = p.Frame, Level = p.Level, Stage = p.Stage, Trophy = p.Trophy };
-            foreach (string id in p.Formations[p.CurFormation]) s.Soldiers[id] = p.Soldiers.TryGetValue(id, out int lv) ? lv : 1;
+            p.Formations.TryGetValue(p.CurFormation, out List<string> formation);
+            foreach (string id in formation ?? new List<string>()) s.Soldiers[id] = p.Soldiers.TryGetValue(id, out int lv) ? lv : 1;
             foreach (var kv in p.Skills)
             {
                 if (InWar(1, kv.Key)) s.Skills[kv.Key] = kv.Value;
