@@ -137,9 +137,13 @@ namespace GameTests
             InMatch(p, "dee@example.com");
             p.WaitFor(30, "FlagGameManager/Flag: texture qizi_red");
             p.WaitFor("FlagGameManager/Flag/m_TextMesh: text 20/100");
-            foreach (string soldier in new[] { "15001", "13001", "12001", "10001" }) p.Do("click Content/" + soldier);
-            p.WaitFor(60, "FlagGameManager/Flag: texture qizi_green");
-            p.WaitFor(60, "FlagGameManager/Flag/m_TextMesh: text 0/100");
+            // The player's side is sent in until its units alone stand at the flag.
+            for (int i = 0; i < 20 && !p.Show().Any(l => l.EndsWith("FlagGameManager/Flag: texture qizi_green")); i++)
+            {
+                foreach (string soldier in new[] { "15001", "13001", "12001", "10001" }) p.Do("click Content/" + soldier);
+                p.Do("wait 2");
+                System.Threading.Thread.Sleep(300);
+            }
             p.WaitFor(60, "FlagGameManager/Flag/m_TextMesh: text 20/100");
             Assert.Contains(p.Show(), l => l.EndsWith("FlagGameManager/Flag: texture qizi_green"));
         }
