@@ -1,8 +1,9 @@
-// Job 21 of the server stand-in: matching (two players matching at once are paired, a lone one gets
+// Jobs 21-23 of the server stand-in: matching (two players matching at once are paired, a lone one gets
 // an AI opponent after a wait), the match in a room (resources and their level, deploys, the units'
 // hp, buffs and skills from the tables, the flag, the AI side), its end (trophies, dan, rewards,
-// records, tasks) and leaving it. The clients move the units and decide their fights; the server
-// keeps the numbers. A clock thread runs the rooms under Game.Gate every 100 ms. Settings:
+// records, tasks), leaving it and coming back to it after a lost connection. Each client moves its
+// side's units and decides their fights, and the other client follows them; the server keeps the
+// numbers. A clock thread runs the rooms under Game.Gate every 100 ms. Settings:
 //   GAME_SERVER_MATCH_WAIT  seconds a lone player waits before the AI opponent (5)
 //   GAME_SERVER_MATCH_TIME  seconds a match lasts (360); then the side holding the flag wins
 //   GAME_SERVER_MATCH_HOLD  seconds a side keeps the flag at 100 to win (10)
@@ -170,19 +171,25 @@ namespace GameServer
             foreach (Side s in room.Sides)
             {
                 if (s.P == null) continue;
-                Side o = Other(room, s);
-                var soldiers = new List<object>();
-                foreach (var kv in s.Soldiers) { soldiers.Add(kv.Key); soldiers.Add(kv.Value); }
-                var skills = new List<object>();
-                foreach (var kv in s.Skills.Where(kv => Army(1).I(kv.Key, "FixedSkill") != 0)) { skills.Add(kv.Key); skills.Add(kv.Value); }
-                s.P.Send(new Msg(10054)
-                {
-                    ["playerId"] = o.Id, ["playerName"] = o.Name, ["headURL"] = o.Head, ["headFrame"] = o.Frame, ["playerLv"] = o.Level,
-                    ["rankStage"] = o.Stage, ["startTime"] = Ms(now), ["isAI"] = o.P == null ? 1 : 0, ["myPos"] = s.Group + 1, ["resNum"] = s.Res,
-                    ["mySpawnPos"] = Spawns[s.Group], ["otherSpawnPos"] = Spawns[o.Group], ["flagPos"] = FlagPos, ["soldiers"] = soldiers, ["skills"] = skills
-                });
+                s.P.Send(MatchData(room, s));
                 for (int slot = 0; slot < s.Random.Length; slot++) Deal(s, slot);
             }
+        }
+
+        /// <summary>The match data of a side (10054), at the start and again on a rejoin.</summary>
+        static Msg MatchData(Room room, Side s)
+        {
+            Side o = Other(room, s);
+            var soldiers = new List<object>();
+            foreach (var kv in s.Soldiers) { soldiers.Add(kv.Key); soldiers.Add(kv.Value); }
+            var skills = new List<object>();
+            foreach (var kv in s.Skills.Where(kv => Army(1).I(kv.Key, "FixedSkill") != 0)) { skills.Add(kv.Key); skills.Add(kv.Value); }
+            return new Msg(10054)
+            {
+                ["playerId"] = o.Id, ["playerName"] = o.Name, ["headURL"] = o.Head, ["headFrame"] = o.Frame, ["playerLv"] = o.Level,
+                ["rankStage"] = o.Stage, ["startTime"] = Ms(room.Start), ["isAI"] = o.P == null ? 1 : 0, ["myPos"] = s.Group + 1, ["resNum"] = s.Res,
+                ["mySpawnPos"] = Spawns[s.Group], ["otherSpawnPos"] = Spawns[o.Group], ["flagPos"] = FlagPos, ["soldiers"] = soldiers, ["skills"] = skills
+            };
         }
 
         /// <summary>Deals a slot's skill (the slot of its SkillBG) from the side's skills of that slot in
@@ -193,6 +200,11 @@ namespace GameServer
             List<string> pool = s.Skills.Keys.Where(k => t.I(k, "FixedSkill") == 0 && t.I(k, "SkillBG") == slot + 1).OrderBy(k => t.Keys.IndexOf(k)).ToList();
             if (pool.Count == 0) return;
             s.Random[slot] = pool[(pool.IndexOf(s.Random[slot]) + 1) % pool.Count];
+            Dealt(s, slot);
+        }
+
+        static void Dealt(Side s, int slot)
+        {
             s.P?.Send(new Msg(10168) { ["playerId"] = s.Id, ["randomSkills"] = new List<object> { s.Random[slot], s.Skills[s.Random[slot]] } });
         }
 
@@ -267,7 +279,7 @@ namespace GameServer
                 return;
             }
             s.Res -= t.I(lvId, "Consume");
-            var f = new Fighter { Uid = "s" + ++s_Uids, SoldierId = id, LvId = lvId, Side = s, Hp = t.I(lvId, "HP") };
+            var f = new Fighter { Uid = "s" + ++s_Uids, SoldierId = id, LvId = lvId, Level = level, Side = s, Hp = t.I(lvId, "HP"), Pos = Spawns[s.Group] };
             f.MaxHp = f.Hp;
             p.Room.Units[f.Uid] = f;
             Tell(p.Room, new Msg(10056)
@@ -293,6 +305,7 @@ namespace GameServer
             Fighter f = Unit(p, r.S("objUid"));
             if (f == null) return;
             f.Pos = r.S("pos");
+            f.Rot = r.S("rot");
             foreach (Side s in p.Room.Sides.Where(s => s.P != null && s.P != p))
                 s.P.Send(new Msg(10058) { ["soldierUid"] = f.Uid, ["pos"] = f.Pos, ["rot"] = r.S("rot") });
         }
@@ -382,10 +395,55 @@ namespace GameServer
             if (s != null) End(p.Room, Other(p.Room, s));
         }
 
-        /// <summary>After the match: the room a reconnecting client asks about is none ("0").</summary>
-        static void On10077(Player p, Req r)
+        /// <summary>A client back after losing its connection resumes its player on the new one (as a
+        /// login takes over another's), and hears of its match still running (10078; "0": none).</summary>
+        static void On10077(Session s, Req r)
         {
-            p.Send(new Msg(10078) { ["roomId"] = p.RoomId });
+            Player p = Find(r.L("playerId"));
+            if (p == null) return;
+            if (s.Player != null && s.Player != p) LogOut(s.Player);
+            if (p.Session != null && p.Session != s)
+            {
+                p.Session.Send(new Msg(10084) { ["code"] = Code.RepeatLogin });
+                LogOut(p);
+            }
+            p.Session = s;
+            s.Player = p;
+            s.Resumed = true;
+            s.Send(new Msg(10078) { ["roomId"] = p.RoomId });
+        }
+
+        /// <summary>Rejoining the running match (10080). A client that logged in afresh loads the match
+        /// scene and gets the match once it is loaded; one that resumed its connection still has the
+        /// scene and asks for it (10053).</summary>
+        static void On10079(Player p, Req r)
+        {
+            bool running = SideOf(p, "") != null;
+            p.Send(new Msg(10080) { ["code"] = running ? 1 : 0 });
+            if (running && !p.Session.Resumed) p.Room.Later.Add((DateTime.UtcNow.AddSeconds(LoadTime), () => On10053(p, null)));
+        }
+
+        /// <summary>The match back: its data, the dealt skills, and (10082) every unit with its hp and
+        /// place, the flag, and the side's resources and their level.</summary>
+        static void On10053(Player p, Req r)
+        {
+            Side s = SideOf(p, "");
+            if (s == null) return;
+            Room room = p.Room;
+            p.Send(MatchData(room, s));
+            for (int slot = 0; slot < s.Random.Length; slot++)
+            {
+                if (s.Random[slot] != null) Dealt(s, slot);
+            }
+            p.Send(new Msg(10082)
+            {
+                ["soldiers"] = room.Units.Values.Select(f => (object)new Dictionary<string, object>
+                {
+                    ["soldierId"] = f.SoldierId, ["playerId"] = f.Side.Id, ["objUid"] = f.Uid, ["hp"] = f.Hp, ["maxHp"] = f.MaxHp, ["level"] = f.Level,
+                    ["pos"] = f.Pos, ["rot"] = f.Rot, ["curweanpon"] = Weapon(f.Side.P, f.SoldierId)
+                }).ToList(),
+                ["playerId"] = room.Holder?.Id ?? "0", ["progress"] = room.Progress, ["resNum"] = s.Res, ["resLevel"] = s.ResLv
+            });
         }
 
         /// <summary>A dealt or fixed skill cast by its side: 10062 to both, its effect by its SkillGroup
@@ -570,11 +628,11 @@ namespace GameServer
     /// <summary>A deployed soldier as the server keeps it.</summary>
     public class Fighter
     {
-        public string Uid, SoldierId, LvId, Pos = "0,0,0";
+        public string Uid, SoldierId, LvId, Pos, Rot = "0,0,0";
         public Side Side;
         public float Hp, MaxHp;
         public bool AtFlag;
-        public int Poison;
+        public int Poison, Level;
         public DateTime PoisonUntil;
     }
 

@@ -21,6 +21,8 @@ namespace GameServer
         public readonly int Id = ++s_Count;
         public Player Player;
         public bool Greeted;
+        /// <summary>The connection resumed a player after a lost one (10077) rather than logging in.</summary>
+        public bool Resumed;
 
         public Session(TcpClient client)
         {

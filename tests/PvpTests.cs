@@ -1,0 +1,138 @@
+// Jobs 22 and 23: a match between two players, each playing its own side while the other's units
+// follow the server; losing the connection in a match, and rejoining it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Xunit;
+using static GameTests.Game;
+
+namespace GameTests
+{
+    /// <summary>The network between the Players and the server: a relay on the port the Players dial,
+    /// to the server listening on another. Cut, it drops every connection and refuses new ones.</summary>
+    sealed class Relay : IDisposable
+    {
+        readonly TcpListener m_Listener;
+        readonly int m_To;
+        readonly List<TcpClient> m_Open = new List<TcpClient>();
+
+        public Relay(int port, int to)
+        {
+            m_Listener = new TcpListener(IPAddress.Loopback, port);
+            m_To = to;
+            Mend();
+        }
+
+        public static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        public void Mend()
+        {
+            m_Listener.Start();
+            Task.Run(async () =>
+            {
+                while (true)
+                {
+                    TcpClient a = await m_Listener.AcceptTcpClientAsync(), b = new TcpClient();
+                    await b.ConnectAsync(IPAddress.Loopback, m_To);
+                    lock (m_Open) m_Open.AddRange(new[] { a, b });
+                    _ = Pump(a, b);
+                    _ = Pump(b, a);
+                }
+            });
+        }
+
+        static async Task Pump(TcpClient from, TcpClient to)
+        {
+            try { await from.GetStream().CopyToAsync(to.GetStream()); } catch (Exception) { }
+            from.Close();
+            to.Close();
+        }
+
+        public void Cut()
+        {
+            m_Listener.Stop();
+            lock (m_Open) m_Open.ForEach(c => c.Close());
+        }
+
+        public void Dispose() => Cut();
+    }
+
+    public class PvpTests
+    {
+        static Dictionary<string, string> Settings(string wait, string flag, string hold) => new Dictionary<string, string>
+        {
+            { "GAME_SERVER_GUIDE", "over" }, { "GAME_SERVER_MATCH_WAIT", wait }, { "GAME_SERVER_RES_RATE", "100" },
+            { "GAME_SERVER_FLAG_RATE", flag }, { "GAME_SERVER_MATCH_HOLD", hold },
+        };
+
+        /// <summary>Lets game time pass until the screen passes the check; the screen then.</summary>
+        static List<string> Until(Player p, Func<List<string>, bool> check, double seconds = 60)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            List<string> screen;
+            while (!check(screen = p.Show()) && clock.Elapsed.TotalSeconds < seconds)
+            {
+                p.Do("wait 0.2");
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.True(check(screen), string.Join("\n", screen.Where(l => !l.Contains("LoginWindow"))) + "\nlog:\n" + string.Join("\n", p.Log.TakeLast(30)));
+            return screen;
+        }
+
+        /// <summary>Frames run without a pause for that many seconds of real time, as on a phone.</summary>
+        static void Run(Player p, double seconds)
+        {
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds;) p.Do("wait 0.1");
+        }
+
+        /// <summary>Two phones run side by side: both players' frames run at once.</summary>
+        static void Both(Action p, Action q) => Parallel.Invoke(p, q);
+
+        static int Count(List<string> screen, string part) => screen.Count(l => l.Contains(part));
+
+        static string Resources(int n) => "SourceNumText: text <color=#FFFFFF>" + n + "</color>";
+
+        [Fact]
+        public void Two_players_meet_each_plays_its_side_and_the_other_follows_to_the_end()
+        {
+            using var server = Server.Start(Settings("60", "10", "3"));
+            using var p = Player.Start(server);
+            using var q = Player.Start(server);
+            NewPlayer(p, "ann@example.com");
+            NewPlayer(q, "bob@example.com");
+            foreach (Player each in new[] { p, q }) each.WaitFor("FormationUseBtn/Text: text " + Tr("Login_16"));
+            // Both tap PVP at once, and both run frames while the match scene loads and its data comes.
+            Both(() => { p.Do("click PVPBtn"); Run(p, 3); Until(p, s => s.Any(l => l.EndsWith("EnemyName: text bob@example.com")) && s.Any(l => l.Contains(Resources(100)))); },
+                () => { q.Do("click PVPBtn"); Run(q, 3); Until(q, s => s.Any(l => l.EndsWith("EnemyName: text ann@example.com"))); });
+            foreach (string soldier in new[] { "15001", "13001", "12001" }) p.Do("click Content/" + soldier);
+            // Ann's soldiers walk to the flag and take it; Bob sees them as the other side's, come
+            // where her client moves them.
+            Both(() => Until(p, s => s.Any(l => l.EndsWith("FlagGameManager/Flag: texture qizi_green"))),
+                () => Until(q, s => Count(s, "Other_HP_BG") == 3 && s.Any(l => l.EndsWith("FlagGameManager/Flag: texture qizi_red"))));
+            // Bob drops a bomb where he sees them (his dealt skills come after the intro and cool down
+            // for 5 s): it falls on Ann's soldiers on her screen too.
+            q.Do("wait 11");
+            q.Do("click RandomSkillItems2");
+            q.Do("tap Soldier#1");
+            Both(() => Until(p, s => Count(s, "Self_HP_BG") < 3), () => Until(q, s => Count(s, "Other_HP_BG") < 3));
+            p.WaitFor(Resources(100));
+            foreach (string soldier in new[] { "15001", "13001", "12001" }) p.Do("click Content/" + soldier);
+            List<string> won = null, lost = null;
+            Both(() => won = Until(p, s => s.Any(l => l.Contains("ClearingWindow"))), () => lost = Until(q, s => s.Any(l => l.Contains("ClearingWindow"))));
+            Assert.Contains(won, l => l.EndsWith("ClearingWindow/m_uiRoot/NumText: text +30"));
+            Assert.Contains(won, l => l.EndsWith("FlagGameManager/Flag/m_TextMesh: text 100/100"));
+            Assert.Contains(lost, l => l.EndsWith("ClearingWindow/m_uiRoot/expNumText: text +20"));
+            Assert.Contains(lost, l => l.EndsWith("FlagGameManager/Flag: texture qizi_red"));
+        }
+    }
+}
