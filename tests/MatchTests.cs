@@ -65,7 +65,7 @@ namespace GameTests
             p.WaitFor(Resources(200));
             foreach (string soldier in new[] { "15001", "13001", "12001", "10001", "14001" }) p.Do("click Content/" + soldier);
             Until(p, screen => Count(screen, "FlagGameManager/Soldier/HPSlider/Background: image Self_HP_BG") == 5);
-            p.WaitFor("FlagGameManager/Flag: texture qizi_green");
+            p.WaitFor("Field/Flag: texture qizi_green");
             p.WaitFor(60, "FlagGameManager/Flag/m_TextMesh: text 100/100");
             p.WaitFor(60, "ClearingWindow", "NumText: text +30");
             var result = p.Show();
@@ -135,17 +135,17 @@ namespace GameTests
             using var server = Server.Start(Match("100", "5", "60"));
             using var p = Player.Start(server);
             InMatch(p, "dee@example.com");
-            p.WaitFor(30, "FlagGameManager/Flag: texture qizi_red");
+            p.WaitFor(30, "Field/Flag: texture qizi_red");
             p.WaitFor("FlagGameManager/Flag/m_TextMesh: text 20/100");
             // The player's side is sent in until its units alone stand at the flag.
-            for (int i = 0; i < 20 && !p.Show().Any(l => l.EndsWith("FlagGameManager/Flag: texture qizi_green")); i++)
+            for (int i = 0; i < 20 && !p.Show().Any(l => l.EndsWith("Field/Flag: texture qizi_green")); i++)
             {
                 foreach (string soldier in new[] { "15001", "13001", "12001", "10001" }) p.Do("click Content/" + soldier);
                 p.Do("wait 2");
                 System.Threading.Thread.Sleep(300);
             }
             p.WaitFor(60, "FlagGameManager/Flag/m_TextMesh: text 20/100");
-            Assert.Contains(p.Show(), l => l.EndsWith("FlagGameManager/Flag: texture qizi_green"));
+            Assert.Contains(p.Show(), l => l.EndsWith("Field/Flag: texture qizi_green"));
         }
 
         [Fact]

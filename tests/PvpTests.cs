@@ -2,6 +2,7 @@
 // follow the server; losing the connection in a match, and rejoining it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -12,12 +13,12 @@ using static GameTests.Game;
 namespace GameTests
 {
     /// <summary>The network between the Players and the server: a relay on the port the Players dial,
-    /// to the server listening on another. Cut, it drops every connection and refuses new ones.</summary>
+    /// to the server listening on another. It can drop a connection and refuse new ones for a while.</summary>
     sealed class Relay : IDisposable
     {
         readonly TcpListener m_Listener;
         readonly int m_To;
-        readonly List<TcpClient> m_Open = new List<TcpClient>();
+        readonly List<TcpClient[]> m_Pairs = new List<TcpClient[]>();
 
         public Relay(int port, int to)
         {
@@ -35,6 +36,7 @@ namespace GameTests
             return port;
         }
 
+        /// <summary>New connections are taken again.</summary>
         public void Mend()
         {
             m_Listener.Start();
@@ -44,7 +46,7 @@ namespace GameTests
                 {
                     TcpClient a = await m_Listener.AcceptTcpClientAsync(), b = new TcpClient();
                     await b.ConnectAsync(IPAddress.Loopback, m_To);
-                    lock (m_Open) m_Open.AddRange(new[] { a, b });
+                    lock (m_Pairs) m_Pairs.Add(new[] { a, b });
                     _ = Pump(a, b);
                     _ = Pump(b, a);
                 }
@@ -58,13 +60,18 @@ namespace GameTests
             to.Close();
         }
 
-        public void Cut()
+        /// <summary>Drops the nth connection made through it (from 0) and refuses new ones.</summary>
+        public void Cut(int n)
         {
             m_Listener.Stop();
-            lock (m_Open) m_Open.ForEach(c => c.Close());
+            lock (m_Pairs) Array.ForEach(m_Pairs[n], c => c.Close());
         }
 
-        public void Dispose() => Cut();
+        public void Dispose()
+        {
+            m_Listener.Stop();
+            lock (m_Pairs) m_Pairs.ForEach(pair => Array.ForEach(pair, c => c.Close()));
+        }
     }
 
     public class PvpTests
@@ -102,23 +109,29 @@ namespace GameTests
 
         static string Resources(int n) => "SourceNumText: text <color=#FFFFFF>" + n + "</color>";
 
-        [Fact]
-        public void Two_players_meet_each_plays_its_side_and_the_other_follows_to_the_end()
+        /// <summary>Two new players tap PVP at once and meet in a match.</summary>
+        static void Paired(Player p, Player q)
         {
-            using var server = Server.Start(Settings("60", "10", "3"));
-            using var p = Player.Start(server);
-            using var q = Player.Start(server);
             NewPlayer(p, "ann@example.com");
             NewPlayer(q, "bob@example.com");
             foreach (Player each in new[] { p, q }) each.WaitFor("FormationUseBtn/Text: text " + Tr("Login_16"));
             // Both tap PVP at once, and both run frames while the match scene loads and its data comes.
             Both(() => { p.Do("click PVPBtn"); Run(p, 3); Until(p, s => s.Any(l => l.EndsWith("EnemyName: text bob@example.com")) && s.Any(l => l.Contains(Resources(100)))); },
                 () => { q.Do("click PVPBtn"); Run(q, 3); Until(q, s => s.Any(l => l.EndsWith("EnemyName: text ann@example.com"))); });
+        }
+
+        [Fact]
+        public void Two_players_meet_each_plays_its_side_and_the_other_follows_to_the_end()
+        {
+            using var server = Server.Start(Settings("60", "10", "3"));
+            using var p = Player.Start(server);
+            using var q = Player.Start(server);
+            Paired(p, q);
             foreach (string soldier in new[] { "15001", "13001", "12001" }) p.Do("click Content/" + soldier);
             // Ann's soldiers walk to the flag and take it; Bob sees them as the other side's, come
             // where her client moves them.
-            Both(() => Until(p, s => s.Any(l => l.EndsWith("FlagGameManager/Flag: texture qizi_green"))),
-                () => Until(q, s => Count(s, "Other_HP_BG") == 3 && s.Any(l => l.EndsWith("FlagGameManager/Flag: texture qizi_red"))));
+            Both(() => Until(p, s => s.Any(l => l.EndsWith("Field/Flag: texture qizi_green"))),
+                () => Until(q, s => Count(s, "Other_HP_BG") == 3 && s.Any(l => l.EndsWith("Field/Flag: texture qizi_red"))));
             // Bob drops a bomb where he sees them (his dealt skills come after the intro and cool down
             // for 5 s): it falls on Ann's soldiers on her screen too.
             q.Do("wait 11");
@@ -132,7 +145,58 @@ namespace GameTests
             Assert.Contains(won, l => l.EndsWith("ClearingWindow/m_uiRoot/NumText: text +30"));
             Assert.Contains(won, l => l.EndsWith("FlagGameManager/Flag/m_TextMesh: text 100/100"));
             Assert.Contains(lost, l => l.EndsWith("ClearingWindow/m_uiRoot/expNumText: text +20"));
-            Assert.Contains(lost, l => l.EndsWith("FlagGameManager/Flag: texture qizi_red"));
+            Assert.Contains(lost, l => l.EndsWith("Field/Flag: texture qizi_red"));
+        }
+
+        static int Flag(List<string> screen) => int.Parse(screen.Last(l => l.Contains("Flag/m_TextMesh: text ")).Split(' ').Last().Split('/')[0]);
+
+        [Fact]
+        public void A_player_who_loses_the_connection_in_a_match_comes_back_to_it()
+        {
+            int port = Relay.FreePort();
+            var settings = Settings("60", "1", "60");
+            settings["GAME_SERVER_PORT"] = port.ToString();
+            using var server = Server.Start(settings);
+            // The players dial server.Port: there the relay stands for their network, Ann's the
+            // first connection through it.
+            using var net = new Relay(server.Port, port);
+            string prefs = Directory.CreateTempSubdirectory("prefs").FullName;
+            var p = Player.Start(server, prefs);
+            p.WaitFor("UserLoginWindow");
+            using var q = Player.Start(server);
+            int before;
+            using (p)
+            {
+                Paired(p, q);
+                p.Do("click UpGradeBtn");
+                p.WaitFor(Resources(200));
+                foreach (string soldier in new[] { "15001", "13001" }) p.Do("click Content/" + soldier);
+                before = Flag(Until(p, s => s.Any(l => l.EndsWith("Field/Flag: texture qizi_green")) && s.Any(l => l.EndsWith("GradeText: text LV: 2"))));
+                net.Cut(0);
+                p.WaitFor("DisconnectWindow", "AutoText: text " + Tr("Disconnect_0"));
+                // While Ann is away Bob sends a soldier in; her retry loop runs out: the continue
+                // prompt, and a retry once the network is back.
+                q.Do("click Content/10001");
+                p.Do("wait 50");
+                p.WaitFor("DisconnectWindow", "ManuaText: text " + Tr("Disconnect_1"));
+                net.Mend();
+                p.Do("click ConfirmBtn");
+                var back = Until(p, s => Count(s, "Other_HP_BG") == 1 && Count(s, "Self_HP_BG") == 2 && s.Any(l => l.EndsWith("Field/Flag: texture qizi_green")));
+                Assert.DoesNotContain(back, l => l.Contains("DisconnectWindow"));
+                Assert.Contains(back, l => l.EndsWith("GradeText: text LV: 2"));
+                Assert.True(Flag(back) >= before);
+                before = Flag(back);
+            }
+            // The phone is switched off and on: the game logs in by itself and offers the match.
+            using var again = Player.Start(server, prefs);
+            again.WaitFor("DisconnectWindow", "ManuaPVPText: text " + Tr("Disconnect_4"));
+            again.Do("click ConfirmPVPBtn");
+            Run(again, 3);
+            var rejoined = Until(again, s => Count(s, "Self_HP_BG") == 2 && s.Any(l => l.EndsWith("Field/Flag: texture qizi_green")));
+            Assert.True(Flag(rejoined) >= before);
+            Assert.Contains(rejoined, l => l.EndsWith("EnemyHeadName: text bob@example.com"));
+            Assert.Contains(rejoined, l => l.EndsWith("GradeText: text LV: 2"));
+            Assert.Contains(rejoined, l => l.EndsWith("NeedNumText: text 200"));
         }
     }
 }

@@ -110,7 +110,9 @@ namespace UnityEngine
             if (typeof(MonoBehaviour).IsAssignableFrom(type))
                 for (Transform t = owner.transform; t != null; t = t.m_Parent)
                     if (t.gameObject.GetExisting(type) is Component found) return found;
-            Transform child = owner.transform.Find(name);
+            // An object the manifest puts beside the owner under the field's name is the one it refers
+            // to (a scene's part outside the root its script fills), else a child of the owner.
+            Transform child = owner.transform.m_Parent?.m_Children.Find(t => t.name == name && t.gameObject.m_ManifestKey != null) ?? owner.transform.Find(name);
             if (child == null) child = CreateChild(owner.transform, name);
             child.gameObject.m_FillDepth = owner.m_FillDepth + 1;
             if (type == typeof(GameObject)) return child.gameObject;
@@ -362,6 +364,8 @@ namespace UnityEngine
         {
             bool ui = entries.Any(e => e.Path == rootPath && e.Components.Any(c => c.type == nameof(RectTransform)));
             var root = new GameObject(rootPath, ui, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
+            foreach (Entry e in entries.Where(e => e.Path != rootPath))
+                root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject.m_ManifestKey = e.Path.Substring(e.Path.LastIndexOf('/') + 1);
             foreach (Entry e in entries)
             {
                 GameObject go = e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject;
