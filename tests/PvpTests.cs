@@ -2,10 +2,12 @@
 // follow the server; losing the connection in a match, and rejoining it.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 using static GameTests.Game;
@@ -76,21 +78,22 @@ namespace GameTests
 
     public class PvpTests
     {
-        static Dictionary<string, string> Settings(string wait, string flag, string hold) => new Dictionary<string, string>
+        /// <summary>No AI comes; resources come fast; the flag's progress and its hold as given.</summary>
+        static Dictionary<string, string> Settings(string flag, string hold) => new Dictionary<string, string>
         {
-            { "GAME_SERVER_GUIDE", "over" }, { "GAME_SERVER_MATCH_WAIT", wait }, { "GAME_SERVER_RES_RATE", "100" },
+            { "GAME_SERVER_GUIDE", "over" }, { "GAME_SERVER_MATCH_WAIT", "60" }, { "GAME_SERVER_RES_RATE", "100" },
             { "GAME_SERVER_FLAG_RATE", flag }, { "GAME_SERVER_MATCH_HOLD", hold },
         };
 
         /// <summary>Lets game time pass until the screen passes the check; the screen then.</summary>
         static List<string> Until(Player p, Func<List<string>, bool> check, double seconds = 60)
         {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
+            var clock = Stopwatch.StartNew();
             List<string> screen;
             while (!check(screen = p.Show()) && clock.Elapsed.TotalSeconds < seconds)
             {
                 p.Do("wait 0.2");
-                System.Threading.Thread.Sleep(20);
+                Thread.Sleep(20);
             }
             Assert.True(check(screen), string.Join("\n", screen.Where(l => !l.Contains("LoginWindow"))) + "\nlog:\n" + string.Join("\n", p.Log.TakeLast(30)));
             return screen;
@@ -99,7 +102,7 @@ namespace GameTests
         /// <summary>Frames run without a pause for that many seconds of real time, as on a phone.</summary>
         static void Run(Player p, double seconds)
         {
-            for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds;) p.Do("wait 0.1");
+            for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds;) p.Do("wait 0.1");
         }
 
         /// <summary>Two phones run side by side: both players' frames run at once.</summary>
@@ -123,7 +126,7 @@ namespace GameTests
         [Fact]
         public void Two_players_meet_each_plays_its_side_and_the_other_follows_to_the_end()
         {
-            using var server = Server.Start(Settings("60", "10", "3"));
+            using var server = Server.Start(Settings("10", "3"));
             using var p = Player.Start(server);
             using var q = Player.Start(server);
             Paired(p, q);
@@ -148,13 +151,14 @@ namespace GameTests
             Assert.Contains(lost, l => l.EndsWith("Field/Flag: texture qizi_red"));
         }
 
+        /// <summary>The flag's progress shown.</summary>
         static int Flag(List<string> screen) => int.Parse(screen.Last(l => l.Contains("Flag/m_TextMesh: text ")).Split(' ').Last().Split('/')[0]);
 
         [Fact]
         public void A_player_who_loses_the_connection_in_a_match_comes_back_to_it()
         {
             int port = Relay.FreePort();
-            var settings = Settings("60", "1", "60");
+            var settings = Settings("1", "60");
             settings["GAME_SERVER_PORT"] = port.ToString();
             using var server = Server.Start(settings);
             // The players dial server.Port: there the relay stands for their network, Ann's the

@@ -64,7 +64,9 @@ public class SocketService : INetworkInterface
     {
         if (m_connecting || m_connected) return;
         m_connecting = true;
-        Post(NetworkState.Connecting);
+        // Connecting is told at once, on the caller's thread (the retry loop shows its prompt right
+        // after); the outcome comes with the frames.
+        InputManager.Dispatch(new InputNetworkConnectStatusEvent { m_status = NetworkState.Connecting });
         var (host, port) = Address();
         new Thread(() =>
         {
