@@ -110,7 +110,8 @@ namespace UnityEngine
             if (typeof(MonoBehaviour).IsAssignableFrom(type))
                 for (Transform t = owner.transform; t != null; t = t.m_Parent)
                     if (t.gameObject.GetExisting(type) is Component found) return found;
-            Transform child = owner.transform.Find(name);
+            // The manifest may place the object a field names deeper in the prefab.
+            Transform child = owner.transform.SelfAndDescendants().FirstOrDefault(t => t != owner.transform && t.gameObject.m_ManifestKey == name) ?? owner.transform.Find(name);
             if (child == null) child = CreateChild(owner.transform, name);
             child.gameObject.m_FillDepth = owner.m_FillDepth + 1;
             if (type == typeof(GameObject)) return child.gameObject;
@@ -362,9 +363,10 @@ namespace UnityEngine
         {
             bool ui = entries.Any(e => e.Path == rootPath && e.Components.Any(c => c.type == nameof(RectTransform)));
             var root = new GameObject(rootPath, ui, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
-            foreach (Entry e in entries)
+            // Every object first, then the components, whose fields may refer to any of them.
+            var made = entries.Select(e => (e, go: e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject)).ToList();
+            foreach (var (e, go) in made)
             {
-                GameObject go = e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject;
                 go.m_ManifestKey = go.name;
                 if (e.Tag != null) go.tag = e.Tag;
                 if (e.Position.HasValue) go.transform.localPosition = e.Position.Value;
@@ -372,6 +374,9 @@ namespace UnityEngine
                 if (e.Scale.HasValue) go.transform.localScale = e.Scale.Value;
                 if (e.Inactive) go.m_ActiveSelf = false;
                 if (e.Text != null) go.GetComponent<UI.Text>().text = e.Text;
+            }
+            foreach (var (e, go) in made)
+            {
                 foreach (var (typeName, args) in e.Components)
                 {
                     Type type = FindType(typeName);
