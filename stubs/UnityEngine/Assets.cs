@@ -52,7 +52,8 @@ namespace UnityEngine
         static bool IsSceneType(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || IsAsset(t);
         static bool IsAsset(Type t) => t == typeof(Sprite) || t == typeof(Texture) || t == typeof(Material) || t == typeof(AudioClip);
 
-        /// <summary>Fills each null or empty serialized GameObject/Component field with a placeholder child named after it.</summary>
+        /// <summary>Fills each null or empty serialized GameObject/Component field with the manifest's object named after it
+        /// anywhere below, else a placeholder child named after it.</summary>
         internal static void FillFields(Component c) => FillFields(c, c.gameObject);
 
         /// <summary>A serializable class field is always there, as Unity deserializes it; its fields fill
@@ -110,7 +111,6 @@ namespace UnityEngine
             if (typeof(MonoBehaviour).IsAssignableFrom(type))
                 for (Transform t = owner.transform; t != null; t = t.m_Parent)
                     if (t.gameObject.GetExisting(type) is Component found) return found;
-            // The manifest may place the object a field names deeper in the prefab.
             Transform child = owner.transform.SelfAndDescendants().FirstOrDefault(t => t != owner.transform && t.gameObject.m_ManifestKey == name) ?? owner.transform.Find(name);
             if (child == null) child = CreateChild(owner.transform, name);
             child.gameObject.m_FillDepth = owner.m_FillDepth + 1;
