@@ -100,8 +100,7 @@ public class MailDataManager
 		}
 	}
 	/// <summary>
-	/// Same update or insert for an IDictionary. Here time is read only when the mail already
-	/// exists; a newly added mail keeps time 0.
+	/// Same update or insert for an IDictionary; here time is read as well.
 	/// </summary>
 	public void AddItem(System.Collections.IDictionary data)
 	{
@@ -134,7 +133,8 @@ public class MailDataManager
 				emailName = data["emailName"].ToString(),
 				emailContent = data["emailContent"].ToString(),
 				readStatus = (MailStatus)(int.Parse(data["readStatus"].ToString())),
-				status = (MailStatus)(int.Parse(data["status"].ToString()))
+				status = (MailStatus)(int.Parse(data["status"].ToString())),
+				time = long.Parse(data["time"].ToString())
 			};
 			Dictionary<string, int> items = new Dictionary<string, int>();
 			System.Collections.IList list = (System.Collections.IList)data["items"];

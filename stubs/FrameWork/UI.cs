@@ -128,7 +128,8 @@ public static class UIManager
         throw new ArgumentException("no window " + windowName);
     }
 
-    /// <summary>Opens the window of that class: the one open already, a closed one kept, or a new one.</summary>
+    /// <summary>Opens the window of that class: the one open already, a closed one kept (shown again), or a
+    /// new one (shown unless its Awake hid it).</summary>
     static UIWindowBase OpenUIWindow(Type type, UICallBack callback, params object[] objs)
     {
         UIWindowBase window = Find(type, true) ?? Find(type, false);
@@ -138,8 +139,8 @@ public static class UIManager
             go.name = type.Name;
             window = (UIWindowBase)go.GetComponent(type);
         }
+        else window.gameObject.SetActive(true);
         window.Init();
-        window.gameObject.SetActive(true);
         window.transform.SetAsLastSibling();
         window.OnOpen();
         window.StartCoroutine(window.EnterAnim((ui, callBack, args) => callBack?.Invoke(ui, args), callback, objs));

@@ -62,6 +62,7 @@ namespace GameServer
             p.Session = s;
             s.Player = p;
             s.Send(new Msg(10002));
+            if (p.MailCount == 0) WelcomeMail(p);
         }
 
         static void On10183(Player p, Req r)
@@ -110,7 +111,7 @@ namespace GameServer
             p.Send(new Msg(10126) { ["stage"] = p.Guide });
         }
 
-        /// <summary>A new account: the coins and diamonds of GAME_SERVER_PURSE, the first head, frame and emotion group of the tables, the soldiers and
+        /// <summary>A new account: the coins and diamonds of GAME_SERVER_PURSE, the sign-in days of GAME_SERVER_SIGNIN, the first head, frame and emotion group of the tables, the soldiers and
         /// skills open at level 1, and a formation of those soldiers unless the tutorial (guide state
         /// one) is to have the player make it.</summary>
         static Player NewPlayer(string user, string password, bool tourist)
@@ -118,6 +119,7 @@ namespace GameServer
             var p = new Player { Id = 10001 + s_Players.Count, User = user, Password = password, Tourist = tourist, Guide = s_NewGuide };
             p.Coin = s_Purse[0];
             p.Ingot = s_Purse[1];
+            p.SignDay = s_SignedDays;
             p.Name = tourist ? "游客" + p.Id : user;
             p.Head = First(T("HeadTable").Keys);
             p.Phiz = First(T("PhizGroupTable").Keys);
@@ -128,7 +130,6 @@ namespace GameServer
             SetTrophy(p, 0);
             Unlock(p, null);
             if (p.Guide != Guide.One) DefaultFormation(p);
-            WelcomeMail(p);
             s_Players.Add(p);
             s_Accounts[user] = p;
             Program.Log("new account " + user + " as player " + p.Id);

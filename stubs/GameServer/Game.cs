@@ -18,6 +18,8 @@ namespace GameServer
         static int s_NewGuide;
         static string s_Version, s_Notice;
         static int[] s_Purse;
+        /// <summary>The sign-in days a new account has behind it.</summary>
+        static int s_SignedDays;
 
         public static void Load(string dataFolder)
         {
@@ -27,6 +29,7 @@ namespace GameServer
             s_Version = Program.Setting("GAME_SERVER_VERSION", "1.0.0");
             s_Notice = Program.Setting("GAME_SERVER_NOTICE", "");
             s_Purse = Array.ConvertAll(Program.Setting("GAME_SERVER_PURSE", "500,50").Split(','), int.Parse);
+            s_SignedDays = int.Parse(Program.Setting("GAME_SERVER_SIGNIN", "0"));
             Program.Log("data " + dataFolder + ", new accounts at guide state " + s_NewGuide);
         }
 

@@ -58,7 +58,7 @@ namespace GameServer
             return m;
         }
 
-        /// <summary>New players get the mails of the Mail table (Name, Content, Items "id,count|...").</summary>
+        /// <summary>New players get the mails of the Mail table (Name, Content, Items "id,count|...") as they first log in.</summary>
         static void WelcomeMail(Player p)
         {
             Table t = T("Mail");
@@ -228,8 +228,11 @@ namespace GameServer
             int deed = kinds[1];
             if (deed == 0 || !AchieveTypes().Contains(deed)) return;
             p.Achievements[deed] = (p.Achievements.TryGetValue(deed, out int count) ? count : 0) + n;
-            if (!p.AchieveReached.ContainsKey(deed) && ReachedTier(p, deed) != null) p.AchieveReached[deed] = DateTime.UtcNow;
+            bool reached = !p.AchieveReached.ContainsKey(deed) && ReachedTier(p, deed) != null;
+            if (reached) p.AchieveReached[deed] = DateTime.UtcNow;
             p.Send(new Msg(10174) { ["countid"] = deed, ["count"] = p.Achievements[deed] });
+            // The client takes a tier's time from the list only, so a tier reached after one was claimed comes with it.
+            if (reached) On10169(p, null);
         }
 
         /// <summary>A daily task's type and target from its param "type,target" (a lone target: no type).</summary>

@@ -195,7 +195,10 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object m) ? m : o;
-                case Events.UnityEventBase e: return Activator.CreateInstance(e.GetType());
+                case Events.UnityEventBase e:
+                    var ne = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
+                    foreach (var (target, method) in e.m_Persistent) ne.m_Persistent.Add(((Object)CopyValue(target, map), method));
+                    return ne;
                 case Array a:
                     Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
@@ -223,6 +226,7 @@ namespace UnityEngine
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
     ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T
+    ///     ...; call Comp.Method (its Button's onClick calls that method); set Comp.field V (a serialized value)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
@@ -237,6 +241,7 @@ namespace UnityEngine
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
             public string Text;
+            public List<string[]> Calls = new List<string[]>(), Sets = new List<string[]>();
         }
 
         internal sealed class AnimEvent
@@ -309,6 +314,8 @@ namespace UnityEngine
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
+                            case "call": e.Calls.Add(p[1].Split('.')); break;
+                            case "set": e.Sets.Add(new[] { p[1].Split('.')[0], p[1].Split('.')[1], p[2] }); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -360,6 +367,14 @@ namespace UnityEngine
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
                 }
+                foreach (string[] call in e.Calls)
+                    go.GetComponent<UI.Button>().onClick.m_Persistent.Add((go.GetComponent(FindType(call[0])), call[1]));
+                foreach (string[] set in e.Sets)
+                {
+                    Component c = go.GetComponent(FindType(set[0]));
+                    FieldInfo f = c.GetType().GetField(set[1]);
+                    f.SetValue(c, Convert.ChangeType(set[2], f.FieldType, CultureInfo.InvariantCulture));
+                }
             }
             return root;
         }
@@ -377,7 +392,7 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls, Sets = e.Sets })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())

@@ -12,6 +12,8 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
+        /// <summary>The calls a prefab gives the event (the manifest's "call"): a script's method by name.</summary>
+        internal readonly List<(Object target, string method)> m_Persistent = new List<(Object, string)>();
     }
 
     public class UnityEvent : UnityEventBase
@@ -20,7 +22,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
         public void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke() { foreach (UnityAction c in m_Calls.ToArray()) c(); }
+        public void Invoke()
+        {
+            foreach (var (target, method) in m_Persistent.ToArray())
+                if (target) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method))();
+            foreach (UnityAction c in m_Calls.ToArray()) c();
+        }
     }
 
     public class UnityEvent<T0> : UnityEventBase

@@ -1,0 +1,174 @@
+// Jobs 13 to 16: mail, sign-in, daily tasks, achievements.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Xunit;
+using static GameTests.Game;
+
+namespace GameTests
+{
+    public class RewardTests
+    {
+        static readonly Dictionary<string, string> Settings = new Dictionary<string, string> { { "GAME_SERVER_GUIDE", "over" } };
+
+        /// <summary>Whether the object at that path is active (a dot, a window).</summary>
+        static bool Shown(Player p, string path)
+        {
+            try { p.Show(path); return true; }
+            catch (InvalidOperationException) { return false; }
+        }
+
+        /// <summary>Lets game time pass until the condition holds.</summary>
+        static void Until(Player p, Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                p.Do("wait 0.2");
+                Thread.Sleep(20);
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void Mail_lists_the_new_mails_reads_one_and_deletes_what_is_read()
+        {
+            using var server = Server.Start(Settings);
+            using var p = Player.Start(server);
+            NewPlayer(p, "mia@example.com");
+            p.WaitFor("MailBtn/DianBG/MailNum: text 2");
+            p.Do("click MailBtn");
+            p.WaitFor("MailWindow/m_uiRoot/Content/1/Name: text 欢迎来到战场");
+            p.WaitFor("Content/2/Name: text 新手指南");
+            p.Do("click MailWindow/Content/2");
+            p.WaitFor("MailInfoBody/MailContent: text 把士兵拖上战场");
+            p.WaitFor("MailBtn/DianBG/MailNum: text 1");
+            Assert.Contains(p.Show("MailWindow"), l => l.EndsWith("Content/2/Icon: image Mail_ON"));
+            p.Do("click CloseMailInfoBodyBtn");
+            p.Do("click CloseAllBtn");
+            p.Do("wait 0.5");
+            Until(p, () => !p.Show("MailWindow").Any(l => l.Contains("Content/2/")));
+            Assert.Contains(p.Show("MailWindow"), l => l.EndsWith("Content/1/Icon: image Mail_OFF"));
+        }
+
+        [Theory]
+        [InlineData("GetMailBtn")]
+        [InlineData("GetAllBtn")]
+        public void A_mail_attachment_is_claimed_alone_or_with_all(string button)
+        {
+            using var server = Server.Start(Settings);
+            using var p = Player.Start(server);
+            NewPlayer(p, "ned@example.com");
+            p.Do("click MailBtn");
+            p.WaitFor("Content/1/Name: text 欢迎来到战场");
+            p.Do("click MailWindow/Content/1");
+            p.WaitFor("MailInfoBody/ItemContent/101002/Num: text 200");
+            p.Do("click " + button);
+            p.WaitFor("GetBoxItemWindow", "CountLabel: text 200");
+            p.WaitFor("CoinText: text 700");
+            p.WaitFor("DiamondText: text 70");
+            Assert.DoesNotContain(p.Show("MailWindow"), l => l.Contains("Content/1/"));
+            p.WaitFor("MailBtn/DianBG/MailNum: text 1");
+        }
+
+        [Fact]
+        public void Signing_in_pays_the_day_reward_and_clears_the_dot()
+        {
+            using var server = Server.Start(Settings);
+            using var p = Player.Start(server);
+            NewPlayer(p, "oli@example.com");
+            Assert.True(Shown(p, "HomeWindow/DotImg"));
+            p.Do("click CheckBtn");
+            p.WaitFor("SigninItem(Clone)/dayText: text 第1天");
+            p.Do("click SignInWindow/SigninItem(Clone)#1");
+            p.WaitFor("CoinText: text 610");
+            Until(p, () => !Shown(p, "HomeWindow/DotImg"));
+        }
+
+        [Fact]
+        public void Signing_twice_on_one_day_pays_once()
+        {
+            using var server = Server.Start(Settings);
+            using var p = Player.Start(server);
+            NewPlayer(p, "pam@example.com");
+            p.Do("click CheckBtn");
+            p.WaitFor("SigninItem(Clone)/dayText: text 第1天");
+            p.Do("click SignInWindow/SigninItem(Clone)#1");
+            p.WaitFor("CoinText: text 610");
+            p.Do("click SignInWindow/SigninItem(Clone)#1");
+            p.Do("click SignInWindow/SigninItem(Clone)#2");
+            p.Do("wait 2");
+            using var again = Player.Start(server, p.PrefsDir);
+            again.WaitFor("HomeWindow", "UserName: text pam@example.com");
+            again.Do("click CheckBtn");
+            again.WaitFor("SignInDayText: text " + string.Format(Tr("SignIn_2"), 1));
+            again.Do("click SignInWindow/SigninItem(Clone)#2");
+            again.Do("wait 2");
+            Assert.Contains(again.Show(), l => l.EndsWith("CoinText: text 610"));
+            Assert.False(Shown(again, "HomeWindow/DotImg"));
+        }
+
+        [Fact]
+        public void The_cumulative_reward_opens_with_the_thirtieth_day()
+        {
+            using var server = Server.Start(new Dictionary<string, string> { { "GAME_SERVER_GUIDE", "over" }, { "GAME_SERVER_SIGNIN", "29" } });
+            using var p = Player.Start(server);
+            NewPlayer(p, "quin@example.com");
+            p.Do("click CheckBtn");
+            p.WaitFor("SignInWindow/m_uiRoot/Icon: image LIHE02");
+            p.Do("click SignInWindow/SigninItem(Clone)#30");
+            p.WaitFor("SignInWindow/m_uiRoot/Icon: image LIHE022");
+            p.Do("click CumulativeSignIn");
+            p.WaitFor("BoxContent/BoxItem(Clone)/TimeText: text 59");
+            Assert.Contains(p.Show(), l => l.Contains("BoxContent/BoxItem(Clone)/TimeText: text 29"));
+        }
+
+        [Fact]
+        public void Daily_tasks_list_the_day_and_claim_all_that_is_done()
+        {
+            using var server = Server.Start(Settings);
+            using var p = Player.Start(server);
+            NewPlayer(p, "rae@example.com");
+            p.Do("click DailyTaskBtn");
+            p.WaitFor("DailyTasksWindow", "taskDes: text " + Tr("DailyTask_11005"));
+            var rows = p.Show("DailyTasksWindow");
+            Assert.Contains(rows, l => l.EndsWith("DailyTaskItem(Clone)/taskProgress: text (0/3)"));
+            Assert.Contains(rows, l => l.EndsWith("DailyTaskItem(Clone)/text: text " + Tr("DailyTasksItem_0")));
+            p.Do("click AllGetBtn");
+            p.WaitFor("DailyTasksWindow/m_uiRoot/DailyTaskTrophyNumText: text 1/4");
+            p.WaitFor("HomeWindow/m_uiRoot/DailyTaskTrophyNumText: text 1/4");
+            p.WaitFor("DiamondText: text 55");
+            Assert.DoesNotContain(p.Show("DailyTasksWindow"), l => l.Contains(Tr("DailyTask_11005")));
+        }
+
+        [Fact]
+        public void Claiming_an_unfinished_task_pays_nothing()
+        {
+            using var server = Server.Start(Settings);
+            using var p = Player.Start(server);
+            NewPlayer(p, "sam@example.com");
+            p.Do("click DailyTaskBtn");
+            p.WaitFor("DailyTasksWindow", "taskDes: text " + Tr("DailyTask_11005"));
+            p.Do("click DailyTasksWindow/DailyTaskItem(Clone)#2/GetBtn");
+            p.Do("wait 1");
+            Assert.False(Shown(p, "DailyTasksWindow"));
+            Assert.Contains(p.Show(), l => l.EndsWith("HomeWindow/m_uiRoot/DailyTaskTrophyNumText: text 0/4"));
+            Assert.Contains(p.Show(), l => l.EndsWith("DiamondText: text 50"));
+            p.Do("click DailyTaskBtn");
+            p.WaitFor("DailyTasksWindow", "taskDes: text " + Tr("DailyTask_11005"));
+            p.Do("click DailyTasksWindow/DailyTaskItem(Clone)#1/GetBtn");
+            p.WaitFor("DiamondText: text 55");
+        }
+
+        [Fact]
+        public void Achievements_not_reached_show_what_earns_them()
+        {
+            using var server = Server.Start(Settings);
+            using var p = Player.Start(server);
+            NewPlayer(p, "tia@example.com");
+            p.Do("click HomeWindow/achievements0");
+            p.WaitFor("MessageHintWindow", "Title: text " + Tr("Achieve_1") + Tr("MessageHint_0"));
+            Assert.Contains(p.Show("MessageHintWindow"), l => l.EndsWith("ContentText: text " + Tr("AchieveDes_1")));
+        }
+    }
+}
