@@ -39,7 +39,7 @@ namespace UnityEngine
         }
 
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static IEnumerable<FieldInfo> UserFields(Type type)
@@ -182,7 +182,7 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(src.GetType()))
             {
                 bool engine = f.DeclaringType.Assembly == typeof(Object).Assembly;
-                if (f.IsStatic || f.IsNotSerialized || f.IsInitOnly) continue;
+                if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                 if (!all && !engine && !Placeholders.IsSerialized(f)) continue;
                 if (engine && (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(MonoBehaviour))) continue;
                 f.SetValue(dst, CopyValue(f.GetValue(src), map));
@@ -197,7 +197,7 @@ namespace UnityEngine
                 case Object o: return map.TryGetValue(o, out Object m) ? m : o;
                 case Events.UnityEventBase e:
                     var ne = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
-                    foreach (var (target, method) in e.m_Persistent) ne.m_Persistent.Add(((Object)CopyValue(target, map), method));
+                    foreach (var (owner, type, method) in e.m_Persistent) ne.m_Persistent.Add(((GameObject)CopyValue(owner, map), type, method));
                     return ne;
                 case Array a:
                     Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
@@ -209,7 +209,7 @@ namespace UnityEngine
                     return nl;
                 default:
                     Type t = v.GetType();
-                    if (t.IsClass && t != typeof(string) && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t))
+                    if (t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t))
                     {
                         object n = Activator.CreateInstance(t, true);
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -225,8 +225,9 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T
-    ///     ...; call Comp.Method (its Button's onClick calls that method); set Comp.field V (a serialized value)
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; calls Script.Method
+    ///   ("calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector)
+    ///     ...; set Script.field V            (a serialized value of that script on the object)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
@@ -241,7 +242,7 @@ namespace UnityEngine
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
             public string Text;
-            public List<string[]> Calls = new List<string[]>(), Sets = new List<string[]>();
+            public List<string> Calls = new List<string>(), Sets = new List<string>();
         }
 
         internal sealed class AnimEvent
@@ -314,8 +315,8 @@ namespace UnityEngine
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
-                            case "call": e.Calls.Add(p[1].Split('.')); break;
-                            case "set": e.Sets.Add(new[] { p[1].Split('.')[0], p[1].Split('.')[1], p[2] }); break;
+                            case "calls": e.Calls.Add(p[1]); break;
+                            case "set": e.Sets.Add(p[1] + "." + p[2]); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -367,13 +368,18 @@ namespace UnityEngine
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
                 }
-                foreach (string[] call in e.Calls)
-                    go.GetComponent<UI.Button>().onClick.m_Persistent.Add((go.GetComponent(FindType(call[0])), call[1]));
-                foreach (string[] set in e.Sets)
+                foreach (string call in e.Calls)
                 {
-                    Component c = go.GetComponent(FindType(set[0]));
-                    FieldInfo f = c.GetType().GetField(set[1]);
-                    f.SetValue(c, Convert.ChangeType(set[2], f.FieldType, CultureInfo.InvariantCulture));
+                    var ev = go.GetExisting(typeof(UI.Button)) is UI.Button b ? b.onClick : (Events.UnityEventBase)(go.GetExisting(typeof(UI.Toggle)) as UI.Toggle)?.onValueChanged;
+                    int dot = call.LastIndexOf('.');
+                    ev?.m_Persistent.Add((go, call.Substring(0, dot), call.Substring(dot + 1)));
+                }
+                foreach (string set in e.Sets)
+                {
+                    string[] w = set.Split('.', 3);
+                    Component c = go.GetComponent(FindType(w[0]));
+                    FieldInfo f = c.GetType().GetField(w[1]);
+                    f.SetValue(c, Convert.ChangeType(w[2], f.FieldType, CultureInfo.InvariantCulture));
                 }
             }
             return root;
