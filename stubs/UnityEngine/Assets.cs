@@ -53,9 +53,12 @@ namespace UnityEngine
         static bool IsAsset(Type t) => t == typeof(Sprite) || t == typeof(Texture) || t == typeof(Material) || t == typeof(AudioClip);
 
         /// <summary>Fills each null or empty serialized GameObject/Component field with a placeholder child named after it.</summary>
-        internal static void FillFields(Component c)
+        internal static void FillFields(Component c) => FillFields(c, c.gameObject);
+
+        /// <summary>A serializable class field is always there, as Unity deserializes it; its fields fill
+        /// under a child named after it.</summary>
+        static void FillFields(object c, GameObject go)
         {
-            GameObject go = c.gameObject;
             if (go.m_FillDepth >= MaxFillDepth) return;
             foreach (FieldInfo f in UserFields(c.GetType()))
             {
@@ -83,6 +86,12 @@ namespace UnityEngine
                     int n = Manifest.CollectionSize(c.GetType(), f.Name);
                     for (int i = 0; i < n; i++) list.Add(Make(go, ft.GetGenericArguments()[0], f.Name + i));
                     f.SetValue(c, list);
+                }
+                else if (ft.IsClass && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(ft)
+                    && ft.Assembly != typeof(Object).Assembly && !(ft.Namespace ?? "").StartsWith("System"))
+                {
+                    if (value == null) f.SetValue(c, value = Activator.CreateInstance(ft, true));
+                    FillFields(value, (GameObject)Make(go, typeof(GameObject), f.Name));
                 }
             }
         }
@@ -197,7 +206,7 @@ namespace UnityEngine
                 case Object o: return map.TryGetValue(o, out Object m) ? m : o;
                 case Events.UnityEventBase e:
                     var ne = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
-                    foreach (var (owner, type, method) in e.m_Persistent) ne.m_Persistent.Add(((GameObject)CopyValue(owner, map), type, method));
+                    foreach (var (owner, type, method, arg) in e.m_Persistent) ne.m_Persistent.Add(((GameObject)CopyValue(owner, map), type, method, arg));
                     return ne;
                 case Array a:
                     Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
@@ -225,8 +234,9 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; calls Script.Method
-    ///   ("calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector)
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; calls Script.Method [Arg]
+    ///   ("calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector,
+    ///   with the argument set there if one is given)
     ///     ...; set Script.field V            (a serialized value of that script on the object)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
@@ -242,7 +252,8 @@ namespace UnityEngine
             public Vector3? Position, Rotation, Scale;
             public bool Inactive;
             public string Text;
-            public List<string> Calls = new List<string>(), Sets = new List<string>();
+            public List<(string call, string arg)> Calls = new List<(string, string)>();
+            public List<string> Sets = new List<string>();
         }
 
         internal sealed class AnimEvent
@@ -315,7 +326,7 @@ namespace UnityEngine
                             case "scale": e.Scale = V(p); break;
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
-                            case "calls": e.Calls.Add(p[1]); break;
+                            case "calls": e.Calls.Add((p[1], p.Length > 2 ? p[2] : null)); break;
                             case "set": e.Sets.Add(p[1] + "." + p[2]); break;
                         }
                     }
@@ -368,11 +379,11 @@ namespace UnityEngine
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
                 }
-                foreach (string call in e.Calls)
+                foreach (var (call, arg) in e.Calls)
                 {
                     var ev = go.GetExisting(typeof(UI.Button)) is UI.Button b ? b.onClick : (Events.UnityEventBase)(go.GetExisting(typeof(UI.Toggle)) as UI.Toggle)?.onValueChanged;
                     int dot = call.LastIndexOf('.');
-                    ev?.m_Persistent.Add((go, call.Substring(0, dot), call.Substring(dot + 1)));
+                    ev?.m_Persistent.Add((go, call.Substring(0, dot), call.Substring(dot + 1), arg));
                 }
                 foreach (string set in e.Sets)
                 {

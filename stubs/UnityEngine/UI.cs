@@ -13,19 +13,21 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         /// <summary>Calls the prefab sets (the manifest's "calls"): a public method of the named script on
-        /// the owner or its parents, given the event's argument when it takes one; run before the others.</summary>
-        internal List<(GameObject owner, string type, string method)> m_Persistent = new List<(GameObject, string, string)>();
+        /// the owner or its parents, given the call's own argument or else the event's when it takes one;
+        /// run before the others.</summary>
+        internal List<(GameObject owner, string type, string method, string arg)> m_Persistent = new List<(GameObject, string, string, string)>();
 
         protected void InvokePersistent(object[] args)
         {
-            foreach (var (owner, type, method) in m_Persistent.ToArray())
+            foreach (var (owner, type, method, arg) in m_Persistent.ToArray())
             {
                 Type t = Manifest.FindType(type);
                 Component target = null;
                 for (Transform p = owner.transform; p != null && target == null; p = p.parent) target = p.gameObject.GetExisting(t);
                 if (target == null) { Debug.LogError("no " + type + " above " + owner.name + " for " + method); continue; }
                 System.Reflection.MethodInfo m = t.GetMethod(method);
-                try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
+                object[] given = arg == null ? args : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+                try { m.Invoke(target, m.GetParameters().Length == 0 ? null : given); }
                 catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
         }
