@@ -166,7 +166,8 @@ namespace GameTests
             using var server = Server.Start(Settings);
             using var p = Player.Start(server);
             NewPlayer(p, "tia@example.com");
-            p.Do("click HomeWindow/achievements0");
+            // The achievements come after the home screen (10170): tapped before, an achievement does nothing.
+            Until(p, () => { p.Do("click HomeWindow/achievements0"); return Shown(p, "MessageHintWindow"); });
             p.WaitFor("MessageHintWindow", "Title: text " + Tr("Achieve_1") + Tr("MessageHint_0"));
             Assert.Contains(p.Show("MessageHintWindow"), l => l.EndsWith("ContentText: text " + Tr("AchieveDes_1")));
         }

@@ -66,6 +66,7 @@ namespace GameTests
             using var server = Server.Start(Settings);
             using var p = Player.Start(server);
             NewPlayer(p, "dan@example.com");
+            p.WaitFor("HomeWindow", "danText: text " + Tr("RankStage_1"));
             p.Do("click danParticularsBtn");
             p.WaitFor("RadderWindow", "DanText: text " + Tr("RankStage_1"));
             Assert.Contains(p.Show("AwardBG"), l => l.EndsWith("text x100"));
@@ -89,6 +90,7 @@ namespace GameTests
             using var server = Server.Start(Settings);
             using var p = Player.Start(server);
             NewPlayer(p, "eli@example.com");
+            p.WaitFor("HomeWindow", "danText: text " + Tr("RankStage_1"));
             p.Do("click SeasonParticularsBtn");
             p.WaitFor("SeasonRewardsWindow", "SeasonNumText: text (0/10)");
             p.Do("click GetBtn");
