@@ -20,6 +20,7 @@ namespace GameServer
         static int[] s_Purse;
         /// <summary>The ms every box takes to open (GAME_SERVER_BOX_OPEN); -1: its OpenTime in the item table.</summary>
         static int s_BoxOpen;
+        static int s_Level;
         /// <summary>The sign-in days a new account has behind it.</summary>
         static int s_SignedDays;
 
@@ -32,6 +33,7 @@ namespace GameServer
             s_Notice = Program.Setting("GAME_SERVER_NOTICE", "");
             s_Purse = Array.ConvertAll(Program.Setting("GAME_SERVER_PURSE", "500,50").Split(','), int.Parse);
             s_BoxOpen = int.Parse(Program.Setting("GAME_SERVER_BOX_OPEN", "-1"));
+            s_Level = int.Parse(Program.Setting("GAME_SERVER_LEVEL", "1"));
             s_SignedDays = int.Parse(Program.Setting("GAME_SERVER_SIGNIN", "0"));
             Program.Log("data " + dataFolder + ", new accounts at guide state " + s_NewGuide);
         }
@@ -68,7 +70,7 @@ namespace GameServer
                     Program.Log("connection " + s.Id + ": not logged in for " + line);
                     return;
                 }
-                if (r.Action != 10087) Program.Log("connection " + s.Id + " <- " + line);
+                if (r.Action != 10087 && r.Action != 10057) Program.Log("connection " + s.Id + " <- " + line);
                 if (forPlayer) NewDay(s.Player);
                 try
                 {
@@ -91,7 +93,8 @@ namespace GameServer
 
         static void LogOut(Player p)
         {
-            if (p.Room != null) CloseRoom(p.Room, new Msg(10052) { ["state"] = Matching.CancelSucceed, ["roomId"] = "0" });
+            if (p.Room != null && p.Room.Sides == null) CloseRoom(p.Room, new Msg(10052) { ["state"] = Matching.CancelSucceed, ["roomId"] = "0" });
+            s_Waiting.Remove(p);
             if (p.Session != null) p.Session.Player = null;
             p.Session = null;
             p.LastSeen = DateTime.UtcNow;

@@ -84,7 +84,8 @@ namespace GameServer
         }
 
         /// <summary>Matching requests: 7 challenges a friend (both get AgreedAsk naming the asker), 9 accepts
-        /// and 10 withdraws or refuses (both get CancelMatchSucceed).</summary>
+        /// (the match begins) and 10 withdraws or refuses (both get CancelMatchSucceed); 1 and 4 queue
+        /// for a match and leave the queue. The match itself is Match.cs's.</summary>
         static void On10051(Player p, Req r)
         {
             switch (r.I("state"))
@@ -102,23 +103,16 @@ namespace GameServer
                     break;
                 case Matching.Accept:
                     if (p.Room == null || p.Room.Players[0] == p) return;
-                    Pair(p.Room);
+                    BeginMatch(p.Room);
                     break;
                 case Matching.Refuse:
                     if (p.Room == null) return;
                     CloseRoom(p.Room, new Msg(10052) { ["state"] = Matching.CancelSucceed, ["roomId"] = "0" });
                     break;
                 default:
-                    Program.Log("matching state " + r.I("state") + " is not served yet");
+                    MatchRequest(p, r.I("state"));
                     break;
             }
-        }
-
-        /// <summary>The pairing the match part starts from: both players of the room are told the match is
-        /// found (MatchSucceed). What follows (the match's data and play) is the match part's.</summary>
-        static void Pair(Room room)
-        {
-            foreach (Player each in room.Players) each.Send(new Msg(10052) { ["state"] = Matching.MatchSucceed, ["roomId"] = room.Id });
         }
 
         static void CloseRoom(Room room, Msg tell)
@@ -167,8 +161,8 @@ namespace GameServer
         }
     }
 
-    /// <summary>Players brought together for a match (now: a friend's challenge waiting for an answer).</summary>
-    public class Room
+    /// <summary>Players brought together for a match (a friend's challenge waiting for an answer, a match).</summary>
+    public partial class Room
     {
         public string Id;
         public readonly List<Player> Players = new List<Player>();

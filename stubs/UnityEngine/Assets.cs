@@ -234,12 +234,13 @@ namespace UnityEngine
     /// The manifest, Resources/Prefabs.txt: the contents of scenes and prefabs that the code
     /// cannot create itself. One line an object:
     ///   scene Main/Path: Comp, BoxCollider(x y z); tag T; position x y z; rotation x y z; inactive; text T
-    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r); tag T; calls Script.Method [Arg]
-    ///   ("calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector,
+    ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r), Slider(min max); tag T; calls Script.Method [Arg]
+    ///   (RectTransform: a UI root; "calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector,
     ///   with the argument set there if one is given)
     ///     ...; set Script.field V            (a serialized value of that script on the object)
     ///   size Type.field N                    (a serialized collection's size)
-    ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds)
+    ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds; the state
+    ///                                        "enable" is entered when the object becomes active)
     ///   loop ObjectName Param=Value|State T  (that state repeats every T seconds)
     /// </summary>
     public static class Manifest
@@ -358,10 +359,12 @@ namespace UnityEngine
             return s_Types[name] = t;
         }
 
-        /// <summary>Builds an asset tree (no lifecycle) from the entries of one prefab or scene root.</summary>
+        /// <summary>Builds an asset tree (no lifecycle) from the entries of one prefab or scene root; a
+        /// root listing RectTransform is a UI object.</summary>
         static GameObject Build(string rootPath, IEnumerable<Entry> entries)
         {
-            var root = new GameObject(rootPath, false, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
+            bool ui = entries.Any(e => e.Path == rootPath && e.Components.Any(c => c.type == nameof(RectTransform)));
+            var root = new GameObject(rootPath, ui, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
             foreach (Entry e in entries)
             {
                 GameObject go = e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject;
@@ -378,6 +381,7 @@ namespace UnityEngine
                     if (type == null) { Debug.LogError("Manifest: no component type " + typeName); continue; }
                     Component c = go.GetExisting(type) ?? go.AddComponent(type);
                     if (c is Collider col) col.SetShape(args);
+                    if (c is UI.Slider slider && args.Length == 2) { slider.minValue = args[0]; slider.maxValue = args[1]; }
                 }
                 foreach (var (call, arg) in e.Calls)
                 {
