@@ -120,7 +120,7 @@ namespace GameTests
             p.WaitFor("SignInWindow/m_uiRoot/Icon: image LIHE022");
             p.Do("click CumulativeSignIn");
             p.WaitFor("BoxContent/BoxItem(Clone)/TimeText: text 59");
-            Assert.Contains(p.Show(), l => l.Contains("BoxContent/BoxItem(Clone)/TimeText: text 29"));
+            p.WaitFor("BoxContent/BoxItem(Clone)/TimeText: text 29");
         }
 
         [Fact]
@@ -158,6 +158,67 @@ namespace GameTests
             p.WaitFor("DailyTasksWindow", "taskDes: text " + Tr("DailyTask_11005"));
             p.Do("click DailyTasksWindow/DailyTaskItem(Clone)#1/GetBtn");
             p.WaitFor("DiamondText: text 55");
+        }
+
+        /// <summary>The game started again on a saved account, then a match against the AI: rounds of the
+        /// formation's five soldiers sent (95 resources, each soldier's cooldown 3 seconds), then won by
+        /// the flag or surrendered; back home.</summary>
+        static Player PlayMatch(Server server, string prefs, int rounds, bool win)
+        {
+            var p = Player.Start(server, prefs);
+            p.WaitFor("FormationUseBtn/Text: text " + Tr("Login_16"));
+            p.Do("click PVPBtn");
+            p.WaitFor("MainUiWindow", "RemainingTime: text 05:");
+            for (int i = 0; i < rounds; i++)
+            {
+                if (i > 0) p.Do("wait 3.1");
+                p.WaitFor("SourceNumText: text <color=#FFFFFF>100</color>");
+                foreach (string soldier in new[] { "15001", "13001", "12001", "10001", "14001" }) p.Do("click Content/" + soldier);
+            }
+            if (!win)
+            {
+                p.Do("click SurrenderBtn");
+                p.WaitFor("MessageBoxWindow", "ContentText: text " + Tr("MessageBox_11"));
+                p.Do("click SureBtn");
+            }
+            p.WaitFor(60, "ClearingWindow", "NumText: text " + (win ? "+" : "-"));
+            p.Do("click ClearingWindow/CloseBtn");
+            p.WaitFor("HomeWindow", "PVPText");
+            return p;
+        }
+
+        [Fact]
+        public void Matches_count_for_the_tasks_and_the_activity_box_and_reach_an_achievement()
+        {
+            using var server = Server.Start(new Dictionary<string, string>
+            {
+                { "GAME_SERVER_GUIDE", "over" }, { "GAME_SERVER_MATCH_WAIT", "1" }, { "GAME_SERVER_RES_RATE", "1000" },
+                { "GAME_SERVER_FLAG_RATE", "25" }, { "GAME_SERVER_MATCH_HOLD", "3" },
+            });
+            string prefs;
+            using (var first = Player.Start(server))
+            {
+                NewPlayer(first, "uma@example.com");
+                prefs = first.PrefsDir;
+            }
+            // 55 soldiers in three matches, the last won; the game is started again for each.
+            PlayMatch(server, prefs, 5, false).Dispose();
+            PlayMatch(server, prefs, 5, false).Dispose();
+            using var p = PlayMatch(server, prefs, 1, true);
+            p.WaitFor("HomeWindow/achievements1/icon: image Achieve2_1");
+            // A reached tier is claimable once the client's clock of the server passes when it was reached.
+            Thread.Sleep(500);
+            p.Do("click HomeWindow/achievements1");
+            p.WaitFor("GetBoxItemWindow", "CountLabel: text 200");
+            p.Do("click GetBoxItemWindow/CloseBtn");
+            p.Do("click DailyTaskBtn");
+            p.WaitFor("DailyTasksWindow", "taskDes: text " + string.Format(Tr("DailyTask_11003"), 20));
+            Assert.Contains(p.Show("DailyTasksWindow"), l => l.EndsWith("taskProgress: text (0/5)"));
+            p.Do("click AllGetBtn");
+            p.WaitFor("DailyTasksWindow/m_uiRoot/DailyTaskTrophyNumText: text 4/4");
+            p.Do("click DailyTaskBoxBtn");
+            p.WaitFor("DailyTaskBoxBtn: image LIHE022");
+            p.WaitFor("HomeWindow/m_uiRoot/BoxImg: image LIHE022");
         }
 
         [Fact]
