@@ -30,6 +30,16 @@ namespace GameTests
             Assert.True(done());
         }
 
+        /// <summary>Opens the mail; the list the window asks for as it opens (10091) comes back and builds
+        /// the rows again.</summary>
+        static void OpenMail(Player p)
+        {
+            p.Do("click MailBtn");
+            p.WaitFor("MailWindow/m_uiRoot/Content/1/Name: text 欢迎来到战场");
+            Thread.Sleep(500);
+            p.Do("wait 0.2");
+        }
+
         [Fact]
         public void Mail_lists_the_new_mails_reads_one_and_deletes_what_is_read()
         {
@@ -37,8 +47,7 @@ namespace GameTests
             using var p = Player.Start(server);
             NewPlayer(p, "mia@example.com");
             p.WaitFor("MailBtn/DianBG/MailNum: text 2");
-            p.Do("click MailBtn");
-            p.WaitFor("MailWindow/m_uiRoot/Content/1/Name: text 欢迎来到战场");
+            OpenMail(p);
             p.WaitFor("Content/2/Name: text 新手指南");
             p.Do("click MailWindow/Content/2");
             p.WaitFor("MailInfoBody/MailContent: text 把士兵拖上战场");
@@ -59,8 +68,7 @@ namespace GameTests
             using var server = Server.Start(Settings);
             using var p = Player.Start(server);
             NewPlayer(p, "ned@example.com");
-            p.Do("click MailBtn");
-            p.WaitFor("Content/1/Name: text 欢迎来到战场");
+            OpenMail(p);
             p.Do("click MailWindow/Content/1");
             p.WaitFor("MailInfoBody/ItemContent/101002/Num: text 200");
             p.Do("click " + button);
