@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,6 +18,7 @@ public class UIWindowBase : MonoBehaviour
     public GameObject m_uiRoot;
     /// <summary>The window's background mask.</summary>
     public GameObject m_bgMask;
+    readonly Dictionary<string, GameObject> m_objects = new Dictionary<string, GameObject>();
     readonly Dictionary<(string, System.Reflection.MethodInfo), UnityEngine.Events.UnityAction> m_clicks =
         new Dictionary<(string, System.Reflection.MethodInfo), UnityEngine.Events.UnityAction>();
 
@@ -40,14 +42,24 @@ public class UIWindowBase : MonoBehaviour
         yield break;
     }
 
-    /// <summary>The descendant of that name; on the placeholder view a missing one is made under the UI root.</summary>
+    /// <summary>
+    /// The window's own object of that name: the one found first (nearest the window's root) and
+    /// kept, so copies made later from a template never stand in for it; on the placeholder view a
+    /// missing one is made under the UI root.
+    /// </summary>
     public GameObject GetGameObject(string name)
     {
         Init();
-        foreach (Transform t in GetComponentsInChildren<Transform>(true))
-            if (t.name == name) return t.gameObject;
+        if (m_objects.TryGetValue(name, out GameObject known) && known != null) return known;
+        var level = new List<Transform> { transform };
+        while (level.Count > 0)
+        {
+            foreach (Transform t in level)
+                if (t.name == name) return m_objects[name] = t.gameObject;
+            level = level.SelectMany(t => t.Cast<Transform>()).ToList();
+        }
         Transform made = m_uiRoot.transform.Find(name);
-        return made != null ? made.gameObject : null;
+        return made != null ? m_objects[name] = made.gameObject : null;
     }
 
     T Get<T>(string name) where T : Component
