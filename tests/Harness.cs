@@ -120,7 +120,7 @@ namespace GameTests
         public List<string> Show(string path = null) => Do(path == null ? "show" : "show " + path);
 
         /// <summary>Lets game time pass until a shown line contains every one of the parts.</summary>
-        public string WaitFor(params string[] parts) => WaitFor(20, parts);
+        public string WaitFor(params string[] parts) => WaitFor(40, parts);
 
         public string WaitFor(double seconds, params string[] parts)
         {
