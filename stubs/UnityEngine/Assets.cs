@@ -238,6 +238,7 @@ namespace UnityEngine
     ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r), Slider(min max); tag T; calls Script.Method [Arg]
     ///   (RectTransform: a UI root; "calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector,
     ///   with the argument set there if one is given)
+    ///     ...; set Script.field V            (a serialized value of that script on the object)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds; the state
     ///                                        "enable" is entered when the object becomes active)
@@ -254,6 +255,7 @@ namespace UnityEngine
             public bool Inactive;
             public string Text;
             public List<(string call, string arg)> Calls = new List<(string, string)>();
+            public List<string> Sets = new List<string>();
         }
 
         internal sealed class AnimEvent
@@ -327,6 +329,7 @@ namespace UnityEngine
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
                             case "calls": e.Calls.Add((p[1], p.Length > 2 ? p[2] : null)); break;
+                            case "set": e.Sets.Add(p[1] + "." + p[2]); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -391,6 +394,13 @@ namespace UnityEngine
                     int dot = call.LastIndexOf('.');
                     ev?.m_Persistent.Add((go, call.Substring(0, dot), call.Substring(dot + 1), arg));
                 }
+                foreach (string set in e.Sets)
+                {
+                    string[] w = set.Split('.', 3);
+                    Component c = go.GetComponent(FindType(w[0]));
+                    FieldInfo f = c.GetType().GetField(w[1]);
+                    f.SetValue(c, Convert.ChangeType(w[2], f.FieldType, CultureInfo.InvariantCulture));
+                }
             }
             return root;
         }
@@ -408,7 +418,7 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls, Sets = e.Sets })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())
