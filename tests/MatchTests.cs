@@ -69,15 +69,15 @@ namespace GameTests
             p.WaitFor(60, "FlagGameManager/Flag/m_TextMesh: text 100/100");
             p.WaitFor(60, "ClearingWindow", "NumText: text +30");
             var result = p.Show();
-            Assert.Contains(result, l => l.EndsWith("ClearingWindow/m_uiRoot/expNumText: text +50"));
+            Assert.Contains(result, l => l.EndsWith("ClearingWindow/m_uiRoot/expNumText: text +100"));
             Assert.Contains(result, l => l.EndsWith("ClearingItem(Clone)/Num: text 100"));
             Assert.Contains(result, l => l.EndsWith("ClearingItem(Clone)/Icon: image Item103001"));
             p.Do("click ClearingWindow/CloseBtn");
             p.WaitFor("HomeWindow", "winning_Text: text " + string.Format(Tr("Home_4"), 1));
             var home = p.Show();
             Assert.Contains(home, l => l.EndsWith("danNumText: text 30"));
-            Assert.Contains(home, l => l.EndsWith("ExpNumText: text 50/100"));
             Assert.DoesNotContain(home, l => l.Contains("MainUiWindow") || l.Contains("FlagGameManager"));
+            p.WaitFor("HomeWindow", "LevelNumText: text 2");
         }
 
         [Fact]

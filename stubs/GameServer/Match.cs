@@ -20,8 +20,9 @@ namespace GameServer
     {
         /// <summary>Seconds between MatchSucceed and the match data (10054): the client loads the match scene.</summary>
         const double LoadTime = 1;
-        /// <summary>Trophies won or lost, and the coins and exp of a win, a draw and a loss.</summary>
-        const int WinTrophy = 30, LoseTrophy = 20, WinCoin = 100, DrawCoin = 50, LoseCoin = 20, WinExp = 50, DrawExp = 30, LoseExp = 20;
+        /// <summary>Trophies won or lost, and the coins and exp of a win, a draw and a loss (a first win is a
+        /// level: the tutorial goes on when the level-up after it is closed).</summary>
+        const int WinTrophy = 30, LoseTrophy = 20, WinCoin = 100, DrawCoin = 50, LoseCoin = 20, WinExp = 100, DrawExp = 30, LoseExp = 20;
         /// <summary>The home screen's box slots: a win brings a box while fewer are held.</summary>
         const int BoxSlots = 4;
         static readonly string[] Spawns = { "0,0,-12", "0,0,12" };
