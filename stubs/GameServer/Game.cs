@@ -21,6 +21,8 @@ namespace GameServer
         /// <summary>The ms every box takes to open (GAME_SERVER_BOX_OPEN); -1: its OpenTime in the item table.</summary>
         static int s_BoxOpen;
         static int s_Level;
+        /// <summary>The sign-in days a new account has behind it.</summary>
+        static int s_SignedDays;
 
         public static void Load(string dataFolder)
         {
@@ -32,6 +34,7 @@ namespace GameServer
             s_Purse = Array.ConvertAll(Program.Setting("GAME_SERVER_PURSE", "500,50").Split(','), int.Parse);
             s_BoxOpen = int.Parse(Program.Setting("GAME_SERVER_BOX_OPEN", "-1"));
             s_Level = int.Parse(Program.Setting("GAME_SERVER_LEVEL", "1"));
+            s_SignedDays = int.Parse(Program.Setting("GAME_SERVER_SIGNIN", "0"));
             Program.Log("data " + dataFolder + ", new accounts at guide state " + s_NewGuide);
         }
 

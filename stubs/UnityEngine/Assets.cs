@@ -52,7 +52,8 @@ namespace UnityEngine
         static bool IsSceneType(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || IsAsset(t);
         static bool IsAsset(Type t) => t == typeof(Sprite) || t == typeof(Texture) || t == typeof(Material) || t == typeof(AudioClip);
 
-        /// <summary>Fills each null or empty serialized GameObject/Component field with a placeholder child named after it.</summary>
+        /// <summary>Fills each null or empty serialized GameObject/Component field with the manifest's object named after it
+        /// beside its owner or anywhere below, else a placeholder child named after it.</summary>
         internal static void FillFields(Component c) => FillFields(c, c.gameObject);
 
         /// <summary>A serializable class field is always there, as Unity deserializes it; its fields fill
@@ -110,9 +111,10 @@ namespace UnityEngine
             if (typeof(MonoBehaviour).IsAssignableFrom(type))
                 for (Transform t = owner.transform; t != null; t = t.m_Parent)
                     if (t.gameObject.GetExisting(type) is Component found) return found;
-            // An object the manifest puts beside the owner under the field's name is the one it refers
-            // to (a scene's part outside the root its script fills), else a child of the owner.
-            Transform child = owner.transform.m_Parent?.m_Children.Find(t => t.name == name && t.gameObject.m_ManifestKey != null) ?? owner.transform.Find(name);
+            // The manifest's object of the field's name beside the owner (a scene's part outside the
+            // root its script fills) or anywhere below it, else a placeholder child.
+            Transform child = owner.transform.m_Parent?.m_Children.Find(t => t != owner.transform && t.gameObject.m_ManifestKey == name)
+                ?? owner.transform.SelfAndDescendants().FirstOrDefault(t => t != owner.transform && t.gameObject.m_ManifestKey == name) ?? owner.transform.Find(name);
             if (child == null) child = CreateChild(owner.transform, name);
             child.gameObject.m_FillDepth = owner.m_FillDepth + 1;
             if (type == typeof(GameObject)) return child.gameObject;
@@ -239,6 +241,7 @@ namespace UnityEngine
     ///   prefab Name/Path: Comp, CapsuleCollider(r h), SphereCollider(r), Slider(min max); tag T; calls Script.Method [Arg]
     ///   (RectTransform: a UI root; "calls": the object's Button click or Toggle change calls that script's method, as set in Unity's inspector,
     ///   with the argument set there if one is given)
+    ///     ...; set Script.field V            (a serialized value of that script on the object)
     ///   size Type.field N                    (a serialized collection's size)
     ///   event ObjectName Param=Value|State T Method [Arg]   (an animation event at T seconds; the state
     ///                                        "enable" is entered when the object becomes active)
@@ -255,6 +258,7 @@ namespace UnityEngine
             public bool Inactive;
             public string Text;
             public List<(string call, string arg)> Calls = new List<(string, string)>();
+            public List<string> Sets = new List<string>();
         }
 
         internal sealed class AnimEvent
@@ -328,6 +332,7 @@ namespace UnityEngine
                             case "inactive": e.Inactive = true; break;
                             case "text": e.Text = seg.Trim().Substring(5); break;
                             case "calls": e.Calls.Add((p[1], p.Length > 2 ? p[2] : null)); break;
+                            case "set": e.Sets.Add(p[1] + "." + p[2]); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -364,11 +369,10 @@ namespace UnityEngine
         {
             bool ui = entries.Any(e => e.Path == rootPath && e.Components.Any(c => c.type == nameof(RectTransform)));
             var root = new GameObject(rootPath, ui, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
-            foreach (Entry e in entries.Where(e => e.Path != rootPath))
-                root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject.m_ManifestKey = e.Path.Substring(e.Path.LastIndexOf('/') + 1);
-            foreach (Entry e in entries)
+            // Every object first, then the components, whose fields may refer to any of them.
+            var made = entries.Select(e => (e, go: e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject)).ToList();
+            foreach (var (e, go) in made)
             {
-                GameObject go = e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject;
                 go.m_ManifestKey = go.name;
                 if (e.Tag != null) go.tag = e.Tag;
                 if (e.Position.HasValue) go.transform.localPosition = e.Position.Value;
@@ -376,6 +380,9 @@ namespace UnityEngine
                 if (e.Scale.HasValue) go.transform.localScale = e.Scale.Value;
                 if (e.Inactive) go.m_ActiveSelf = false;
                 if (e.Text != null) go.GetComponent<UI.Text>().text = e.Text;
+            }
+            foreach (var (e, go) in made)
+            {
                 foreach (var (typeName, args) in e.Components)
                 {
                     Type type = FindType(typeName);
@@ -389,6 +396,13 @@ namespace UnityEngine
                     var ev = go.GetExisting(typeof(UI.Button)) is UI.Button b ? b.onClick : (Events.UnityEventBase)(go.GetExisting(typeof(UI.Toggle)) as UI.Toggle)?.onValueChanged;
                     int dot = call.LastIndexOf('.');
                     ev?.m_Persistent.Add((go, call.Substring(0, dot), call.Substring(dot + 1), arg));
+                }
+                foreach (string set in e.Sets)
+                {
+                    string[] w = set.Split('.', 3);
+                    Component c = go.GetComponent(FindType(w[0]));
+                    FieldInfo f = c.GetType().GetField(w[1]);
+                    f.SetValue(c, Convert.ChangeType(w[2], f.FieldType, CultureInfo.InvariantCulture));
                 }
             }
             return root;
@@ -407,7 +421,7 @@ namespace UnityEngine
         {
             string prefix = scene + "/";
             var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls })
+                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls, Sets = e.Sets })
                 .ToList();
             var roots = new List<GameObject>();
             foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())
