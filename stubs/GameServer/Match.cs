@@ -204,6 +204,7 @@ namespace GameServer
             Dealt(s, slot);
         }
 
+        /// <summary>Tells the side the skill its slot holds (10168).</summary>
         static void Dealt(Side s, int slot)
         {
             s.P?.Send(new Msg(10168) { ["playerId"] = s.Id, ["randomSkills"] = new List<object> { s.Random[slot], s.Skills[s.Random[slot]] } });
