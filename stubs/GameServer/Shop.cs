@@ -61,9 +61,15 @@ namespace GameServer
         }
 
         /// <summary>Takes coins (costType 2) or diamonds (1); 20008 ShortageCoin/ShortageDiamond when short.
-        /// Other cost types (real money) cost nothing here.</summary>
+        /// Real money (costType 0) would be the app store's to take: there is none here, so such a purchase
+        /// stays unpaid and gives nothing.</summary>
         static bool Pay(Player p, int costType, int price)
         {
+            if (costType != 1 && costType != 2)
+            {
+                Program.Log("player " + p.Id + ": a purchase for real money stays unpaid (no app store)");
+                return false;
+            }
             if (costType == 2 && p.Coin < price || costType == 1 && p.Ingot < price)
             {
                 p.Send(new Msg(20008) { ["code"] = costType == 2 ? Code.ShortageCoin : Code.ShortageDiamond });
