@@ -18,15 +18,6 @@ public class GetItemTipsWindow : UIWindowBase
         Instance = this;
     }
 
-    public void CreateItemObj(Good good)
-    {
-        goodList.Enqueue(good);
-        if (!isCreating)
-        {
-            CreateItemObj1();
-        }
-    }
-
     /// <summary>
     /// 下一个提示
     /// </summary>
