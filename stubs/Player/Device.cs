@@ -122,13 +122,12 @@ namespace Player
             return i == 2 && w[0] == "drag" ? w[2].Split(' ')[0] : w[i];
         }
 
-        static IEnumerable<GameObject> Descendants(GameObject go) =>
-            go.transform.Cast<Transform>().SelectMany(c => new[] { c.gameObject }.Concat(Descendants(c.gameObject)));
+        static IEnumerable<GameObject> Tree(GameObject go) => go.transform.SelfAndDescendants().Select(t => t.gameObject);
 
         /// <summary>The active object a PATH names.</summary>
         public static GameObject Resolve(string path)
         {
-            IEnumerable<GameObject> scope = EngineLoop.Roots.ToArray().SelectMany(r => new[] { r }.Concat(Descendants(r)));
+            IEnumerable<GameObject> scope = EngineLoop.AllObjects();
             List<GameObject> matches = null;
             foreach (string step in path.Split('/'))
             {
@@ -139,12 +138,10 @@ namespace Player
                 matches = scope.Where(g => g.activeInHierarchy && g.name == name).Distinct().ToList();
                 if (pick > 0) matches = matches.Count >= pick ? new List<GameObject> { matches[pick - 1] } : new List<GameObject>();
                 if (matches.Count == 0) throw new DeviceException("no active object at " + path);
-                scope = matches.SelectMany(Descendants);
+                scope = matches.SelectMany(m => Tree(m).Skip(1));
             }
             return matches[0];
         }
-
-        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
         /// <summary>One line per active object that shows something: UI, a text drawn in the world, a
         /// renderer's texture.</summary>
@@ -152,14 +149,14 @@ namespace Player
         {
             IEnumerable<GameObject> objects = path == null
                 ? EngineLoop.AllObjects()
-                : new[] { Resolve(path) }.SelectMany(g => new[] { g }.Concat(Descendants(g)));
+                : Tree(Resolve(path));
             int n = 0;
             foreach (GameObject go in objects.ToList())
             {
                 if (!go.activeInHierarchy) continue;
                 string what = Shows(go);
                 if (what == null) continue;
-                m_Out.WriteLine("screen " + PathOf(go.transform) + ": " + what);
+                m_Out.WriteLine("screen " + go.transform.Path + ": " + what);
                 n++;
             }
             m_Out.WriteLine("screen end " + n);

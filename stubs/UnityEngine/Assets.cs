@@ -363,12 +363,13 @@ namespace UnityEngine
             return s_Types[name] = t;
         }
 
-        /// <summary>Builds an asset tree (no lifecycle) from the entries of one prefab or scene root; a
-        /// root listing RectTransform is a UI object.</summary>
+        /// <summary>Builds an asset tree (no lifecycle) from the entries of one prefab or scene root (its
+        /// path, "Scene/Root" for a scene's), named after the root; a root listing RectTransform is a UI object.</summary>
         static GameObject Build(string rootPath, IEnumerable<Entry> entries)
         {
             bool ui = entries.Any(e => e.Path == rootPath && e.Components.Any(c => c.type == nameof(RectTransform)));
-            var root = new GameObject(rootPath, ui, true) { IsPlaceholder = true, m_ManifestKey = rootPath };
+            string rootName = rootPath.Substring(rootPath.LastIndexOf('/') + 1);
+            var root = new GameObject(rootName, ui, true) { IsPlaceholder = true, m_ManifestKey = rootName };
             // Every object first, then the components, whose fields may refer to any of them.
             var made = entries.Select(e => (e, go: e.Path == rootPath ? root : root.transform.Find(e.Path.Substring(rootPath.Length + 1)).gameObject)).ToList();
             foreach (var (e, go) in made)
@@ -419,13 +420,10 @@ namespace UnityEngine
         /// <summary>Builds the roots of a scene and brings them to life.</summary>
         internal static void BuildScene(string scene)
         {
-            string prefix = scene + "/";
-            var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(prefix))
-                .Select(e => new Entry { Kind = e.Kind, Path = e.Path.Substring(prefix.Length), Components = e.Components, Tag = e.Tag, Position = e.Position, Rotation = e.Rotation, Scale = e.Scale, Inactive = e.Inactive, Text = e.Text, Calls = e.Calls, Sets = e.Sets })
-                .ToList();
+            var mine = Entries.Where(e => e.Kind == "scene" && e.Path.StartsWith(scene + "/")).ToList();
             var roots = new List<GameObject>();
-            foreach (string rootName in mine.Select(e => e.Path.Split('/')[0]).Distinct())
-                roots.Add(Build(rootName, mine.Where(e => e.Path == rootName || e.Path.StartsWith(rootName + "/"))));
+            foreach (string rootPath in mine.Select(e => scene + "/" + e.Path.Split('/')[1]).Distinct())
+                roots.Add(Build(rootPath, mine.Where(e => e.Path == rootPath || e.Path.StartsWith(rootPath + "/"))));
             foreach (GameObject root in roots) EngineLoop.Bring(root, scene);
         }
     }
@@ -456,12 +454,6 @@ namespace UnityEngine
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
-
-    public struct Scene
-    {
-        public string name { get; }
-        internal Scene(string name) { this.name = name; }
-    }
 
     public static class SceneManager
     {
