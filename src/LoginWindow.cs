@@ -350,7 +350,32 @@ public class LoginWindow : UIWindowBase
     private void OnClickSkinBtn(InputUIOnClickEvent inputEvent)
     {
         SoundManager.BtnClickSFX();
-        MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_18"), delegate(object[] args) { }, null);
+        GetImage("SoldierBtn").sprite = ResManager.GetBtnBGAtlas().GetSprite("Login_Skill_Btn_OFF");
+        GetImage("SkillBtn").sprite = ResManager.GetBtnBGAtlas().GetSprite("Login_Skill_Btn_OFF");
+        GetImage("SkinBtn").sprite = ResManager.GetBtnBGAtlas().GetSprite("Login_Skill_Btn_ON");
+        GetRectTransform("SoldierBtn").Find("Text").GetComponent<Text>().color = Utils.GetColorByString("[10C0FAFF]");
+        GetRectTransform("SkillBtn").Find("Text").GetComponent<Text>().color = Utils.GetColorByString("[10C0FAFF]");
+        GetRectTransform("SkinBtn").Find("Text").GetComponent<Text>().color = Utils.GetColorByString("[FFFFFFFF]");
+        InitSkinItem();
+    }
+
+    //初始化皮肤界面: 有皮肤数据的士兵
+    private void InitSkinItem()
+    {
+        HideSkillItem();
+        HideSkinItem();
+        ArrayList arr = SkinManager.GetInstance().SoldierSkinDataArr;
+        for (int i = 0; i < arr.Count; i++)
+        {
+            if ((i + 1) > skinItems.Count)
+            {
+                GameObject skin = GameObjectManager.CreateGameObject(GetGameObject("SkinItem"), GetGameObject("SkillContent"));
+                skin.GetComponent<RectTransform>().localScale = Vector3.one;
+                skinItems.Add(skin.GetComponent<SkinItem>());
+            }
+            skinItems[i].gameObject.SetActive(true);
+            skinItems[i].InitSkinItem(DataGenerateManager<SoldierTableGenerate>.GetData(arr[i].ToString()));
+        }
     }
 
     //隐藏皮肤数组中的对象

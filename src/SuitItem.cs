@@ -73,8 +73,7 @@ public class SuitItem : MonoBehaviour , IPointerClickHandler
     /// <param name="eventData"></param>
     public void OnPointerClick(PointerEventData eventData)
     {
-        // Store the previous selection before overwriting CurSkinId.
-        SkinManager.GetInstance().OldSkinId = SkinManager.GetInstance().CurSkinId;
+        // OldSkinId stays the worn skin InitSuitItem recorded, which an equip sets back to Active.
         SkinManager.GetInstance().CurSkinId = skinItemData.skinId;
         // Without a preview, only the SkinManager ids change; the model and highlights stay as
         // they are.

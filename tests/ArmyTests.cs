@@ -139,15 +139,51 @@ namespace GameTests
             p.WaitFor("MessageBoxWindow", "ContentText: text " + Tr("MessageBox_10"));
         }
 
+        /// <summary>Opens the skin picker on the first soldier of the skin tab.</summary>
+        static void OpenSkins(Player p)
+        {
+            p.Do("click SkillToggle");
+            p.Do("click SkinBtn");
+            p.Do("click SkinItem(Clone)#1");
+            p.WaitFor("SelectSkinWindow", "SoldierName: text " + Tr("Soldier_10001"));
+        }
+
         [Fact]
-        public void The_skin_button_says_skins_are_not_open_yet()
+        public void A_skin_whose_fragments_came_by_mail_is_worn()
         {
             using var server = Server.Start(Settings());
             using var p = Player.Start(server);
             NewPlayer(p, "skin@example.com");
-            p.Do("click SkillToggle");
-            p.Do("click SkinBtn");
-            p.WaitFor("MessageBoxWindow", "ContentText: text " + Tr("MessageBox_18"));
+            RewardTests.OpenMail(p);
+            p.Do("click MailWindow/Content/1");
+            p.Do("click GetMailBtn");
+            p.WaitFor("GetBoxItemWindow", "ItemNameLabel: text 迷彩服装碎片");
+            p.Do("click GetBoxItemWindow/CloseBtn");
+            p.Do("click MailWindow/CloseBtn");
+            OpenSkins(p);
+            Assert.Contains(p.Show("SuitItem(Clone)#2"), l => l.EndsWith("countText: text 已拥有"));
+            p.Do("click SuitItem(Clone)#2");
+            p.Do("click ReplaceBtn");
+            RewardTests.Until(p, () => p.Show("SuitItem(Clone)#2").Any(l => l.EndsWith("countText: text 已穿戴")));
+            Assert.Contains(p.Show("SuitItem(Clone)#1"), l => l.EndsWith("countText: text 已拥有"));
+            Assert.Contains(p.Show("SelectSkinWindow"), l => l.EndsWith("Soldier10001: texture Skin1000103"));
+        }
+
+        [Fact]
+        public void A_skin_not_owned_or_already_worn_is_not_sent()
+        {
+            using var server = Server.Start(Settings());
+            using var p = Player.Start(server);
+            NewPlayer(p, "bare@example.com");
+            OpenSkins(p);
+            p.Do("click SuitItem(Clone)#1");
+            p.Do("click ReplaceBtn");
+            p.WaitFor("NotifyItem", Tr("AddNotify_3"));
+            p.Do("click WeaponBtn");
+            p.WaitFor("SelectSkinWindow", "nameText: text 黄金武器");
+            p.Do("click SuitItem(Clone)#2");
+            p.Do("click ReplaceBtn");
+            p.WaitFor("NotifyItem", Tr("AddNotify_0"));
         }
     }
 }

@@ -20,7 +20,7 @@ namespace GameTests
         }
 
         /// <summary>Lets game time pass until the condition holds.</summary>
-        static void Until(Player p, Func<bool> done)
+        internal static void Until(Player p, Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++)
             {
@@ -32,7 +32,7 @@ namespace GameTests
 
         /// <summary>Opens the mail; the list the window asks for as it opens (10091) comes back and builds
         /// the rows again.</summary>
-        static void OpenMail(Player p)
+        internal static void OpenMail(Player p)
         {
             p.Do("click MailBtn");
             p.WaitFor("MailWindow/m_uiRoot/Content/1/Name: text 欢迎来到战场");

@@ -1,5 +1,6 @@
-// Stand-in for the UCharacterMgr plug-in's character: the object built from a skeleton resource
-// (its body is the child named after the skeleton), with one weapon object under it.
+// Stand-in for the UCharacterMgr plug-in's character: the object built from a skeleton (an
+// animated model whose body is the child named after the skeleton; not the battle prefab of that
+// name), with one weapon object under it.
 using UnityEngine;
 
 public class UCharacterController
@@ -9,8 +10,11 @@ public class UCharacterController
 
     public UCharacterController(string name, string skeleton)
     {
-        Instance = Object.Instantiate(Resources.Load<GameObject>(skeleton));
-        Instance.name = name;
+        Instance = new GameObject(name);
+        Instance.AddComponent<Animator>();
+        var body = new GameObject(skeleton);
+        body.transform.SetParent(Instance.transform);
+        body.AddComponent<SkinnedMeshRenderer>();
     }
 
     /// <summary>Replaces the weapon with the one of that resource.</summary>
