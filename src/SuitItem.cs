@@ -28,12 +28,15 @@ public class SuitItem : MonoBehaviour , IPointerClickHandler
     SelectSkinWindow skinWindow;
 
     /// <summary>
-    /// Rows are pooled, so each call rewrites the name, count text and state for the given skin.
+    /// Rows are pooled, so each call rewrites the name, count text, highlight and state for the
+    /// given skin.
     /// </summary>
     public void InitSuitItem(SkinItemData skinItemData,SelectSkinWindow skinWindow)
     {
         this.skinItemData = skinItemData;
         this.skinWindow = skinWindow;
+        transform.localScale = Vector3.one;
+        BGImg.sprite = ResManager.GetBtnBGAtlas().GetSprite("SuitItme_OFF");
         skinTable = DataGenerateManager<SkinTableGenerate>.GetData(skinItemData.skinId);
         nameText.text = skinTable.m_NameWord;
         switch (skinItemData.skinWearState)
