@@ -62,7 +62,7 @@ public class AddFriendItem : MonoBehaviour
 		nameText.text = data.name;
 		Num.text = data.trophyCount.ToString();
 		TitleName.text = data.titleName;
-		Lv_text.text = "Lv."+data.stageLevel;
+		Lv_text.text = "Lv."+data.level;
 		HeadTableGenerate headSprite = DataGenerateManager<HeadTableGenerate>.GetData(data.headURL);
 		this.headIcon.sprite = ResManager.GetHeadIconAtlas().GetSprite(headSprite.m_Icon);
 		ItemTableGenerate frameSprite = DataGenerateManager<ItemTableGenerate>.GetData(data.headKuangID);

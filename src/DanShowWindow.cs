@@ -11,8 +11,8 @@ public class DanShowWindow : UIWindowBase
     public override void OnOpen()
     {
         AddOnClickListener("SureBtn", OnClickCloseBtn);
-        initBanShowWidow();
         GetText("ContentText").text = GameManager.GetLanguageByString("DanShow_0");
+        initBanShowWidow();
         
     }
     void Close2Window(params object[] args)

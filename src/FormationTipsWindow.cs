@@ -370,7 +370,7 @@ public class FormationTipsWindow : UIWindowBase
         GetImage("SkillImg").sprite = ResManager.GetItemAtlas().GetSprite(skillTable.m_Icon);
         GetText("SkillName").text = GameManager.GetLanguageByString(skillTable.m_NameId);
         GetText("SkillIntroduceText").text = GameManager.GetLanguageByString(skillLvTable.m_DesId);
-        GetText("SkillCDText").text = skillLvTable.m_CD + "s";
+        GetText("SkillCDText").text = skillLvTable.m_CD / 1000 + "s";
         GetText("SkillShangText").text = skillLvTable.m_Damage.ToString();
         // Skills have no range value, so the field is blanked.
         GetText("SkillRangeText").text = "";

@@ -119,7 +119,7 @@ namespace GameTests
             p.WaitFor("HomeWindow", "UserName: text 游客");
             p.WaitFor("MessageBoxWindow", "ContentText: text " + Tr("MessageBox_30"));
             p.Do("click SureBtn");
-            p.WaitFor("BindTouristAccountWindow");
+            p.WaitFor("BindTouristAccountWindow", "Title: text " + Tr("BindTourist_0"));
             p.Do("type BindUser eve@example.com");
             p.Do("type BindPassword abc12345");
             p.Do("type BindPassword1 abc12345");

@@ -135,6 +135,9 @@ namespace GameTests
             p.Do("click ChooseFormationWindow/11001");
             p.Do("click SoldierBattleBtn");
             p.WaitFor("FormationSkillGroups0/Icon: image Skill11001");
+            p.Do("click FormationSkillGroups0/IconBGObj");
+            p.WaitFor("FormationTipsWindow", "SkillCDText: text 10s");
+            p.Do("click FormationTipsWindow/CloseBtn");
             p.Do("click FormationGroups1");
             p.WaitFor("MessageBoxWindow", "ContentText: text " + Tr("MessageBox_10"));
         }

@@ -49,6 +49,7 @@ namespace GameTests
             p.WaitFor("MailBtn/DianBG/MailNum: text 2");
             OpenMail(p);
             p.WaitFor("Content/2/Name: text 新手指南");
+            p.Do("click MailWindow/Content/1");
             p.Do("click MailWindow/Content/2");
             p.WaitFor("MailInfoBody/MailContent: text 把士兵拖上战场");
             p.WaitFor("MailBtn/DianBG/MailNum: text 1");
@@ -57,7 +58,10 @@ namespace GameTests
             p.Do("click CloseAllBtn");
             p.Do("wait 0.5");
             Until(p, () => !p.Show("MailWindow").Any(l => l.Contains("Content/2/")));
-            Assert.Contains(p.Show("MailWindow"), l => l.EndsWith("Content/1/Icon: image Mail_OFF"));
+            Assert.Contains(p.Show("MailWindow"), l => l.EndsWith("Content/1/Icon: image Mail_ON"));
+            p.Do("click MailWindow/CloseBtn");
+            OpenMail(p);
+            Assert.DoesNotContain(p.Show("MailWindow"), l => l.Contains("Content/2/"));
         }
 
         [Theory]
@@ -77,6 +81,12 @@ namespace GameTests
             p.WaitFor("DiamondText: text 70");
             Assert.DoesNotContain(p.Show("MailWindow"), l => l.Contains("Content/1/"));
             p.WaitFor("MailBtn/DianBG/MailNum: text 1");
+            p.Do("click GetBoxItemWindow/CloseBtn");
+            p.Do("click MailWindow/CloseBtn");
+            p.Do("click MailBtn");
+            p.WaitFor("MailWindow/m_uiRoot/Content/2/Name: text 新手指南");
+            p.Do("wait 0.5");
+            Assert.DoesNotContain(p.Show("MailWindow"), l => l.Contains("Content/1/"));
         }
 
         [Fact]
@@ -227,6 +237,9 @@ namespace GameTests
             p.Do("click DailyTaskBoxBtn");
             p.WaitFor("DailyTaskBoxBtn: image LIHE022");
             p.WaitFor("HomeWindow/m_uiRoot/BoxImg: image LIHE022");
+            p.Do("click MyStandingsBtn");
+            p.WaitFor("StandingsItem(Clone)/IsWin_text");
+            Assert.Contains("胜利", p.Show("MyStandingsWindow").First(l => l.Contains("IsWin_text")));
         }
 
         [Fact]

@@ -112,6 +112,7 @@ namespace GameTests
                 NewPlayer(p, "set@example.com");
                 p.Do("click SetBtn");
                 p.WaitFor("SetWindow", "SoundIcon: image IconS1");
+                Assert.DoesNotContain(p.Show("SetWindow"), l => l.Contains("BindTourist"));
                 p.Do("click SoundBtn");
                 p.Do("click MusicBtn");
                 p.Do("click language/imageS1");

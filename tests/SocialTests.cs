@@ -57,7 +57,7 @@ namespace GameTests
         [Fact]
         public void A_request_shows_the_dot_and_accepting_makes_both_friends()
         {
-            using var server = Server.Start(Settings);
+            using var server = Server.Start(new Dictionary<string, string>(Settings) { { "GAME_SERVER_LEVEL", "3" } });
             using var ann = Player.Start(server);
             using var bob = Player.Start(server);
             NewPlayer(ann, Ann);
@@ -66,7 +66,7 @@ namespace GameTests
             ann.Do("click FriendToggle");
             Search(ann, "10002");
             ann.WaitFor("AddFriendWindow", "NameText: text " + Bob);
-            Assert.Contains(ann.Show(), l => l.EndsWith("AddFriendWindow/m_uiRoot/LvText: text Lv.1"));
+            Assert.Contains(ann.Show(), l => l.EndsWith("AddFriendWindow/m_uiRoot/LvText: text Lv.3"));
             ann.Do("click ApplyBtn");
             Until(bob, () => Shown(bob, "FriendToggle/DotImg"));
             bob.Do("click FriendToggle");
@@ -75,6 +75,7 @@ namespace GameTests
             bob.Do("click AddFriendToggle");
             Assert.False(Shown(bob, "AddFriendToggle/DotImg"));
             bob.WaitFor("AddFriendItem(Clone)/nameText: text " + Ann);
+            Assert.Contains(bob.Show(), l => l.EndsWith("AddFriendItem(Clone)/Lv_text: text Lv.3"));
             bob.Do("click AddBtn");
             ann.WaitFor("FriendItem(Clone)/nameText: text " + Bob);
             bob.Do("click MyFriendToggle");

@@ -208,6 +208,13 @@ namespace GameTests
                 Click(p, "MainToggle");
                 Click(p, "PVPBtn");
                 Says(p, "Guide_29", 30);
+                Resources(p, 50);
+                TapOn(p);
+                p.WaitFor("Other_HP_BG");
+                p.Do("wait 1");
+                var field = p.Show("FlagGameManager");
+                Assert.Equal(3, field.Count(l => l.Contains("Other_HP_BG")));
+                Assert.Equal(3, field.Count(l => l.EndsWith("HPSlider/Group: text 1")));
             }
         }
     }

@@ -267,12 +267,14 @@ namespace GameServer
             return room?.Sides != null && !room.Over && room.Units.TryGetValue(uid, out Fighter f) ? f : null;
         }
 
-        /// <summary>Deploys a soldier of the side's formation for its level's Consume (SoldierPropertyTable).</summary>
+        /// <summary>Deploys a soldier of the side's formation for its level's Consume (SoldierPropertyTable); the
+        /// AI's side at the level the request names.</summary>
         static void On10055(Player p, Req r)
         {
             Side s = SideOf(p, r.S("playerId"));
             string id = r.S("soldierId");
             if (s == null || !s.Soldiers.TryGetValue(id, out int level)) return;
+            if (s.P == null && r.I("level") > 0) level = r.I("level");
             string lvId = LevelIds(0, id)[level - 1];
             Table t = T("SoldierPropertyTable");
             if (s.Res < t.I(lvId, "Consume"))
@@ -391,10 +393,11 @@ namespace GameServer
             if (SideOf(p, "") != null) Tell(p.Room, new Msg(10024) { ["phizId"] = r.S("phizId"), ["index"] = r.S("index"), ["playerId"] = p.Id.ToString() });
         }
 
+        /// <summary>A surrender, taken from MatchSucceed on, before the match data too.</summary>
         static void On10085(Player p, Req r)
         {
-            Side s = SideOf(p, "");
-            if (s != null) End(p.Room, Other(p.Room, s));
+            Room room = p.Room;
+            if (room?.Sides != null && !room.Over) End(room, Other(room, room.Sides.First(s => s.P == p)));
         }
 
         /// <summary>A client back after losing its connection resumes its player on the new one (as a
@@ -603,7 +606,7 @@ namespace GameServer
                         ["playerId"] = record.Winner, ["trophy"] = p.Trophy, ["stage"] = p.Stage, ["stageLevel"] = p.StageLevel, ["winNum"] = p.WinNum,
                         ["firstStage"] = first ? 1 : 0, ["seasonWin"] = p.SeasonWin, ["exp"] = exp
                     });
-                    p.Records.Insert(0, record);
+                    p.Records.Add(record);
                 }
                 record.Players.Add(new Dictionary<string, object>
                 {

@@ -167,6 +167,7 @@ namespace GameServer
             if (m == null || m.Status != MailState.Open) return;
             m.Status = m.ReadStatus = MailState.Done;
             Grant(p, Pairs(m.Items));
+            p.Mails.Remove(m);
             p.Send(new Msg(10096) { ["emailId"] = m.Id, ["status"] = m.Status, ["items"] = m.Items });
         }
 
@@ -183,13 +184,14 @@ namespace GameServer
             }
             if (list.Count == 0) return;
             Grant(p, items);
+            p.Mails.RemoveAll(m => m.ReadStatus == MailState.Done && m.Status == MailState.Done);
             p.Send(new Msg(10100) { ["emails"] = list });
         }
 
-        /// <summary>Deletes the read mails that hold nothing unclaimed.</summary>
+        /// <summary>Deletes the read mails that hold no items, as the client's list does.</summary>
         static void On10103(Player p, Req r)
         {
-            p.Mails.RemoveAll(m => m.ReadStatus == MailState.Done && m.Status != MailState.Open);
+            p.Mails.RemoveAll(m => m.ReadStatus == MailState.Done && m.Items.Count == 0);
             p.Send(new Msg(10104));
         }
 

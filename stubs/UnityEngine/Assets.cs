@@ -53,7 +53,8 @@ namespace UnityEngine
         static bool IsAsset(Type t) => t == typeof(Sprite) || t == typeof(Texture) || t == typeof(Material) || t == typeof(AudioClip);
 
         /// <summary>Fills each null or empty serialized GameObject/Component field with the manifest's object named after it
-        /// beside its owner or anywhere below, else a placeholder child named after it.</summary>
+        /// beside its owner or anywhere below, else a placeholder child named after it; a field the manifest
+        /// leaves empty on the object stays so.</summary>
         internal static void FillFields(Component c) => FillFields(c, c.gameObject);
 
         /// <summary>A serializable class field is always there, as Unity deserializes it; its fields fill
@@ -63,7 +64,7 @@ namespace UnityEngine
             if (go.m_FillDepth >= MaxFillDepth) return;
             foreach (FieldInfo f in UserFields(c.GetType()))
             {
-                if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector))) continue;
+                if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector)) || go.m_Unfilled.Contains(f.Name)) continue;
                 Type ft = f.FieldType;
                 object value = f.GetValue(c);
                 if (IsSceneType(ft))
@@ -153,7 +154,7 @@ namespace UnityEngine
             var go = new GameObject(src.name, ui || src.transform is RectTransform, true)
             {
                 m_ActiveSelf = src.m_ActiveSelf, m_Tag = src.m_Tag, IsPlaceholder = src.IsPlaceholder,
-                m_FillDepth = src.m_FillDepth, layer = src.layer, m_ManifestKey = src.m_ManifestKey
+                m_FillDepth = src.m_FillDepth, layer = src.layer, m_ManifestKey = src.m_ManifestKey, m_Unfilled = src.m_Unfilled
             };
             Transform t = go.transform, s = src.transform;
             t.m_LocalPosition = s.m_LocalPosition; t.m_LocalRotation = s.m_LocalRotation; t.m_LocalScale = s.m_LocalScale;
@@ -259,6 +260,7 @@ namespace UnityEngine
             public string Text;
             public List<(string call, string arg)> Calls = new List<(string, string)>();
             public List<string> Sets = new List<string>();
+            public List<string> Empty = new List<string>();
         }
 
         internal sealed class AnimEvent
@@ -333,6 +335,7 @@ namespace UnityEngine
                             case "text": e.Text = seg.Trim().Substring(5); break;
                             case "calls": e.Calls.Add((p[1], p.Length > 2 ? p[2] : null)); break;
                             case "set": e.Sets.Add(p[1] + "." + p[2]); break;
+                            case "empty": e.Empty.AddRange(p.Skip(1)); break;
                         }
                     }
                     s_Entries.Add(e);
@@ -380,6 +383,7 @@ namespace UnityEngine
                 if (e.Rotation.HasValue) go.transform.localEulerAngles = e.Rotation.Value;
                 if (e.Scale.HasValue) go.transform.localScale = e.Scale.Value;
                 if (e.Inactive) go.m_ActiveSelf = false;
+                go.m_Unfilled = e.Empty;
                 if (e.Text != null) go.GetComponent<UI.Text>().text = e.Text;
             }
             foreach (var (e, go) in made)

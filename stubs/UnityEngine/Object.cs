@@ -101,6 +101,8 @@ namespace UnityEngine
         internal int m_FillDepth;
         /// <summary>The manifest name this object was built from (animation events are looked up by it).</summary>
         internal string m_ManifestKey;
+        /// <summary>The fields of its scripts the manifest leaves empty, as in the prefab (the code fills them).</summary>
+        internal List<string> m_Unfilled = new List<string>();
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
