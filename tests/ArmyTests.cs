@@ -68,6 +68,37 @@ namespace GameTests
         }
 
         [Fact]
+        public void A_property_icon_held_names_what_it_means_until_it_is_let_go()
+        {
+            using var server = Server.Start(Settings());
+            using var p = Player.Start(server);
+            NewPlayer(p, "tips@example.com");
+            p.Do("click SkillToggle");
+            OpenCard(p, Tr("Soldier_10001"));
+            p.WaitFor("UpgradeSoldierSkillWindow", "Parent/Icon_Class_01");
+            p.Do("press UpgradeSoldierSkillWindow/Icon_Class_01");
+            p.Do("wait 0.5");
+            Assert.Contains(p.Show(), l => l.EndsWith("UpgradeSoldierSkillWindow/m_uiRoot/Tips/TipsName: text 远程"));
+            p.Do("release");
+            Assert.DoesNotContain(p.Show(), l => l.Contains("TipsName"));
+            // A press let go before 0.25 s shows nothing.
+            p.Do("press UpgradeSoldierSkillWindow/Icon_Class_05");
+            p.Do("wait 0.1");
+            p.Do("release");
+            p.Do("wait 0.5");
+            Assert.DoesNotContain(p.Show(), l => l.Contains("TipsName"));
+            p.Do("click UpgradeSoldierSkillWindow/CloseBtn");
+            p.Do("click FormationToggle");
+            p.Do("click FormationSoldierGroups0/IconBG");
+            p.WaitFor("FormationTipsWindow", "Parent/Icon_Class_01");
+            p.Do("press FormationTipsWindow/Icon_Class_01");
+            p.Do("wait 0.5");
+            Assert.Contains(p.Show(), l => l.EndsWith("FormationTipsWindow/m_uiRoot/Tips/TipsName: text 远程"));
+            p.Do("release");
+            Assert.DoesNotContain(p.Show(), l => l.Contains("TipsName"));
+        }
+
+        [Fact]
         public void Locked_cards_tell_how_they_unlock_and_a_skill_for_sale_unlocks_for_coins()
         {
             using var server = Server.Start(Settings("3000,50"));

@@ -114,9 +114,9 @@ namespace GameTests
             Thread.Sleep(System.Math.Max(0, 400 - (int)bought.ElapsedMilliseconds));
             p.Do("click BoxContent/BoxItem(Clone)");
             p.WaitFor("BoxAnimWindow", "ItemNameLabel: text 金币");
-            var box = p.Show("BoxAnimWindow");
-            Assert.Contains(box, l => l.EndsWith("CountLabel: text +100"));
-            Assert.Contains(box, l => l.EndsWith("CountLabel: text +20"));
+            // The items come out one after another, each growing from nothing.
+            p.WaitFor("BoxAnimWindow", "CountLabel: text +100");
+            p.WaitFor("BoxAnimWindow", "CountLabel: text +20");
             p.WaitFor("CoinText: text 600");
             p.WaitFor("ExpNumText: text 20/100");
             p.Do("click BoxAnimWindow/CloseBtn");

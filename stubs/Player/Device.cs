@@ -1,5 +1,6 @@
 // Stand-in for the device's screen and touches: the typed commands of DESIGN.md.
-//   show [PATH] | click PATH | type PATH TEXT | drag PATH TO | tap PATH | scroll PATH Y | wait SECONDS | quit
+//   show [PATH] | click PATH | press PATH | release | type PATH TEXT | drag PATH TO | tap PATH | scroll PATH Y | wait SECONDS | quit
+// (press: a finger held on a UI object until release lifts it.)
 // (scroll: a swipe on the scroll view at or above PATH that leaves it at vertical position Y, 1 the
 // top, 0 the bottom.)
 // A PATH is names joined by '/', each step any descendant of that name, "#N" picking the Nth
@@ -20,6 +21,8 @@ namespace Player
     {
         readonly TextWriter m_Out;
         string m_PendingAck;
+        /// <summary>The press held since `press`, until `release`.</summary>
+        PointerEventData m_Held;
 
         public Device(TextWriter output) { m_Out = output; }
 
@@ -81,6 +84,12 @@ namespace Player
                         break;
                     case "click":
                         Touch(line, 1, () => Click(Resolve(Arg(w, 1))));
+                        break;
+                    case "press":
+                        Touch(line, 1, () => Press(Resolve(Arg(w, 1))));
+                        break;
+                    case "release":
+                        Touch(line, 1, Release);
                         break;
                     case "type":
                         Touch(line, 1, () => Type(Resolve(Arg(w, 1)), w.Length > 2 ? w[2] : ""));
@@ -153,7 +162,8 @@ namespace Player
             int n = 0;
             foreach (GameObject go in objects.ToList())
             {
-                if (!go.activeInHierarchy) continue;
+                // An object scaled to zero is drawn nowhere.
+                if (!go.activeInHierarchy || go.transform.lossyScale.x == 0 || go.transform.lossyScale.y == 0) continue;
                 string what = Shows(go);
                 if (what == null) continue;
                 m_Out.WriteLine("screen " + go.transform.Path + ": " + what);
@@ -197,12 +207,19 @@ namespace Player
         static bool Handles(GameObject go) =>
             go.GetComponents<Component>().Any(c => (c is Button b && b.enabled) || (c is Toggle t && t.enabled) || c is IPointerClickHandler || c is IPointerDownHandler || c is IPointerUpHandler);
 
-        /// <summary>A tap on a UI object: the nearest object from it upwards that takes a tap.</summary>
-        static void Click(GameObject go)
+        /// <summary>The nearest object from a UI object upwards that takes a touch.</summary>
+        static Transform Taker(GameObject go)
         {
             Transform t = go.transform;
             while (t != null && !Handles(t.gameObject)) t = t.parent;
             if (t == null) throw new DeviceException("nothing takes a tap at " + go.name);
+            return t;
+        }
+
+        /// <summary>A tap on a UI object: the nearest object from it upwards that takes a tap.</summary>
+        static void Click(GameObject go)
+        {
+            Transform t = Taker(go);
             var data = Pointer(ScreenPoint(t.gameObject));
             data.pointerEnter = go;
             go = t.gameObject;
@@ -220,6 +237,24 @@ namespace Player
                     toggle.isOn = !toggle.isOn;
             }
             finally { EventSystem.s_PointerOverUI = false; }
+        }
+
+        /// <summary>A finger put on a UI object and held there: the pointer rests at it, its pointer-down handlers.</summary>
+        void Press(GameObject go)
+        {
+            GameObject taker = Taker(go).gameObject;
+            m_Held = Pointer(ScreenPoint(taker));
+            m_Held.pointerPress = taker;
+            Input.Point(m_Held.position);
+            foreach (IPointerDownHandler h in taker.GetComponents<IPointerDownHandler>()) h.OnPointerDown(m_Held);
+        }
+
+        /// <summary>The held finger lifts: the pressed object's pointer-up handlers.</summary>
+        void Release()
+        {
+            if (m_Held == null) throw new DeviceException("nothing is pressed");
+            foreach (IPointerUpHandler h in m_Held.pointerPress.GetComponents<IPointerUpHandler>()) h.OnPointerUp(m_Held);
+            m_Held = null;
         }
 
         static void Type(GameObject go, string text)
