@@ -162,8 +162,10 @@ namespace Player
             int n = 0;
             foreach (GameObject go in objects.ToList())
             {
+                if (!go.activeInHierarchy) continue;
                 // An object scaled to zero is drawn nowhere.
-                if (!go.activeInHierarchy || go.transform.lossyScale.x == 0 || go.transform.lossyScale.y == 0) continue;
+                Vector3 scale = go.transform.lossyScale;
+                if (scale.x == 0 || scale.y == 0) continue;
                 string what = Shows(go);
                 if (what == null) continue;
                 m_Out.WriteLine("screen " + go.transform.Path + ": " + what);
