@@ -198,7 +198,7 @@ namespace GameTests
             Assert.Contains(p.Show("SuitItem(Clone)#2"), l => l.EndsWith("countText: text 已拥有"));
             p.Do("click SuitItem(Clone)#2");
             p.Do("click ReplaceBtn");
-            RewardTests.Until(p, () => p.Show("SuitItem(Clone)#2").Any(l => l.EndsWith("countText: text 已穿戴")));
+            Until(p, () => p.Show("SuitItem(Clone)#2").Any(l => l.EndsWith("countText: text 已穿戴")));
             Assert.Contains(p.Show("SuitItem(Clone)#1"), l => l.EndsWith("countText: text 已拥有"));
             Assert.Contains(p.Show("SelectSkinWindow"), l => l.EndsWith("Soldier10001: texture Skin1000103"));
         }

@@ -72,12 +72,19 @@ namespace GameTests
 
         Server(int port, IDictionary<string, string> env) : base("GameServer", env) { Port = port; }
 
-        public static Server Start(IDictionary<string, string> settings = null)
+        /// <summary>A port nothing listens on now.</summary>
+        public static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
+            return port;
+        }
+
+        public static Server Start(IDictionary<string, string> settings = null)
+        {
+            int port = FreePort();
             var env = new Dictionary<string, string> { { "GAME_SERVER_PORT", port.ToString() } };
             if (settings != null) foreach (var kv in settings) env[kv.Key] = kv.Value;
             var server = new Server(port, env);
@@ -146,7 +153,7 @@ namespace GameTests
 
 namespace GameTests
 {
-    /// <summary>What a player types to get through the account screens.</summary>
+    /// <summary>What a player types to get through the account screens, and the checks and waits the tests share.</summary>
     static class Game
     {
         static Dictionary<string, string> s_Texts;
@@ -192,6 +199,24 @@ namespace GameTests
             Register(p, user, "abc12345");
             Login(p, user, "abc12345");
             p.WaitFor("HomeWindow", "UserName: text " + user);
+        }
+
+        /// <summary>Whether an active object is at that path.</summary>
+        public static bool Shown(Player p, string path)
+        {
+            try { p.Show(path); return true; }
+            catch (InvalidOperationException) { return false; }
+        }
+
+        /// <summary>Lets game time pass until the condition holds.</summary>
+        public static void Until(Player p, Func<bool> done)
+        {
+            for (int i = 0; !done(); i++)
+            {
+                if (i > 100) throw new TimeoutException(string.Join("\n", p.Show()));
+                p.Do("wait 0.2");
+                Thread.Sleep(20);
+            }
         }
     }
 }

@@ -29,15 +29,6 @@ namespace GameTests
             Mend();
         }
 
-        public static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         /// <summary>New connections are taken again.</summary>
         public void Mend()
         {
@@ -157,7 +148,7 @@ namespace GameTests
         [Fact]
         public void A_player_who_loses_the_connection_in_a_match_comes_back_to_it()
         {
-            int port = Relay.FreePort();
+            int port = Server.FreePort();
             var settings = Settings("1", "60");
             settings["GAME_SERVER_PORT"] = port.ToString();
             using var server = Server.Start(settings);

@@ -12,24 +12,6 @@ namespace GameTests
     {
         static readonly Dictionary<string, string> Settings = new Dictionary<string, string> { { "GAME_SERVER_GUIDE", "over" } };
 
-        /// <summary>Whether the object at that path is active (a dot, a window).</summary>
-        static bool Shown(Player p, string path)
-        {
-            try { p.Show(path); return true; }
-            catch (InvalidOperationException) { return false; }
-        }
-
-        /// <summary>Lets game time pass until the condition holds.</summary>
-        internal static void Until(Player p, Func<bool> done)
-        {
-            for (int i = 0; i < 100 && !done(); i++)
-            {
-                p.Do("wait 0.2");
-                Thread.Sleep(20);
-            }
-            Assert.True(done());
-        }
-
         /// <summary>Opens the mail; the list the window asks for as it opens (10091) comes back and builds
         /// the rows again.</summary>
         internal static void OpenMail(Player p)

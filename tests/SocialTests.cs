@@ -15,24 +15,6 @@ namespace GameTests
         static readonly Dictionary<string, string> Settings = new Dictionary<string, string> { { "GAME_SERVER_GUIDE", "over" } };
         const string Ann = "ann@example.com", Bob = "bob@example.com";
 
-        /// <summary>Whether an active object is at that path.</summary>
-        static bool Shown(Player p, string path)
-        {
-            try { p.Show(path); return true; }
-            catch (InvalidOperationException) { return false; }
-        }
-
-        /// <summary>Lets game time pass until the condition holds.</summary>
-        static void Until(Player p, Func<bool> done)
-        {
-            for (int i = 0; !done(); i++)
-            {
-                if (i > 100) throw new TimeoutException(string.Join("\n", p.Show()));
-                p.Do("wait 0.2");
-                Thread.Sleep(20);
-            }
-        }
-
         static void Gone(Player p, string part) => Until(p, () => !p.Show().Any(l => l.Contains(part)));
 
         static void Search(Player p, string id)
