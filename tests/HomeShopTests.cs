@@ -102,6 +102,7 @@ namespace GameTests
             p.Do("click ItemTipWindow/BG");
 
             p.Do("click ShopItem(Clone)#1/buyBtn");
+            p.Do("click BuyTipsWindow/plusBtn");
             p.Do("click BuyTipsWindow/buyBtn");
             var bought = Stopwatch.StartNew();
             p.WaitFor("BoxItem(Clone)/TimeText: text 1" + Tr("BoxItem_2"));
@@ -119,6 +120,12 @@ namespace GameTests
             p.WaitFor("BoxAnimWindow", "CountLabel: text +20");
             p.WaitFor("CoinText: text 600");
             p.WaitFor("ExpNumText: text 20/100");
+            p.Do("click BoxAnimWindow/CloseBtn");
+            // A second box opened in the same session shows its items too.
+            p.Do("click BoxContent/BoxItem(Clone)");
+            p.WaitFor("BoxAnimWindow", "CountLabel: text +100");
+            p.WaitFor("BoxAnimWindow", "CountLabel: text +20");
+            p.WaitFor("CoinText: text 700");
             p.Do("click BoxAnimWindow/CloseBtn");
             p.Do("wait 1");
             var home = p.Show();
