@@ -163,12 +163,14 @@ namespace GameTests
         {
             if (s_Texts == null)
             {
-                s_Texts = new Dictionary<string, string>();
+                // Filled before it is shared: test classes run in parallel and would read a half-filled table.
+                var texts = new Dictionary<string, string>();
                 foreach (string line in File.ReadLines(Path.Combine(Paths.Root, "src", "Resources", "Data", "TranslationTable.txt")).Skip(1))
                 {
                     string[] cells = line.Split('\t');
-                    if (cells.Length > 1) s_Texts[cells[0]] = cells[1];
+                    if (cells.Length > 1) texts[cells[0]] = cells[1];
                 }
+                s_Texts = texts;
             }
             return s_Texts[key];
         }
