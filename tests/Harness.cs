@@ -210,6 +210,9 @@ namespace GameTests
             catch (InvalidOperationException) { return false; }
         }
 
+        /// <summary>How many shown lines contain the part.</summary>
+        public static int Count(List<string> screen, string part) => screen.Count(l => l.Contains(part));
+
         /// <summary>Lets game time pass until the condition holds.</summary>
         public static void Until(Player p, Func<bool> done)
         {

@@ -40,8 +40,6 @@ namespace GameTests
             Assert.True(check(p.Show()), string.Join("\n", p.Show()));
         }
 
-        static int Count(List<string> screen, string part) => screen.Count(l => l.Contains(part));
-
         /// <summary>The path of the first soldier of the other side on the field.</summary>
         static string Enemy(Player p, int nth = 1)
         {

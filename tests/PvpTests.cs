@@ -99,8 +99,6 @@ namespace GameTests
         /// <summary>Two phones run side by side: both players' frames run at once.</summary>
         static void Both(Action p, Action q) => Parallel.Invoke(p, q);
 
-        static int Count(List<string> screen, string part) => screen.Count(l => l.Contains(part));
-
         static string Resources(int n) => "SourceNumText: text <color=#FFFFFF>" + n + "</color>";
 
         /// <summary>Two new players tap PVP at once and meet in a match.</summary>

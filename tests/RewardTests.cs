@@ -173,10 +173,10 @@ namespace GameTests
             {
                 if (i > 0) p.Do("wait 3.1");
                 p.WaitFor("SourceNumText: text <color=#FFFFFF>100</color>");
-                int before = p.Show().Count(l => l.Contains("Self_HP_BG"));
+                int before = Count(p.Show(), "Self_HP_BG");
                 foreach (string soldier in new[] { "15001", "13001", "12001", "10001", "14001" }) p.Do("click Content/" + soldier);
                 // Game time runs on only once the server has answered them: a soldier's cooldown starts with its answer.
-                Until(p, () => p.Show().Count(l => l.Contains("Self_HP_BG")) == before + 5);
+                Until(p, () => Count(p.Show(), "Self_HP_BG") == before + 5);
             }
             if (!win)
             {
