@@ -91,11 +91,13 @@ public class BoxAnimItem : MonoBehaviour
     }
 
     /// <summary>
-    /// The item is destroyed whenever it is disabled, including when the window hides on close.
+    /// The item is destroyed whenever it is disabled with the window, as when the window hides on
+    /// close; one that pushPoolLand disables while the window is shown stays, for GetPoolItem.
     /// </summary>
     void OnDisable()
     {
-        Destroy(gameObject);
+        if (!transform.parent.gameObject.activeInHierarchy)
+            Destroy(gameObject);
     }
 
     /// <summary>

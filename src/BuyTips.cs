@@ -38,13 +38,17 @@ public class BuyTips : MonoBehaviour
 	private int max = 10;
 
 	/// <summary>
-	/// count is not reset here, so a reopened dialog keeps the last quantity. The totals use that
-	/// quantity.
+	/// count is not reset here, so a reopened dialog keeps the last quantity, but no more than the
+	/// new item's limit while any is left. The totals use that quantity.
 	/// </summary>
 	public void InitUI(ShopItemData shopData)
 	{
 		shopItemData = shopData;
 		max = shopData.limiteNum;
+		if (count > max && max > 0)
+		{
+			count = max;
+		}
 		nameText.text = shopData.name;
 		des.text = shopData.des;
 		buyCount.text = count.ToString();
@@ -59,8 +63,8 @@ public class BuyTips : MonoBehaviour
 		{
 			// costType 2 is paid in coins and costType 1 in diamonds. Any other type falls to the
 			// not-enough notice.
-			if ((shopItemData.costType == 2 && PlayerManager.GetInstance().Coin >= shopItemData.price) ||
-			    (shopItemData.costType == 1 && PlayerManager.GetInstance().Diamond >= shopItemData.price))
+			if ((shopItemData.costType == 2 && PlayerManager.GetInstance().Coin >= shopItemData.price * count) ||
+			    (shopItemData.costType == 1 && PlayerManager.GetInstance().Diamond >= shopItemData.price * count))
 			{
 				// shopID must parse as an int, or int.Parse throws.
 				NetworkManager.SendMessage(new Dictionary<string, object>{{"actionId", 10007}, {"shopID", int.Parse(shopItemData.shopID)},{"num", count}});

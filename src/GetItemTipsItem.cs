@@ -56,12 +56,13 @@ public class GetItemTipsItem : MonoBehaviour
         Sequence seqImage = DOTween.Sequence();
         // State is reset before each run because items are pooled and reused.
         ExpandMethod.SetScale(rectTransform, new Vector3(0f, 0f, 0f), false);
-        // Color takes components from 0 to 1, so 255 clamps to full white and full opacity.
-        ItemIcon.color = new Color(255, 255, 255, 255);
+        // Color takes components from 0 to 1, so this is full white and full opacity; the fades
+        // below take the alpha to 0 (their 255 clamps to full white).
+        ItemIcon.color = new Color(1, 1, 1, 1);
         ExpandMethod.SetScale(ItemIcon.rectTransform, new Vector3(0.5f, 0.5f, 0.5f), false);
-        CountLabel.color = new Color(255, 255, 255, 255);
+        CountLabel.color = new Color(1, 1, 1, 1);
         rectTransform.localPosition = new Vector3(0f, -220f, 0f);
-        image.color = new Color(255, 255, 255, 255);
+        image.color = new Color(1, 1, 1, 1);
         // The rise from -220 to -140 runs on its own tween. When it ends, the window is told to
         // create the next tip, so tips appear one after another.
         rectTransform.DOLocalMove(new Vector3(0f, -140f, 0f), 0.3f, false).OnComplete<TweenerCore<Vector3, Vector3, VectorOptions>>(new TweenCallback(on_tween_end1)).SetEase(Ease.InOutQuad);

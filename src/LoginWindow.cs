@@ -36,6 +36,7 @@ public class LoginWindow : UIWindowBase
 
     public static LoginWindow Instance;
     private long uuid;
+    private bool friendLabelsShrunk;
     //商店布局中商品，用来添加新手引导，或者刷新单个商品
     public ShopItem curShopItem;
     private void Awake()
@@ -96,13 +97,17 @@ public class LoginWindow : UIWindowBase
         GetText("MyFriendLabel").text = GameManager.GetLanguageByString("Login_14");
         GetText("AddFriendLabel").text = GameManager.GetLanguageByString("Login_15");
         // Language type 1 shows the diamond entry points and shrinks the two friend labels by one
-        // point.
+        // point, once however often the window translates.
         if (PlayerPrefs.GetInt("LanguageType") == 1)
         {
             GetGameObject("DiamondBtn").SetActive(true);
             GetGameObject("DiamondToggle").SetActive(true);
-            GetText("MyFriendLabel").fontSize -= 1;
-            GetText("AddFriendLabel").fontSize -= 1;
+            if (!friendLabelsShrunk)
+            {
+                GetText("MyFriendLabel").fontSize -= 1;
+                GetText("AddFriendLabel").fontSize -= 1;
+                friendLabelsShrunk = true;
+            }
         }
 
         InitGroup();

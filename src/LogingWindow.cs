@@ -43,7 +43,7 @@ public class LogingWindow : UIWindowBase
     {
         if (Instance)
         {
-            UIManager.CloseUIWindow(Instance, true, (UI, objs) => { UIManager.DestroyUI(Instance); });
+            UIManager.CloseUIWindow(Instance, true, (UI, objs) => { UIManager.DestroyUI(UI); });
             // Cleared right away, not in the close callback, so a second HideLoging does nothing
             // and ShowLoging can open a fresh window before the old one is destroyed.
             Instance = null;
