@@ -145,8 +145,8 @@ public class BoxItem : MonoBehaviour
 
     private void OnClick()
     {
-        // Clicks are ignored while the countdown is still running.
-        if (m_OpenTiem > 0)
+        // Clicks are ignored while the countdown is still running, and once the box is opening.
+        if (m_OpenTiem > 0 || Box_OpenPraent.activeSelf)
         {
             //正在开启的
             return;

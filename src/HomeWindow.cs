@@ -84,6 +84,9 @@ public class HomeWindow : UIWindowBase
 
         AddOnClickListener("MyStandingsBtn", OnClickMyStandingsBtn);
 
+        GlobalEvent.RemoveEvent(UIEventType.RefreshSignInDot, RefreshSignInDot);
+        GlobalEvent.RemoveEvent(UIEventType.RefreshDailyTaskLevel, RefreshDailyTaskLevel);
+        GlobalEvent.RemoveEvent(UIEventType.RefreshDailyTaskBox, RefreshDailyTaskBox);
         GlobalEvent.AddEvent(UIEventType.RefreshSignInDot, RefreshSignInDot);
         GlobalEvent.AddEvent(UIEventType.RefreshDailyTaskLevel, RefreshDailyTaskLevel);
         GlobalEvent.AddEvent(UIEventType.RefreshDailyTaskBox, RefreshDailyTaskBox);

@@ -113,11 +113,13 @@ public class RadderWindow : UIWindowBase
         {
         //第一页
             GetGameObject("LeftBtn").SetActive(false);
+            GetGameObject("RightBtn").SetActive(true);
         }
         else if (pageToIndex == RankStageGenerateArray.Count - 1)//最后段
         {
         //最后一页
             GetGameObject("RightBtn").SetActive(false);
+            GetGameObject("LeftBtn").SetActive(true);
         }
         else
         {
