@@ -60,8 +60,8 @@ public class GetBoxItem : MonoBehaviour
     }
     private void OnDisable()
     {
-        // Disabling returns the item to the window pool. Every disable counts, including when the
-        // parent window is hidden.
+        // Disabling returns the item to the window pool; the window's close disables each item
+        // before it hides.
         GetBoxItemWindow.Instance.pushPoolLand(this);
 
     }

@@ -33,7 +33,12 @@ public class GetBoxItemWindow : UIWindowBase
     void OnClickCloseBtn(InputUIOnClickEvent inputEvent)
     {
         // Closing shows the next queued batch if there is one. Hiding first lets CreateItemObj
-        // display the batch right away instead of queuing it again.
+        // display the batch right away instead of queuing it again. The items are hidden (and so
+        // pooled) first: one cannot be deactivated while the window itself is being deactivated.
+        foreach (GetBoxItem item in GetGameObject("boxPraent").GetComponentsInChildren<GetBoxItem>())
+        {
+            item.gameObject.SetActive(false);
+        }
         if(Listdata.Count>0)
         {
             gameObject.SetActive(false);
