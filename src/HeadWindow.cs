@@ -52,6 +52,13 @@ public class HeadWindow : UIWindowBase
         GlobalEvent.RemoveEvent(UIEventType.CloseWindow, Close2Window);
     }
 
+    private void OnDestroy()
+    {
+        GlobalEvent.RemoveEvent("PlayerSettingData", PlayerSettingData);
+        GlobalEvent.RemoveEvent("ChangeNameData", ChangeNameData);
+        GlobalEvent.RemoveEvent("ChangePhizData", ChangePhizData);
+    }
+
     private void GetPlayerSettingData()
     {
         GlobalEvent.AddEvent("PlayerSettingData", PlayerSettingData);
@@ -451,15 +458,15 @@ public class HeadWindow : UIWindowBase
 
     private void OnClickConfirmHead(InputUIOnClickEvent e)
     {
-        // Every confirm sends all three ids together, so the current emoji pack and frame
-        // selections must be set as well as the head.
+        // Every confirm sends all three ids together, so the current emoji pack selection must be
+        // set as well as the head; with no frame selected the player's current frame is sent.
         GlobalEvent.AddEvent("ChangePhizData", ChangePhizData);
         NetworkManager.SendMessage(new Dictionary<string, object>
             {
                 { "actionId", "10021" },
                 { "phizId", CurSelectPhizItem.PhizTable.m_key },
                 { "headId", CurSelectHeadItem.HeadTable.m_key },
-                { "headFrame", CurSelectHeadKuangItem.ItemTable.m_key }
+                { "headFrame", CurSelectHeadKuangItem ? CurSelectHeadKuangItem.ItemTable.m_key : PlayerManager.GetInstance().HeadKuangId }
             });
     }
 
@@ -490,7 +497,7 @@ public class HeadWindow : UIWindowBase
                 { "actionId", "10021" },
                 { "phizId", CurSelectPhizItem.PhizTable.m_key },
                 { "headId", CurSelectHeadItem.HeadTable.m_key },
-                { "headFrame", CurSelectHeadKuangItem.ItemTable.m_key }
+                { "headFrame", CurSelectHeadKuangItem ? CurSelectHeadKuangItem.ItemTable.m_key : PlayerManager.GetInstance().HeadKuangId }
             });
     }
 
@@ -527,7 +534,7 @@ public class HeadWindow : UIWindowBase
                 { "actionId", "10021" },
                 { "phizId", CurSelectPhizItem.PhizTable.m_key },
                 { "headId", CurSelectHeadItem.HeadTable.m_key },
-                { "headFrame", CurSelectHeadKuangItem.ItemTable.m_key }
+                { "headFrame", CurSelectHeadKuangItem ? CurSelectHeadKuangItem.ItemTable.m_key : PlayerManager.GetInstance().HeadKuangId }
             });
     }
 
