@@ -12,6 +12,8 @@ public class RankingWindow : UIWindowBase
     public RankItem selfRankInfo;
     
     public static RankingWindow Instance;
+
+    private int requestedStart;
     
     /// <summary>
     /// The last instance to wake becomes the static handle that other code calls into.
@@ -49,15 +51,18 @@ public class RankingWindow : UIWindowBase
         AddOnClickListener("AddFriendBtn", OnClickAddFriendBtn);
         AddOnClickListener("CancelBtn", OnClickCloseRankTipsBtn);
         // A vertical normalized position near 0 means the list has reached the bottom. The next
-        // page is then requested starting from the rankOrder of the last loaded row. New rows come
-        // back through AddRankItems.
+        // page is then requested starting from the rankOrder of the last loaded row, only once for
+        // that row, as the position changes on several frames near the bottom. New rows come back
+        // through AddRankItems.
         GetGameObject("ScrollView").GetComponent<ScrollRect>().onValueChanged.AddListener(delegate(Vector2 vector2)
         {
-            if (vector2.y < 0.001f)
+            List<RankItemData> items = RankManager.GetInstance().RankItems;
+            if (vector2.y < 0.001f && items.Count > 0 && items[items.Count - 1].rankOrder != requestedStart)
             {
+                requestedStart = items[items.Count - 1].rankOrder;
                 NetworkManager.SendMessage(new Dictionary<string, object>
                 {
-                    {"actionId",10009},{"start",RankManager.GetInstance().RankItems[RankManager.GetInstance().RankItems.Count-1].rankOrder}
+                    {"actionId",10009},{"start",requestedStart}
                 });
             }
         });

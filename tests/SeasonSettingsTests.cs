@@ -38,14 +38,17 @@ namespace GameTests
             Assert.Equal("b@example.com", Rows(a, "nameText")[0]);
             Assert.Contains(a.Show("selfRankInfo"), l => l.EndsWith("rankText: text 22"));
             a.Do("scroll ScrollView 0");
+            a.Do("scroll ScrollView 0.0005");
             a.WaitFor("RankItem(Clone)/nameText: text a@example.com");
-            Assert.Equal(Enumerable.Range(1, 22).Select(n => n.ToString()), Rows(a, "rankText"));
             Assert.DoesNotContain(a.Show(), l => l.Contains("AddFriendText"));
             a.Do("click RankItem(Clone)#1");
             Assert.Contains(a.Show(), l => l.Contains("RankTips") && l.EndsWith("AddFriendText: text " + Tr("Ranking_1")));
             a.Do("click AddFriendBtn");
             Assert.DoesNotContain(a.Show(), l => l.Contains("AddFriendText"));
             b.WaitFor("AddFriendItem", "a@example.com");
+            // The server takes a's requests in order: once b has the last one, every page a asked for was sent.
+            a.Do("wait 0.2");
+            Assert.Equal(Enumerable.Range(1, 22).Select(n => n.ToString()), Rows(a, "rankText"));
         }
 
         [Fact]
