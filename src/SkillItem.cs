@@ -183,6 +183,7 @@ public class SkillItem : MonoBehaviour
     /// </summary>
     public void UpdateCoinisActive(int isActive)
     {
+        this.isActive = isActive;
         if (isActive == 0)
         {
             soldierIcon.material = ResManager.GetuIGray();
