@@ -94,7 +94,7 @@ public class Utils
 
     public static Color GetColorByString(string strColor)
     {
-        if (strColor.Length == 8)
+        if (strColor.Length == 8 && strColor.IndexOf("[") == 0)
         {
             int R = 0;
             int G = 0;
@@ -188,7 +188,8 @@ public class Utils
 
     public static GameObject FindRecursively(GameObject root, string name)
     {
-        return FindRecursively(root.transform, name).gameObject;
+        Transform found = FindRecursively(root.transform, name);
+        return found == null ? null : found.gameObject;
     }
 
     public static T FindBehaviour<T>(Transform root, string name) where T : MonoBehaviour
