@@ -78,6 +78,7 @@ public class FormationTipsWindow : UIWindowBase
     public void ScrollViewDown()
     {
         oldMoustPos = Input.mousePosition;
+        dis = 0;
     }
 
     public void ScrollViewMove()

@@ -316,9 +316,11 @@ public class GuideWindow : UIWindowBase
             // to six. The null check covers the window being destroyed during the 2 seconds.
             GameManager.DelayedFunc(2, (_o) =>
             {
-                HideTalk(24);
                 if (Instance != null)
+                {
+                    Instance.HideTalk(24);
                     Instance.Next(2, GuideState.five);
+                }
             });
 
         });
