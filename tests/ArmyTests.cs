@@ -201,6 +201,10 @@ namespace GameTests
             Until(p, () => p.Show("SuitItem(Clone)#2").Any(l => l.EndsWith("countText: text 已穿戴")));
             Assert.Contains(p.Show("SuitItem(Clone)#1"), l => l.EndsWith("countText: text 已拥有"));
             Assert.Contains(p.Show("SelectSkinWindow"), l => l.EndsWith("Soldier10001: texture Skin1000103"));
+            // The weapon tab takes the rows over: the one that showed the worn suit is no longer highlighted.
+            p.Do("click WeaponBtn");
+            p.WaitFor("SelectSkinWindow", "nameText: text 黄金武器");
+            Assert.Contains(p.Show("SuitItem(Clone)#2"), l => l.EndsWith("BGImg: image SuitItme_OFF"));
         }
 
         [Fact]
