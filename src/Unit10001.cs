@@ -94,11 +94,11 @@ public class Unit10001 : Unit
 			m_Animator.SetInteger("State", (int)state);
 			return;
 		}
-		// A unit at or below zero HP is switched to Death first, and the requested state is still
-		// processed afterwards.
+		// A unit at or below zero HP is switched to Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 		if (state == m_State || state == SoldierState.None)
 		{

@@ -102,6 +102,7 @@ public class Unit12001 : Unit
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 		// Re-entering Attack restarts the attack animation: if the animator already holds 4, it is
 		// first set to 9 so the next set to 4 registers as a change.

@@ -108,11 +108,11 @@ public class Unit13001 : Unit
 			m_Animator.SetInteger("State", (int)state);
 			return;
 		}
-		// A soldier at zero HP is switched to Death, but execution continues with the requested
-		// state afterwards.
+		// A soldier at zero HP is switched to Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death, null);
+			return;
 		}
 		// Repeating the current state only re-triggers the attack animation; setting 9 first when
 		// the animator already holds 4 makes the value change so the attack clip can play again.

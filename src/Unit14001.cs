@@ -212,7 +212,7 @@ public class Unit14001 : Unit
 	}
 
 	/// <summary>
-	/// Death is applied at once and skips all other handling. Any other state first forces Death
+	/// Death is applied at once and skips all other handling. Any other state gives way to Death
 	/// when hit points are at or below zero, and a repeated Attack only restarts the attack
 	/// animation.
 	/// </summary>
@@ -229,6 +229,7 @@ public class Unit14001 : Unit
 			if (SoldierInfo.CurHp <= 0f)
 			{
 				SetState(SoldierState.Death);
+				return;
 			}
 			if (!state.Equals(m_State) && state != SoldierState.None)
 			{

@@ -96,11 +96,11 @@ public class Unit15001 : Unit
             return;
         }
 
-        // A unit with no HP left is sent to Death first. Execution then carries on with the
-        // requested state, which may overwrite m_State.
+        // A unit with no HP left is sent to Death instead of the requested state.
         if (SoldierInfo.CurHp <= 0)
         {
             SetState(SoldierState.Death);
+            return;
         }
 
         //当前状态和目标状态相同时 如果状态为Attack就打断当前Attack

@@ -107,11 +107,11 @@ public class Unit16001 : Unit
 		}
 		else
 		{
-			// Once HP is at or below zero, Death is applied first. The requested state is still
-			// handled afterwards.
+			// Once HP is at or below zero, Death is applied instead of the requested state.
 			if (SoldierInfo.CurHp <= 0f)
 			{
 				SetState(SoldierState.Death);
+				return;
 			}
 			// A request for the current state, or for None, changes nothing. The one exception is
 			// Attack, which only refreshes the target and the animator.

@@ -95,11 +95,11 @@ public class Unit17001 : Unit
 			m_Animator.SetInteger("State", (int)state);
 			return;
 		}
-		// At zero HP the unit is switched to Death, but this call still carries on with the
-		// requested state afterwards.
+		// At zero HP the unit is switched to Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 		// Asking for the current state again, or for state 0, does nothing unless it is Attack. A
 		// repeated Attack restarts the attack animation.

@@ -106,11 +106,11 @@ public class Unit18001 : Unit
 			m_Animator.SetInteger("State", (int)state);
 			return;
 		}
-		// A soldier at zero or negative HP is forced into Death, but execution then continues with
-		// the requested state.
+		// A soldier at zero or negative HP is forced into Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 		// Re-requesting Attack while already attacking retriggers the attack animation instead of
 		// changing state.

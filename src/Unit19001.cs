@@ -108,11 +108,11 @@ public class Unit19001:Unit
 			return;
 		}
 		
-		// Zero or negative HP forces Death first, and the requested state is still processed
-		// afterwards.
+		// Zero or negative HP forces Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 
 		// A repeated state or None only refreshes the attack animation; it never reaches SelfSate

@@ -121,11 +121,11 @@ public class Unit20001 : Unit
             m_Animator.SetInteger("State", (int)state);
             return;
         }
-        // A unit at zero or below HP is forced into Death, but execution continues afterwards with
-        // the requested state.
+        // A unit at zero or below HP is forced into Death instead of the requested state.
         if (SoldierInfo.CurHp <= 0)
         {
             SetState(SoldierState.Death);
+            return;
         }
         // A repeat of the current state, or state 0, causes no transition. A repeated Attack only
         // retriggers the attack animation.

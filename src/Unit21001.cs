@@ -95,6 +95,7 @@ public class Unit21001 : Unit
         if (SoldierInfo.CurHp <= 0)
         {
             SetState(SoldierState.Death);
+            return;
         }
         // A request for the current state, or for None, changes no state; only a repeated Attack
         // does work here, so each SoldierAttackSpeed tick replays the attack animation.

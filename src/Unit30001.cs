@@ -102,11 +102,11 @@ public class Unit30001 : Unit
             return;
         }
 
-        // Zero or negative HP forces Death first, but execution then carries on with the requested
-        // state.
+        // Zero or negative HP forces Death instead of the requested state.
         if(SoldierInfo.CurHp<=0)
         {
             SetState(SoldierState.Death);
+            return;
         }
 
         // A repeat of the current state, or None, never goes on to the Self or Other handlers; a

@@ -112,6 +112,7 @@ public class Unit32001 : Unit
 		if (this.SoldierInfo.CurHp <= 0f)
 		{
 			this.SetState(SoldierState.Death, null);
+			return;
 		}
 		// A repeated state or the default value changes nothing, except a repeated Attack, which
 		// sets the attack animation again.
