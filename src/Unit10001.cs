@@ -485,7 +485,6 @@ public class Unit10001 : Unit
 						}
 						if (!m_BuffType.Equals(BuffType.Dizziness))
 						{
-							// This loop always stops after the first entry in SoldierBuffs.
 							foreach (System.Collections.Generic.KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
@@ -495,7 +494,6 @@ public class Unit10001 : Unit
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
-								break;
 							}
 						}
 					}

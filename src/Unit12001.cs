@@ -528,7 +528,7 @@ public class Unit12001 : Unit
 		else
 		{
 			// The active type is picked by priority: Frozen, then Dizziness, then RrunAway. When
-			// none match, the last or first buff type seen is used.
+			// none match, the last buff type seen is used.
 			foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff in SoldierBuffs)
 			{
 				data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
@@ -562,7 +562,6 @@ public class Unit12001 : Unit
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
-						break;
 					}
 				}
 			}

@@ -483,7 +483,7 @@ public class Unit13001 : Unit
 					SetState(SoldierState.Run);
 				}
 				// Picks the remaining active type by priority: Frozen, then Dizziness, then
-				// Fleeing, otherwise the first buff found.
+				// Fleeing, otherwise the last buff found.
 				if (SoldierBuffs.Count == 0)
 				{
 					m_BuffType = BuffType.None;
@@ -523,7 +523,6 @@ public class Unit13001 : Unit
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
-								break;
 							}
 						}
 					}

@@ -627,7 +627,7 @@ public class Unit14001 : Unit
 					SetState(SoldierState.Run);
 				}
 				// The active type is picked again from the buffs that remain, in this order:
-				// Frozen, then Dizziness, then fleeing. With no match, the first remaining buff's
+				// Frozen, then Dizziness, then fleeing. With no match, the last remaining buff's
 				// type is used.
 				if (SoldierBuffs.Count == 0)
 				{
@@ -671,7 +671,6 @@ public class Unit14001 : Unit
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
-								break;
 							}
 						}
 					}

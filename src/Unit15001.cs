@@ -542,11 +542,7 @@ public class Unit15001 : Unit
                                 break;
                             }
 
-                            // This loop breaks after the first entry whether or not it matched. So
-                            // RrunAway only wins when it is the first buff in the dictionary, and
-                            // otherwise that first buff's type is used.
                             m_BuffType = (BuffType) buffData.m_Type;
-                            break;
                         }
                     }
                 }

@@ -458,7 +458,7 @@ public class Unit16001 : Unit
 			else
 			{
 				// The active type is chosen by priority: Frozen first, then Dizziness, then
-				// RunAway. Otherwise the type of the first enumerated buff is used.
+				// RunAway. Otherwise the type of the last enumerated buff is used.
 				Dictionary<string, SoldierBuffItem>.Enumerator enumerator = SoldierBuffs.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
@@ -495,7 +495,6 @@ public class Unit16001 : Unit
 								break;
 							}
 							m_BuffType = (BuffType)data.m_Type;
-							break;
 						}
 					}
 				}

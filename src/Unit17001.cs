@@ -458,8 +458,6 @@ public class Unit17001 : Unit
 				}
 				if (!m_BuffType.Equals(BuffType.Dizziness))
 				{
-					// This pass always stops after the first buff it enumerates, so RrunAway is
-					// picked only when that first entry is RrunAway.
 					foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
@@ -469,7 +467,6 @@ public class Unit17001 : Unit
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
-						break;
 					}
 				}
 			}

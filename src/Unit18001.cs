@@ -496,7 +496,7 @@ public class Unit18001 : Unit
 		else
 		{
 			// The current buff type is rebuilt with priority Frozen, then Dizziness, then fleeing;
-			// otherwise the first remaining buff decides.
+			// otherwise the last remaining buff decides.
 			foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff in SoldierBuffs)
 			{
 				data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
@@ -530,7 +530,6 @@ public class Unit18001 : Unit
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
-						break;
 					}
 				}
 			}

@@ -583,8 +583,6 @@ public class Unit19001:Unit
 							{
 								m_BuffType = (BuffType) buffTable.m_Type;
 							}
-							
-							break;
 						}
 					}
 				}

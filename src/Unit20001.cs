@@ -514,7 +514,7 @@ public class Unit20001 : Unit
             }
             
             // With buffs remaining, the active type is chosen with priority Frozen over Dizziness
-            // over RrunAway. Otherwise the first remaining buff's type is used.
+            // over RrunAway. Otherwise the last remaining buff's type is used.
             if (SoldierBuffs.Count == 0)
             {
                 m_BuffType = BuffType.None;
@@ -562,7 +562,6 @@ public class Unit20001 : Unit
                             else
                             {
                                 m_BuffType = (BuffType)buffTableGen.m_Type;
-                                break;
                             }
                         }
                     }

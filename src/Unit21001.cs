@@ -520,8 +520,6 @@ public class Unit21001 : Unit
                     }
                     if (!m_BuffType.Equals(BuffType.Dizziness))
                     {
-                        // This loop stops at its first entry either way, so fleeing wins only when
-                        // it comes first in the dictionary.
                         foreach (KeyValuePair<string, SoldierBuffItem> buff in SoldierBuffs)
                         {
                             buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buff.Key);
@@ -533,7 +531,6 @@ public class Unit21001 : Unit
                             else
                             {
                                 m_BuffType = (BuffType)buffTable.m_Type;
-                                break;
                             }
                         }
                     }

@@ -562,9 +562,6 @@ public class Unit30001 : Unit
                             }
                             else
                                 m_BuffType = (BuffType)buffTable.m_Type;
-                            // This break ends the loop after the first buff, so only that buff is
-                            // checked for RrunAway.
-                            break;
                         }
                     }
                 }

@@ -494,8 +494,8 @@ public class Unit32001 : Unit
 				this.MoveToFlag();
 				this.SetState(SoldierState.Run, null);
 			}
-			// Frozen takes priority over everything, then Dizziness. Otherwise m_BuffType becomes
-			// the first remaining buff's type.
+			// Frozen takes priority over everything, then Dizziness, then RrunAway. Otherwise
+			// m_BuffType becomes the last remaining buff's type.
 			if (this.SoldierBuffs.Count == 0)
 			{
 				this.m_BuffType = BuffType.None;
@@ -535,7 +535,6 @@ public class Unit32001 : Unit
 								break;
 							}
 							this.m_BuffType = (BuffType)data.m_Type;
-							break;
 						}
 					}
 				}
