@@ -554,6 +554,7 @@ public class Unit10001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		m_Animator.SetInteger("State", (int)m_State);

@@ -623,6 +623,7 @@ public class Unit12001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		m_Animator.SetInteger("State", (int)m_State);

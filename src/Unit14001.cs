@@ -733,6 +733,7 @@ public class Unit14001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		// BeginAttack and EndAttack are left out so that a restore does not restart those

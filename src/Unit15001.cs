@@ -625,6 +625,7 @@ public class Unit15001 : Unit
                         m_State = SoldierState.Idle;
                     else
                         m_State = SoldierState.Run;
+                    m_StateTemp = m_State;
                     break;
                 }
             //跑

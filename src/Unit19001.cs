@@ -650,6 +650,7 @@ public class Unit19001:Unit
 				{
 					m_State = SoldierState.Run;
 				}
+				m_StateTemp = m_State;
 			}
 				break;
 			case SoldierState.Run:

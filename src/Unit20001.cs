@@ -624,6 +624,7 @@ public class Unit20001 : Unit
                 {
                     m_State = SoldierState.Run;
                 }
+                m_StateTemp = m_State;
                 break;
             case SoldierState.Run:
                 break;

@@ -597,6 +597,7 @@ public class Unit21001 : Unit
                     {
                         m_State = SoldierState.Run;
                     }
+                    m_StateTemp = m_State;
                 }
                 break;
             case SoldierState.Run:

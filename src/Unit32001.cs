@@ -598,6 +598,7 @@ public class Unit32001 : Unit
 			{
 				this.m_State = SoldierState.Run;
 			}
+			this.m_StateTemp = this.m_State;
 			break;
 		default:
 			break;
