@@ -475,7 +475,7 @@ public class Unit : MonoBehaviour
         perTo = SoldierInfo.CurHp;
         if (HPSlider != null)
         {
-            HPSlider.value = (SoldierInfo.CurHp / SoldierInfo.MaxHp) * 100;
+            HPSlider.value = curPer = (SoldierInfo.CurHp / SoldierInfo.MaxHp) * 100;
         }
 
         if ((transform.position - PlayerManager.GetInstance().FlagPos).magnitude <= SoldierLvTable.m_RMax)
@@ -539,9 +539,9 @@ public class Unit : MonoBehaviour
             // Interpolates from perFrom to perTo over t seconds; e.g. going 100 to 60 with t 0.25
             // moves 160 per second, so the bar settles in a quarter second.
             curPer += (perTo - perFrom) / t * Time.deltaTime;
-            // Only correct for falling health: when healing, curPer starts below perTo and this
-            // test ends the animation on the first frame by snapping to perTo.
-            if (curPer <= perTo)
+            // The animation ends once curPer reaches perTo: from above for damage, from below for
+            // healing.
+            if (perTo < perFrom ? curPer <= perTo : curPer >= perTo)
             {
                 curPer = perTo;
                 runProgress = false;
