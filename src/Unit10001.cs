@@ -94,11 +94,11 @@ public class Unit10001 : Unit
 			m_Animator.SetInteger("State", (int)state);
 			return;
 		}
-		// A unit at or below zero HP is switched to Death first, and the requested state is still
-		// processed afterwards.
+		// A unit at or below zero HP is switched to Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 		if (state == m_State || state == SoldierState.None)
 		{
@@ -485,7 +485,6 @@ public class Unit10001 : Unit
 						}
 						if (!m_BuffType.Equals(BuffType.Dizziness))
 						{
-							// This loop always stops after the first entry in SoldierBuffs.
 							foreach (System.Collections.Generic.KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
@@ -495,7 +494,6 @@ public class Unit10001 : Unit
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
-								break;
 							}
 						}
 					}
@@ -556,6 +554,7 @@ public class Unit10001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		m_Animator.SetInteger("State", (int)m_State);

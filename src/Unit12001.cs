@@ -102,6 +102,7 @@ public class Unit12001 : Unit
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 		// Re-entering Attack restarts the attack animation: if the animator already holds 4, it is
 		// first set to 9 so the next set to 4 registers as a change.
@@ -527,7 +528,7 @@ public class Unit12001 : Unit
 		else
 		{
 			// The active type is picked by priority: Frozen, then Dizziness, then RrunAway. When
-			// none match, the last or first buff type seen is used.
+			// none match, the last buff type seen is used.
 			foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff in SoldierBuffs)
 			{
 				data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
@@ -561,7 +562,6 @@ public class Unit12001 : Unit
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
-						break;
 					}
 				}
 			}
@@ -623,6 +623,7 @@ public class Unit12001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		m_Animator.SetInteger("State", (int)m_State);

@@ -108,11 +108,11 @@ public class Unit13001 : Unit
 			m_Animator.SetInteger("State", (int)state);
 			return;
 		}
-		// A soldier at zero HP is switched to Death, but execution continues with the requested
-		// state afterwards.
+		// A soldier at zero HP is switched to Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death, null);
+			return;
 		}
 		// Repeating the current state only re-triggers the attack animation; setting 9 first when
 		// the animator already holds 4 makes the value change so the attack clip can play again.
@@ -483,7 +483,7 @@ public class Unit13001 : Unit
 					SetState(SoldierState.Run);
 				}
 				// Picks the remaining active type by priority: Frozen, then Dizziness, then
-				// Fleeing, otherwise the first buff found.
+				// Fleeing, otherwise the last buff found.
 				if (SoldierBuffs.Count == 0)
 				{
 					m_BuffType = BuffType.None;
@@ -523,7 +523,6 @@ public class Unit13001 : Unit
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
-								break;
 							}
 						}
 					}
@@ -585,6 +584,7 @@ public class Unit13001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		m_Animator.SetInteger("State", (int)m_State);

@@ -212,7 +212,7 @@ public class Unit14001 : Unit
 	}
 
 	/// <summary>
-	/// Death is applied at once and skips all other handling. Any other state first forces Death
+	/// Death is applied at once and skips all other handling. Any other state gives way to Death
 	/// when hit points are at or below zero, and a repeated Attack only restarts the attack
 	/// animation.
 	/// </summary>
@@ -229,6 +229,7 @@ public class Unit14001 : Unit
 			if (SoldierInfo.CurHp <= 0f)
 			{
 				SetState(SoldierState.Death);
+				return;
 			}
 			if (!state.Equals(m_State) && state != SoldierState.None)
 			{
@@ -626,7 +627,7 @@ public class Unit14001 : Unit
 					SetState(SoldierState.Run);
 				}
 				// The active type is picked again from the buffs that remain, in this order:
-				// Frozen, then Dizziness, then fleeing. With no match, the first remaining buff's
+				// Frozen, then Dizziness, then fleeing. With no match, the last remaining buff's
 				// type is used.
 				if (SoldierBuffs.Count == 0)
 				{
@@ -670,7 +671,6 @@ public class Unit14001 : Unit
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
-								break;
 							}
 						}
 					}
@@ -733,6 +733,7 @@ public class Unit14001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		// BeginAttack and EndAttack are left out so that a restore does not restart those

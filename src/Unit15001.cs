@@ -96,11 +96,11 @@ public class Unit15001 : Unit
             return;
         }
 
-        // A unit with no HP left is sent to Death first. Execution then carries on with the
-        // requested state, which may overwrite m_State.
+        // A unit with no HP left is sent to Death instead of the requested state.
         if (SoldierInfo.CurHp <= 0)
         {
             SetState(SoldierState.Death);
+            return;
         }
 
         //当前状态和目标状态相同时 如果状态为Attack就打断当前Attack
@@ -542,11 +542,7 @@ public class Unit15001 : Unit
                                 break;
                             }
 
-                            // This loop breaks after the first entry whether or not it matched. So
-                            // RrunAway only wins when it is the first buff in the dictionary, and
-                            // otherwise that first buff's type is used.
                             m_BuffType = (BuffType) buffData.m_Type;
-                            break;
                         }
                     }
                 }
@@ -629,6 +625,7 @@ public class Unit15001 : Unit
                         m_State = SoldierState.Idle;
                     else
                         m_State = SoldierState.Run;
+                    m_StateTemp = m_State;
                     break;
                 }
             //跑

@@ -107,11 +107,11 @@ public class Unit16001 : Unit
 		}
 		else
 		{
-			// Once HP is at or below zero, Death is applied first. The requested state is still
-			// handled afterwards.
+			// Once HP is at or below zero, Death is applied instead of the requested state.
 			if (SoldierInfo.CurHp <= 0f)
 			{
 				SetState(SoldierState.Death);
+				return;
 			}
 			// A request for the current state, or for None, changes nothing. The one exception is
 			// Attack, which only refreshes the target and the animator.
@@ -458,7 +458,7 @@ public class Unit16001 : Unit
 			else
 			{
 				// The active type is chosen by priority: Frozen first, then Dizziness, then
-				// RunAway. Otherwise the type of the first enumerated buff is used.
+				// RunAway. Otherwise the type of the last enumerated buff is used.
 				Dictionary<string, SoldierBuffItem>.Enumerator enumerator = SoldierBuffs.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
@@ -495,7 +495,6 @@ public class Unit16001 : Unit
 								break;
 							}
 							m_BuffType = (BuffType)data.m_Type;
-							break;
 						}
 					}
 				}
@@ -557,6 +556,7 @@ public class Unit16001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		m_Animator.SetInteger("State", (int)m_State);

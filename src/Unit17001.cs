@@ -95,11 +95,11 @@ public class Unit17001 : Unit
 			m_Animator.SetInteger("State", (int)state);
 			return;
 		}
-		// At zero HP the unit is switched to Death, but this call still carries on with the
-		// requested state afterwards.
+		// At zero HP the unit is switched to Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 		// Asking for the current state again, or for state 0, does nothing unless it is Attack. A
 		// repeated Attack restarts the attack animation.
@@ -458,8 +458,6 @@ public class Unit17001 : Unit
 				}
 				if (!m_BuffType.Equals(BuffType.Dizziness))
 				{
-					// This pass always stops after the first buff it enumerates, so RrunAway is
-					// picked only when that first entry is RrunAway.
 					foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
@@ -469,7 +467,6 @@ public class Unit17001 : Unit
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
-						break;
 					}
 				}
 			}
@@ -529,6 +526,7 @@ public class Unit17001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		m_Animator.SetInteger("State", (int)m_State);

@@ -106,11 +106,11 @@ public class Unit18001 : Unit
 			m_Animator.SetInteger("State", (int)state);
 			return;
 		}
-		// A soldier at zero or negative HP is forced into Death, but execution then continues with
-		// the requested state.
+		// A soldier at zero or negative HP is forced into Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0f)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 		// Re-requesting Attack while already attacking retriggers the attack animation instead of
 		// changing state.
@@ -496,7 +496,7 @@ public class Unit18001 : Unit
 		else
 		{
 			// The current buff type is rebuilt with priority Frozen, then Dizziness, then fleeing;
-			// otherwise the first remaining buff decides.
+			// otherwise the last remaining buff decides.
 			foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff in SoldierBuffs)
 			{
 				data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
@@ -530,7 +530,6 @@ public class Unit18001 : Unit
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
-						break;
 					}
 				}
 			}
@@ -589,6 +588,7 @@ public class Unit18001 : Unit
 			{
 				m_State = SoldierState.Run;
 			}
+			m_StateTemp = m_State;
 			break;
 		}
 		m_Animator.SetInteger("State", (int)m_State);

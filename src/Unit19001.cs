@@ -108,11 +108,11 @@ public class Unit19001:Unit
 			return;
 		}
 		
-		// Zero or negative HP forces Death first, and the requested state is still processed
-		// afterwards.
+		// Zero or negative HP forces Death instead of the requested state.
 		if (SoldierInfo.CurHp <= 0)
 		{
 			SetState(SoldierState.Death);
+			return;
 		}
 
 		// A repeated state or None only refreshes the attack animation; it never reaches SelfSate
@@ -583,8 +583,6 @@ public class Unit19001:Unit
 							{
 								m_BuffType = (BuffType) buffTable.m_Type;
 							}
-							
-							break;
 						}
 					}
 				}
@@ -652,6 +650,7 @@ public class Unit19001:Unit
 				{
 					m_State = SoldierState.Run;
 				}
+				m_StateTemp = m_State;
 			}
 				break;
 			case SoldierState.Run:

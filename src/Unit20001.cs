@@ -121,11 +121,11 @@ public class Unit20001 : Unit
             m_Animator.SetInteger("State", (int)state);
             return;
         }
-        // A unit at zero or below HP is forced into Death, but execution continues afterwards with
-        // the requested state.
+        // A unit at zero or below HP is forced into Death instead of the requested state.
         if (SoldierInfo.CurHp <= 0)
         {
             SetState(SoldierState.Death);
+            return;
         }
         // A repeat of the current state, or state 0, causes no transition. A repeated Attack only
         // retriggers the attack animation.
@@ -514,7 +514,7 @@ public class Unit20001 : Unit
             }
             
             // With buffs remaining, the active type is chosen with priority Frozen over Dizziness
-            // over RrunAway. Otherwise the first remaining buff's type is used.
+            // over RrunAway. Otherwise the last remaining buff's type is used.
             if (SoldierBuffs.Count == 0)
             {
                 m_BuffType = BuffType.None;
@@ -562,7 +562,6 @@ public class Unit20001 : Unit
                             else
                             {
                                 m_BuffType = (BuffType)buffTableGen.m_Type;
-                                break;
                             }
                         }
                     }
@@ -625,6 +624,7 @@ public class Unit20001 : Unit
                 {
                     m_State = SoldierState.Run;
                 }
+                m_StateTemp = m_State;
                 break;
             case SoldierState.Run:
                 break;

@@ -95,6 +95,7 @@ public class Unit21001 : Unit
         if (SoldierInfo.CurHp <= 0)
         {
             SetState(SoldierState.Death);
+            return;
         }
         // A request for the current state, or for None, changes no state; only a repeated Attack
         // does work here, so each SoldierAttackSpeed tick replays the attack animation.
@@ -519,8 +520,6 @@ public class Unit21001 : Unit
                     }
                     if (!m_BuffType.Equals(BuffType.Dizziness))
                     {
-                        // This loop stops at its first entry either way, so fleeing wins only when
-                        // it comes first in the dictionary.
                         foreach (KeyValuePair<string, SoldierBuffItem> buff in SoldierBuffs)
                         {
                             buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buff.Key);
@@ -532,7 +531,6 @@ public class Unit21001 : Unit
                             else
                             {
                                 m_BuffType = (BuffType)buffTable.m_Type;
-                                break;
                             }
                         }
                     }
@@ -599,6 +597,7 @@ public class Unit21001 : Unit
                     {
                         m_State = SoldierState.Run;
                     }
+                    m_StateTemp = m_State;
                 }
                 break;
             case SoldierState.Run:

@@ -102,11 +102,11 @@ public class Unit30001 : Unit
             return;
         }
 
-        // Zero or negative HP forces Death first, but execution then carries on with the requested
-        // state.
+        // Zero or negative HP forces Death instead of the requested state.
         if(SoldierInfo.CurHp<=0)
         {
             SetState(SoldierState.Death);
+            return;
         }
 
         // A repeat of the current state, or None, never goes on to the Self or Other handlers; a
@@ -562,9 +562,6 @@ public class Unit30001 : Unit
                             }
                             else
                                 m_BuffType = (BuffType)buffTable.m_Type;
-                            // This break ends the loop after the first buff, so only that buff is
-                            // checked for RrunAway.
-                            break;
                         }
                     }
                 }
@@ -627,6 +624,7 @@ public class Unit30001 : Unit
                 {
                     m_State = SoldierState.Run;
                 }              
+                m_StateTemp = m_State;
                 break;
             case SoldierState.Run:
                 break;

@@ -112,6 +112,7 @@ public class Unit32001 : Unit
 		if (this.SoldierInfo.CurHp <= 0f)
 		{
 			this.SetState(SoldierState.Death, null);
+			return;
 		}
 		// A repeated state or the default value changes nothing, except a repeated Attack, which
 		// sets the attack animation again.
@@ -493,8 +494,8 @@ public class Unit32001 : Unit
 				this.MoveToFlag();
 				this.SetState(SoldierState.Run, null);
 			}
-			// Frozen takes priority over everything, then Dizziness. Otherwise m_BuffType becomes
-			// the first remaining buff's type.
+			// Frozen takes priority over everything, then Dizziness, then RrunAway. Otherwise
+			// m_BuffType becomes the last remaining buff's type.
 			if (this.SoldierBuffs.Count == 0)
 			{
 				this.m_BuffType = BuffType.None;
@@ -534,7 +535,6 @@ public class Unit32001 : Unit
 								break;
 							}
 							this.m_BuffType = (BuffType)data.m_Type;
-							break;
 						}
 					}
 				}
@@ -598,6 +598,7 @@ public class Unit32001 : Unit
 			{
 				this.m_State = SoldierState.Run;
 			}
+			this.m_StateTemp = this.m_State;
 			break;
 		default:
 			break;
