@@ -777,7 +777,7 @@ public class GameManager : MonoBehaviour
 			if (collider.CompareTag("Soldier"))
 			{
 				Unit unit = collider.GetComponent<Unit>();
-				if (delList.Count <= num || num <= 0)
+				if (delList.Count < num || num <= 0)
 				{
 					if (unit.SoldierInfo.IsSelf != isSelf)
 					{
@@ -823,7 +823,7 @@ public class GameManager : MonoBehaviour
 
 		foreach (Unit unit in RandomSort(GameobjectDic).Values)
 		{
-			if (list.Count <= num || num <= 0)
+			if (list.Count < num || num <= 0)
 			{
 				if (unit.SoldierInfo.IsSelf != isSelf)
 				{

@@ -260,7 +260,7 @@ public class MainSkillItem : MonoBehaviour, IPointerClickHandler, IBeginDragHand
         // another button, instead of casting this one.
         if (MainUiWindow.Instance.CurSkillItem != null)
         {
-            OFFPitch();
+            MainUiWindow.Instance.CurSkillItem.OFFPitch();
         }
         else
         {
@@ -304,6 +304,7 @@ public class MainSkillItem : MonoBehaviour, IPointerClickHandler, IBeginDragHand
                 }
                 // A one-second lock against repeat taps; the server message, not this lock, starts
                 // the cooldown.
+                IsClick = false;
                 CancelInvoke("RecoverClick");
                 Invoke("RecoverClick", 1f);
             }
@@ -544,11 +545,9 @@ public class MainSkillItem : MonoBehaviour, IPointerClickHandler, IBeginDragHand
     public void OnEndDrag(PointerEventData eventData)
     {
         if (MainUiWindow.Instance.CurSkillItem != null) return;
-        if (!ReleaseType.Equals(SkillReleaseType.ChooseRelease)) return;
-        // A cooldown that began during the drag skips the cast, but the temporary objects are
-        // still removed and the icon is shown again.
-        if (!IsClick || !IsCreate) return;
-        if (SkillRange)
+        // A cooldown or another skill dealt during the drag skips the cast, but the temporary
+        // objects are still removed and the icon is shown again.
+        if (SkillRange && ReleaseType.Equals(SkillReleaseType.ChooseRelease) && IsClick && IsCreate)
         {
             IsFog = false;
             foreach (RaycastHit hit in GameManager.Instance.RaycastAll())

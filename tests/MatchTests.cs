@@ -128,6 +128,27 @@ namespace GameTests
         }
 
         [Fact]
+        public void A_tap_on_another_skill_puts_the_armed_one_down_and_an_area_skill_takes_its_number_of_enemies()
+        {
+            using var server = Server.Start(Match("100"));
+            using var p = Player.Start(server);
+            InMatch(p, "gus@example.com");
+            // The AI sends a soldier in at 10 s and another at 25 s, which reaches the flag too.
+            p.Do("wait 15");
+            Until(p, screen => Count(screen, "Other_HP_BG") >= 2);
+            p.Do("wait 8");
+            // The capture (one enemy) is armed, put down by a tap on the self-destruct, armed again
+            // and cast on the flag, where both enemies stand.
+            p.Do("click RandomSkillItems1");
+            p.Do("click RandomSkillItems0");
+            p.Do("click RandomSkillItems1");
+            p.Do("tap FlagGameManager/Flag");
+            p.WaitFor("BuffContent/Original(Clone)/NameText: text " + Tr("Skill_13001"));
+            p.Do("wait 1");
+            Assert.Equal(1, Count(p.Show(), "NameText: text " + Tr("Skill_13001")));
+        }
+
+        [Fact]
         public void The_flag_goes_to_the_side_whose_units_alone_hold_it()
         {
             using var server = Server.Start(Match("100", "5", "60"));
