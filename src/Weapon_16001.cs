@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Melee hitbox: it hits any soldier of the other side, with no target lock and no owner or AI
-/// check. Each trigger entry sends a report.
+/// Melee hitbox: it hits any soldier of the other side, with no target lock. Each trigger entry
+/// on the owning client, or on the client running the AI, sends a report.
 /// </summary>
 public class Weapon_16001 : MonoBehaviour
 {
@@ -25,6 +25,13 @@ public class Weapon_16001 : MonoBehaviour
         Unit target = other.GetComponent<Unit>();
 
         if (target.SoldierInfo.IsSelf == unit.SoldierInfo.IsSelf)
+        {
+            return;
+        }
+
+        // Only the owning client, or the client running the AI, reports the blow; the other
+        // client's copy of the same blow would be a second report.
+        if (!unit.SoldierInfo.IsSelf && !GameManager.Instance.IsAI)
         {
             return;
         }

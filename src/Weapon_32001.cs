@@ -109,6 +109,8 @@ public class Weapon_32001 : MonoBehaviour
         prefab.transform.position = hitPos.position;
         Destroy(prefab, 1);
         speed = 0;
+        // Another contact in the same physics step finds the projectile disabled.
+        enabled = false;
         Destroy(gameObject);
 
     }

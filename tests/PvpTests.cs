@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -101,12 +102,13 @@ namespace GameTests
 
         static string Resources(int n) => "SourceNumText: text <color=#FFFFFF>" + n + "</color>";
 
-        /// <summary>Two new players tap PVP at once and meet in a match.</summary>
-        static void Paired(Player p, Player q)
+        /// <summary>Two new players tap PVP at once and meet in a match; the first one readies first.</summary>
+        static void Paired(Player p, Player q, Action<Player> ready = null)
         {
             NewPlayer(p, "ann@example.com");
             NewPlayer(q, "bob@example.com");
             foreach (Player each in new[] { p, q }) each.WaitFor("FormationUseBtn/Text: text " + Tr("Login_16"));
+            ready?.Invoke(p);
             // Both tap PVP at once, and both run frames while the match scene loads and its data comes.
             Both(() => { p.Do("click PVPBtn"); Run(p, 3); Until(p, s => s.Any(l => l.EndsWith("EnemyName: text bob@example.com")) && s.Any(l => l.Contains(Resources(100)))); },
                 () => { q.Do("click PVPBtn"); Run(q, 3); Until(q, s => s.Any(l => l.EndsWith("EnemyName: text ann@example.com"))); });
@@ -138,6 +140,44 @@ namespace GameTests
             Assert.Contains(won, l => l.EndsWith("FlagGameManager/Flag/m_TextMesh: text 100/100"));
             Assert.Contains(lost, l => l.EndsWith("ClearingWindow/m_uiRoot/expNumText: text +20"));
             Assert.Contains(lost, l => l.EndsWith("Field/Flag: texture qizi_red"));
+        }
+
+        [Fact]
+        public void A_blow_is_reported_by_the_side_of_the_soldier_that_strikes_it_alone()
+        {
+            var settings = Settings("10", "60");
+            settings["GAME_SERVER_LEVEL"] = "2";
+            using var server = Server.Start(settings);
+            using var p = Player.Start(server);
+            using var q = Player.Start(server);
+            // Ann puts her shield guard, who fights hand to hand, in her formation's first slot.
+            Paired(p, q, ann =>
+            {
+                ann.Do("click FormationToggle");
+                ann.WaitFor("FormationSoldierGroups0/Name: text " + Tr("Soldier_10001"));
+                ann.Do("click FormationSoldierGroups0/IconBG");
+                ann.WaitFor("FormationTipsWindow", "SoldierName: text " + Tr("Soldier_10001"));
+                ann.Do("click SoldierTiHuanBtn");
+                ann.WaitFor("ChooseFormationWindow/m_uiRoot/Content/16001");
+                ann.Do("click ChooseFormationWindow/16001");
+                ann.WaitFor("FormationTipsWindow", "SoldierName: text " + Tr("Soldier_16001"));
+                ann.Do("click SoldierBattleBtn");
+                ann.WaitFor("FormationSoldierGroups0/Name: text " + Tr("Soldier_16001"));
+                ann.Do("click FormationSaveBtn");
+                ann.WaitFor("FormationSaveTips/Text: text " + Tr("Login_21"));
+            });
+            p.Do("click Content/16001");
+            q.Do("click Content/10001");
+            // The shield guard beats Bob's gunslinger, which both phones show.
+            Both(() => Until(p, s => Count(s, "Other_HP_BG") == 1), () => Until(q, s => Count(s, "Self_HP_BG") == 1));
+            Both(() => Until(p, s => Count(s, "Other_HP_BG") == 0), () => Until(q, s => Count(s, "Self_HP_BG") == 0));
+            // The blows (10061 with a soldier's uid) of each side come from its own connection alone.
+            List<string> log;
+            lock (server.Log) log = server.Log.ToList();
+            var blows = log.Select(l => Regex.Match(l, "connection (\\d+) <- \\{\"actionId\":\"10061\",\"objUid\":\"s.*\"playerId\":\"(\\d+)\""))
+                .Where(m => m.Success).Select(m => (m.Groups[1].Value, m.Groups[2].Value)).Distinct().ToList();
+            Assert.NotEmpty(blows);
+            Assert.Equal(blows.Count, blows.Select(b => b.Item2).Distinct().Count());
         }
 
         /// <summary>The flag's progress shown.</summary>
