@@ -57,20 +57,17 @@ public class Bomb : MonoBehaviour
         GameObject go = GameObjectManager.CreateGameObject("Skill_Res_16001", null);
         go.transform.position = pos;
         GameManager.Instance.ShakeCamera();
+        AudioPlayManager.PlaySFX2D("Skill_SD_Bomb_11001", 1f);
         GameObjectManager.Destroy(gameObject);
     }
 
     void Update()
     {
-        // Runs every frame, including before Down and after landing.
-        AudioPlayManager.PlaySFX2D("Skill_SD_Bomb_11001", 1f);
-
         if (isDown)
         {
             time += Time.deltaTime;
-            // Velocity gains -9.8*time each frame, and time keeps growing, so the fall speeds up
-            // faster than uniform gravity.
-            v0 += -9.8f * time;
+            // Uniform gravity: velocity gains -9.8 a second.
+            v0 += -9.8f * Time.deltaTime;
             pos.y += v0 * Time.deltaTime;
 
             if (pos.y < 1)

@@ -571,9 +571,8 @@ public class MainUiWindow : UIWindowBase
         }
         if (barProgress < 1)
         {
-            // barProgress can go past the target, because nothing stops it at progress. It is held
-            // back only by the check against 1.
-            barProgress += speed * Time.deltaTime;
+            // barProgress stops at the target, so the bar shows full only when resources are.
+            barProgress = Mathf.Min(barProgress + speed * Time.deltaTime, progress);
 
             if (speed != 0)
             {

@@ -14,9 +14,10 @@ public class SCT_Shell : MonoBehaviour {
         m_ExplosionParticles.Play();
         m_ExplosionAudio.Play();
         GetComponent<Rigidbody>().velocity = Vector3.zero;
-        // The collider is disabled so one shell triggers once. Destruction waits 2 s so the
+        // Both colliders are disabled so one shell triggers once. Destruction waits 2 s so the
         // explosion plays out.
-        GetComponent<Collider>().enabled = false;
+        GetComponent<BoxCollider>().enabled = false;
+        GetComponent<SphereCollider>().enabled = false;
         GetComponent<Renderer>().enabled = false;
         Destroy(gameObject, 2f);
     }

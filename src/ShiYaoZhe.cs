@@ -142,7 +142,7 @@ public class ShiYaoZhe : MonoBehaviour
     {
         m_EndPos = endPos;
         m_Dic = (m_EndPos - this.transform.localPosition).normalized;
-        this.transform.eulerAngles = Vector3.up * GetRotateAngle(m_EndPos - this.transform.position);
+        this.transform.localEulerAngles = Vector3.up * GetRotateAngle(m_EndPos - this.transform.localPosition);
     }
 
     private float GetRotateAngle(Vector3 vector)

@@ -829,9 +829,9 @@ public class NetworkData
 				ShiYaoZhe shiYaoZhe = GameManager.Instance.ShiYaoZheDic[key];
 				foreach (object item in list)
 				{
-					if (GameManager.Instance.GameobjectDic.ContainsKey(key))
+					if (GameManager.Instance.GameobjectDic.ContainsKey(item.ToString()))
 					{
-						Unit target = GameManager.Instance.GameobjectDic[key2];
+						Unit target = GameManager.Instance.GameobjectDic[item.ToString()];
 						GameObject gameObject = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
 						gameObject.name = "ShiYaoZhe";
 						gameObject.transform.position = shiYaoZhe.transform.position;
