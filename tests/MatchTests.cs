@@ -133,10 +133,11 @@ namespace GameTests
             using var server = Server.Start(Match("100"));
             using var p = Player.Start(server);
             InMatch(p, "gus@example.com");
-            // The AI sends a soldier in at 10 s and another at 25 s, which reaches the flag too.
-            p.Do("wait 15");
-            Until(p, screen => Count(screen, "Other_HP_BG") >= 2);
-            p.Do("wait 8");
+            // The AI sends a soldier in every 15 s once its side has resources, as the player's has;
+            // they stand at the flag.
+            p.WaitFor(Resources(100));
+            p.Do("wait 38");
+            Assert.True(Count(p.Show(), "Other_HP_BG") >= 2);
             // The capture (one enemy) is armed, put down by a tap on the self-destruct, armed again
             // and cast on the flag, where both enemies stand.
             p.Do("click RandomSkillItems1");
