@@ -128,7 +128,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void A_tap_on_another_skill_puts_the_armed_one_down_and_an_area_skill_takes_its_number_of_enemies()
+        public void A_tap_on_another_skill_puts_the_armed_one_down_an_area_takes_its_number_and_a_double_tap_casts_once()
         {
             using var server = Server.Start(Match("100"));
             using var p = Player.Start(server);
@@ -147,6 +147,12 @@ namespace GameTests
             p.WaitFor("BuffContent/Original(Clone)/NameText: text " + Tr("Skill_13001"));
             p.Do("wait 1");
             Assert.Equal(1, Count(p.Show(), "NameText: text " + Tr("Skill_13001")));
+            // A double tap on the bomb: the server hears the upgrade tapped next after both taps' casts.
+            p.Do("click RandomSkillItems2");
+            p.Do("click RandomSkillItems2");
+            p.Do("click UpGradeBtn");
+            Game.Until(p, () => { lock (server.Log) return server.Log.Any(l => l.Contains("10075")); });
+            lock (server.Log) Assert.Single(server.Log, l => l.Contains("\"skillid\":\"16001\""));
         }
 
         [Fact]
