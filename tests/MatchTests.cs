@@ -128,6 +128,34 @@ namespace GameTests
         }
 
         [Fact]
+        public void A_tap_on_another_skill_puts_the_armed_one_down_an_area_takes_its_number_and_a_double_tap_casts_once()
+        {
+            using var server = Server.Start(Match("100"));
+            using var p = Player.Start(server);
+            InMatch(p, "gus@example.com");
+            // The AI sends a soldier in every 15 s once its side has resources, as the player's has;
+            // they stand at the flag.
+            p.WaitFor(Resources(100));
+            p.Do("wait 38");
+            Assert.True(Count(p.Show(), "Other_HP_BG") >= 2);
+            // The capture (one enemy) is armed, put down by a tap on the self-destruct, armed again
+            // and cast on the flag, where both enemies stand.
+            p.Do("click RandomSkillItems1");
+            p.Do("click RandomSkillItems0");
+            p.Do("click RandomSkillItems1");
+            p.Do("tap FlagGameManager/Flag");
+            p.WaitFor("BuffContent/Original(Clone)/NameText: text " + Tr("Skill_13001"));
+            p.Do("wait 1");
+            Assert.Equal(1, Count(p.Show(), "NameText: text " + Tr("Skill_13001")));
+            // A double tap on the bomb: the server hears the upgrade tapped next after both taps' casts.
+            p.Do("click RandomSkillItems2");
+            p.Do("click RandomSkillItems2");
+            p.Do("click UpGradeBtn");
+            Game.Until(p, () => { lock (server.Log) return server.Log.Any(l => l.Contains("10075")); });
+            lock (server.Log) Assert.Single(server.Log, l => l.Contains("\"skillid\":\"16001\""));
+        }
+
+        [Fact]
         public void The_flag_goes_to_the_side_whose_units_alone_hold_it()
         {
             using var server = Server.Start(Match("100", "5", "60"));
