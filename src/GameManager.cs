@@ -1077,10 +1077,11 @@ public class GameManager : MonoBehaviour
 						Unit unit = GameobjectDic[soldierId];
 
 						// Removes the unit from every registry, including GameobjectDic, and
-						// disables its Unit behaviour. The added FanGunBa component keeps the side
-						// flag.
+						// disables its Unit behaviour and its attack timer, which runs on while the
+						// behaviour is disabled. The added FanGunBa component keeps the side flag.
 						RemoveSoldierData(soldierId);
 						unit.enabled = false;
+						unit.CancelInvoke("SoldierAttackSpeed");
 						unit.gameObject.AddComponent<FanGunBa>().isSelf = unit.SoldierInfo.IsSelf;
 
 					}
