@@ -56,6 +56,7 @@ public class UpgradeSoldierSkillWindow : UIWindowBase
     public void ScrollViewDown()
     {
         oldMoustPos =Input.mousePosition;
+        dis = 0;
     }
 
     public void ScrollViewMove()
