@@ -5,7 +5,6 @@ public class Bomb : MonoBehaviour
 {
     private bool isDown;
     private float v0;
-    private float time;
 
     private SkillLvTableGenerate skillLvTable;
 
@@ -65,7 +64,6 @@ public class Bomb : MonoBehaviour
     {
         if (isDown)
         {
-            time += Time.deltaTime;
             // Uniform gravity: velocity gains -9.8 a second.
             v0 += -9.8f * Time.deltaTime;
             pos.y += v0 * Time.deltaTime;
