@@ -22,10 +22,10 @@ public class DailyTaskItem : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        GetBtn.onClick.AddListener(OmClickGetBtn);
+        GetBtn.onClick.AddListener(OnClickGetBtn);
     }
 
-    void OmClickGetBtn() {
+    void OnClickGetBtn() {
         // For a task that is neither claimable nor claimed, the button closes the task window
         // instead of claiming.
         if (!taskItem.isCanGet && !taskItem.isGet) {

@@ -79,7 +79,7 @@ public class HomeWindow : UIWindowBase
         AddOnClickListener("SeasonParticularsBtn", OnClickSeasonParticularsBtn);
         AddOnClickListener("box_Btn", OnClickbox_Btn);
 
-        AddOnClickListener("LogOutBtn", OnClicLogOutBtn);
+        AddOnClickListener("LogOutBtn", OnClickLogOutBtn);
         AddOnClickListener("SetBtn", OnClickSetBtn);
 
         AddOnClickListener("MyStandingsBtn", OnClickMyStandingsBtn);
@@ -98,7 +98,7 @@ public class HomeWindow : UIWindowBase
          GlobalEvent.AddEvent(UIEventType.RefreshLevel, RefreshLevel);
     }
 
-    private void OnClicLogOutBtn(InputUIOnClickEvent inputEvent)
+    private void OnClickLogOutBtn(InputUIOnClickEvent inputEvent)
     {
         SoundManager.BtnClickSFX();
         UIManager.OpenUIWindow<LogOutWindow>();

@@ -41,7 +41,7 @@ public class RadderWindow : UIWindowBase
     public override void OnOpen()
     {
         AddOnClickListener("CloseBtn", OnClickCloseBtn);
-        AddOnClickListener("LeftBtn", OnClicLeftBtn);
+        AddOnClickListener("LeftBtn", OnClickLeftBtn);
         AddOnClickListener("RightBtn", OnClickRightBtn);
         
         initRadderWindow();
@@ -148,7 +148,7 @@ public class RadderWindow : UIWindowBase
         
      }
 
-    private void OnClicLeftBtn(InputUIOnClickEvent inputEvent)
+    private void OnClickLeftBtn(InputUIOnClickEvent inputEvent)
     {
         AudioPlayManager.PlaySFX2D("段位徽章切换",1f);
         pageView.pageTo(pageToIndex - 1);

@@ -43,8 +43,8 @@ public class SetWindow : UIWindowBase
         AddOnClickListener("PrivacyBtn", OnClickPrivacyBtn);
         AddOnClickListener("ProducerBtn", OnClickProducerBtn);
         AddOnClickListener("CDKEYBtn", OnClickCDKEYBtn);
-        AddOnClickListener("ProducerCloseBtn", OnClicProducerCloseBtn);
-        AddOnClickListener("BindTouristBtn", OnClicKBindTouristBtn);
+        AddOnClickListener("ProducerCloseBtn", OnClickProducerCloseBtn);
+        AddOnClickListener("BindTouristBtn", OnClickBindTouristBtn);
         Translation();
         upSoundIcon();
         upMusicIcon();
@@ -95,13 +95,13 @@ public class SetWindow : UIWindowBase
             GetGameObject("ProducerCloseBtn").SetActive(false);
         }
     }
-    void OnClicKBindTouristBtn(InputUIOnClickEvent inputEvent)
+    void OnClickBindTouristBtn(InputUIOnClickEvent inputEvent)
     {
         UIManager.OpenUIWindow<BindTouristAccountWindow>();
         // Close settings after opening the bind window.
         OnClickCloseBtn(null);
     }
-    void OnClicProducerCloseBtn(InputUIOnClickEvent inputEvent)
+    void OnClickProducerCloseBtn(InputUIOnClickEvent inputEvent)
     {
         GetGameObject("ProducerCloseBtn").SetActive(false);
     }
