@@ -22,7 +22,7 @@ public class ApplyAskWindow : UIWindowBase
         GetText("RefuseText").text = GameManager.GetLanguageByString("ApplyAsk_2");
     }
 
-    public static void ShowApplyAs(string name)
+    public static void ShowApplyAsk(string name)
     {
         UIManager.OpenUIWindow<ApplyAskWindow>();
         Instance.GetText("Text").text = string.Format(GameManager.GetLanguageByString("ApplyAsk_0"), name);

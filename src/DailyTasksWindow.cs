@@ -8,11 +8,11 @@ using System;
 /// </summary>
 public class DailyTasksWindow : UIWindowBase
 {
-    public static DailyTasksWindow Instace;
+    public static DailyTasksWindow Instance;
     public List<DailyTaskItem> DailyTaskList = new List<DailyTaskItem>();
     protected void Awake()
     {
-        Instace = this;
+        Instance = this;
     }
 
     void Close2Window(params object[] args)

@@ -12,7 +12,7 @@ public class DanShowWindow : UIWindowBase
     {
         AddOnClickListener("SureBtn", OnClickCloseBtn);
         GetText("ContentText").text = GameManager.GetLanguageByString("DanShow_0");
-        initBanShowWidow();
+        initDanShowWindow();
         
     }
     void Close2Window(params object[] args)
@@ -31,7 +31,7 @@ public class DanShowWindow : UIWindowBase
         GlobalEvent.RemoveEvent(UIEventType.CloseWindow, Close2Window);
     }
 
-    private void initBanShowWidow()
+    private void initDanShowWindow()
     {
         // If the stages are equal, neither branch runs and the default text set in OnOpen stays.
         if (PlayerManager.GetInstance().beforeStage < PlayerManager.GetInstance().stage)

@@ -1418,7 +1418,7 @@ public class GameManager : MonoBehaviour
 		SkillDataManager.GetInstance().Clear();
 		if (LoginWindow.Instance != null)
 		{
-			LoginWindow.Instance.MoveMian();
+			LoginWindow.Instance.MoveMain();
 			LoginWindow.Instance.FormationClear();
 		}
 	}

@@ -323,7 +323,7 @@ public class HomeWindow : UIWindowBase
         {
             DanIconFbx.SetActive(false);
         }
-        upRecriveState();
+        upReceiveState();
     }
 
     public void UpDanParticle()
@@ -353,7 +353,7 @@ public class HomeWindow : UIWindowBase
             partilceObj.Stop();
         }
     }
-    public void upRecriveState()
+    public void upReceiveState()
     {
         SpecialRewardGenerate special = DataGenerateManager<SpecialRewardGenerate>.GetData(PlayerManager.GetInstance().seasonID.ToString());
         // The reward dot shows while receive is 0 and season wins reach the threshold for this

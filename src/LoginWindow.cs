@@ -801,7 +801,7 @@ public class LoginWindow : UIWindowBase
         SoundManager.BtnClickSFX();
         // Only text that Convert.ToInt32 accepts goes through. Invalid input is replaced with the
         // placeholder text and a notice is shown.
-        if (IsNumberic(GetInputField("SearchIDInput").text))
+        if (IsNumeric(GetInputField("SearchIDInput").text))
         {
             // A friend already in the list is shown locally. Any other ID is sent to the server as
             // a player lookup.
@@ -826,7 +826,7 @@ public class LoginWindow : UIWindowBase
         }
     }
     //判断是否为纯数字
-    private bool IsNumberic(string oText)
+    private bool IsNumeric(string oText)
     {
         // Convert.ToInt32 treats null as 0, so null counts as numeric. Empty text, non-digits and
         // values outside the int range count as not numeric.
@@ -1155,7 +1155,7 @@ public class LoginWindow : UIWindowBase
         }, null);
     }
     //移动回首页
-    public void MoveMian()
+    public void MoveMain()
     {
         // Returns to the home tab at once, with no animation.
         if (toggleSate != ToggleSate.MainToggle)

@@ -154,7 +154,7 @@ public class MailDataManager
 	/// <summary>
 	/// Only readStatus changes; the reward status is left as it was.
 	/// </summary>
-	public void SetReadStatu(Dictionary<string, object> data)
+	public void SetReadStatus(Dictionary<string, object> data)
 	{
 		if (EmailDic.ContainsKey(data["emailId"].ToString()))
 		{
@@ -163,9 +163,9 @@ public class MailDataManager
 	}
 
 	/// <summary>
-	/// Unlike SetReadStatu, this sets both the read state and the reward state.
+	/// Unlike SetReadStatus, this sets both the read state and the reward state.
 	/// </summary>
-	public void SetAllReadStatu(System.Collections.IDictionary data)
+	public void SetAllReadStatus(System.Collections.IDictionary data)
 	{
 		if (EmailDic.ContainsKey(data["emailId"].ToString()))
 		{
@@ -175,7 +175,7 @@ public class MailDataManager
 		}
 	}
 
-	public void SetStatu(Dictionary<string, object> data)
+	public void SetStatus(Dictionary<string, object> data)
 	{
 		if (EmailDic.ContainsKey(data["emailId"].ToString()))
 		{

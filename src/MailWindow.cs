@@ -213,7 +213,7 @@ public class MailWindow : UIWindowBase
     /// <summary>
     /// Drops only mails that have been read and have no items, so mails with attachments stay.
     /// </summary>
-    public void RemoveAlreadyReadMailtem()
+    public void RemoveAlreadyReadMailItem()
     {
         foreach (RectTransform item in GetRectTransform("Content"))
         {
@@ -229,7 +229,7 @@ public class MailWindow : UIWindowBase
     /// <summary>
     /// Drops mails that have been both read and claimed.
     /// </summary>
-    public void RemoveAlreadyGetMail1tem()
+    public void RemoveAlreadyGetMailItem()
     {
         foreach (RectTransform item in GetRectTransform("Content"))
         {

@@ -626,7 +626,7 @@ public class NetworkData
 			}
 			if (!PlayerManager.GetInstance().PlayerId.Equals(data.Data["targetId"].ToString()))
 			{
-				ApplyAskWindow.ShowApplyAs(data.Data["name"].ToString());
+				ApplyAskWindow.ShowApplyAsk(data.Data["name"].ToString());
 				break;
 			}
 			if (MatchingWindow.Instance == null)
@@ -1536,9 +1536,9 @@ public class NetworkData
 		int value = Convert.ToInt32(data.Data["isGet"]);
 		DailyTaskManager.GetInstance().ChangeValue(key, value);
 		DailyTaskManager.GetInstance().DailyTaskLevel = Convert.ToInt32(data.Data["activity"]);
-		if (DailyTasksWindow.Instace != null)
+		if (DailyTasksWindow.Instance != null)
 		{
-			DailyTasksWindow.Instace.InitDailyTaskItems();
+			DailyTasksWindow.Instance.InitDailyTaskItems();
 		}
 	}
 
@@ -1547,18 +1547,18 @@ public class NetworkData
 		IList value = (IList)data.Data["Dailys"];
 		DailyTaskManager.GetInstance().ChangeValue(value);
 		DailyTaskManager.GetInstance().DailyTaskLevel = Convert.ToInt32(data.Data["activity"]);
-		if (DailyTasksWindow.Instace != null)
+		if (DailyTasksWindow.Instance != null)
 		{
-			DailyTasksWindow.Instace.InitDailyTaskItems();
+			DailyTasksWindow.Instance.InitDailyTaskItems();
 		}
 	}
 
 	public void Data_10118(InputNetworkMessageEvent data)
 	{
 		DailyTaskManager.GetInstance().IsOpenBox = Convert.ToBoolean(data.Data["isOpen"]);
-		if (DailyTasksWindow.Instace != null)
+		if (DailyTasksWindow.Instance != null)
 		{
-			DailyTasksWindow.Instace.SetOpenBox();
+			DailyTasksWindow.Instance.SetOpenBox();
 		}
 	}
 
@@ -1717,7 +1717,7 @@ public class NetworkData
 
 	public void Data_10096(InputNetworkMessageEvent data)
 	{
-		MailDataManager.GetInstance().SetStatu(data.Data);
+		MailDataManager.GetInstance().SetStatus(data.Data);
 		IList itemsList = (IList)data.Data["items"];
 		if (GetBoxItemWindow.Instance == null)
 		{
@@ -1733,7 +1733,7 @@ public class NetworkData
 
 	public void Data_10098(InputNetworkMessageEvent data)
 	{
-		MailDataManager.GetInstance().SetReadStatu(data.Data);
+		MailDataManager.GetInstance().SetReadStatus(data.Data);
 		if ((bool)MailWindow.Instance)
 		{
 			MailWindow.Instance.ReadMail();
@@ -1753,14 +1753,14 @@ public class NetworkData
 		}
 		foreach (IDictionary item in list)
 		{
-			MailDataManager.GetInstance().SetAllReadStatu(item);
+			MailDataManager.GetInstance().SetAllReadStatus(item);
 			IList itemsList = (IList)item["items"];
 			GetBoxItemWindow.Instance.CreateItemObj(itemsList);
 		}
 		if ((bool)MailWindow.Instance)
 		{
 			MailWindow.Instance.Init();
-			MailWindow.Instance.RemoveAlreadyGetMail1tem();
+			MailWindow.Instance.RemoveAlreadyGetMailItem();
 		}
 		if ((bool)HomeWindow.Instance)
 		{
@@ -1776,7 +1776,7 @@ public class NetworkData
 	{
 		if ((bool)MailWindow.Instance)
 		{
-			MailWindow.Instance.RemoveAlreadyReadMailtem();
+			MailWindow.Instance.RemoveAlreadyReadMailItem();
 		}
 	}
 
