@@ -43,7 +43,7 @@ public class FriendInfoWindow : UIWindowBase
     /// <param name="args"></param>
     private void Close2Window(params object[] args)
     {
-        UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+        UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);
         });
@@ -83,7 +83,7 @@ public class FriendInfoWindow : UIWindowBase
         AddOnClickListener("RemoveFriendBtn", OnRemoveFriendBtnClick);
         AddOnClickListener("BackFriendInfoBtn", (evt) =>
         {
-            UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+            UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
             {
                 UIManager.DestroyUI(this);
             });
@@ -107,7 +107,7 @@ public class FriendInfoWindow : UIWindowBase
                 {"targetId",FriendManager.GetInstance().curFriendItemData.uuid }
             });
         }
-        UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+        UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);
         });
@@ -121,7 +121,7 @@ public class FriendInfoWindow : UIWindowBase
     {
         // The removal prompt gets the uuid saved by InitUI.
         RemoveFriendWindow.ShowRemoveFriend(uuid);
-        UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+        UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);
         });

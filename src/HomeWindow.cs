@@ -342,15 +342,15 @@ public class HomeWindow : UIWindowBase
     }
     private void isShowDanParticle(bool isShow)
     {
-        ParticleSystem partilceObj = DanIconFbx.transform.Find("fx-beijingguang (1)").gameObject.GetComponent<ParticleSystem>();
+        ParticleSystem particleObj = DanIconFbx.transform.Find("fx-beijingguang (1)").gameObject.GetComponent<ParticleSystem>();
         if (isShow)
         {
-            partilceObj.Stop();
-            partilceObj.Play();
+            particleObj.Stop();
+            particleObj.Play();
         }
         else
         {
-            partilceObj.Stop();
+            particleObj.Stop();
         }
     }
     public void upReceiveState()

@@ -22,9 +22,9 @@ public class SelectHeadItem : MonoBehaviour
         Icon.sprite = ResManager.GetHeadIconAtlas().GetSprite(HeadTable.m_Icon);
     }
 
-    public void Init(ItemTableGenerate itmeTable)
+    public void Init(ItemTableGenerate itemTable)
     {
-        ItemTable = itmeTable;
+        ItemTable = itemTable;
         Icon.sprite = ResManager.GetSpecAtlas().GetSprite(ItemTable.m_Icon);
     }
 

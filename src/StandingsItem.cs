@@ -36,11 +36,11 @@ public class StandingsItem : MonoBehaviour
             IsWin_text.text = string.Format("<color=#EC3929>{0}</color>","失败");
         }
         formatTime(time);
-        IList allPlyaers = (IList)data["players"];
+        IList allPlayers = (IList)data["players"];
        
-        for (int i = 0; i < allPlyaers.Count; i++)
+        for (int i = 0; i < allPlayers.Count; i++)
         {
-            IDictionary item = (IDictionary)allPlyaers[i];
+            IDictionary item = (IDictionary)allPlayers[i];
             // Every player other than the local one writes into otherItem. With more than one
             // opponent, the last one listed is what shows.
             if (item["playerId"].ToString() == PlayerManager.GetInstance().PlayerId)
