@@ -7,9 +7,9 @@ using UnityEngine.UI;
 
 public class LoginWindow : UIWindowBase
 {
-    public enum ToggleSate { MainToggle, ShopToggle, SkillToggle, FormationToggle, FriendToggle };
+    public enum ToggleState { MainToggle, ShopToggle, SkillToggle, FormationToggle, FriendToggle };
     [HideInInspector]
-    public ToggleSate toggleSate = ToggleSate.MainToggle;    
+    public ToggleState toggleSate = ToggleState.MainToggle;    
     private RectTransform CurToggle;
     private RectTransform OldToggle;
 
@@ -1007,10 +1007,10 @@ public class LoginWindow : UIWindowBase
     //点击首页标签页
     public void OnMainToggleClick()
     {
-        if (toggleSate != ToggleSate.MainToggle)
+        if (toggleSate != ToggleState.MainToggle)
         {
             AudioPlayManager.PlaySFX2D("主界面标签页切换", 1f);
-            toggleSate = ToggleSate.MainToggle;
+            toggleSate = ToggleState.MainToggle;
             OldToggle = CurToggle;
             CurToggle = GetRectTransform("MainToggle");
             SetToggle();
@@ -1042,7 +1042,7 @@ public class LoginWindow : UIWindowBase
     //点击商店标签页
     public void OnShopToggleClick()
     {
-        if (toggleSate != ToggleSate.ShopToggle)
+        if (toggleSate != ToggleState.ShopToggle)
         {
             AudioPlayManager.PlaySFX2D("主界面标签页切换", 1f);
             MoveShop();
@@ -1051,7 +1051,7 @@ public class LoginWindow : UIWindowBase
     //点击技能标签页
     public void OnSkillToggleClick()
     {
-        if (toggleSate != ToggleSate.SkillToggle)
+        if (toggleSate != ToggleState.SkillToggle)
         {
             AudioPlayManager.PlaySFX2D("主界面标签页切换", 1f);
             // Asks the server for both lists, toggle types 0 and 1, before sliding to the tab.
@@ -1065,7 +1065,7 @@ public class LoginWindow : UIWindowBase
                 {"actionId", "10151"},
                 {"toggleType", 1}
             });
-            toggleSate = ToggleSate.SkillToggle;
+            toggleSate = ToggleState.SkillToggle;
             OldToggle = CurToggle;
             CurToggle = GetRectTransform("SkillToggle");
             SetToggle();
@@ -1097,7 +1097,7 @@ public class LoginWindow : UIWindowBase
     //点击阵型标签页
     public void OnFormationToggleClick()
     {
-        if (toggleSate != ToggleSate.FormationToggle)
+        if (toggleSate != ToggleState.FormationToggle)
         {
             AudioPlayManager.PlaySFX2D("主界面标签页切换", 1f);
             NetworkManager.SendMessage(new Dictionary<string, object>
@@ -1110,7 +1110,7 @@ public class LoginWindow : UIWindowBase
             {
                 GetToggle("FormationToggle").isOn = true;
             }
-            toggleSate = ToggleSate.FormationToggle;
+            toggleSate = ToggleState.FormationToggle;
             OldToggle = CurToggle;
             CurToggle = GetRectTransform("FormationToggle");
             SetToggle();
@@ -1129,10 +1129,10 @@ public class LoginWindow : UIWindowBase
     //点击好友标签页
     public void OnFriendToggleClick()
     {
-        if (toggleSate != ToggleSate.FriendToggle)
+        if (toggleSate != ToggleState.FriendToggle)
         {
             AudioPlayManager.PlaySFX2D("主界面标签页切换", 1f);
-            toggleSate = ToggleSate.FriendToggle;
+            toggleSate = ToggleState.FriendToggle;
             OldToggle = CurToggle;
             CurToggle = GetRectTransform("FriendToggle");
             SetToggle();
@@ -1158,9 +1158,9 @@ public class LoginWindow : UIWindowBase
     public void MoveMain()
     {
         // Returns to the home tab at once, with no animation.
-        if (toggleSate != ToggleSate.MainToggle)
+        if (toggleSate != ToggleState.MainToggle)
         {
-            toggleSate = ToggleSate.MainToggle;
+            toggleSate = ToggleState.MainToggle;
             OldToggle = CurToggle;
             CurToggle = GetRectTransform("MainToggle");
             SetToggle();
@@ -1196,9 +1196,9 @@ public class LoginWindow : UIWindowBase
     //移动到商店界面
     public void MoveShop()
     {
-        if (toggleSate != ToggleSate.ShopToggle)
+        if (toggleSate != ToggleState.ShopToggle)
         {
-            toggleSate = ToggleSate.ShopToggle;
+            toggleSate = ToggleState.ShopToggle;
             OldToggle = CurToggle;
             CurToggle = GetRectTransform("ShopToggle");
             SetToggle();

@@ -1783,7 +1783,7 @@ public class NetworkData
 	public void Data_10170(InputNetworkMessageEvent data)
 	{
         AchievementDataManager.GetInstance().InitData(data);
-		if ((bool)HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleSate.MainToggle)
+		if ((bool)HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleState.MainToggle)
 		{
 			HomeWindow.Instance.AchievementData();
 		}
@@ -1792,7 +1792,7 @@ public class NetworkData
 	public void Data_10172(InputNetworkMessageEvent data)
 	{
 		AchievementDataManager.GetInstance().SetStatus(data);
-		if ((bool)HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleSate.MainToggle)
+		if ((bool)HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleState.MainToggle)
 		{
 			HomeWindow.Instance.AchievementData();
 		}
@@ -1805,7 +1805,7 @@ public class NetworkData
 	public void Data_10174(InputNetworkMessageEvent data)
 	{
 		AchievementDataManager.GetInstance().SetCount(data);
-		if (HomeWindow.Instance.enabled && LoginWindow.Instance.toggleSate == LoginWindow.ToggleSate.MainToggle)
+		if (HomeWindow.Instance.enabled && LoginWindow.Instance.toggleSate == LoginWindow.ToggleState.MainToggle)
 		{
 			HomeWindow.Instance.AchievementData();
 		}
