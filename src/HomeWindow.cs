@@ -59,7 +59,7 @@ public class HomeWindow : UIWindowBase
         GetText("BoxItemNull4Text").text = GameManager.GetLanguageByString("Home_3");
         GetText("winning_Text").text = string.Format(GameManager.GetLanguageByString("Home_4"), PlayerManager.GetInstance().winNum);
     }
-    public void Translation1()
+    public void TranslateBoxesAndDan()
     {
         UpdateItemBox();
         upDanData();
@@ -530,7 +530,7 @@ public class HomeWindow : UIWindowBase
     /// <summary>
     /// Draws the experience bar as full, showing the required amount on both sides.
     /// </summary>
-    public void RefreshExp1(params object[] args)
+    public void RefreshExpFull(params object[] args)
     {
         RectTransform tf = GetRectTransform("ExpJinduImg");
         LevelUpTableGenerate lt = DataGenerateManager<LevelUpTableGenerate>.GetData(PlayerManager.GetInstance().Level.ToString());

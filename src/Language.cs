@@ -42,7 +42,7 @@ public class Language : MonoBehaviour
             BoxAnimWindow.Instance.Translation();
         }
         HomeWindow.Instance.Translation();
-        HomeWindow.Instance.Translation1();
+        HomeWindow.Instance.TranslateBoxesAndDan();
         SetWindow.Instance.Translation();
         LoginWindow.Instance.Translation();
     }

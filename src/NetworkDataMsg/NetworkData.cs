@@ -1843,7 +1843,7 @@ public class NetworkData
 		}
 		else if (HomeWindow.Instance != null)
 		{
-			HomeWindow.Instance.RefreshExp1();
+			HomeWindow.Instance.RefreshExpFull();
 			PlayerManager.GetInstance().level = int.Parse(data.Data["level"].ToString());
 			PlayerManager.GetInstance().exp = int.Parse(data.Data["exp"].ToString());
 			TalkingdataInitialization.SetUserLv(PlayerManager.GetInstance().Level);
