@@ -63,10 +63,10 @@ public class AddFriendItem : MonoBehaviour
 		Num.text = data.trophyCount.ToString();
 		TitleName.text = data.titleName;
 		Lv_text.text = "Lv."+data.level;
-		HeadTableGenerate headSprite = DataGenerateManager<HeadTableGenerate>.GetData(data.headURL);
-		this.headIcon.sprite = ResManager.GetHeadIconAtlas().GetSprite(headSprite.m_Icon);
-		ItemTableGenerate frameSprite = DataGenerateManager<ItemTableGenerate>.GetData(data.headKuangID);
-		this.headFrame.sprite = ResManager.GetSpecAtlas().GetSprite(frameSprite.m_Icon);
+		HeadTableGenerate headTable = DataGenerateManager<HeadTableGenerate>.GetData(data.headURL);
+		this.headIcon.sprite = ResManager.GetHeadIconAtlas().GetSprite(headTable.m_Icon);
+		ItemTableGenerate frameTable = DataGenerateManager<ItemTableGenerate>.GetData(data.headKuangID);
+		this.headFrame.sprite = ResManager.GetSpecAtlas().GetSprite(frameTable.m_Icon);
 		//段位
 		int stage = int.Parse(data.stage);
 		// Maps stage to an icon index. 1 stays 1, 2 and 3 become 2, 4 and 5 become 3.
@@ -77,8 +77,8 @@ public class AddFriendItem : MonoBehaviour
 		TitleIcon.sprite = ResManager.GetDanIconAtlas().GetSprite("Login_DanIcon_" + stage);
 		// The table key joins stage and level, for example "3_2". It overwrites the title name set
 		// earlier from data.titleName.
-		RankStageGenerate data2 = DataGenerateManager<RankStageGenerate>.GetData(data.stage + "_" +data.stageLevel);
-		TitleName.text = GameManager.GetLanguageByString(data2.m_NameID);
+		RankStageGenerate rankStage = DataGenerateManager<RankStageGenerate>.GetData(data.stage + "_" +data.stageLevel);
+		TitleName.text = GameManager.GetLanguageByString(rankStage.m_NameID);
 		// Zero or less means online now. Otherwise the value is treated as minutes offline.
 		if (data.onLineTime <= 0)
 		{

@@ -118,17 +118,17 @@ public class DailyTaskManager
 			TaskItem taskItem = new TaskItem();
 			taskItem.key =list[i].ToString();
 			DailyTaskTableGenerate dailyTaskTable = DataGenerateManager<DailyTaskTableGenerate>.GetData(taskItem.key);
-			int progress = 0;
+			int target = 0;
 			if (dailyTaskTable.m_param.Contains(","))
 			{
-				progress = int.Parse(dailyTaskTable.m_param.Replace("\"","").Split(',')[1]);
+				target = int.Parse(dailyTaskTable.m_param.Replace("\"","").Split(',')[1]);
 			}
             else
             {
-                progress = int.Parse(dailyTaskTable.m_param);
+                target = int.Parse(dailyTaskTable.m_param);
             }				
 			taskItem.progress =Convert.ToInt32(list[++i]);				
-			taskItem.isCanGet = taskItem.progress >= progress;
+			taskItem.isCanGet = taskItem.progress >= target;
 			taskItem.isGet =Convert.ToBoolean(list[++i]);			
 			DailyTaskItems.Add(taskItem);
 		}

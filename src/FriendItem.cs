@@ -32,10 +32,10 @@ public class FriendItem : MonoBehaviour, IPointerClickHandler
 		Num.text = data.trophyCount.ToString();
 		TitleName.text = data.titleName;
 		Lv_text.text = "Lv."+data.level;
-		HeadTableGenerate headSprite = DataGenerateManager<HeadTableGenerate>.GetData(data.headURL);
-		this.headIcon.sprite = ResManager.GetHeadIconAtlas().GetSprite(headSprite.m_Icon);
-		ItemTableGenerate frameSprite = DataGenerateManager<ItemTableGenerate>.GetData(data.headKuangID);
-		this.headFrame.sprite = ResManager.GetSpecAtlas().GetSprite(frameSprite.m_Icon);
+		HeadTableGenerate headTable = DataGenerateManager<HeadTableGenerate>.GetData(data.headURL);
+		this.headIcon.sprite = ResManager.GetHeadIconAtlas().GetSprite(headTable.m_Icon);
+		ItemTableGenerate frameTable = DataGenerateManager<ItemTableGenerate>.GetData(data.headKuangID);
+		this.headFrame.sprite = ResManager.GetSpecAtlas().GetSprite(frameTable.m_Icon);
 		// Zero or less means online now. Otherwise the value is treated as minutes offline.
 		if (data.onLineTime <= 0)
 		{
@@ -55,8 +55,8 @@ public class FriendItem : MonoBehaviour, IPointerClickHandler
 			stage = stage/2 + 1;
 		}
 		TitleIcon.sprite = ResManager.GetDanIconAtlas().GetSprite("Login_DanIcon_" + stage);
-		RankStageGenerate data2 = DataGenerateManager<RankStageGenerate>.GetData(data.stage + "_" +data.stageLevel);
-		TitleName.text = GameManager.GetLanguageByString(data2.m_NameID);
+		RankStageGenerate rankStage = DataGenerateManager<RankStageGenerate>.GetData(data.stage + "_" +data.stageLevel);
+		TitleName.text = GameManager.GetLanguageByString(rankStage.m_NameID);
 		this.loginWindow = loginWindow;
 	}
 

@@ -246,12 +246,12 @@ public class HeadWindow : UIWindowBase
             // Fills the preview strip with every emoji in the current pack.
             foreach (string phizId in curPhizGroupTable.m_Phizs)
             {
-                PhizTableGenerate ItemTable = DataGenerateManager<PhizTableGenerate>.GetData(phizId);
+                PhizTableGenerate PhizTable = DataGenerateManager<PhizTableGenerate>.GetData(phizId);
                 GameObject go = GameObject.Instantiate(OriginalShowItem, GetRectTransform("ShowPhizContent"));
                 go.name = phizId;
                 go.GetComponent<RectTransform>().localScale = Vector3.one;
                 ShowPhizItem item = go.GetComponent<ShowPhizItem>();
-                item.Icon.sprite = ResManager.GetEmotionAtlas().GetSprite(ItemTable.m_Icon);
+                item.Icon.sprite = ResManager.GetEmotionAtlas().GetSprite(PhizTable.m_Icon);
                 go.SetActive(true);
             }
 
@@ -306,12 +306,12 @@ public class HeadWindow : UIWindowBase
             }
             foreach (string phizId in curPhizGroupTable.m_Phizs)
             {
-                PhizTableGenerate ItemTable = DataGenerateManager<PhizTableGenerate>.GetData(phizId);
+                PhizTableGenerate PhizTable = DataGenerateManager<PhizTableGenerate>.GetData(phizId);
                 GameObject go = GameObject.Instantiate(OriginalShowItem, GetRectTransform("ShowPhizContent"));
                 go.name = phizId;
                 go.GetComponent<RectTransform>().localScale = Vector3.one;
                 ShowPhizItem item = go.GetComponent<ShowPhizItem>();
-                item.Icon.sprite = ResManager.GetEmotionAtlas().GetSprite(ItemTable.m_Icon);
+                item.Icon.sprite = ResManager.GetEmotionAtlas().GetSprite(PhizTable.m_Icon);
                 go.SetActive(true);
             }
 
@@ -397,15 +397,15 @@ public class HeadWindow : UIWindowBase
     /// </summary>
     private void InputTextChanged(string text)
     {
-        int LastIndex = 0;
+        int wordLength = 0;
         string replaceString = "";
         foreach (string str in FilteManager.filter_word)
         {
             if (text.Contains(str))
             {
-                LastIndex = str.Length;
+                wordLength = str.Length;
                 replaceString = "";
-                for (int i = 0; i < LastIndex; i++)
+                for (int i = 0; i < wordLength; i++)
                 {
                     replaceString += "*";
                 }
@@ -516,12 +516,12 @@ public class HeadWindow : UIWindowBase
         }
         foreach (string phizId in curPhizGroupTable.m_Phizs)
         {
-            PhizTableGenerate ItemTable = DataGenerateManager<PhizTableGenerate>.GetData(phizId);
+            PhizTableGenerate PhizTable = DataGenerateManager<PhizTableGenerate>.GetData(phizId);
             GameObject go = GameObject.Instantiate(OriginalShowItem, GetRectTransform("ShowPhizContent"));
             go.name = phizId;
             go.GetComponent<RectTransform>().localScale = Vector3.one;
             ShowPhizItem item = go.GetComponent<ShowPhizItem>();
-            item.Icon.sprite = ResManager.GetEmotionAtlas().GetSprite(ItemTable.m_Icon);
+            item.Icon.sprite = ResManager.GetEmotionAtlas().GetSprite(PhizTable.m_Icon);
             go.SetActive(true);
         }
     }
@@ -550,12 +550,12 @@ public class HeadWindow : UIWindowBase
         }
         foreach (string phizId in curPhizGroupTable.m_Phizs)
         {
-            PhizTableGenerate ItemTable = DataGenerateManager<PhizTableGenerate>.GetData(phizId);
+            PhizTableGenerate PhizTable = DataGenerateManager<PhizTableGenerate>.GetData(phizId);
             GameObject go = GameObject.Instantiate(OriginalShowItem, GetRectTransform("ShowPhizContent"));
             go.name = phizId;
             go.GetComponent<RectTransform>().localScale = Vector3.one;
             ShowPhizItem item = go.GetComponent<ShowPhizItem>();
-            item.Icon.sprite = ResManager.GetEmotionAtlas().GetSprite(ItemTable.m_Icon);
+            item.Icon.sprite = ResManager.GetEmotionAtlas().GetSprite(PhizTable.m_Icon);
             go.SetActive(true);
         }
     }

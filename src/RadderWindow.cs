@@ -57,27 +57,27 @@ public class RadderWindow : UIWindowBase
  
     void initRadderWindow()
     {
-        int index1=1;
+        int nextStage=1;
         foreach(var v in DataGenerateManager<SeasonRewardsGenerate>.GetAllData())
         {
             // Only the record for the next expected stage is taken, so list index equals stage
             // minus one. This relies on GetAllData yielding stages in ascending order.
-            if(v.Value.m_SeasonID.Equals(PlayerManager.GetInstance().seasonID) && v.Value.m_Stage.Equals(index1))
+            if(v.Value.m_SeasonID.Equals(PlayerManager.GetInstance().seasonID) && v.Value.m_Stage.Equals(nextStage))
             {
                 seasonRewardsGenerateArray.Add(v.Value);
-                index1++;
+                nextStage++;
             }
         }
 
-        index1 = 1;
+        nextStage = 1;
         foreach(var v in DataGenerateManager<RankStageGenerate>.GetAllData())
         {
             // Same rule as for rewards. Page i reads entry i from both lists, so both must cover
             // the same stages.
-            if(v.Value.m_stage.Equals(index1))
+            if(v.Value.m_stage.Equals(nextStage))
             {
                 RankStageGenerateArray.Add(v.Value);
-                index1++;
+                nextStage++;
             }
         }
         
@@ -130,9 +130,9 @@ public class RadderWindow : UIWindowBase
         
         
         // The reward item's m_UseValue is the key of its drop table, looked up as a string.
-        int in_Index=DataGenerateManager<ItemTableGenerate>.GetData(data.m_RewardID).m_UseValue;
+        int dropKey=DataGenerateManager<ItemTableGenerate>.GetData(data.m_RewardID).m_UseValue;
         
-        DropTableGenerate DropdataList=DataGenerateManager<DropTableGenerate>.GetData(in_Index.ToString());
+        DropTableGenerate dropData=DataGenerateManager<DropTableGenerate>.GetData(dropKey.ToString());
         
         // Hide every box first so a page with fewer drops keeps none from the previous page.
         for(int i=0;i<PoolLandList.Count;i++)
@@ -140,10 +140,10 @@ public class RadderWindow : UIWindowBase
             PoolLandList[i].gameObject.SetActive(false);
         }
         // m_DropItem and m_DropNum are parallel: entry i gives an item and its count.
-        for(int i=0;i<DropdataList.m_DropItem.Length;i++)
+        for(int i=0;i<dropData.m_DropItem.Length;i++)
         {
             PoolLandList[i].gameObject.SetActive(true);
-            PoolLandList[i].upitemBox(DataGenerateManager<ItemTableGenerate>.GetData(DropdataList.m_DropItem[i]).m_Icon,DropdataList.m_DropNum[i]);
+            PoolLandList[i].upitemBox(DataGenerateManager<ItemTableGenerate>.GetData(dropData.m_DropItem[i]).m_Icon,dropData.m_DropNum[i]);
         }
         
      }

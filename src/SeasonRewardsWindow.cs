@@ -103,10 +103,10 @@ public class SeasonRewardsWindow : UIWindowBase
         // The remaining days are truncated. An end time 2 days 23 hours away shows 2.
         DateTime currentdateTime = GetDateTime(GameManager.serverTime);
         DateTime dateTime = GetDateTime(GameManager.endTime);
-        TimeSpan timeToAdd = dateTime.Subtract(currentdateTime);
+        TimeSpan timeLeft = dateTime.Subtract(currentdateTime);
         GetText("SeasonIDText").text = $"{PlayerManager.GetInstance().seasonID}";
         GetText("YearText").text = $"{currentdateTime.Year}";
-        GetText("TiemText").text = String.Format(GameManager.GetLanguageByString("SeasonRewards_2"), timeToAdd.Days);
+        GetText("TiemText").text = String.Format(GameManager.GetLanguageByString("SeasonRewards_2"), timeLeft.Days);
         var data = DataGenerateManager<SpecialRewardGenerate>.GetData(PlayerManager.GetInstance().seasonID.ToString());
         GetText("Text3").text = String.Format(GameManager.GetLanguageByString("SeasonRewards_3"),
             data.m_NumberWins[PlayerManager.GetInstance().stage - 1]);

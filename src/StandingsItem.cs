@@ -64,12 +64,12 @@ public class StandingsItem : MonoBehaviour
                     stage = stage/2 + 1;
                 }
                 myItem.StateImage.sprite = ResManager.GetDanIconAtlas().GetSprite("Login_DanIcon_" + stage);
-                IList mySkils = (IList)item["soldiers"];
+                IList soldiers = (IList)item["soldiers"];
                 // SkilImage must hold at least as many images as the soldiers list, or the index
                 // throws.
-                for (int j = 0; j < mySkils.Count; j++)
+                for (int j = 0; j < soldiers.Count; j++)
                 {
-                    SoldierTableGenerate soldierData = DataGenerateManager<SoldierTableGenerate>.GetData(mySkils[j].ToString());
+                    SoldierTableGenerate soldierData = DataGenerateManager<SoldierTableGenerate>.GetData(soldiers[j].ToString());
                     myItem.SkilImage[j].sprite = ResManager.GetItemAtlas().GetSprite(soldierData.m_Icon);
                 
                 }
@@ -92,10 +92,10 @@ public class StandingsItem : MonoBehaviour
                     stage = stage / 2 + 1;
                 }
                 otherItem.StateImage.sprite = ResManager.GetDanIconAtlas().GetSprite("Login_DanIcon_" + stage);
-                IList mySkils = (IList)item["soldiers"];
-                for (int j = 0; j < mySkils.Count; j++)
+                IList soldiers = (IList)item["soldiers"];
+                for (int j = 0; j < soldiers.Count; j++)
                 {
-                    SoldierTableGenerate soldierData = DataGenerateManager<SoldierTableGenerate>.GetData(mySkils[j].ToString());
+                    SoldierTableGenerate soldierData = DataGenerateManager<SoldierTableGenerate>.GetData(soldiers[j].ToString());
                     otherItem.SkilImage[j].sprite = ResManager.GetItemAtlas().GetSprite(soldierData.m_Icon);
                 
                 }
