@@ -161,9 +161,9 @@ public class AchievementDataManager
 			System.Collections.IList items = new List<System.Object>();
 			foreach (var key in DataGenerateManager<AchieveTableGenerate>.GetData(achievement.tableKey).m_Reward)
 			{
-				string[] del = key.Replace("\"","").Split(',');
-				items.Add(del[0]);
-				items.Add(del[1]);
+				string[] reward = key.Replace("\"","").Split(',');
+				items.Add(reward[0]);
+				items.Add(reward[1]);
 			}
 						//趴出箱子
 			if (GetBoxItemWindow.Instance == null)

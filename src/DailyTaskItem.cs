@@ -42,27 +42,27 @@ public class DailyTaskItem : MonoBehaviour
     {
         this.dailyTaskTable = dailyTaskTable;
         this.taskItem = taskItem;
-        int p = 0;
+        int target = 0;
         // m_param is either a single number or a quoted pair. For a pair, the second field is the
         // target, e.g. "\"3,5\"" gives 5.
         if (dailyTaskTable.m_param.Contains(",")) {
-            p = int.Parse(dailyTaskTable.m_param.Replace("\"","").Split(',')[1]);
+            target = int.Parse(dailyTaskTable.m_param.Replace("\"","").Split(',')[1]);
         } else {
-            p = int.Parse(dailyTaskTable.m_param);
+            target = int.Parse(dailyTaskTable.m_param);
         }
 
         // A target of 0 means the description is used without formatting in a number.
-        if (p == 0)
+        if (target == 0)
         {
             taskDes.text = GameManager.GetLanguageByString(dailyTaskTable.m_DesId);
         } else
         {
-            taskDes.text = string.Format(GameManager.GetLanguageByString(dailyTaskTable.m_DesId), p);
+            taskDes.text = string.Format(GameManager.GetLanguageByString(dailyTaskTable.m_DesId), target);
         }
-        taskProgress.text = string.Format("({0}/{1})", taskItem.progress, p);
+        taskProgress.text = string.Format("({0}/{1})", taskItem.progress, target);
         // Progress text is hidden once the target is reached; the "(progress/target)" string is
         // still built first.
-        if (taskItem.progress >= p)
+        if (taskItem.progress >= target)
         {
             taskProgress.gameObject.SetActive(false);
         }

@@ -34,7 +34,7 @@ public class DailyTaskRewardItem : MonoBehaviour, IPointerClickHandler
     {
     }
 
-    void rk(UIWindowBase UI, object[] objs)
+    void InitItemTipWindow(UIWindowBase UI, object[] objs)
     {
         ItemTipWindow itemTipWindow = UI as ItemTipWindow;
         if (itemTipWindow)

@@ -76,14 +76,14 @@ public class DailyTasksWindow : UIWindowBase
         DesDailyTaskItems();
         for (int i = 0; i < DailyTaskManager.GetInstance().DailyTaskItems.Count; i++)
         {
-            DailyTaskTableGenerate temp = DataGenerateManager<DailyTaskTableGenerate>.GetData(DailyTaskManager.GetInstance().DailyTaskItems[i].key);
+            DailyTaskTableGenerate dailyTaskTable = DataGenerateManager<DailyTaskTableGenerate>.GetData(DailyTaskManager.GetInstance().DailyTaskItems[i].key);
             // Only enabled, unclaimed tasks are listed, and two specific keys are always left out.
-            if (temp.m_Enable == 1 && temp.m_key!="11" && !DailyTaskManager.GetInstance().DailyTaskItems[i].isGet && temp.m_key!= "11101")
+            if (dailyTaskTable.m_Enable == 1 && dailyTaskTable.m_key!="11" && !DailyTaskManager.GetInstance().DailyTaskItems[i].isGet && dailyTaskTable.m_key!= "11101")
             {
 
                 GameObject obj = GameObjectManager.CreateGameObject(GetGameObject("DailyTaskItem"), GetGameObject("Content"));
                 obj.GetComponent<RectTransform>().localScale = Vector3.one;
-                obj.GetComponent<DailyTaskItem>().InitUI(DailyTaskManager.GetInstance().DailyTaskItems[i], temp);
+                obj.GetComponent<DailyTaskItem>().InitUI(DailyTaskManager.GetInstance().DailyTaskItems[i], dailyTaskTable);
                 DailyTaskList.Add(obj.GetComponent<DailyTaskItem>());
             }
         }

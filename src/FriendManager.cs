@@ -25,29 +25,29 @@ public class FriendManager
 	/// </summary>
 	public FriendItemData RemoveFriend(int uuid)
 	{
-		FriendItemData temp = null;
+		FriendItemData found = null;
 		for (int i = 0; i < FriendList.Count; i++)
 		{
 			if (uuid == FriendList[i].uuid)
 			{
-				temp = FriendList[i];
+				found = FriendList[i];
 			}
 		}
-		FriendList.Remove(temp);
-		return temp;
+		FriendList.Remove(found);
+		return found;
 	}
 	public FriendItemData RemoveApplyFriend(int uuid)
 	{
-		FriendItemData temp = null;
+		FriendItemData found = null;
 		for (int i = 0; i < ApplyFriendList.Count; i++)
 		{
 			if (uuid == ApplyFriendList[i].uuid)
 			{
-				temp = ApplyFriendList[i];
+				found = ApplyFriendList[i];
 			}
 		}
-		ApplyFriendList.Remove(temp);
-		return temp;
+		ApplyFriendList.Remove(found);
+		return found;
 	}
 
 	/// <summary>

@@ -466,10 +466,10 @@ public class HomeWindow : UIWindowBase
     }
     public void ShowMailDian()
     {
-        int nu = MailDataManager.GetInstance().UnReadNumber();
-        if (nu > 0)
+        int unReadNumber = MailDataManager.GetInstance().UnReadNumber();
+        if (unReadNumber > 0)
         {
-            GetRectTransform("MailBtn").Find("DianBG/MailNum").GetComponent<Text>().text = $"{nu}";
+            GetRectTransform("MailBtn").Find("DianBG/MailNum").GetComponent<Text>().text = $"{unReadNumber}";
             GetRectTransform("MailBtn").Find("DianBG").gameObject.SetActive(true);
         }
         else

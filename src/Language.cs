@@ -18,15 +18,15 @@ public class Language : MonoBehaviour
     }
 
     /// <summary>
-    /// s indexes imageS; the chosen entry is tinted light blue. The choice is saved, then open
-    /// windows re-translate. Only BoxAnimWindow is null-checked; the other three Instances must
-    /// exist.
+    /// languageType indexes imageS; the chosen entry is tinted light blue. The choice is saved,
+    /// then open windows re-translate. Only BoxAnimWindow is null-checked; the other three
+    /// Instances must exist.
     /// </summary>
-    public void onClickLanguage(int s)
+    public void onClickLanguage(int languageType)
     {
         for (int i = 0; i < imageS.Length; i++)
         {
-            if (s == i)
+            if (languageType == i)
             {
                 imageS[i].color = new Color(161 / 255.0f, 198 / 255.0f, 245 / 255.0f, 1);
             }
@@ -35,7 +35,7 @@ public class Language : MonoBehaviour
                 imageS[i].color = new Color(1, 1, 1, 1);
             }
         }
-        PlayerPrefs.SetInt("LanguageType", s);
+        PlayerPrefs.SetInt("LanguageType", languageType);
 
         if (BoxAnimWindow.Instance != null)
         {

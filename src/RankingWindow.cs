@@ -94,10 +94,10 @@ public class RankingWindow : UIWindowBase
     /// <summary>
     /// The tips panel is moved to the tapped entry's screen position.
     /// </summary>
-    public void ShowRankTips(Vector2 ver)
+    public void ShowRankTips(Vector2 position)
     {
         GetGameObject("RankTips").gameObject.SetActive(true);
-        GetGameObject("ImageObj").transform.position = ver;
+        GetGameObject("ImageObj").transform.position = position;
     }
     
     private void InitRankItems()
