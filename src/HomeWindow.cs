@@ -183,7 +183,7 @@ public class HomeWindow : UIWindowBase
         }
         GameManager.SetOrthographicSize();
         Dictionary<string, object> send = new Dictionary<string, object>();
-        send.Add("actionId", (object)"10051");
+        send.Add("actionId", "10051");
         send.Add("state", 1);//匹配状态：1-匹配，2-不匹配
         NetworkManager.SendMessage(send);
 
@@ -360,11 +360,11 @@ public class HomeWindow : UIWindowBase
         // stage; stage is used one-based as the index.
         if (GameManager.receive == 0 && GameManager.seasonWin >= special.m_NumberWins[PlayerManager.GetInstance().stage - 1])
         {
-            GetGameObject("DotImg1").SetActive(Convert.ToBoolean(1));
+            GetGameObject("DotImg1").SetActive(true);
         }
         else
         {
-            GetGameObject("DotImg1").SetActive(Convert.ToBoolean(0));
+            GetGameObject("DotImg1").SetActive(false);
         }
     }
 
@@ -373,7 +373,7 @@ public class HomeWindow : UIWindowBase
     {
         SoundManager.BtnClickSFX();
         Dictionary<string, object> send = new Dictionary<string, object>();
-        send.Add("actionId", (object)10111);
+        send.Add("actionId", 10111);
         NetworkManager.SendMessage(send);
     }
 
@@ -381,7 +381,7 @@ public class HomeWindow : UIWindowBase
     {
         SoundManager.BtnClickSFX();
         Dictionary<string, object> send = new Dictionary<string, object>();
-        send.Add("actionId", (object)10009);
+        send.Add("actionId", 10009);
         send.Add("start", 1);
         NetworkManager.SendMessage(send);
     }
@@ -460,7 +460,7 @@ public class HomeWindow : UIWindowBase
     {
         SoundManager.BtnClickSFX();
         Dictionary<string, object> send = new Dictionary<string, object>();
-        send.Add("actionId", (object)10091);
+        send.Add("actionId", 10091);
         NetworkManager.SendMessage(send);
         UIManager.OpenUIWindow<MailWindow>();
     }

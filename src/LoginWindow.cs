@@ -284,7 +284,7 @@ public class LoginWindow : UIWindowBase
         DOTween.To((value) =>
         {
             coinText.text = Mathf.Floor(value).ToString();
-        }, float.Parse(coinText.text), PlayerManager.GetInstance().Coin, (float)1.5f).SetDelay(c / 22 * 0.5f);
+        }, float.Parse(coinText.text), PlayerManager.GetInstance().Coin, 1.5f).SetDelay(c / 22 * 0.5f);
     }
     void RefreshDiamond(params object[] args)
     {
@@ -317,7 +317,7 @@ public class LoginWindow : UIWindowBase
         DOTween.To((value) =>
         {
             GetText("DiamondText").text = Mathf.Floor(value).ToString();
-        }, float.Parse(GetText("DiamondText").text), PlayerManager.GetInstance().Diamond, (float)1.5f).SetDelay(c / 22 * 0.5f);
+        }, float.Parse(GetText("DiamondText").text), PlayerManager.GetInstance().Diamond, 1.5f).SetDelay(c / 22 * 0.5f);
     }
     //点击士兵按钮
     private void OnClickSoldierBtn(InputUIOnClickEvent e)
@@ -822,7 +822,7 @@ public class LoginWindow : UIWindowBase
         else
         {
             GetInputField("SearchIDInput").text = GameManager.GetLanguageByString("Login_12");
-            GUIData.AddNotifyData(GameManager.GetLanguageByString("AddNotify_4"), (float)3f);
+            GUIData.AddNotifyData(GameManager.GetLanguageByString("AddNotify_4"), 3f);
         }
     }
     //判断是否为纯数字

@@ -88,7 +88,7 @@ public class MyStandingsWindow : UIWindowBase
         // StandingsItem template under Content.
         if (this.PoolItemList.Count <= 0)
         {
-            GameObject land = (GameObject)GameObject.Instantiate(this.GetGameObject("StandingsItem"), this.GetGameObject("Content").transform);
+            GameObject land = GameObject.Instantiate(this.GetGameObject("StandingsItem"), this.GetGameObject("Content").transform);
             land.transform.SetScale(new Vector3(1f, 1f, 1f), true);
 
             item = land.GetComponent<StandingsItem>();

@@ -87,7 +87,7 @@ public class RadderWindow : UIWindowBase
         for(int i = 0; i < 4; ++i)
         {
             SeasonItemBox newbox = null;
-            GameObject newBtnObj = GameObject.Instantiate(SeasonItemBoxPrefab) as GameObject;
+            GameObject newBtnObj = GameObject.Instantiate(SeasonItemBoxPrefab);
             newBtnObj.transform.parent = GetGameObject("AwardBG").transform;
             newbox = newBtnObj.GetComponent<SeasonItemBox>();
             newBtnObj.GetComponent<RectTransform>().SetScale(new Vector3(1,1,1));
