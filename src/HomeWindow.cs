@@ -225,7 +225,6 @@ public class HomeWindow : UIWindowBase
             }
         }
 
-        SeasonRewardsGenerate seaRg = DataGenerateManager<SeasonRewardsGenerate>.GetData(PlayerManager.GetInstance().stage + "_" + PlayerManager.GetInstance().stageLevel + "_" + PlayerManager.GetInstance().seasonID);
         GetText("danText").text = GameManager.GetLanguageByString(rankStage.m_NameID);
 
         float trophy = PlayerManager.GetInstance().trophy;

@@ -539,8 +539,6 @@ public class LoginWindow : UIWindowBase
                     break;
                 case SkillToggleState.Skill:
                     Dictionary<string, SkillData> skillsDic = new Dictionary<string, SkillData>();
-                    Dictionary<string, SoldierDicData> skillDic2 = SkillDataManager.GetInstance().soldierDicData;
-
                     skillsDic = SkillDataManager.GetInstance().skillData;
                     foreach (KeyValuePair<string, SkillData> item in skillsDic)
                     {
@@ -832,7 +830,7 @@ public class LoginWindow : UIWindowBase
         // values outside the int range count as not numeric.
         try
         {
-            int var = Convert.ToInt32(oText);
+            Convert.ToInt32(oText);
             return true;
         }
         catch

@@ -65,8 +65,7 @@ public class MyStandingsWindow : UIWindowBase
         if (index >= 0)
         {
             StandingsItem item = GetPoolItem();
-            IDictionary ItemDatas = (IDictionary)ItemData[index];
-            item.initItem(ItemDatas);
+            item.initItem((IDictionary)ItemData[index]);
             index--;
         }
     }
