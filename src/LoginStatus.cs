@@ -24,8 +24,7 @@ public class LoginStatus : IApplicationStatus {
         {
             GuideWindow.Instance.Restore();
             GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_10"), 8, false);
-            GameObject gCon = HomeWindow.Instance.GetGameObject("PVPBtn");
-            GuideWindow.Instance.AddGuide(gCon);
+            GuideWindow.Instance.AddGuide(HomeWindow.Instance.GetGameObject("PVPBtn"));
             GuideWindow.Instance.Next(2, GuideState.two, -1);
         }
 
