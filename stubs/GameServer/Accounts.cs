@@ -1,4 +1,4 @@
-// Jobs 1 to 4 of the server stand-in: connect (heartbeat, time, version, notice), register, log in
+// The server stand-in's accounts: connect (heartbeat, time, version, notice), register, log in
 // (with the player's data), guest login and binding, the guide state, logging out.
 using System;
 using System.Collections.Generic;

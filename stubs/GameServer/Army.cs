@@ -1,4 +1,4 @@
-// Jobs 8 to 10 of the server stand-in: soldiers and skills (levels, unlocks), formations, skins.
+// The server stand-in's army: soldiers and skills (levels, unlocks), formations, skins.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Jobs 21-23 of the server stand-in: matching (two players matching at once are paired, a lone one gets
+// The server stand-in's matches: matching (two players matching at once are paired, a lone one gets
 // an AI opponent after a wait), the match in a room (resources and their level, deploys, the units'
 // hp, buffs and skills from the tables, the flag, the AI side), its end (trophies, dan, rewards,
 // records, tasks), leaving it and coming back to it after a lost connection. Each client moves its

@@ -1,4 +1,4 @@
-// Jobs 17 to 19 of the server stand-in: the trophy ranking, the player's match records, the season
+// The server stand-in's standings: the trophy ranking, the player's match records, the season
 // reward.
 using System;
 using System.Collections.Generic;

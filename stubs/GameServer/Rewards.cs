@@ -1,4 +1,4 @@
-// Jobs 13 to 16 and 19 of the server stand-in: mail, sign-in, daily tasks, achievements, season.
+// The server stand-in's rewards: mail, sign-in, daily tasks, achievements, season.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Jobs 5 to 7 of the server stand-in: the purse, items and boxes, exp and level-ups, the shop.
+// The server stand-in's goods: the purse, items and boxes, exp and level-ups, the shop.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Jobs 11 and 12 of the server stand-in: friends (requests, accepting, removing, challenges) and the
+// The server stand-in's social side: friends (requests, accepting, removing, challenges) and the
 // player's profile (name, head, frame, emotion groups).
 using System;
 using System.Collections.Generic;
