@@ -1,4 +1,4 @@
-// Jobs 1 to 4: start and connect, register, log in, guest login and binding; and logging out.
+// Start and connect, register, log in, guest login and binding; and logging out.
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;

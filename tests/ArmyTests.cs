@@ -1,4 +1,4 @@
-// Jobs 8 to 10: soldiers and skills, formations, skins.
+// Soldiers and skills, formations, skins.
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 5 to 7: the home screen, the shop, boxes and items; and the shortage errors.
+// The home screen, the shop, boxes and items; and the shortage errors.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;

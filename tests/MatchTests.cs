@@ -1,4 +1,4 @@
-// Job 21: a match against the AI, from the home screen's PVP button to the result and back; and the
+// A match against the AI, from the home screen's PVP button to the result and back; and the
 // rules it rests on: resources, picking a skill's ground or enemy, the flag, surrender.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 22 and 23: a match between two players, each playing its own side while the other's units
+// A match between two players, each playing its own side while the other's units
 // follow the server; losing the connection in a match, and rejoining it.
 using System;
 using System.Collections.Generic;

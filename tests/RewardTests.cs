@@ -1,4 +1,4 @@
-// Jobs 13 to 16: mail, sign-in, daily tasks, achievements.
+// Mail, sign-in, daily tasks, achievements.
 using System;
 using System.Collections.Generic;
 using System.Linq;

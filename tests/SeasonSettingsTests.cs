@@ -1,4 +1,4 @@
-// Jobs 17 to 20: ranking, standings, dan and season, settings and leaving.
+// Ranking, standings, dan and season, settings and leaving.
 using System;
 using System.Collections.Generic;
 using System.Linq;

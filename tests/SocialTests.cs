@@ -1,4 +1,4 @@
-// Jobs 11 and 12: friends (search, requests, accepting and refusing, removing, a friend's challenge)
+// Friends (search, requests, accepting and refusing, removing, a friend's challenge)
 // and the player's profile (name, head and frame, emotion groups). Accounts are numbered from 10001
 // in the order they register.
 using System;

@@ -1,4 +1,4 @@
-// Job 24: the tutorial. A new account (the server's default guide state, one) is led through its
+// The tutorial. A new account (the server's default guide state, one) is led through its
 // formation and its first matches state by state, and resumes where it stood after logging in again.
 using System.Collections.Generic;
 using System.Linq;
