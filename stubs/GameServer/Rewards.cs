@@ -267,8 +267,7 @@ namespace GameServer
         static void On10113(Player p, Req r)
         {
             string key = r.S("key");
-            bool done = TaskDone(p, key);
-            if (done)
+            if (TaskDone(p, key))
             {
                 p.TaskClaimed.Add(key);
                 Grant(p, Pairs(T("DailyTaskTable").S(key, "Reward")));

@@ -57,8 +57,7 @@ namespace UnityEngine
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
-            Transform root = go.transform.root;
-            root.gameObject.m_Scene = SceneManagement.SceneManager.DontDestroyOnLoadName;
+            go.transform.root.gameObject.m_Scene = SceneManagement.SceneManager.DontDestroyOnLoadName;
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
