@@ -51,15 +51,15 @@ namespace GameTests
         [InlineData(true, "a@b.com", "abc12345", "abc12346", "MessageBox_21")]
         [InlineData(true, "not-an-address", "abc12345", "abc12345", "MessageBox_22")]
         [InlineData(true, "a@b.com", "12345678", "12345678", "MessageBox_23")]
-        public void The_register_form_refuses_what_it_checks(bool agree, string user, string pw, string pw1, string message)
+        public void The_register_form_refuses_what_it_checks(bool agree, string user, string password, string passwordAgain, string message)
         {
             using var server = Server.Start(Settings);
             using var p = Player.Start(server);
             p.WaitFor("UserLoginWindow");
             p.Do("click RegisterBtn");
             if (user.Length > 0) p.Do("type RegisterUser " + user);
-            p.Do("type RegisterPassword " + pw);
-            p.Do("type RegisterPassword1 " + pw1);
+            p.Do("type RegisterPassword " + password);
+            p.Do("type RegisterPassword1 " + passwordAgain);
             if (agree) p.Do("click agreementToggle");
             p.Do("click confirmBtn");
             p.WaitFor("MessageBoxWindow", "ContentText: text " + Tr(message));
