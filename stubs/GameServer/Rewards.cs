@@ -1,4 +1,4 @@
-// Jobs 13 to 16 and 19 of the server stand-in: mail, sign-in, daily tasks, achievements, season.
+// The server stand-in's rewards: mail, sign-in, daily tasks, achievements, season.
 using System;
 using System.Collections.Generic;
 
@@ -267,8 +267,7 @@ namespace GameServer
         static void On10113(Player p, Req r)
         {
             string key = r.S("key");
-            bool done = TaskDone(p, key);
-            if (done)
+            if (TaskDone(p, key))
             {
                 p.TaskClaimed.Add(key);
                 Grant(p, Pairs(T("DailyTaskTable").S(key, "Reward")));
