@@ -290,7 +290,7 @@ public class GameManager : MonoBehaviour
 	/// Attack type 3 means the unit seeks damaged allies, so "has a target" becomes "some ally is
 	/// hurt". Every other type looks for any opposite-side unit.
 	/// </summary>
-	public bool IsHabeSoldierUnit(Unit unit)
+	public bool IsHaveSoldierUnit(Unit unit)
 	{
 		var isAttack = false;
 		if (unit.SoldierLvTable.m_AttackType.Equals(3))

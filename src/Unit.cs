@@ -301,7 +301,7 @@ public class Unit : MonoBehaviour
                 }
                 else
                 {
-                    if (GameManager.Instance.IsHabeSoldierUnit(this))
+                    if (GameManager.Instance.IsHaveSoldierUnit(this))
                     {
                         Enemy = GameManager.Instance.GetSoldierUnit(this);
                         transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - transform.position);
@@ -327,7 +327,7 @@ public class Unit : MonoBehaviour
                 // airborne, so the unit never keeps targeting something it cannot hit.
                 if (Enemy == null || Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf || Enemy.m_State == SoldierState.Death || Enemy.m_State == SoldierState.Roll)
                 {
-                    if (GameManager.Instance.IsHabeSoldierUnit(this))
+                    if (GameManager.Instance.IsHaveSoldierUnit(this))
                     {
                         Enemy = GameManager.Instance.GetSoldierUnit(this);
                         transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - transform.position);
@@ -369,7 +369,7 @@ public class Unit : MonoBehaviour
             // away, which Idle does not check.
             if (Enemy == null || Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf || Enemy.SoldierInfo.CurHp <= 0 || Enemy.m_State == SoldierState.Roll || Enemy.m_BuffType == BuffType.RrunAway)
             {
-                if (GameManager.Instance.IsHabeSoldierUnit(this))
+                if (GameManager.Instance.IsHaveSoldierUnit(this))
                 {
                     Enemy = GameManager.Instance.GetSoldierUnit(this);
                     transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - transform.position);

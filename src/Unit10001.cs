@@ -156,7 +156,7 @@ public class Unit10001 : Unit
 			}
 			break;
 		case SoldierState.Attack:
-			if (GameManager.Instance.IsHabeSoldierUnit(this))
+			if (GameManager.Instance.IsHaveSoldierUnit(this))
 			{
 				Enemy = GameManager.Instance.GetSoldierUnit(this);
 				base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);

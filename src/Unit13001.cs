@@ -181,7 +181,7 @@ public class Unit13001 : Unit
 			break;
 		case SoldierState.Attack:
 			// The attack target comes from GameManager, not from the caller's argument.
-			if (GameManager.Instance.IsHabeSoldierUnit(this))
+			if (GameManager.Instance.IsHaveSoldierUnit(this))
 			{
 				Enemy = GameManager.Instance.GetSoldierUnit(this);
 				base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);

@@ -126,7 +126,7 @@ public class Unit14001 : Unit
 				}
 				else
 				{
-					if (!GameManager.Instance.IsHabeSoldierUnit(this))
+					if (!GameManager.Instance.IsHaveSoldierUnit(this))
 					{
 						return;
 					}
@@ -147,7 +147,7 @@ public class Unit14001 : Unit
 			}
 			else if (Enemy == null || Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf || Enemy.SoldierInfo.CurHp >= Enemy.SoldierInfo.MaxHp || Enemy.m_State.Equals(SoldierState.Death) || Enemy.m_State.Equals(SoldierState.Roll))
 			{
-				if (!GameManager.Instance.IsHabeSoldierUnit(this))
+				if (!GameManager.Instance.IsHaveSoldierUnit(this))
 				{
 					soldierNearState = SoldierNearState.None;
 					return;
@@ -187,7 +187,7 @@ public class Unit14001 : Unit
 			// one is already in range the attack simply goes on.
 			if (Enemy == null || Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf || Enemy.SoldierInfo.CurHp >= Enemy.SoldierInfo.MaxHp || Enemy.m_State.Equals(SoldierState.Death) || Enemy.m_State.Equals(SoldierState.Roll))
 			{
-				if (!GameManager.Instance.IsHabeSoldierUnit(this))
+				if (!GameManager.Instance.IsHaveSoldierUnit(this))
 				{
 					SetState(SoldierState.EndAttack);
 					soldierNearState = SoldierNearState.None;
@@ -297,7 +297,7 @@ public class Unit14001 : Unit
 			}
 			break;
 		case SoldierState.Attack:
-			if (GameManager.Instance.IsHabeSoldierUnit(this))
+			if (GameManager.Instance.IsHaveSoldierUnit(this))
 			{
 				Enemy = GameManager.Instance.GetSoldierUnit(this);
 				base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);

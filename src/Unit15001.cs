@@ -176,7 +176,7 @@ public class Unit15001 : Unit
                 }
             case SoldierState.Attack:
                 {
-                    if (GameManager.Instance.IsHabeSoldierUnit(this))
+                    if (GameManager.Instance.IsHaveSoldierUnit(this))
                     {
                         Enemy = GameManager.Instance.GetSoldierUnit(this);
                         transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - transform.position);

@@ -163,7 +163,7 @@ public class Unit17001 : Unit
 			}
 			break;
 		case SoldierState.Attack:
-			if (GameManager.Instance.IsHabeSoldierUnit(this))
+			if (GameManager.Instance.IsHaveSoldierUnit(this))
 			{
 				Enemy = GameManager.Instance.GetSoldierUnit(this);
 				base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);

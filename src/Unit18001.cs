@@ -173,7 +173,7 @@ public class Unit18001 : Unit
 			}
 			break;
 		case SoldierState.Attack:
-			if (GameManager.Instance.IsHabeSoldierUnit(this))
+			if (GameManager.Instance.IsHaveSoldierUnit(this))
 			{
 				Enemy = GameManager.Instance.GetSoldierUnit(this);
 				base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);

@@ -183,7 +183,7 @@ public class Unit19001:Unit
 				}
 				break;
 			case SoldierState.Attack:
-				if (GameManager.Instance.IsHabeSoldierUnit(this))
+				if (GameManager.Instance.IsHaveSoldierUnit(this))
 				{	
 					Enemy = GameManager.Instance.GetSoldierUnit(this);
 					

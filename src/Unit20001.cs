@@ -195,7 +195,7 @@ public class Unit20001 : Unit
             case SoldierState.Attack:
                 // Attack only starts if GameManager has a target for this unit; otherwise no timer
                 // is started and only the state report follows.
-                if (GameManager.Instance.IsHabeSoldierUnit(this))
+                if (GameManager.Instance.IsHaveSoldierUnit(this))
                 {
                     Enemy = GameManager.Instance.GetSoldierUnit(this);
                     transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - transform.position);

@@ -168,7 +168,7 @@ public class Unit21001 : Unit
                 }
                 break;
             case SoldierState.Attack:
-                if (GameManager.Instance.IsHabeSoldierUnit(this))
+                if (GameManager.Instance.IsHaveSoldierUnit(this))
                 {
                     Enemy = GameManager.Instance.GetSoldierUnit(this);
                     transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - transform.position);

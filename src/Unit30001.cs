@@ -183,7 +183,7 @@ public class Unit30001 : Unit
                 // Attack starts only if the GameManager has a target for this unit. The repeating
                 // timer is restarted so only one SoldierAttackSpeed loop runs, and its first tick
                 // comes after 0.01s.
-                if (GameManager.Instance.IsHabeSoldierUnit(this))
+                if (GameManager.Instance.IsHaveSoldierUnit(this))
                 {
                     Enemy = GameManager.Instance.GetSoldierUnit(this);
                     transform.eulerAngles = (Vector3.up * GetRotateAngle(Enemy.transform.position - transform.position));

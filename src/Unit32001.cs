@@ -180,7 +180,7 @@ public class Unit32001 : Unit
 			// Attacks only when GameManager has a target for this unit. The timer repeats at the
 			// level table's normal speed if FightBack is set, otherwise at the soldier's own
 			// AttackSpeed.
-			if (GameManager.Instance.IsHabeSoldierUnit(this))
+			if (GameManager.Instance.IsHaveSoldierUnit(this))
 			{
 				Enemy = GameManager.Instance.GetSoldierUnit(this);
 				base.transform.eulerAngles = Vector3.up * base.GetRotateAngle(this.Enemy.transform.position - base.transform.position);
