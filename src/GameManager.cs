@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour
 	public static int seasonWin; //赛季胜利
 	public static int receive;//奖励
 
-	public static bool IsLoGoutLogin;
+	public static bool IsLogoutLogin;
 	[HideInInspector]
 	public bool IsAI;
 

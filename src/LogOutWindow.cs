@@ -53,7 +53,7 @@ public class LogOutWindow : UIWindowBase
 	void OnLogOutLoginBtn(InputUIOnClickEvent inputEvent)
 	{
 		GameManager.Instance.IsLogin = false;
-		GameManager.IsLoGoutLogin = true;
+		GameManager.IsLogoutLogin = true;
 
 		// This is always true, because IsLogin was set to false just above.
 		if (!GameManager.Instance.IsLogin)
@@ -80,7 +80,7 @@ public class LogOutWindow : UIWindowBase
 	void OnLogOutGameBtn(InputUIOnClickEvent inputEvent)
 	{
 		GameManager.Instance.IsLogin = false;
-		GameManager.IsLoGoutLogin = true;
+		GameManager.IsLogoutLogin = true;
 
 		Dictionary<string, object> dic = new Dictionary<string, object>();
 		dic.Add("actionId", "10083");

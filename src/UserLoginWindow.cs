@@ -52,7 +52,7 @@ public class UserLoginWindow : UIWindowBase
         {
             GetInputField("User").text = PlayerPrefs.GetString("User");
             GetInputField("Password").text = PlayerPrefs.GetString("Password");
-            if (!GameManager.IsLoGoutLogin)
+            if (!GameManager.IsLogoutLogin)
             {
                 OnClickLoginBtn(null);
             }

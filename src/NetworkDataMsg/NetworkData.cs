@@ -205,7 +205,7 @@ public class NetworkData
 			{
 				GameManager.ClearUserData();
 				GameManager.Instance.IsLogin = false;
-				GameManager.IsLoGoutLogin = true;
+				GameManager.IsLogoutLogin = true;
 				if (UserLoginWindow.m_Instance == null)
 				{
 					UIManager.OpenUIWindow<UserLoginWindow>();
@@ -240,7 +240,7 @@ public class NetworkData
 				GameManager.ClearUserData();
 				GlobalEvent.DispatchEvent(UIEventType.CloseWindow);
 				GameManager.Instance.IsLogin = false;
-				GameManager.IsLoGoutLogin = true;
+				GameManager.IsLogoutLogin = true;
 				if (UserLoginWindow.m_Instance == null)
 				{
 					UIManager.OpenUIWindow<UserLoginWindow>();
