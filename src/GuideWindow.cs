@@ -81,7 +81,7 @@ public class GuideWindow : UIWindowBase
 
     /// <summary>
     /// Each entry is one step, and its position must equal the currentIndex callers pass. HideTalk
-    /// runs before ShowTilk so the character is laid out while hidden. Steps without a hint keep
+    /// runs before ShowTalk so the character is laid out while hidden. Steps without a hint keep
     /// the previous bubble.
     /// </summary>
     public void initGuideEventArray()
@@ -89,7 +89,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(2);
-            ShowTilk(GameManager.GetLanguageByString("Guide_1"), 2);
+            ShowTalk(GameManager.GetLanguageByString("Guide_1"), 2);
             var obj = HomeWindow.Instance.GetGameObject("PVPBtn");
             Instance.AddGuide(obj);
         });
@@ -97,7 +97,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(3);
-            ShowTilk(GameManager.GetLanguageByString("Guide_2"), 3);
+            ShowTalk(GameManager.GetLanguageByString("Guide_2"), 3);
             var obj = MessageBoxWindow.Instance.GetGameObject("SureBtn");
             Instance.AddGuide(obj);
         });
@@ -113,7 +113,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(4);
-            ShowTilk(GameManager.GetLanguageByString("Guide_3"), 4);
+            ShowTalk(GameManager.GetLanguageByString("Guide_3"), 4);
             var obj = ChooseFormationWindow.Instance.GetRectTransform("Content").GetChild(0).Find("SoldierInfo").gameObject;
             Instance.AddGuide(obj);
         });
@@ -121,7 +121,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(25);
-            ShowTilk(GameManager.GetLanguageByString("Guide_4"), 25);
+            ShowTalk(GameManager.GetLanguageByString("Guide_4"), 25);
             var obj = FormationTipsWindow.Instance.GetRectTransform("SoldierBattleBtn").gameObject;
             Instance.AddGuide(obj);
         });
@@ -130,7 +130,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(26);
-            ShowTilk(GameManager.GetLanguageByString("Guide_5"), 26);
+            ShowTalk(GameManager.GetLanguageByString("Guide_5"), 26);
             var obj = LoginWindow.Instance.FormationSoldierGroups[1].gameObject;
             Instance.AddGuide(obj);
         });
@@ -138,7 +138,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(27);
-            ShowTilk(GameManager.GetLanguageByString("Guide_6"), 27);
+            ShowTalk(GameManager.GetLanguageByString("Guide_6"), 27);
             var obj = ChooseFormationWindow.Instance.GetRectTransform("Content").GetChild(0).Find("SoldierInfo").gameObject;
             Instance.AddGuide(obj);
         });
@@ -206,7 +206,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(5);
-            ShowTilk(GameManager.GetLanguageByString("Guide_7"), 5);
+            ShowTalk(GameManager.GetLanguageByString("Guide_7"), 5);
             var obj = LoginWindow.Instance.GetGameObject("FormationSaveBtn");
             Instance.AddGuide(obj);
         });
@@ -214,7 +214,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(6);
-            ShowTilk(GameManager.GetLanguageByString("Guide_8"), 6);
+            ShowTalk(GameManager.GetLanguageByString("Guide_8"), 6);
             var obj = LoginWindow.Instance.GetGameObject("FormationUseBtn");
             Instance.AddGuide(obj);
         });
@@ -222,7 +222,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(7);
-            ShowTilk(GameManager.GetLanguageByString("Guide_9"), 7);
+            ShowTalk(GameManager.GetLanguageByString("Guide_9"), 7);
 
             var obj = LoginWindow.Instance.GetRectTransform("MainToggle").Find("OFF").gameObject;
             Instance.AddGuide(obj);
@@ -231,7 +231,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             Instance.HideTalk(8);
-            Instance.ShowTilk(GameManager.GetLanguageByString("Guide_10"), 8);
+            Instance.ShowTalk(GameManager.GetLanguageByString("Guide_10"), 8);
 
             var obj = HomeWindow.Instance.GetGameObject("PVPBtn");
             Instance.AddGuide(obj);
@@ -244,7 +244,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(21);
-            ShowTilk(GameManager.GetLanguageByString("Guide_11"), 21);
+            ShowTalk(GameManager.GetLanguageByString("Guide_11"), 21);
 
             var obj = LoginWindow.Instance.GetRectTransform("SkillToggle").Find("OFF").gameObject;
             Instance.AddGuide(obj);
@@ -252,7 +252,7 @@ public class GuideWindow : UIWindowBase
         GuideEventArray.Add(() =>
         {
             HideTalk(22);
-            ShowTilk(GameManager.GetLanguageByString("Guide_12"), 22);
+            ShowTalk(GameManager.GetLanguageByString("Guide_12"), 22);
             var obj = LoginWindow.Instance.GetGameObject("SkillContent").transform.GetChild(0).Find("BG").gameObject;
             Instance.AddGuide(obj);
         });
@@ -291,7 +291,7 @@ public class GuideWindow : UIWindowBase
 
         GuideEventArray.Add(() =>
         {
-            ShowTilk(GameManager.GetLanguageByString("Guide_13"), 23);
+            ShowTalk(GameManager.GetLanguageByString("Guide_13"), 23);
             var obj = LoginWindow.Instance.GetGameObject("SkillBtn");
             Instance.AddGuide(obj);
         });
@@ -310,7 +310,7 @@ public class GuideWindow : UIWindowBase
         });
         GuideEventArray.Add(() =>
         {
-            ShowTilk(GameManager.GetLanguageByString("Guide_14"), 24);
+            ShowTalk(GameManager.GetLanguageByString("Guide_14"), 24);
             // This step adds no target. When the earlier steps each added theirs, the delayed Next
             // finds currentIndex at guideList.Count and takes the finish branch, moving stage five
             // to six. The null check covers the window being destroyed during the 2 seconds.
@@ -470,7 +470,7 @@ public class GuideWindow : UIWindowBase
     }
 
     int curNumber = 0;
-    public void ShowTilk(string msg, int number, bool isNext = false)
+    public void ShowTalk(string msg, int number, bool isNext = false)
     {
         curNumber = number;
         Talk.text = "";

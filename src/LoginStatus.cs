@@ -23,7 +23,7 @@ public class LoginStatus : IApplicationStatus {
         if (PlayerManager.GetInstance().GuiState == GuideState.two && GuideWindow.Instance != null)
         {
             GuideWindow.Instance.Restore();
-            GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_10"), 8, false);
+            GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_10"), 8, false);
             GameObject gCon = HomeWindow.Instance.GetGameObject("PVPBtn");
             GuideWindow.Instance.AddGuide(gCon);
             GuideWindow.Instance.Next(2, GuideState.two, -1);

@@ -395,7 +395,7 @@ public class MainUiWindow : UIWindowBase
 
                 pVPGuideManager = gameObject.AddComponent<PVPGuideManager>();
                 GuideWindow.Instance.HideTalk(10);
-                GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_30"), 10, true);
+                GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_30"), 10, true);
 
             }
             else if (PlayerManager.GetInstance().GuiState == GuideState.three || PlayerManager.GetInstance().GuiState == GuideState.four)
@@ -412,7 +412,7 @@ public class MainUiWindow : UIWindowBase
 
                     pVPGuideManager = gameObject.AddComponent<PVPGuideManager>();
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_29"), 10, true);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_29"), 10, true);
                 }
             }
         }
@@ -674,7 +674,7 @@ public class MainUiWindow : UIWindowBase
         if (PlayerManager.GetInstance().GuiState.Equals(GuideState.two))
         {
             GuideWindow.Instance.HideTalk(11);
-            GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_28"), 11, false);
+            GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_28"), 11, false);
             GuideWindow.Instance.Restore();
             GuideWindow.Instance.AddGuideEvent(() =>
             {

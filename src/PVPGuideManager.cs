@@ -79,7 +79,7 @@ public class PVPGuideManager : MonoBehaviour
                 if (PlayerManager.GetInstance().GuiState.Equals(GuideState.two))
                 {
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_16"), 10, true);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_16"), 10, true);
                     if (FlagManager.Instance)
                         FlagManager.Instance.ShowArrow();
                     Step = 2;
@@ -95,11 +95,11 @@ public class PVPGuideManager : MonoBehaviour
                     {
                         // The final argument differs by whether skills are automatic, so clicks on
                         // skills are not blocked while they cast themselves.
-                        GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_17"), 10, true);
+                        GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_17"), 10, true);
                     }
                     else
                     {
-                        GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_17"), 10, false);
+                        GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_17"), 10, false);
                     }
 
                     // Three separate requests, each spawning one level 1 soldier 10001 for the
@@ -145,7 +145,7 @@ public class PVPGuideManager : MonoBehaviour
                 {
                     Step = 3;
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_18"), 10, false);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_18"), 10, false);
                     if (MainUiWindow.Instance)
                         MainUiWindow.Instance.GuideSkill(0);
                 }
@@ -154,14 +154,14 @@ public class PVPGuideManager : MonoBehaviour
                 if (PlayerManager.GetInstance().GuiState.Equals(GuideState.two))
                 {
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_19"), 10, true);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_19"), 10, true);
                     Step = 4;
                 }
                 else if (PlayerManager.GetInstance().GuiState.Equals(GuideState.four))
                 {
                     Step = 4;
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_20"), 10, true);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_20"), 10, true);
                     // One enemy soldier 15001 is spawned for this step; step 5 sends the same
                     // request again.
                     NetworkManager.SendMessage(
@@ -186,7 +186,7 @@ public class PVPGuideManager : MonoBehaviour
                 {
                     Step = 5;
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_21"), 10, false);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_21"), 10, false);
                     if (MainUiWindow.Instance)
                         MainUiWindow.Instance.GuideSkill(1);
                 }
@@ -195,14 +195,14 @@ public class PVPGuideManager : MonoBehaviour
                 if (PlayerManager.GetInstance().GuiState.Equals(GuideState.two))
                 {
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_22"), 10, true);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_22"), 10, true);
                     Step = 6;
                 }
                 else if (PlayerManager.GetInstance().GuiState.Equals(GuideState.four))
                 {
                     Step = 6;
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_20"), 10, true);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_20"), 10, true);
                     NetworkManager.SendMessage(
                         new Dictionary<string, object>()
                         {
@@ -228,7 +228,7 @@ public class PVPGuideManager : MonoBehaviour
                             return;
                         }
                         GuideWindow.Instance.HideTalk(10);
-                        GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_23"), 10, false);
+                        GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_23"), 10, false);
                         if (MainUiWindow.Instance)
                             MainUiWindow.Instance.GuideResources();
                         Step = 7;
@@ -237,7 +237,7 @@ public class PVPGuideManager : MonoBehaviour
                     {
                         Step = 7;
                         GuideWindow.Instance.HideTalk(10);
-                        GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_24"), 10, false);
+                        GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_24"), 10, false);
                         if (MainUiWindow.Instance)
                             MainUiWindow.Instance.GuideSkill(2);
                     }
@@ -247,14 +247,14 @@ public class PVPGuideManager : MonoBehaviour
                 if (PlayerManager.GetInstance().GuiState.Equals(GuideState.two))
                 {
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_25"), 10, false);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_25"), 10, false);
                     Step = 8;
                 }
                 else if (PlayerManager.GetInstance().GuiState.Equals(GuideState.four))
                 {
                     Step = 8;
                     GuideWindow.Instance.HideTalk(10);
-                    GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_26"), 10, false);
+                    GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_26"), 10, false);
                     if (MainUiWindow.Instance)
                         MainUiWindow.Instance.GuideSoldier(0);
                 }

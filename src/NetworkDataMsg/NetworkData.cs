@@ -70,7 +70,7 @@ public class NetworkData
 			if (GuideWindow.Instance != null)
 			{
 				GuideWindow.Instance.initGuideEventArray();
-				GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_15"), 1, false);
+				GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_15"), 1, false);
 				// The next guide step follows three seconds after the opening line.
 				GameManager.DelayedFunc(3f, delegate
 				{
@@ -86,7 +86,7 @@ public class NetworkData
 			}
 			GuideWindow.Instance.Restore();
 			GuideWindow.Instance.HideTalk(8);
-			GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_10"), 8, false);
+			GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_10"), 8, false);
 			GuideWindow.Instance.AddGuide(HomeWindow.Instance.GetGameObject("PVPBtn"));
 			GuideWindow.Instance.Next(2, GuideState.two, -1);
 		}
