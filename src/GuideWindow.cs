@@ -239,7 +239,7 @@ public class GuideWindow : UIWindowBase
 
     }
 
-    public void initGuideEventArray1()
+    public void initUpgradeSoldierGuideEventArray()
     {
         GuideEventArray.Add(() =>
         {
@@ -281,7 +281,7 @@ public class GuideWindow : UIWindowBase
         });
     }
 
-    public void initGuideEventArray2()
+    public void initUpgradeSkillGuideEventArray()
     {
         GuideEventArray.Add(() =>
         {

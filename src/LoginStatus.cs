@@ -32,7 +32,7 @@ public class LoginStatus : IApplicationStatus {
         if (PlayerManager.GetInstance().GuiState == GuideState.five && GuideWindow.Instance != null)
         {
             GuideWindow.Instance.Restore();
-            GuideWindow.Instance.initGuideEventArray2();
+            GuideWindow.Instance.initUpgradeSkillGuideEventArray();
             GuideWindow.Instance.Next(2, GuideState.five, -1);
            
         }

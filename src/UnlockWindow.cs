@@ -77,7 +77,7 @@ public class UnlockWindow : UIWindowBase
         });
         // The close is requested first, and destruction happens in its callback. During guide
         // stage three, closing also fires the home window's upDan event. If the guide window
-        // exists, it is restored, reloads its first event array and moves to step 2 of stage
+        // exists, it is restored, reloads the soldier upgrade guide and moves to step 2 of stage
         // three.
         if (PlayerManager.GetInstance().GuiState == GuideState.three)
         {
@@ -87,7 +87,7 @@ public class UnlockWindow : UIWindowBase
             if (GuideWindow.Instance != null)
             {
                 GuideWindow.Instance.Restore();
-                GuideWindow.Instance.initGuideEventArray1();
+                GuideWindow.Instance.initUpgradeSoldierGuideEventArray();
                 GuideWindow.Instance.Next(2, GuideState.three);
             }
         }

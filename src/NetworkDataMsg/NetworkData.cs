@@ -115,7 +115,7 @@ public class NetworkData
 				if (GuideWindow.Instance != null)
 				{
 					GuideWindow.Instance.Restore();
-					GuideWindow.Instance.initGuideEventArray1();
+					GuideWindow.Instance.initUpgradeSoldierGuideEventArray();
 					GuideWindow.Instance.Next(2, GuideState.three);
 				}
 			}
@@ -139,7 +139,7 @@ public class NetworkData
 			if (GuideWindow.Instance != null)
 			{
 				GuideWindow.Instance.Restore();
-				GuideWindow.Instance.initGuideEventArray2();
+				GuideWindow.Instance.initUpgradeSkillGuideEventArray();
 				GuideWindow.Instance.Next(2, GuideState.five, -1);
 			}
 		}
