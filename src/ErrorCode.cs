@@ -10,10 +10,10 @@ public enum ErrorCode
     ShortageResource = 5,
     NoFormation = 6,
     ACCOUNT_ERROR = 7,
-    PASSWARD_ERROR = 8,
+    PASSWORD_ERROR = 8,
     Version_ERROR = 9,
-    SUCCECE_Register = 10,
+    SUCCESS_Register = 10,
     Already_Register = 11,
-    SUCCECE_Bind = 12,
+    SUCCESS_Bind = 12,
     Kick_Out = 13
 }

@@ -170,7 +170,7 @@ public class NetworkData
 	{
 		switch ((ErrorCode)int.Parse(data.Data["code"].ToString()))
 		{
-		case ErrorCode.SUCCECE_Register:
+		case ErrorCode.SUCCESS_Register:
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_2"), delegate
 			{
 			});
@@ -182,7 +182,7 @@ public class NetworkData
 			{
 			});
 			break;
-		case ErrorCode.SUCCECE_Bind:
+		case ErrorCode.SUCCESS_Bind:
 			BindTouristAccountWindow.SavePassword();
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_29"), delegate
 			{
@@ -1957,7 +1957,7 @@ public class NetworkData
 	{
 		switch ((ErrorCode)int.Parse(data.Data["code"].ToString()))
 		{
-		case ErrorCode.SUCCECE_Register:
+		case ErrorCode.SUCCESS_Register:
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_2"), delegate
 			{
 			});
@@ -2021,7 +2021,7 @@ public class NetworkData
 			{
 			});
 			break;
-		case ErrorCode.PASSWARD_ERROR:
+		case ErrorCode.PASSWORD_ERROR:
 			LogingWindow.HideLoging();
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_8"), delegate
 			{
