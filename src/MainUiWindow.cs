@@ -647,7 +647,7 @@ public class MainUiWindow : UIWindowBase
     /// During guide state two, points the guide at a random skill slot. It does this only when the
     /// guide window is not already guiding.
     /// </summary>
-    private void GuideAAAAA()
+    private void GuideRandomSkill()
     {
         if (GuideWindow.Instance == null || ClearingWindow.Instance != null)
         {
