@@ -502,9 +502,9 @@ public class MainUiWindow : UIWindowBase
     {
         // Progress is cur/Max capped at 1. When Max is 0 the division gives Infinity or NaN, not
         // an exception.
-        float s = cur / Max > 1 ? 1 : cur / Max;
+        float ratio = cur / Max > 1 ? 1 : cur / Max;
         speed = 0;
-        barProgress = s;
+        barProgress = ratio;
         // The mask snaps in 10% steps. Example: progress 0.37 gives (int)37 = 37, then 37/10 = 3,
         // then 3/10f = 0.3, so the mask sits at 996*0.3-990 = -691.2.
         barStep = (int)(barProgress * 100) / 10 / 10f;
@@ -515,7 +515,7 @@ public class MainUiWindow : UIWindowBase
         GetRectTransform("SourceCursor").position = pos.position;
         GetGameObject("Blink").SetActive(false);
         GetGameObject("MoveSlider").SetActive(false);
-        progress = s;
+        progress = ratio;
     }
     /// <summary>
     /// 刷新进度条
@@ -529,24 +529,24 @@ public class MainUiWindow : UIWindowBase
             isRunProgress = false;
             return;
         }
-        float s;
-        s = cur / Max > 1 ? 1 : cur / Max;
+        float ratio;
+        ratio = cur / Max > 1 ? 1 : cur / Max;
         // A rise in progress is animated. speed is set so barProgress covers the gap in about one
         // second. A fall or no change snaps the bar straight away.
-        if (progress < s)
+        if (progress < ratio)
         {
-            speed = s - progress;
+            speed = ratio - progress;
         }
         else
         {
             speed = 0;
-            barProgress = s;
+            barProgress = ratio;
             barStep = (int)(barProgress * 100) / 10 / 10f;
             mask.anchoredPosition3D = Vector3.right * (996f * barStep - 990);
             GetRectTransform("SourceGaoGuang").anchoredPosition3D = Vector3.right * (barProgress * 993f + 39);
             GetRectTransform("SourceCursor").position = pos.position;
         }
-        progress = s;
+        progress = ratio;
         isRunProgress = true;
     }
 
