@@ -112,8 +112,8 @@ public class GameManager : MonoBehaviour
 	/// <returns></returns>
 	private Unit GetMyObjUnit(Unit unit)
 	{
-		Unit unit1 = null;
-		Unit unit2 = null;
+		Unit target = null;
+		Unit candidate = null;
 		foreach (int pos in unit.SoldierLvTable.m_AttackTarget)
 		{
 			if (SoldierPosType.Near.Equals((SoldierPosType)pos) && NearSoldierDic.Count > 0)
@@ -124,27 +124,27 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf))
 						{
-							// unit1 is never reset between range classes, so a candidate from an
+							// target is never reset between range classes, so a candidate from an
 							// earlier class competes with the later ones.
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
+								candidate = item;
 								// This is a strict >, so on equal missing HP the later item wins.
-								// For example, 30/100 against 30/100 keeps unit2.
-								unit1 = ((unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > (unit2.SoldierInfo.MaxHp - unit2.SoldierInfo.CurHp)
-									? unit1 : unit2);
+								// For example, 30/100 against 30/100 keeps the candidate.
+								target = ((target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > (candidate.SoldierInfo.MaxHp - candidate.SoldierInfo.CurHp)
+									? target : candidate);
 							}
 						}
 					}
 				}
 				// Returns as soon as a class yields a damaged ally. If no class does, the
 				// fall-through return can still hand back a full-HP ally.
-				if (unit1 && (unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > 0)
-					return unit1;
+				if (target && (target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > 0)
+					return target;
 			}
 			else if (SoldierPosType.Middle.Equals((SoldierPosType)pos) && MiddleSoldierDic.Count > 0)
 			{
@@ -154,21 +154,21 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf))
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
-								unit1 = ((unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > (unit2.SoldierInfo.MaxHp - unit2.SoldierInfo.CurHp)
-									? unit1 : unit2);
+								candidate = item;
+								target = ((target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > (candidate.SoldierInfo.MaxHp - candidate.SoldierInfo.CurHp)
+									? target : candidate);
 							}
 						}
 					}
 				}
-				if (unit1 && (unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > 0)
-					return unit1;
+				if (target && (target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > 0)
+					return target;
 			}
 			else if (SoldierPosType.Far.Equals((SoldierPosType)pos) && FarSoldierDic.Count > 0)
 			{
@@ -178,25 +178,25 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf))
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
-								unit1 = ((unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > (unit2.SoldierInfo.MaxHp - unit2.SoldierInfo.CurHp)
-									? unit1 : unit2);
+								candidate = item;
+								target = ((target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > (candidate.SoldierInfo.MaxHp - candidate.SoldierInfo.CurHp)
+									? target : candidate);
 
 							}
 						}
 					}
 				}
-				if (unit1 && (unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > 0)
-					return unit1;
+				if (target && (target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > 0)
+					return target;
 			}
 		}
-		return unit1;
+		return target;
 	}
 
 	/// <summary>
@@ -352,12 +352,12 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public Unit GetSoldierUnit(Unit unit)
 	{
-		Unit unit1 = null;
-		Unit unit2 = null;
+		Unit target = null;
+		Unit candidate = null;
 		if (unit.SoldierLvTable.m_AttackType.Equals(3))
 		{
-			unit1 = GetMyObjUnit(unit);
-			return unit1;
+			target = GetMyObjUnit(unit);
+			return target;
 		}
 
 		foreach (int pos in unit.SoldierLvTable.m_AttackTarget)
@@ -370,28 +370,28 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf) == false)
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
+								candidate = item;
 								// A strict < means that at equal distance the later item in the
 								// dictionary enumeration is kept.
-								unit1 = ((unit1.transform.position - unit.transform.position).magnitude <
-									(unit2.transform.position - unit.transform.position).magnitude 
-									? unit1 : unit2);
+								target = ((target.transform.position - unit.transform.position).magnitude <
+									(candidate.transform.position - unit.transform.position).magnitude 
+									? target : candidate);
 							}
 						}
 					}
 				}
-				if (unit1)
+				if (target)
 				{
 					// FightBack is false when the target came from the table-driven class search
 					// and true only when it came from the Enemys fallback below.
 					unit.FightBack = false;
-					return unit1;
+					return target;
 				}
 			}
 			else if (SoldierPosType.Middle.Equals((SoldierPosType)pos) && MiddleSoldierDic.Count > 0)
@@ -402,24 +402,24 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf) == false)
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
-								unit1 = ((unit1.transform.position - unit.transform.position).magnitude <
-										(unit2.transform.position - unit.transform.position).magnitude ?
-										unit1 : unit2);
+								candidate = item;
+								target = ((target.transform.position - unit.transform.position).magnitude <
+										(candidate.transform.position - unit.transform.position).magnitude ?
+										target : candidate);
 							}
 						}
 					}
 				}
-				if (unit1)
+				if (target)
 				{
 					unit.FightBack = false;
-					return unit1;
+					return target;
 				}
 			}
 			else if (SoldierPosType.Far.Equals((SoldierPosType)pos) && FarSoldierDic.Count > 0)
@@ -430,54 +430,54 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf) == false)
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
-								unit1 = ((unit1.transform.position - unit.transform.position).magnitude <
-										(unit2.transform.position - unit.transform.position).magnitude ?
-										unit1 : unit2);
+								candidate = item;
+								target = ((target.transform.position - unit.transform.position).magnitude <
+										(candidate.transform.position - unit.transform.position).magnitude ?
+										target : candidate);
 							}
 						}
 					}
 				}
-				if (unit1)
+				if (target)
 				{
 					unit.FightBack = false;
-					return unit1;
+					return target;
 				}
 			}
 		}
 
-		// Reached only when no targeted class produced a candidate, so unit1 is still null here.
+		// Reached only when no targeted class produced a candidate, so target is still null here.
 		foreach (var item in unit.Enemys)
 		{
 			if (item && (!item.m_State.Equals(SoldierState.Roll)) && (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf) == false))
 			{
-				if (unit1 == null)
+				if (target == null)
 				{
-					unit1 = item;
+					target = item;
 				}
 				else
 				{
-					unit2 = item;
-					unit1 = ((unit1.transform.position - unit.transform.position).magnitude <
-						(unit2.transform.position - unit.transform.position).magnitude ?
-						unit1 : unit2);
+					candidate = item;
+					target = ((target.transform.position - unit.transform.position).magnitude <
+						(candidate.transform.position - unit.transform.position).magnitude ?
+						target : candidate);
 
 				}
 			}
 		}
 
-		if (unit1)
+		if (target)
 		{
 			unit.FightBack = true;
-			return unit1;
+			return target;
 		}
-		return unit1;
+		return target;
 	}
 
 
