@@ -755,9 +755,9 @@ public class GameManager : MonoBehaviour
 	public RaycastHit Raycast()
 	{
 		Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
-		RaycastHit pos;
-		Physics.Raycast(ray, out pos);
-		return pos;
+		RaycastHit hit;
+		Physics.Raycast(ray, out hit);
+		return hit;
 	}
 
 
@@ -770,24 +770,24 @@ public class GameManager : MonoBehaviour
 	/// <returns></returns>
 	public List<string> SelectEnemySoldierId(bool isSelf, Vector3 pos, float R, int num = 0)
 	{
-		List<string> delList = new List<string>();
+		List<string> ids = new List<string>();
 		Collider[] colliders = Physics.OverlapSphere(pos, R);
 		foreach (var collider in colliders)
 		{
 			if (collider.CompareTag("Soldier"))
 			{
 				Unit unit = collider.GetComponent<Unit>();
-				if (delList.Count < num || num <= 0)
+				if (ids.Count < num || num <= 0)
 				{
 					if (unit.SoldierInfo.IsSelf != isSelf)
 					{
-						delList.Add(unit.SoldierInfo.UUID);
+						ids.Add(unit.SoldierInfo.UUID);
 					}
 				}
 			}
 		}
 
-		return delList;
+		return ids;
 	}
 	/// <summary>
 	/// 根据范围选择周边自己军
@@ -797,7 +797,7 @@ public class GameManager : MonoBehaviour
 	/// <returns></returns>
 	public List<string> SelectSelfSoldierId(bool isSelf, Vector3 pos, float R)
 	{
-		List<string> delList = new List<string>();
+		List<string> ids = new List<string>();
 		Collider[] colliders = Physics.OverlapSphere(pos, R);
 		foreach (var collider in colliders)
 		{
@@ -806,11 +806,11 @@ public class GameManager : MonoBehaviour
 				Unit unit = collider.GetComponent<Unit>();
 				if (unit.SoldierInfo.IsSelf == isSelf)
 				{
-					delList.Add(unit.SoldierInfo.UUID);
+					ids.Add(unit.SoldierInfo.UUID);
 				}
 			}
 		}
-		return delList;
+		return ids;
 	}
 
 	/// <summary>
@@ -967,7 +967,7 @@ public class GameManager : MonoBehaviour
 				}
 				// The closure reads data and SkillLvTable one second later from Update, so both
 				// must still be valid then.
-				GameManager.DelayedFunc(1f, (fund) =>
+				GameManager.DelayedFunc(1f, (args) =>
 				{
 					obj = GameObjectManager.CreateGameObject("ZhaDan", FlagGameManager.Instance.gameObject);
 					obj.name = "ZhaDan";
@@ -1116,14 +1116,14 @@ public class GameManager : MonoBehaviour
 				pos.x = 0;
 				pos.y = 0;
 				obj.transform.position = pos;
-				var SpaceElectricDoor = obj.GetComponent<Trap>();
-				SpaceElectricDoor.TrapId = data["skillObjUid"].ToString();
-				SpaceElectricDoor.Init(SkillLvTable.m_Time / 1000f);
-				SpaceElectricDoor.SetType(Convert.ToInt32(data["trapType"]));
+				var trap = obj.GetComponent<Trap>();
+				trap.TrapId = data["skillObjUid"].ToString();
+				trap.Init(SkillLvTable.m_Time / 1000f);
+				trap.SetType(Convert.ToInt32(data["trapType"]));
 
-				if (!TrapDic.ContainsKey(SpaceElectricDoor.TrapId))
+				if (!TrapDic.ContainsKey(trap.TrapId))
 				{
-					TrapDic.Add(SpaceElectricDoor.TrapId, SpaceElectricDoor);
+					TrapDic.Add(trap.TrapId, trap);
 				}
 				
 
@@ -1135,7 +1135,7 @@ public class GameManager : MonoBehaviour
 				}
 				else
 				{
-					SpaceElectricDoor.isSelf = false;
+					trap.isSelf = false;
 				}
 				break;
 			case SkillType.BaoNuWaWa:
@@ -1174,27 +1174,27 @@ public class GameManager : MonoBehaviour
 				obj = GameObjectManager.CreateGameObject("DaXingXing", FlagGameManager.Instance.gameObject);
 				obj.name = "DaXingXing";
 				var daXingXing = obj.GetComponent<DaXingXing>();
-				int s;
+				int sign;
 				if (PlayerManager.GetInstance().IsGroupOne)
 				{
-					s = 1;
+					sign = 1;
 				}
 				else
 				{
-					s = -1;
+					sign = -1;
 				}
 				if (PlayerManager.GetInstance().PlayerId.Equals(data["playerId"].ToString()))
 				{
 					// Faces the figure toward the opposing spawn. It is placed ±1.6 on z, mirrored
 					// by group and caster.
 					obj.transform.eulerAngles = Vector3.up * GetRotateAngle(PlayerManager.GetInstance().OtherSpawnPos);
-					obj.transform.position = new Vector3(0, 0, 1.6f * s);
+					obj.transform.position = new Vector3(0, 0, 1.6f * sign);
 					daXingXing.IsSelf = true;
 				}
 				else
 				{
 					obj.transform.eulerAngles = Vector3.up * GetRotateAngle(PlayerManager.GetInstance().SpawnPos);
-					obj.transform.position = new Vector3(0, 0, -1.6f * s);
+					obj.transform.position = new Vector3(0, 0, -1.6f * sign);
 					daXingXing.IsSelf = false;
 				}
 				daXingXing.Id = data["skillObjUid"].ToString();
@@ -1429,8 +1429,8 @@ public class GameManager : MonoBehaviour
 	public bool IsDeviceModel()
 	{
 		bool iPhoneX = false;
-		string[] resolutions = { "iPhone10,3", "iPhone10,6", "iPhone11,2", "iPhone11,4", "iPhone11,6", "iPhone11,8", "iPhone12,1", "iPhone12,3", "iPhone12,5" };
-		foreach (string item in resolutions)
+		string[] models = { "iPhone10,3", "iPhone10,6", "iPhone11,2", "iPhone11,4", "iPhone11,6", "iPhone11,8", "iPhone12,1", "iPhone12,3", "iPhone12,5" };
+		foreach (string item in models)
 		{
 			if (SystemInfo.deviceModel.Contains(item))
 			{
