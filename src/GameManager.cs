@@ -1355,8 +1355,7 @@ public class GameManager : MonoBehaviour
 		// orthographic size by the screen's aspect. A 1080×2280 screen gives about 20.128.
 		float height = 20.12812f;
 		float width = height * 1080 / 2280;
-		float pr = (Screen.height * width) / Screen.width;
-		Camera.main.orthographicSize = pr;
+		Camera.main.orthographicSize = (Screen.height * width) / Screen.width;
 	}
 
 
