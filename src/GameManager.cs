@@ -82,9 +82,9 @@ public class GameManager : MonoBehaviour
 
 	private bool isOnUI;
 
-	private Vector3 CameraPosMain = new Vector3(45, 0f, 0f);
+	private Vector3 CameraAnglesMain = new Vector3(45, 0f, 0f);
 
-	private Vector3 CameraPosClient = new Vector3(45, 180f, 0f);
+	private Vector3 CameraAnglesClient = new Vector3(45, 180f, 0f);
 
 	/// <summary>
 	/// Milliseconds since the Unix epoch, taken from the local clock converted to UTC.
@@ -584,7 +584,7 @@ public class GameManager : MonoBehaviour
 			FlagGameManager.Instance.FlogTF.localEulerAngles = new Vector3(0, 180f, 0);
 
 			Camera.main.transform.position = new Vector3(0, 60.2f, 61.6f);
-			Camera.main.transform.eulerAngles = CameraPosClient;
+			Camera.main.transform.eulerAngles = CameraAnglesClient;
 		}
 		else
 		{
@@ -592,7 +592,7 @@ public class GameManager : MonoBehaviour
 			FlagGameManager.Instance.FlogTF.localEulerAngles = new Vector3(0, 0, 0);
 
 			Camera.main.transform.position = new Vector3(0, 60.2f, -61.6f);
-			Camera.main.transform.eulerAngles = CameraPosMain;
+			Camera.main.transform.eulerAngles = CameraAnglesMain;
 		}
 
 	}
