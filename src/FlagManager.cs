@@ -17,7 +17,7 @@ public class FlagManager : MonoBehaviour
     [SerializeField]
     Image Icon;
     float time;
-    readonly float t = 2f;                     
+    readonly float progressTime = 2f;                     
     float maxTime = 1f;                     
     bool isrun;
     [SerializeField]
@@ -97,9 +97,9 @@ public class FlagManager : MonoBehaviour
         {
             return;
         }
-        // The step is (perTo - perFrom) / t per second, so any change of share takes about t = 2
-        // seconds whatever its size; e.g. 0.2 to 0.5 moves 0.15 per second.
-        curPer += (perTo - perFrom) / t * Time.deltaTime;
+        // The step is (perTo - perFrom) / progressTime per second, so any change of share takes
+        // about progressTime = 2 seconds whatever its size; e.g. 0.2 to 0.5 moves 0.15 per second.
+        curPer += (perTo - perFrom) / progressTime * Time.deltaTime;
                         
         // Clamping is split by direction so the overshoot check matches the sign of the step;
         // without it curPer would run past perTo.
