@@ -148,7 +148,7 @@ public class FlagManager : MonoBehaviour
         // jumping when a new value arrives mid-animation.
         perFrom = curPer;
         // val is read as a share out of 100, so 40 gives a _Center of 0.4.
-        float per = ((float)val) / 100f;
+        float per = val / 100f;
         myMaterial.SetColor("_MainColor", from);
         myMaterial.SetColor("_SecondColor", to);
         perTo = per;
