@@ -41,12 +41,11 @@ public class Bomb : MonoBehaviour
                 playerId = PlayerManager.GetInstance().EnemyId;
             }
 
-            List<string> tracks = new List<string>();
-            tracks = GameManager.Instance.SelectEnemySoldierId(isSelf, transform.position,
+            List<string> targets = GameManager.Instance.SelectEnemySoldierId(isSelf, transform.position,
                 skillLvTable.m_SkillR / 100f);
             NetworkManager.SendMessage(new Dictionary<string, object>()
             {
-                {"actionId", "10089"}, {"targetUid", tracks}, {"skillLevelID", skillLvTable.m_key},
+                {"actionId", "10089"}, {"targetUid", targets}, {"skillLevelID", skillLvTable.m_key},
                 {"playerId", playerId}, {"pos", GameManager.Instance.Vector3ToString(transform.position)}
             });
         }
