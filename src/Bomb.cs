@@ -4,7 +4,7 @@ using UnityEngine;
 public class Bomb : MonoBehaviour
 {
     private bool isDown;
-    private float v0;
+    private float velocity;
 
     private SkillLvTableGenerate skillLvTable;
 
@@ -64,8 +64,8 @@ public class Bomb : MonoBehaviour
         if (isDown)
         {
             // Uniform gravity: velocity gains -9.8 a second.
-            v0 += -9.8f * Time.deltaTime;
-            pos.y += v0 * Time.deltaTime;
+            velocity += -9.8f * Time.deltaTime;
+            pos.y += velocity * Time.deltaTime;
 
             if (pos.y < 1)
             {
