@@ -219,7 +219,7 @@ public class MainSkillItem : MonoBehaviour, IPointerClickHandler, IBeginDragHand
                     GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_27"), number: 10, false);
                     // After 2.1 s the guide window is closed and the static reference cleared. It
                     // is checked again because the window may already be gone by then.
-                    GameManager.DelayedFunc(2.1f, fund =>
+                    GameManager.DelayedFunc(2.1f, args =>
                     {
                         if (GuideWindow.Instance != null)
                         {
