@@ -401,9 +401,8 @@ public class GuideWindow : UIWindowBase
             if (PlayerManager.GetInstance().GuiState == GuideState.five)
             {
                 PlayerManager.GetInstance().GuiState = GuideState.six;
-                Dictionary<string, object> dic = new Dictionary<string, object>()
-                { { "actionId", "10125" },  { "stage", (int)PlayerManager.GetInstance().GuiState }};
-                NetworkManager.SendMessage(dic);
+                NetworkManager.SendMessage(new Dictionary<string, object>()
+                { { "actionId", "10125" },  { "stage", (int)PlayerManager.GetInstance().GuiState }});
             }
             RectGuidanceMaskPrefabs.gameObject.SetActive(false);
             CircleGuidanceMaskPrefabs.gameObject.SetActive(false);
