@@ -79,8 +79,8 @@ public class NetworkDataManager : MonoBehaviour
 	//网络连接状状态
 	private void NetworkConnectStatus(string eventType, IInputEventBase inputEvent)
 	{
-		InputNetworkConnectStatusEvent networkState = inputEvent as InputNetworkConnectStatusEvent;
-		switch (networkState.m_status)
+		InputNetworkConnectStatusEvent statusEvent = inputEvent as InputNetworkConnectStatusEvent;
+		switch (statusEvent.m_status)
 		{
 			case NetworkState.Connected:
 				// The heartbeat is started on every successful connect, including reconnects.
@@ -136,7 +136,7 @@ public class NetworkDataManager : MonoBehaviour
 				ContinueConnect();
 				break;
 		}
-		this.networkState = networkState.m_status;
+		this.networkState = statusEvent.m_status;
 	}
     //网络数据接收回调
     private void NetworkData(string eventType, IInputEventBase inputEvent)
