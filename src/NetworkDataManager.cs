@@ -120,8 +120,7 @@ public class NetworkDataManager : MonoBehaviour
 				// Test_Ping is added only once; later reconnects find the existing component.
 				if (transform.GetComponent<Test_Ping>() == null)
 					{
-						GameObject go = transform.gameObject;
-						go.AddComponent<Test_Ping>();
+						transform.gameObject.AddComponent<Test_Ping>();
 					}
 				break;
 			case NetworkState.Connecting:
