@@ -65,9 +65,9 @@ public class NetworkDataManager : MonoBehaviour
 		NetworkManager.Connect();
 		// Handlers are found by name on this object: a message with event type X calls its public
 		// method Data_X, if it has one.
-		obj = System.Activator.CreateInstance(System.Type.GetType("NetworkDataMsg.NetworkData"));
+		messageHandlers = System.Activator.CreateInstance(System.Type.GetType("NetworkDataMsg.NetworkData"));
 	}
-    private object obj;
+    private object messageHandlers;
     private System.Reflection.MethodInfo info = null;
     [SerializeField]
     private bool useMethod;
@@ -143,10 +143,10 @@ public class NetworkDataManager : MonoBehaviour
 		// Message 10088 is dropped before dispatch and before logging.
 		if (eventType.Equals("10088"))
 			return;
-		info = obj.GetType().GetMethod("Data_" + eventType);
+		info = messageHandlers.GetType().GetMethod("Data_" + eventType);
 		if (info != null)
 		{
-			info.Invoke(obj, new System.Object[] { inputEvent as InputNetworkMessageEvent });
+			info.Invoke(messageHandlers, new System.Object[] { inputEvent as InputNetworkMessageEvent });
 			info = null;
 		}
 		InputNetworkMessageEvent networkData = inputEvent as InputNetworkMessageEvent;
