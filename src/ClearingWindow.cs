@@ -80,44 +80,44 @@ public class ClearingWindow : UIWindowBase
         UIManager.CloseUIWindow(this, true, (a, b) => { UIManager.DestroyUI(this); });
     }
 
-    private void InitUI(Dictionary<string, object> Data,string s)
+    private void InitUI(Dictionary<string, object> Data,string result)
     {
         // The trophy delta is computed before the stored trophy count is overwritten on the next
         // line; swapping the two lines would always give zero. Example: server 1030, stored 1000,
         // shows "+30".
-        int a = int.Parse(Data["trophy"].ToString())-PlayerManager.GetInstance().trophy;
+        int trophyChange = int.Parse(Data["trophy"].ToString())-PlayerManager.GetInstance().trophy;
         PlayerManager.GetInstance().trophy=int.Parse(Data["trophy"].ToString());
         GetText("expNumText").text = "+"+ Data["exp"].ToString();
-        string b = "";
+        string trophyText = "";
         // Negative deltas already carry their own minus sign, so only non-negative values get a
         // "+" prefix.
-        if (a < 0)
+        if (trophyChange < 0)
         {
-            b = a.ToString();
+            trophyText = trophyChange.ToString();
         }
         else
         {
-            b = "+" + a.ToString();
+            trophyText = "+" + trophyChange.ToString();
         }
-        if (s.Equals("战败!"))
+        if (result.Equals("战败!"))
         {
             GetGameObject("Lose").SetActive(true);
             // On a loss with no trophy change the text reads "-0" instead of "+0".
-            if(a == 0)
+            if(trophyChange == 0)
             {
-                b = "-" + a.ToString();
+                trophyText = "-" + trophyChange.ToString();
             }
             if (GuideWindow.Instance != null) {
                 GuideWindow.Instance.HideTalk(8);
                 GuideWindow.Instance.Next(2, PlayerManager.GetInstance().GuiState);
             }
         }
-        else if(s.Equals("获胜!"))
+        else if(result.Equals("获胜!"))
         {
             GetGameObject("Win").SetActive(true);
-            if (a == 0)
+            if (trophyChange == 0)
             {
-                b = "+" + a.ToString();
+                trophyText = "+" + trophyChange.ToString();
             }
             // Spawns 30 stars, alternating between the first two originals, so StarOriginals needs
             // at least two entries. Positions are random inside a 762 by 247 area.
@@ -153,7 +153,7 @@ public class ClearingWindow : UIWindowBase
                 GuideWindow.Instance.Next(2, PlayerManager.GetInstance().GuiState);
             }
         }
-        GetText("NumText").text = b;
+        GetText("NumText").text = trophyText;
         // Items collected during the match are listed, then the shared dictionary is cleared so
         // they are not shown again next time.
         foreach (var item in GameManager.Instance.ClearingDic)
@@ -169,8 +169,8 @@ public class ClearingWindow : UIWindowBase
             GuideWindow.Instance.Next(2,PlayerManager.GetInstance().GuiState);
         }
     }
-    public void InitGetItem(Dictionary<string, int> other) {
-        foreach (var item in other)
+    public void InitGetItem(Dictionary<string, int> items) {
+        foreach (var item in items)
         {
             GameObject obj = Instantiate(GetGameObject("ClearingItem"), GetRectTransform("BoxContent"));
             obj.GetComponent<RectTransform>().localScale = Vector3.one;
@@ -183,12 +183,12 @@ public class ClearingWindow : UIWindowBase
     /// Opens the window and fills it in the open callback. With null Data, only the static texts
     /// from OnOpen are shown.
     /// </summary>
-    public static void ShowClearingWindow(string str, Dictionary<string, object> Data = null)
+    public static void ShowClearingWindow(string result, Dictionary<string, object> Data = null)
 	{
         UIManager.OpenUIWindow("ClearingWindow", (a, b) => {
             if (Data != null)
             {
-                m_Instance.InitUI(Data, str);
+                m_Instance.InitUI(Data, result);
             }
         });
     }
