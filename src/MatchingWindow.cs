@@ -51,11 +51,11 @@ public class MatchingWindow : UIWindowBase
         InitEvent();
 
         //随机提示
-        Dictionary<string, LoginTipsTableGenerate> list = DataGenerateManager<LoginTipsTableGenerate>.GetAllData();
+        Dictionary<string, LoginTipsTableGenerate> tips = DataGenerateManager<LoginTipsTableGenerate>.GetAllData();
         // The int overload of Range excludes the upper bound, so index stays inside the table. An
         // empty tips table makes ElementAt throw.
-        int index = UnityEngine.Random.Range(0, list.Count);
-        LoginTipsTableGenerate loginTips = list.ElementAt(index).Value;
+        int index = UnityEngine.Random.Range(0, tips.Count);
+        LoginTipsTableGenerate loginTips = tips.ElementAt(index).Value;
         GetText("TipsText").text = GameManager.GetLanguageByString(loginTips.m_DesId);
 
         GetText("Text").text = GameManager.GetLanguageByString("Matching_0");
