@@ -117,7 +117,7 @@ public class SkillPreviewUI : MonoBehaviour
     public void OnClickOMyGodBtn()
     {
         // This skill spawns an extra effect from Particles[5] before the normal release.
-        GameObject s1 = Instantiate(Particles[5]) as GameObject;
+        GameObject s1 = Instantiate(Particles[5]);
         s1.transform.position = StartPos;
 
         SkillLvId = "10601";
@@ -161,7 +161,7 @@ public class SkillPreviewUI : MonoBehaviour
 
         // The effect is parented to the soldier with zero local offset so it stays with the
         // soldier.
-        GameObject p = Instantiate(Particles[8]) as GameObject;
+        GameObject p = Instantiate(Particles[8]);
         p.transform.localScale = SoldierObj.transform.localScale;
         p.transform.parent = SoldierObj.transform;
         p.transform.localPosition = Vector3.zero;
@@ -178,7 +178,7 @@ public class SkillPreviewUI : MonoBehaviour
             case SkillReleaseType.None:
                 break;
             case SkillReleaseType.CreateRelease:         //技能影响（创建时释放，直接作用于自己的技能）
-                GameObject s1 = Instantiate(Particles[0]) as GameObject;
+                GameObject s1 = Instantiate(Particles[0]);
                 s1.transform.position = StartPos;
                 if (!SkillLvTable.m_BuffId.Equals("0"))
                     SoldierObj.GetComponent<Unit>().AddBuff(SkillLvTable.m_BuffId, SkillLvTable.m_key, 10);
