@@ -31,10 +31,9 @@ public class TestDraw : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.1f);
 			// 37 points spaced 10° apart cover 0 to 360, so the last point meets the first. One
-			// point is added every 0.1 s, about 3.7 s in total. 0.017453292 converts degrees to
-			// radians.
-			item.x = this.mRange * Mathf.Cos(this.m_PerAngle * (float)i * 0.017453292f);
-			item.y = this.mRange * Mathf.Sin(this.m_PerAngle * (float)i * 0.017453292f);
+			// point is added every 0.1 s, about 3.7 s in total.
+			item.x = this.mRange * Mathf.Cos(this.m_PerAngle * (float)i * Mathf.Deg2Rad);
+			item.y = this.mRange * Mathf.Sin(this.m_PerAngle * (float)i * Mathf.Deg2Rad);
 			this.m_LineRenderer.SetPosition(i, item);
 			i++;
 		}
