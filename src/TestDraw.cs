@@ -1,19 +1,14 @@
 using System.Collections;
 using UnityEngine;
 
-// Token: 0x020005C0 RID: 1472
 public class TestDraw : MonoBehaviour
 {
-	// Token: 0x04001A48 RID: 6728
 	public float mRange;
 
-	// Token: 0x04001A49 RID: 6729
 	private LineRenderer m_LineRenderer;
 
-	// Token: 0x04001A4A RID: 6730
 	private float m_PerAngle;
 
-	// Token: 0x06001EF0 RID: 7920 RVA: 0x0009236F File Offset: 0x0009056F
 	private void Start()
 	{
 		// Needs a LineRenderer on the same object with at least 37 positions.
@@ -22,7 +17,6 @@ public class TestDraw : MonoBehaviour
 		base.StartCoroutine(this.DrawCircle());
 	}
 
-	// Token: 0x06001EF1 RID: 7921 RVA: 0x00092394 File Offset: 0x00090594
 	private IEnumerator DrawCircle()
 	{
 		var item = default(Vector2);
@@ -39,7 +33,6 @@ public class TestDraw : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001EF2 RID: 7922 RVA: 0x00009033 File Offset: 0x00007233
 	private void Update()
 	{
 	}
