@@ -19,16 +19,16 @@ public class TestDraw : MonoBehaviour
 
 	private IEnumerator DrawCircle()
 	{
-		var item = default(Vector2);
+		var point = default(Vector2);
 		int i = 0;
 		while (i < 37)
 		{
 			yield return new WaitForSeconds(0.1f);
 			// 37 points spaced 10° apart cover 0 to 360, so the last point meets the first. One
 			// point is added every 0.1 s, about 3.7 s in total.
-			item.x = this.mRange * Mathf.Cos(this.m_PerAngle * (float)i * Mathf.Deg2Rad);
-			item.y = this.mRange * Mathf.Sin(this.m_PerAngle * (float)i * Mathf.Deg2Rad);
-			this.m_LineRenderer.SetPosition(i, item);
+			point.x = this.mRange * Mathf.Cos(this.m_PerAngle * (float)i * Mathf.Deg2Rad);
+			point.y = this.mRange * Mathf.Sin(this.m_PerAngle * (float)i * Mathf.Deg2Rad);
+			this.m_LineRenderer.SetPosition(i, point);
 			i++;
 		}
 	}
