@@ -143,12 +143,12 @@ public class NetworkData
 				GuideWindow.Instance.Next(2, GuideState.five, -1);
 			}
 		}
-		string text = data.Data["roomId"].ToString();
-		float num = float.Parse(data.Data["leaveTime"].ToString());
-		PlayerManager.GetInstance().RoomId = text;
+		string roomId = data.Data["roomId"].ToString();
+		float leaveTime = float.Parse(data.Data["leaveTime"].ToString());
+		PlayerManager.GetInstance().RoomId = roomId;
 		// A roomId of "0" means no match is in progress. Otherwise the player left a match that is
 		// still running, and is offered a rejoin when the match scene is not loaded.
-		if (text.Equals("0"))
+		if (roomId.Equals("0"))
 		{
 			// Guest players past the early tutorial states are asked to bind their account, once
 			// for each login.
@@ -553,19 +553,19 @@ public class NetworkData
 	public void Data_10024(InputNetworkMessageEvent data)
 	{
 		data.Data["phizId"].ToString();
-		string text = data.Data["index"].ToString();
+		string phizId = data.Data["index"].ToString();
 		if (MainUiWindow.Instance)
 		{
 			AudioPlayManager.PlaySFX2D("发送表情成功");
 			if (PlayerManager.GetInstance().PlayerId == data.Data["playerId"].ToString())
 			{
 				AudioPlayManager.PlaySFX2D("啊噢");
-				MainUiWindow.Instance.ShowSelfEmotion(text);
+				MainUiWindow.Instance.ShowSelfEmotion(phizId);
 			}
 			else
 			{
 				AudioPlayManager.PlaySFX2D("啊噢");
-				MainUiWindow.Instance.ShowEnemyEmotion(text);
+				MainUiWindow.Instance.ShowEnemyEmotion(phizId);
 			}
 		}
 	}
@@ -665,31 +665,31 @@ public class NetworkData
 		PlayerManager.GetInstance().SpawnPos = GameManager.Instance.StringToVector3(data.Data["mySpawnPos"].ToString());
 		PlayerManager.GetInstance().FlagPos = GameManager.Instance.StringToVector3(data.Data["flagPos"].ToString());
 		PlayerManager.GetInstance().OtherSpawnPos = GameManager.Instance.StringToVector3(data.Data["otherSpawnPos"].ToString());
-		IList list = (IList)data.Data["soldiers"];
-		IList list2 = (IList)data.Data["skills"];
+		IList soldiers = (IList)data.Data["soldiers"];
+		IList skills = (IList)data.Data["skills"];
 		// Soldiers and skills arrive as flat id/level pairs. An odd count means a pair is
 		// incomplete, so the whole list is skipped and the earlier levels stay. Example: ["s1", 2,
 		// "s2", 3] gives s1→2 and s2→3.
-		if (list.Count % 2 == 0)
+		if (soldiers.Count % 2 == 0)
 		{
 			PlayerManager.GetInstance().SoldierLvDic.Clear();
-			for (int i = 0; i < list.Count; i += 2)
+			for (int i = 0; i < soldiers.Count; i += 2)
 			{
 				// A repeated id keeps its first level; later duplicates are ignored.
-				if (!PlayerManager.GetInstance().SoldierLvDic.ContainsKey(list[i].ToString()))
+				if (!PlayerManager.GetInstance().SoldierLvDic.ContainsKey(soldiers[i].ToString()))
 				{
-					PlayerManager.GetInstance().SoldierLvDic.Add(list[i].ToString(), int.Parse(list[i + 1].ToString()));
+					PlayerManager.GetInstance().SoldierLvDic.Add(soldiers[i].ToString(), int.Parse(soldiers[i + 1].ToString()));
 				}
 			}
 		}
-		if (list2.Count % 2 == 0)
+		if (skills.Count % 2 == 0)
 		{
 			PlayerManager.GetInstance().FixedSkillLvDic.Clear();
-			for (int j = 0; j < list2.Count; j += 2)
+			for (int j = 0; j < skills.Count; j += 2)
 			{
-				if (!PlayerManager.GetInstance().FixedSkillLvDic.ContainsKey(list2[j].ToString()))
+				if (!PlayerManager.GetInstance().FixedSkillLvDic.ContainsKey(skills[j].ToString()))
 				{
-					PlayerManager.GetInstance().FixedSkillLvDic.Add(list2[j].ToString(), int.Parse(list2[j + 1].ToString()));
+					PlayerManager.GetInstance().FixedSkillLvDic.Add(skills[j].ToString(), int.Parse(skills[j + 1].ToString()));
 				}
 			}
 		}
@@ -715,19 +715,19 @@ public class NetworkData
 		}
 		if (data.Data["code"].ToString().Equals("1"))
 		{
-			GameObject gameObject = GameManager.Instance.CreateSoldier(data.Data["soldierId"].ToString(), data.Data["playerId"].ToString());
-			Unit component = gameObject.GetComponent<Unit>();
-			gameObject.SetActive(true);
-			component.enabled = true;
-			component.InitInfo(data);
-			component.InitHp();
-			component.SetHpType();
-			component.SetWeaponSkin(data.Data["curweanpon"].ToString());
-			if (!GameManager.Instance.GameobjectDic.ContainsKey(component.SoldierInfo.UUID))
+			GameObject soldierObj = GameManager.Instance.CreateSoldier(data.Data["soldierId"].ToString(), data.Data["playerId"].ToString());
+			Unit unit = soldierObj.GetComponent<Unit>();
+			soldierObj.SetActive(true);
+			unit.enabled = true;
+			unit.InitInfo(data);
+			unit.InitHp();
+			unit.SetHpType();
+			unit.SetWeaponSkin(data.Data["curweanpon"].ToString());
+			if (!GameManager.Instance.GameobjectDic.ContainsKey(unit.SoldierInfo.UUID))
 			{
-				GameManager.Instance.GameobjectDic.Add(component.SoldierInfo.UUID, component);
+				GameManager.Instance.GameobjectDic.Add(unit.SoldierInfo.UUID, unit);
 			}
-			component.UIRoot.SetActive(true);
+			unit.UIRoot.SetActive(true);
 			if (data.Data["playerId"].ToString().Equals(PlayerManager.GetInstance().PlayerId) && MainUiWindow.Instance != null)
 			{
 				MainUiWindow.Instance.CreateSoldierData(data.Data["soldierId"].ToString());
@@ -802,43 +802,43 @@ public class NetworkData
 	{
 		// An objUid of "0" means no casting unit, so only the skill effect is created from the
 		// message data.
-		string key = data.Data["objUid"].ToString();
-		if (key.Equals("0"))
+		string objUid = data.Data["objUid"].ToString();
+		if (objUid.Equals("0"))
 		{
 			GameManager.Instance.CreateSkillPS(data.Data["skillid"].ToString(), data.Data);
 			return;
 		}
 		IList list = (IList)data.Data["targetUid"];
 		// Only the first target uid is used to add the caster to that target's enemy list.
-		string key2 = list[0].ToString();
-		if (GameManager.Instance.GameobjectDic.ContainsKey(key) && GameManager.Instance.GameobjectDic.ContainsKey(key2))
+		string targetUid = list[0].ToString();
+		if (GameManager.Instance.GameobjectDic.ContainsKey(objUid) && GameManager.Instance.GameobjectDic.ContainsKey(targetUid))
 		{
-			Unit unit = GameManager.Instance.GameobjectDic[key];
-			Unit unit2 = GameManager.Instance.GameobjectDic[key2];
+			Unit caster = GameManager.Instance.GameobjectDic[objUid];
+			Unit targetUnit = GameManager.Instance.GameobjectDic[targetUid];
 			// The caster is added only once, so repeated casts keep the enemy list free of
 			// duplicates.
-			if (!unit2.Enemys.Contains(unit))
+			if (!targetUnit.Enemys.Contains(caster))
 			{
-				unit2.Enemys.Add(unit);
+				targetUnit.Enemys.Add(caster);
 			}
 		}
 		else
 		{
-			if (GameManager.Instance.ShiYaoZheDic.ContainsKey(key))
+			if (GameManager.Instance.ShiYaoZheDic.ContainsKey(objUid))
 			{
-				ShiYaoZhe shiYaoZhe = GameManager.Instance.ShiYaoZheDic[key];
+				ShiYaoZhe shiYaoZhe = GameManager.Instance.ShiYaoZheDic[objUid];
 				foreach (object item in list)
 				{
 					if (GameManager.Instance.GameobjectDic.ContainsKey(item.ToString()))
 					{
 						Unit target = GameManager.Instance.GameobjectDic[item.ToString()];
-						GameObject gameObject = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
-						gameObject.name = "ShiYaoZhe";
-						gameObject.transform.position = shiYaoZhe.transform.position;
-						gameObject.transform.localScale = Vector3.one * 0.4f;
-						ShiYaoZhe component = gameObject.GetComponent<ShiYaoZhe>();
-						component.SkillLvTable = shiYaoZhe.SkillLvTable;
-						component.RunSoldier(target);
+						GameObject helperObj = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
+						helperObj.name = "ShiYaoZhe";
+						helperObj.transform.position = shiYaoZhe.transform.position;
+						helperObj.transform.localScale = Vector3.one * 0.4f;
+						ShiYaoZhe helper = helperObj.GetComponent<ShiYaoZhe>();
+						helper.SkillLvTable = shiYaoZhe.SkillLvTable;
+						helper.RunSoldier(target);
 					}
 				}
 				// The summoning object is removed from its dictionary and destroyed after its
@@ -848,13 +848,13 @@ public class NetworkData
 			}
 			else
 			{
-				if (!GameManager.Instance.BaoNuWaWaDic.ContainsKey(key))
+				if (!GameManager.Instance.BaoNuWaWaDic.ContainsKey(objUid))
 				{
 					return;
 				}
-				if (GameManager.Instance.GameobjectDic.ContainsKey(key2))
+				if (GameManager.Instance.GameobjectDic.ContainsKey(targetUid))
 				{
-					GameManager.Instance.BaoNuWaWaDic[key].Attack(GameManager.Instance.GameobjectDic[key2]);
+					GameManager.Instance.BaoNuWaWaDic[objUid].Attack(GameManager.Instance.GameobjectDic[targetUid]);
 				}
 				foreach (object item2 in list)
 				{
@@ -869,10 +869,10 @@ public class NetworkData
 		if (GameManager.Instance.GameobjectDic.ContainsKey(key))
 		{
 			Unit unit = GameManager.Instance.GameobjectDic[key];
-			float num = float.Parse(data.Data["hp"].ToString());
+			float hp = float.Parse(data.Data["hp"].ToString());
 			// At zero or below the unit is set to Death and its soldier data is removed, before
 			// the damage call below.
-			if (num <= 0f)
+			if (hp <= 0f)
 			{
 				unit.SetState(SoldierState.Death);
 				GameManager.Instance.RemoveSoldierData(
@@ -882,9 +882,9 @@ public class NetworkData
             // Damage is the change from the current hp, so healing gives a positive number.
             // Example: hp 80 → 55 calls Damage(-25). CurHp is updated first so the unit sees its
             // new value.
-            float num2 = num - unit.SoldierInfo.CurHp;
-			unit.SoldierInfo.CurHp = num;
-			unit.Damage(num2);
+            float hpChange = hp - unit.SoldierInfo.CurHp;
+			unit.SoldierInfo.CurHp = hp;
+			unit.Damage(hpChange);
             
 		}
 	}
@@ -909,16 +909,16 @@ public class NetworkData
 	{
 		if (FlagManager.Instance != null)
 		{
-			string text = data.Data["playerId"].ToString();
-			float num = float.Parse(data.Data["progress"].ToString());
+			string playerId = data.Data["playerId"].ToString();
+			float progress = float.Parse(data.Data["progress"].ToString());
 			// A playerId of "0" means nobody holds the flag, so the colour and overtime state are
 			// left unchanged.
-			if (text.Equals("0"))
+			if (playerId.Equals("0"))
 			{
 				return;
 			}
 			// Progress of 100 or more shows the overtime indicator. Anything lower hides it.
-			if (num >= 100f)
+			if (progress >= 100f)
 			{
 				if (MainUiWindow.Instance != null)
 				{
@@ -930,15 +930,15 @@ public class NetworkData
 				MainUiWindow.Instance.HideOverDown();
 			}
 			// The flag fills green for this player and red for the opponent, by progress.
-			if (PlayerManager.GetInstance().PlayerId.Equals(text))
+			if (PlayerManager.GetInstance().PlayerId.Equals(playerId))
 			{
-				FlagManager.Instance.ChangeFlagColor(Color.white, Color.green, num);
+				FlagManager.Instance.ChangeFlagColor(Color.white, Color.green, progress);
 			}
 			else
 			{
-				FlagManager.Instance.ChangeFlagColor(Color.white, Color.red, num);
+				FlagManager.Instance.ChangeFlagColor(Color.white, Color.red, progress);
 			}
-			GlobalEvent.DispatchEvent("UnLockGodHand", text, num);
+			GlobalEvent.DispatchEvent("UnLockGodHand", playerId, progress);
 		}
       
     }
@@ -946,16 +946,16 @@ public class NetworkData
 	public void Data_10070(InputNetworkMessageEvent data)
 	{
 		AudioPlayManager.PlaySFX2D("GameOverSD");
-		string text = data.Data["playerId"].ToString();
+		string winnerId = data.Data["playerId"].ToString();
 		// RoomId goes back to "0" so later logins and room checks treat the player as out of a
 		// match.
 		PlayerManager.GetInstance().RoomId = "0";
 		// A winner id of "0" is a draw and opens the result window without the reward data.
-		if (text.Equals("0"))
+		if (winnerId.Equals("0"))
 		{
 			ClearingWindow.ShowClearingWindow("平局!");
 		}
-		else if (PlayerManager.GetInstance().PlayerId.Equals(text))
+		else if (PlayerManager.GetInstance().PlayerId.Equals(winnerId))
 		{
 			ClearingWindow.ShowClearingWindow("获胜!", data.Data);
 		}
@@ -990,11 +990,11 @@ public class NetworkData
 		string key = data.Data["objUid"].ToString();
 		if (GameManager.Instance.GameobjectDic.ContainsKey(key))
 		{
-			string key2 = data.Data["buffId"].ToString();
+			string buffId = data.Data["buffId"].ToString();
 			string skillId = data.Data["skillId"].ToString();
 			float duration = float.Parse(data.Data["time"].ToString());
 			Unit unit = GameManager.Instance.GameobjectDic[key];
-			unit.AddBuff(key2, skillId, duration);
+			unit.AddBuff(buffId, skillId, duration);
 		}
 	}
 
@@ -1003,9 +1003,9 @@ public class NetworkData
 		string key = data.Data["objUid"].ToString();
 		if (GameManager.Instance.GameobjectDic.ContainsKey(key))
 		{
-			string key2 = data.Data["buffId"].ToString();
+			string buffId = data.Data["buffId"].ToString();
 			Unit unit = GameManager.Instance.GameobjectDic[key];
-			unit.RemoveBuff(key2);
+			unit.RemoveBuff(buffId);
 		}
 	}
 
@@ -1054,12 +1054,12 @@ public class NetworkData
 
 	public void Data_10078(InputNetworkMessageEvent data)
 	{
-		string text = data.Data["roomId"].ToString();
+		string roomId = data.Data["roomId"].ToString();
 		// A roomId of "0" means the match is over. The match scene is unloaded and the client
 		// returns to login status. Any other id is answered with a request to rejoin.
-		if (text.Equals("0"))
+		if (roomId.Equals("0"))
 		{
-			PlayerManager.GetInstance().RoomId = text;
+			PlayerManager.GetInstance().RoomId = roomId;
 			if (FlagGameManager.Instance != null)
 			{
 				GameManager.ClearGameObjectList();
@@ -1137,30 +1137,30 @@ public class NetworkData
 		// in the single-spawn handler.
 		foreach (IDictionary item in (IList)data.Data["soldiers"])
 		{
-			GameObject gameObject = GameManager.Instance.CreateSoldier(item["soldierId"].ToString(), item["playerId"].ToString());
-			gameObject.transform.position = GameManager.Instance.StringToVector3(item["pos"].ToString());
-			gameObject.transform.eulerAngles = GameManager.Instance.StringToVector3(item["rot"].ToString());
-			Unit component = gameObject.GetComponent<Unit>();
-			component.enabled = true;
-			gameObject.SetActive(true);
-			component.InitInfo(item);
-			component.InitHp();
-			component.SetHpType();
-			component.SetWeaponSkin(item["curweanpon"].ToString());
+			GameObject soldierObj = GameManager.Instance.CreateSoldier(item["soldierId"].ToString(), item["playerId"].ToString());
+			soldierObj.transform.position = GameManager.Instance.StringToVector3(item["pos"].ToString());
+			soldierObj.transform.eulerAngles = GameManager.Instance.StringToVector3(item["rot"].ToString());
+			Unit unit = soldierObj.GetComponent<Unit>();
+			unit.enabled = true;
+			soldierObj.SetActive(true);
+			unit.InitInfo(item);
+			unit.InitHp();
+			unit.SetHpType();
+			unit.SetWeaponSkin(item["curweanpon"].ToString());
 			// GameobjectDic keeps the first unit for each UUID, so a repeated UUID in the snapshot
 			// does not replace the registered one.
-			if (!GameManager.Instance.GameobjectDic.ContainsKey(component.SoldierInfo.UUID))
+			if (!GameManager.Instance.GameobjectDic.ContainsKey(unit.SoldierInfo.UUID))
 			{
-				GameManager.Instance.GameobjectDic.Add(component.SoldierInfo.UUID, component);
+				GameManager.Instance.GameobjectDic.Add(unit.SoldierInfo.UUID, unit);
 			}
-			component.UIRoot.SetActive(true);
-			GameManager.Instance.AddSoldierUnit(component);
+			unit.UIRoot.SetActive(true);
+			GameManager.Instance.AddSoldierUnit(unit);
 		}
 		if (FlagManager.Instance != null)
 		{
-			string text = data.Data["playerId"].ToString();
-			float num = float.Parse(data.Data["progress"].ToString());
-			if (num >= 100f)
+			string playerId = data.Data["playerId"].ToString();
+			float progress = float.Parse(data.Data["progress"].ToString());
+			if (progress >= 100f)
 			{
 				if (MainUiWindow.Instance != null)
 				{
@@ -1171,15 +1171,15 @@ public class NetworkData
 			{
 				MainUiWindow.Instance.HideOverDown();
 			}
-			if (PlayerManager.GetInstance().PlayerId.Equals(text))
+			if (PlayerManager.GetInstance().PlayerId.Equals(playerId))
 			{
-				FlagManager.Instance.ChangeFlagColor(Color.white, Color.green, num);
+				FlagManager.Instance.ChangeFlagColor(Color.white, Color.green, progress);
 			}
 			else
 			{
-				FlagManager.Instance.ChangeFlagColor(Color.white, Color.red, num);
+				FlagManager.Instance.ChangeFlagColor(Color.white, Color.red, progress);
 			}
-			GlobalEvent.DispatchEvent("UnLockGodHand", text, num);
+			GlobalEvent.DispatchEvent("UnLockGodHand", playerId, progress);
 		}
 		data.Data["resLevel"].ToString();
 		PlayerManager.GetInstance().ResNum = float.Parse(data.Data["resNum"].ToString());
@@ -1214,30 +1214,30 @@ public class NetworkData
 
 	public void Data_10090(InputNetworkMessageEvent data)
 	{
-		string key = data.Data["skillLevelID"].ToString();
-		string key2 = data.Data["objUid"].ToString();
-		SkillLvTableGenerate data2 = DataGenerateManager<SkillLvTableGenerate>.GetData(key);
+		string skillLevelId = data.Data["skillLevelID"].ToString();
+		string objUid = data.Data["objUid"].ToString();
+		SkillLvTableGenerate skillLvTable = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLevelId);
 		// Only self-destruct skills act here. The bomb goes off once, and its entry is removed so
 		// a repeated message does nothing.
-		if (SkillType.ZiBaoJi.Equals((SkillType)data2.m_SkillGroup))
+		if (SkillType.ZiBaoJi.Equals((SkillType)skillLvTable.m_SkillGroup))
 		{
-			if (GameManager.Instance.ZiBaoJiDic.ContainsKey(key2))
+			if (GameManager.Instance.ZiBaoJiDic.ContainsKey(objUid))
 			{
 				AudioPlayManager.PlaySFX2D("Skill_SD_Bomb_11001");
-				GameManager.Instance.ZiBaoJiDic[key2].Bomb();
-				GameManager.Instance.ZiBaoJiDic.Remove(key2);
+				GameManager.Instance.ZiBaoJiDic[objUid].Bomb();
+				GameManager.Instance.ZiBaoJiDic.Remove(objUid);
 			}
 		}
 		else
 		{
-			SkillType.OMYGOD.Equals((SkillType)data2.m_SkillGroup);
+			SkillType.OMYGOD.Equals((SkillType)skillLvTable.m_SkillGroup);
 		}
 	}
 
 	public void Data_10132(InputNetworkMessageEvent data)
 	{
-        string text = data.Data["trapid"].ToString();
-		string text2 = data.Data["soldierId"].ToString();
+        string trapId = data.Data["trapid"].ToString();
+		string soldierUid = data.Data["soldierId"].ToString();
 		TrapType trapType = (TrapType)int.Parse(data.Data["traptype"].ToString());
 		switch (trapType)
 		{
@@ -1245,19 +1245,19 @@ public class NetworkData
 		{
             // The server sends distance in hundredths. Example: 250 becomes a fly force of 2.5.
             float force = float.Parse(data.Data["distance"].ToString()) / 100f;
-			if (GameManager.Instance.GameobjectDic.ContainsKey(text2))
+			if (GameManager.Instance.GameobjectDic.ContainsKey(soldierUid))
 			{
-                    GameManager.Instance.GameobjectDic[text2].Fly(force);
+                    GameManager.Instance.GameobjectDic[soldierUid].Fly(force);
             }
 			break;
 		}
 		case TrapType.Bomb:
 		{
-			if (GameManager.Instance.GameobjectDic.ContainsKey(text2))
+			if (GameManager.Instance.GameobjectDic.ContainsKey(soldierUid))
 			{
-				GameObject gameObject = GameObjectManager.CreateGameObject("Skill_Res_16001");
-				gameObject.transform.position = GameManager.Instance.GameobjectDic[text2].transform.position;
-				gameObject.SetActive(true);
+				GameObject effectObj = GameObjectManager.CreateGameObject("Skill_Res_16001");
+				effectObj.transform.position = GameManager.Instance.GameobjectDic[soldierUid].transform.position;
+				effectObj.SetActive(true);
 			}
 			break;
 		}
@@ -1266,28 +1266,28 @@ public class NetworkData
 		}
 		// A trap with zero or fewer uses left is destroyed and removed from TrapDic, whatever its
 		// type.
-		if (int.Parse(data.Data["num"].ToString()) <= 0 && GameManager.Instance.TrapDic.ContainsKey(text))
+		if (int.Parse(data.Data["num"].ToString()) <= 0 && GameManager.Instance.TrapDic.ContainsKey(trapId))
 		{
-			UnityEngine.Object.Destroy(GameManager.Instance.TrapDic[text].gameObject);
-			GameManager.Instance.TrapDic.Remove(text);
+			UnityEngine.Object.Destroy(GameManager.Instance.TrapDic[trapId].gameObject);
+			GameManager.Instance.TrapDic.Remove(trapId);
 		}
     }
 
 	public void Data_10134(InputNetworkMessageEvent data)
 	{
 		IList list = (IList)data.Data["soldiers"];
-		string key = data.Data["skillObj"].ToString();
-		if (GameManager.Instance.DaXingXingDic.ContainsKey(key))
+		string skillObjUid = data.Data["skillObj"].ToString();
+		if (GameManager.Instance.DaXingXingDic.ContainsKey(skillObjUid))
 		{
-			GameManager.Instance.DaXingXingDic[key].Attack();
+			GameManager.Instance.DaXingXingDic[skillObjUid].Attack();
 		}
 		foreach (IDictionary item in list)
 		{
-			string key2 = item["soldierId"].ToString();
+			string soldierUid = item["soldierId"].ToString();
 			Vector3 force = GameManager.Instance.StringToVector3(item["pos"].ToString());
-			if (GameManager.Instance.GameobjectDic.ContainsKey(key2))
+			if (GameManager.Instance.GameobjectDic.ContainsKey(soldierUid))
 			{
-				GameManager.Instance.GameobjectDic[key2].Fly(force);
+				GameManager.Instance.GameobjectDic[soldierUid].Fly(force);
 			}
 		}
 	}
@@ -1304,15 +1304,15 @@ public class NetworkData
 				if (GameManager.Instance.GameobjectDic.ContainsKey(item.ToString()))
 				{
 					Unit target = GameManager.Instance.GameobjectDic[item.ToString()];
-					GameObject gameObject = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
-					gameObject.name = "ShiYaoZhe";
-					gameObject.transform.position = shiYaoZhe.transform.position;
+					GameObject helperObj = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
+					helperObj.name = "ShiYaoZhe";
+					helperObj.transform.position = shiYaoZhe.transform.position;
 					// These copies are scaled to 0.6.
-					gameObject.transform.localScale = Vector3.one * 0.6f;
-					ShiYaoZhe component = gameObject.GetComponent<ShiYaoZhe>();
-					component.SkillLvTable = shiYaoZhe.SkillLvTable;
+					helperObj.transform.localScale = Vector3.one * 0.6f;
+					ShiYaoZhe helper = helperObj.GetComponent<ShiYaoZhe>();
+					helper.SkillLvTable = shiYaoZhe.SkillLvTable;
 
-                    component.RunSoldier(target);
+                    helper.RunSoldier(target);
                 }
 			}
 			// Each copy inherits the summoner's SkillLvTable before RunSoldier. The summoner is
@@ -1324,28 +1324,28 @@ public class NetworkData
 
 	public void Data_10166(InputNetworkMessageEvent data)
 	{
-		string key = data.Data["soldierId"].ToString();
-		string key2 = data.Data["enemyUid"].ToString();
-        int num = int.Parse(data.Data["state"].ToString());
-		if (GameManager.Instance.GameobjectDic.ContainsKey(key))
+		string soldierUid = data.Data["soldierId"].ToString();
+		string enemyUid = data.Data["enemyUid"].ToString();
+        int state = int.Parse(data.Data["state"].ToString());
+		if (GameManager.Instance.GameobjectDic.ContainsKey(soldierUid))
 		{
-			Unit unit = GameManager.Instance.GameobjectDic[key];
+			Unit unit = GameManager.Instance.GameobjectDic[soldierUid];
 			// As with movement, state changes apply only to other-side units in matches against a
 			// person.
 			if (!unit.SoldierInfo.IsSelf && !GameManager.Instance.IsAI)
 			{
                 // An empty enemyUid, or one not known locally, sets the state with no target.
-                if (key2.Equals(""))
+                if (enemyUid.Equals(""))
 				{
-					unit.SetState((SoldierState)num);
+					unit.SetState((SoldierState)state);
 				}
-				else if (GameManager.Instance.GameobjectDic.ContainsKey(key2))
+				else if (GameManager.Instance.GameobjectDic.ContainsKey(enemyUid))
 				{
-					unit.SetState((SoldierState)num, GameManager.Instance.GameobjectDic[key2]);
+					unit.SetState((SoldierState)state, GameManager.Instance.GameobjectDic[enemyUid]);
 				}
 				else
 				{
-					unit.SetState((SoldierState)num);
+					unit.SetState((SoldierState)state);
 				}
             
 			}
@@ -1354,41 +1354,41 @@ public class NetworkData
 
 	public void Data_10168(InputNetworkMessageEvent data)
 	{
-		string strB = data.Data["playerId"].ToString();
+		string playerId = data.Data["playerId"].ToString();
         IList list = (IList)data.Data["randomSkills"];
         
 		// Random skills count only for this player and only as complete id/level pairs.
-		if (strB.Equals(PlayerManager.GetInstance().PlayerId) && list.Count % 2 == 0)
+		if (playerId.Equals(PlayerManager.GetInstance().PlayerId) && list.Count % 2 == 0)
 		{
-			string empty = string.Empty;
-			int num = 0;
-			int num2 = 0;
+			string skillId = string.Empty;
+			int level = 0;
+			int slot = 0;
 			for (int i = 0; i < list.Count; i += 2)
 			{
-				empty = list[i].ToString();
-				num = Convert.ToInt32(list[i + 1]);
+				skillId = list[i].ToString();
+				level = Convert.ToInt32(list[i + 1]);
 				// The slot is the table's m_SkillBG minus one, so table value 1 maps to slot 0. A
 				// new skill in an existing slot replaces the old one.
-				num2 = Convert.ToInt32(DataGenerateManager<SkillTableGenerate>.GetData(empty).m_SkillBG) - 1;
-				if (PlayerManager.GetInstance().RandomSkillLvDic.ContainsKey(num2))
+				slot = Convert.ToInt32(DataGenerateManager<SkillTableGenerate>.GetData(skillId).m_SkillBG) - 1;
+				if (PlayerManager.GetInstance().RandomSkillLvDic.ContainsKey(slot))
 				{
-					PlayerManager.GetInstance().RandomSkillLvDic[num2] = new RandomSkillItem
+					PlayerManager.GetInstance().RandomSkillLvDic[slot] = new RandomSkillItem
 					{
-						id = empty,
-						lv = num
+						id = skillId,
+						lv = level
 					};
 				}
 				else
 				{
-					PlayerManager.GetInstance().RandomSkillLvDic.Add(num2, new RandomSkillItem
+					PlayerManager.GetInstance().RandomSkillLvDic.Add(slot, new RandomSkillItem
 					{
-						id = empty,
-						lv = num
+						id = skillId,
+						lv = level
 					});
 				}
 				if (MainUiWindow.Instance != null)
 				{
-					MainUiWindow.Instance.RandomSkill(num2);
+					MainUiWindow.Instance.RandomSkill(slot);
 				}
 			}
 		}
@@ -1400,12 +1400,12 @@ public class NetworkData
         if (GameManager.Instance.GameobjectDic.ContainsKey(key))
 		{
 			Unit unit = GameManager.Instance.GameobjectDic[key];
-			GameObject gameObject = GameObjectManager.CreateGameObject("Skill_Res_19001");
-			gameObject.transform.localScale = unit.transform.localScale;
-			gameObject.transform.parent = unit.transform;
-			gameObject.transform.localPosition = Vector3.up * 0.14f;
+			GameObject effectObj = GameObjectManager.CreateGameObject("Skill_Res_19001");
+			effectObj.transform.localScale = unit.transform.localScale;
+			effectObj.transform.parent = unit.transform;
+			effectObj.transform.localPosition = Vector3.up * 0.14f;
 			// The effect is attached to the target at its scale and destroyed after 1.4 seconds.
-			UnityEngine.Object.Destroy(gameObject, 1.4f);
+			UnityEngine.Object.Destroy(effectObj, 1.4f);
 		}
 	}
 
@@ -2050,11 +2050,11 @@ public class NetworkData
 
 	public void Data_10124(InputNetworkMessageEvent data)
 	{
-		long num = Convert.ToInt64(data.Data["time"]);
+		long serverTime = Convert.ToInt64(data.Data["time"]);
 		// DiffTimestamp is local time minus server time. Example: local 1000, server 940 gives 60,
 		// which later code can use to correct local time.
-		GameManager.DiffTimestamp = GameManager.GetTimeStamp() - num;
-		GameManager.serverTime = num;
+		GameManager.DiffTimestamp = GameManager.GetTimeStamp() - serverTime;
+		GameManager.serverTime = serverTime;
 	}
 
 	public void Data_20016(InputNetworkMessageEvent data)
