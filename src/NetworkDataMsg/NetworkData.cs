@@ -306,7 +306,7 @@ public class NetworkData
 	{
 		RankManager.GetInstance().selfRankOrder = int.Parse(data.Data["myRank"].ToString());
 		IList list = (IList)data.Data["rank"];
-		List<RankItemData> list2 = new List<RankItemData>();
+		List<RankItemData> rankItems = new List<RankItemData>();
 		for (int i = 0; i < list.Count; i++)
 		{
 			RankItemData rankItemData = new RankItemData();
@@ -326,22 +326,22 @@ public class NetworkData
 			}
 			rankItemData.trophyNum = Convert.ToInt32(list[++i]);
 			rankItemData.uuid = Convert.ToInt32(list[++i]);
-			list2.Add(rankItemData);
+			rankItems.Add(rankItemData);
 		}
 		// When the ranking window is already open, this reply is a further page. Its rows are
 		// copied onto the end of RankItems instead of replacing it, and the window adds them to
 		// what it shows.
 		if ((bool)RankingWindow.Instance)
 		{
-			RankManager.GetInstance().AddRankItems = list2;
+			RankManager.GetInstance().AddRankItems = rankItems;
 			for (int j = 0; j < RankManager.GetInstance().AddRankItems.Count; j++)
 			{
-				RankItemData rankItemData2 = new RankItemData();
-				rankItemData2.rankOrder = RankManager.GetInstance().AddRankItems[j].rankOrder;
-				rankItemData2.name = RankManager.GetInstance().AddRankItems[j].name;
-				rankItemData2.trophyNum = RankManager.GetInstance().AddRankItems[j].trophyNum;
-				rankItemData2.uuid = RankManager.GetInstance().AddRankItems[j].uuid;
-				RankManager.GetInstance().RankItems.Add(rankItemData2);
+				RankItemData rankItemCopy = new RankItemData();
+				rankItemCopy.rankOrder = RankManager.GetInstance().AddRankItems[j].rankOrder;
+				rankItemCopy.name = RankManager.GetInstance().AddRankItems[j].name;
+				rankItemCopy.trophyNum = RankManager.GetInstance().AddRankItems[j].trophyNum;
+				rankItemCopy.uuid = RankManager.GetInstance().AddRankItems[j].uuid;
+				RankManager.GetInstance().RankItems.Add(rankItemCopy);
 			}
 			RankingWindow.Instance.AddRankItems();
 			RankingWindow.Instance.InitSelfRankInfo();
@@ -350,7 +350,7 @@ public class NetworkData
 		{
 			// When no ranking window is open, this is the first page. It replaces the list before
 			// the window opens, so the window builds from this data.
-			RankManager.GetInstance().RankItems = list2;
+			RankManager.GetInstance().RankItems = rankItems;
 			UIManager.OpenUIWindow<RankingWindow>();
 		}
 	}
@@ -362,49 +362,49 @@ public class NetworkData
 
 	public void Data_10012(InputNetworkMessageEvent data)
 	{
-		IList list = (IList)data.Data["friends"];
-		List<FriendItemData> list2 = new List<FriendItemData>();
-		for (int i = 0; i < list.Count; i++)
+		IList friends = (IList)data.Data["friends"];
+		List<FriendItemData> friendList = new List<FriendItemData>();
+		for (int i = 0; i < friends.Count; i++)
 		{
-			IDictionary dictionary = (IDictionary)list[i];
+			IDictionary friend = (IDictionary)friends[i];
 			FriendItemData friendItemData = new FriendItemData();
-			friendItemData.uuid = Convert.ToInt32(dictionary["uuid"]);
-			friendItemData.name = dictionary["name"].ToString();
-			friendItemData.stage = dictionary["stage"].ToString();
-			friendItemData.stageLevel = dictionary["stageLevel"].ToString();
-			friendItemData.headURL = dictionary["headURL"].ToString();
-			friendItemData.headKuangID = dictionary["headFrame"].ToString();
-			friendItemData.trophyCount = Convert.ToInt32(dictionary["trophy"]);
+			friendItemData.uuid = Convert.ToInt32(friend["uuid"]);
+			friendItemData.name = friend["name"].ToString();
+			friendItemData.stage = friend["stage"].ToString();
+			friendItemData.stageLevel = friend["stageLevel"].ToString();
+			friendItemData.headURL = friend["headURL"].ToString();
+			friendItemData.headKuangID = friend["headFrame"].ToString();
+			friendItemData.trophyCount = Convert.ToInt32(friend["trophy"]);
 			// The server sends offline time in milliseconds; it is stored in seconds. Example:
 			// 90000 becomes 90.
-			friendItemData.onLineTime = Convert.ToInt64(dictionary["offline"]) / 1000;
-			friendItemData.level = dictionary["level"].ToString();
-			list2.Add(friendItemData);
+			friendItemData.onLineTime = Convert.ToInt64(friend["offline"]) / 1000;
+			friendItemData.level = friend["level"].ToString();
+			friendList.Add(friendItemData);
 		}
-		FriendManager.GetInstance().FriendList = list2;
-		IList list3 = (IList)data.Data["applyFriends"];
-		List<FriendItemData> list4 = new List<FriendItemData>();
-		for (int j = 0; j < list3.Count; j++)
+		FriendManager.GetInstance().FriendList = friendList;
+		IList applyFriends = (IList)data.Data["applyFriends"];
+		List<FriendItemData> applyFriendList = new List<FriendItemData>();
+		for (int j = 0; j < applyFriends.Count; j++)
 		{
-			IDictionary dictionary2 = (IDictionary)list3[j];
-			FriendItemData friendItemData2 = new FriendItemData();
-			friendItemData2.uuid = Convert.ToInt32(dictionary2["uuid"]);
-			friendItemData2.name = dictionary2["name"].ToString();
-			friendItemData2.stage = dictionary2["stage"].ToString();
-			friendItemData2.stageLevel = dictionary2["stageLevel"].ToString();
-			friendItemData2.headURL = dictionary2["headURL"].ToString();
-			friendItemData2.headKuangID = dictionary2["headFrame"].ToString();
-			friendItemData2.trophyCount = Convert.ToInt32(dictionary2["trophy"]);
-			friendItemData2.onLineTime = Convert.ToInt64(dictionary2["offline"]) / 1000;
-			friendItemData2.level = dictionary2["level"].ToString();
-			list4.Add(friendItemData2);
+			IDictionary applyFriend = (IDictionary)applyFriends[j];
+			FriendItemData applyFriendItemData = new FriendItemData();
+			applyFriendItemData.uuid = Convert.ToInt32(applyFriend["uuid"]);
+			applyFriendItemData.name = applyFriend["name"].ToString();
+			applyFriendItemData.stage = applyFriend["stage"].ToString();
+			applyFriendItemData.stageLevel = applyFriend["stageLevel"].ToString();
+			applyFriendItemData.headURL = applyFriend["headURL"].ToString();
+			applyFriendItemData.headKuangID = applyFriend["headFrame"].ToString();
+			applyFriendItemData.trophyCount = Convert.ToInt32(applyFriend["trophy"]);
+			applyFriendItemData.onLineTime = Convert.ToInt64(applyFriend["offline"]) / 1000;
+			applyFriendItemData.level = applyFriend["level"].ToString();
+			applyFriendList.Add(applyFriendItemData);
 			// The new-request alert is raised once for each pending request.
 			if (LoginWindow.Instance != null)
 			{
                 LoginWindow.Instance.NewFriendPush();
             }
         }
-		FriendManager.GetInstance().ApplyFriendList = list4;
+		FriendManager.GetInstance().ApplyFriendList = applyFriendList;
 		if (LoginWindow.Instance != null)
 		{
 			LoginWindow.Instance.MoveFriend();
@@ -1420,8 +1420,8 @@ public class NetworkData
 			good.key = dictionary["itemId"].ToString();
 			good.count = int.Parse(dictionary["itemNum"].ToString());
 			good.openTime = long.Parse(dictionary["openTime"].ToString());
-			ItemTableGenerate data1 = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
-			good.itemType = (ItemType)data1.m_ItemType;
+			ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
+			good.itemType = (ItemType)itemTable.m_ItemType;
 			BackpackManager.GetInstance().AddGood(good.itemUUID, good);
 			if (good.itemType == ItemType.Box1)
 			{
@@ -1433,26 +1433,26 @@ public class NetworkData
 	public void Data_20004(InputNetworkMessageEvent data)
 	{
 		IList list = (IList)data.Data["items"];
-		List<Good> list2 = new List<Good>();
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
+		List<Good> goods = new List<Good>();
+		Dictionary<string, int> gains = new Dictionary<string, int>();
 		for (int i = 0; i < list.Count; i++)
 		{
 			Good good = new Good();
-			IDictionary dictionary2 = (IDictionary)list[i];
-			good.itemUUID = dictionary2["itemidUid"].ToString();
-			good.key = dictionary2["itemId"].ToString();
-			good.count = int.Parse(dictionary2["itemNum"].ToString());
-			good.openTime = long.Parse(dictionary2["openTime"].ToString());
-			ItemTableGenerate data1 = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
-			good.itemType = (ItemType)data1.m_ItemType;
+			IDictionary itemData = (IDictionary)list[i];
+			good.itemUUID = itemData["itemidUid"].ToString();
+			good.key = itemData["itemId"].ToString();
+			good.count = int.Parse(itemData["itemNum"].ToString());
+			good.openTime = long.Parse(itemData["openTime"].ToString());
+			ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
+			good.itemType = (ItemType)itemTable.m_ItemType;
 			BackpackManager.GetInstance().AddGood(good.itemUUID, good);
-			list2.Add(good);
+			goods.Add(good);
 			// Gains are collected only during a match, and only the first count for each item id
 			// is kept. They go to the result window if it is open, or else they wait in
 			// ClearingDic.
-			if (FlagGameManager.Instance != null && !dictionary.ContainsKey(good.key))
+			if (FlagGameManager.Instance != null && !gains.ContainsKey(good.key))
 			{
-				dictionary.Add(good.key, good.count);
+				gains.Add(good.key, good.count);
 			}
 			if (good.itemType == ItemType.Box1)
 			{
@@ -1461,16 +1461,16 @@ public class NetworkData
 			TweenControlWindow.Instance.IsCreateTweenMoveObj(good.count, good.itemType);
 		}
 		// Nothing is passed on when the list is empty or its first item has a zero count.
-		if (list2.Count <= 0 || list2[0].count <= 0 || FlagGameManager.Instance == null)
+		if (goods.Count <= 0 || goods[0].count <= 0 || FlagGameManager.Instance == null)
 		{
 			return;
 		}
 		if ((bool)ClearingWindow.Instance)
 		{
-			ClearingWindow.Instance.InitGetItem(dictionary);
+			ClearingWindow.Instance.InitGetItem(gains);
 			return;
 		}
-		foreach (KeyValuePair<string, int> item in dictionary)
+		foreach (KeyValuePair<string, int> item in gains)
 		{
 			if (!GameManager.Instance.ClearingDic.ContainsKey(item.Key))
 			{
@@ -1481,42 +1481,42 @@ public class NetworkData
 
 	public void Data_20006(InputNetworkMessageEvent data)
 	{
-		int num = Convert.ToInt32(data.Data["coin"]);
-		int num2 = Convert.ToInt32(data.Data["ingot"]);
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
+		int coin = Convert.ToInt32(data.Data["coin"]);
+		int diamond = Convert.ToInt32(data.Data["ingot"]);
+		Dictionary<string, int> gains = new Dictionary<string, int>();
 		// Only increases are recorded as gains, as new value minus old value. Example: coin 500 →
 		// 650 records 150. Spending records nothing. The comparison must happen before Coin and
 		// Diamond are overwritten below.
-		if (num > PlayerManager.GetInstance().Coin)
+		if (coin > PlayerManager.GetInstance().Coin)
 		{
-			dictionary.Add("101002", num - PlayerManager.GetInstance().Coin);
+			gains.Add("101002", coin - PlayerManager.GetInstance().Coin);
 		}
-		if (num2 > PlayerManager.GetInstance().Diamond)
+		if (diamond > PlayerManager.GetInstance().Diamond)
 		{
-			dictionary.Add("101001", num2 - PlayerManager.GetInstance().Diamond);
+			gains.Add("101001", diamond - PlayerManager.GetInstance().Diamond);
 		}
-		PlayerManager.GetInstance().Coin = num;
-		PlayerManager.GetInstance().Diamond = num2;
-		foreach (KeyValuePair<string, int> item in dictionary)
+		PlayerManager.GetInstance().Coin = coin;
+		PlayerManager.GetInstance().Diamond = diamond;
+		foreach (KeyValuePair<string, int> gain in gains)
 		{
-			TweenControlWindow.Instance.IsCreateTweenMoveObj(item.Key, item.Value);
+			TweenControlWindow.Instance.IsCreateTweenMoveObj(gain.Key, gain.Value);
 		}
 		// Gains are handed to the result window or ClearingDic only during a match, just as for
 		// items.
-		if (dictionary.Count <= 0 || FlagGameManager.Instance == null)
+		if (gains.Count <= 0 || FlagGameManager.Instance == null)
 		{
 			return;
 		}
 		if ((bool)ClearingWindow.Instance)
 		{
-			ClearingWindow.Instance.InitGetItem(dictionary);
+			ClearingWindow.Instance.InitGetItem(gains);
 			return;
 		}
-		foreach (KeyValuePair<string, int> item2 in dictionary)
+		foreach (KeyValuePair<string, int> gain in gains)
 		{
-			if (!GameManager.Instance.ClearingDic.ContainsKey(item2.Key))
+			if (!GameManager.Instance.ClearingDic.ContainsKey(gain.Key))
 			{
-				GameManager.Instance.ClearingDic.Add(item2.Key, item2.Value);
+				GameManager.Instance.ClearingDic.Add(gain.Key, gain.Value);
 			}
 		}
 	}
@@ -1572,26 +1572,26 @@ public class NetworkData
 	public void Data_10154(InputNetworkMessageEvent data)
 	{
         string key = data.Data["key"].ToString();
-		int num = Convert.ToInt32(data.Data["level"]);
+		int level = Convert.ToInt32(data.Data["level"]);
 		// The skill state is read from the login window before the null check below, so that
 		// window must exist when this arrives.
-		int num2 = (int)LoginWindow.Instance.skillState;
-		SkillDataManager.GetInstance().ChangeSkillData(key, num, num2);
+		int skillState = (int)LoginWindow.Instance.skillState;
+		SkillDataManager.GetInstance().ChangeSkillData(key, level, skillState);
 		AudioPlayManager.PlaySFX2D("角技升音");
 		if ((bool)LoginWindow.Instance)
 		{
-			LoginWindow.Instance.ChangeSkillItem(key, num, num2);
+			LoginWindow.Instance.ChangeSkillItem(key, level, skillState);
 			LoginWindow.Instance.UpdateCoin();
 		}
 		if ((bool)UpgradeSoldierSkillWindow.Instance)
 		{
 			// State 0 upgrades a soldier; any other state upgrades a skill. An empty id for the
 			// next level means the maximum is reached, and a different notice is shown.
-			if (num2 == 0)
+			if (skillState == 0)
 			{
-				SoldierTableGenerate data1 = DataGenerateManager<SoldierTableGenerate>.GetData(key);
-				UpgradeSoldierSkillWindow.Instance.UpgradeSoldier(data1, SkillDataManager.GetInstance().GetLvID(key, num, num2), SkillDataManager.GetInstance().GetLvID(key, num + 1, num2));
-				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, num + 1, num2)))
+				SoldierTableGenerate soldierTable = DataGenerateManager<SoldierTableGenerate>.GetData(key);
+				UpgradeSoldierSkillWindow.Instance.UpgradeSoldier(soldierTable, SkillDataManager.GetInstance().GetLvID(key, level, skillState), SkillDataManager.GetInstance().GetLvID(key, level + 1, skillState));
+				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, level + 1, skillState)))
 				{
 					GUIData.AddNotifyData(GameManager.GetLanguageByString("AddNotify_1"), 3f);
 				}
@@ -1602,9 +1602,9 @@ public class NetworkData
 			}
 			else
 			{
-				SkillTableGenerate data2 = DataGenerateManager<SkillTableGenerate>.GetData(key);
-				UpgradeSoldierSkillWindow.Instance.UpgradeSkill(data2, SkillDataManager.GetInstance().GetLvID(key, num, num2), SkillDataManager.GetInstance().GetLvID(key, num + 1, num2));
-				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, num + 1, num2)))
+				SkillTableGenerate skillTable = DataGenerateManager<SkillTableGenerate>.GetData(key);
+				UpgradeSoldierSkillWindow.Instance.UpgradeSkill(skillTable, SkillDataManager.GetInstance().GetLvID(key, level, skillState), SkillDataManager.GetInstance().GetLvID(key, level + 1, skillState));
+				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, level + 1, skillState)))
 				{
 					GUIData.AddNotifyData(GameManager.GetLanguageByString("AddNotify_1"), 3f);
 				}
@@ -1669,9 +1669,9 @@ public class NetworkData
 
 	public void Data_10164(InputNetworkMessageEvent data)
 	{
-		string value = data.Data["skinId"].ToString();
-		int key = Convert.ToInt32(data.Data["soldierId"]);
-		SkinManager.GetInstance().ChangeSoldierSkinState(key, value);
+		string skinId = data.Data["skinId"].ToString();
+		int soldierId = Convert.ToInt32(data.Data["soldierId"]);
+		SkinManager.GetInstance().ChangeSoldierSkinState(soldierId, skinId);
 		if ((bool)SelectSkinWindow.Instance)
 		{
 			SelectSkinWindow.Instance.ChangeSoldierSkinItemState();
@@ -1877,15 +1877,15 @@ public class NetworkData
 			for (int i = 0; i < UnlockWindow.activateData.Count; i++)
 			{
 				IDictionary dictionary = (IDictionary)UnlockWindow.activateData[i];
-				int num = int.Parse(dictionary["toggleType"].ToString());
-				string str = dictionary["activateId"].ToString();
+				int toggleType = int.Parse(dictionary["toggleType"].ToString());
+				string activateId = dictionary["activateId"].ToString();
 				dictionary["activateType"].ToString();
-				SkillDataManager.GetInstance().ChangeSoldierDicisActiveData(str, 1, num);
+				SkillDataManager.GetInstance().ChangeSoldierDicisActiveData(activateId, 1, toggleType);
 				if ((bool)LoginWindow.Instance)
 				{
-					LoginWindow.Instance.ChangeSkillItem(str, num);
+					LoginWindow.Instance.ChangeSkillItem(activateId, toggleType);
 				}
-				UnlockWindow.Instance.UpUnlockItem(str, num);
+				UnlockWindow.Instance.UpUnlockItem(activateId, toggleType);
 			}
 			// The callback clears itself after running so the unlocks apply once.
 			UnlockWindow.unlockEvent = null;
@@ -2038,13 +2038,13 @@ public class NetworkData
 
 	public void Data_20010(InputNetworkMessageEvent data)
 	{
-		string text = data.Data["noticeId"].ToString();
+		string noticeId = data.Data["noticeId"].ToString();
 		// Each notice is shown only while PlayerPrefs has no key for its id.
-		if (!PlayerPrefs.HasKey(text))
+		if (!PlayerPrefs.HasKey(noticeId))
 		{
 			string noticeName = data.Data["noticeName"].ToString();
 			string noticeContent = data.Data["noticeContent"].ToString();
-			NoticeWindow.ShowNoticeWindow(text, noticeName, noticeContent);
+			NoticeWindow.ShowNoticeWindow(noticeId, noticeName, noticeContent);
 		}
 	}
 
