@@ -331,7 +331,7 @@ public class NetworkData
 		// When the ranking window is already open, this reply is a further page. Its rows are
 		// copied onto the end of RankItems instead of replacing it, and the window adds them to
 		// what it shows.
-		if ((bool)RankingWindow.Instance)
+		if (RankingWindow.Instance)
 		{
 			RankManager.GetInstance().AddRankItems = rankItems;
 			for (int j = 0; j < RankManager.GetInstance().AddRankItems.Count; j++)
@@ -573,7 +573,7 @@ public class NetworkData
 	public void Data_10026(InputNetworkMessageEvent data)
 	{
 		PlayerManager.GetInstance().PhizGroup.Add(data.Data["phizId"]);
-		if ((bool)HeadWindow.Instance)
+		if (HeadWindow.Instance)
 		{
 			HeadWindow.Instance.ChangeEmotionState(data.Data["phizId"].ToString());
 		}
@@ -898,7 +898,7 @@ public class NetworkData
 			unit.SetState(SoldierState.Idle);
 			GameManager.Instance.AddSoldierUnit(unit);
 			// An idle report during guide stage two moves the PVP guide on, but only from step 3.
-			if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.two) && (bool)PVPGuideManager.Instance && PVPGuideManager.Instance.Step == 3)
+			if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.two) && PVPGuideManager.Instance && PVPGuideManager.Instance.Step == 3)
 			{
 				PVPGuideManager.Instance.NextStep();
 			}
@@ -1032,7 +1032,7 @@ public class NetworkData
 				if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.two))
 				{
 					GuideWindow.Instance.Next(2, GuideState.two, -1);
-					if ((bool)PVPGuideManager.Instance && PVPGuideManager.Instance.Step == 7)
+					if (PVPGuideManager.Instance && PVPGuideManager.Instance.Step == 7)
 					{
 						PVPGuideManager.Instance.NextStep();
 					}
@@ -1465,7 +1465,7 @@ public class NetworkData
 		{
 			return;
 		}
-		if ((bool)ClearingWindow.Instance)
+		if (ClearingWindow.Instance)
 		{
 			ClearingWindow.Instance.InitGetItem(gains);
 			return;
@@ -1507,7 +1507,7 @@ public class NetworkData
 		{
 			return;
 		}
-		if ((bool)ClearingWindow.Instance)
+		if (ClearingWindow.Instance)
 		{
 			ClearingWindow.Instance.InitGetItem(gains);
 			return;
@@ -1578,12 +1578,12 @@ public class NetworkData
 		int skillState = (int)LoginWindow.Instance.skillState;
 		SkillDataManager.GetInstance().ChangeSkillData(key, level, skillState);
 		AudioPlayManager.PlaySFX2D("角技升音");
-		if ((bool)LoginWindow.Instance)
+		if (LoginWindow.Instance)
 		{
 			LoginWindow.Instance.ChangeSkillItem(key, level, skillState);
 			LoginWindow.Instance.UpdateCoin();
 		}
-		if ((bool)UpgradeSoldierSkillWindow.Instance)
+		if (UpgradeSoldierSkillWindow.Instance)
 		{
 			// State 0 upgrades a soldier; any other state upgrades a skill. An empty id for the
 			// next level means the maximum is reached, and a different notice is shown.
@@ -1672,7 +1672,7 @@ public class NetworkData
 		string skinId = data.Data["skinId"].ToString();
 		int soldierId = Convert.ToInt32(data.Data["soldierId"]);
 		SkinManager.GetInstance().ChangeSoldierSkinState(soldierId, skinId);
-		if ((bool)SelectSkinWindow.Instance)
+		if (SelectSkinWindow.Instance)
 		{
 			SelectSkinWindow.Instance.ChangeSoldierSkinItemState();
 		}
@@ -1734,11 +1734,11 @@ public class NetworkData
 	public void Data_10098(InputNetworkMessageEvent data)
 	{
 		MailDataManager.GetInstance().SetReadStatu(data.Data);
-		if ((bool)MailWindow.Instance)
+		if (MailWindow.Instance)
 		{
 			MailWindow.Instance.ReadMail();
 		}
-		if ((bool)HomeWindow.Instance)
+		if (HomeWindow.Instance)
 		{
 			HomeWindow.Instance.ShowMailDian();
 		}
@@ -1757,12 +1757,12 @@ public class NetworkData
 			IList itemsList = (IList)item["items"];
 			GetBoxItemWindow.Instance.CreateItemObj(itemsList);
 		}
-		if ((bool)MailWindow.Instance)
+		if (MailWindow.Instance)
 		{
 			MailWindow.Instance.Init();
 			MailWindow.Instance.RemoveAlreadyGetMail1tem();
 		}
-		if ((bool)HomeWindow.Instance)
+		if (HomeWindow.Instance)
 		{
 			HomeWindow.Instance.ShowMailDian();
 		}
@@ -1774,7 +1774,7 @@ public class NetworkData
 
 	public void Data_10104(InputNetworkMessageEvent data)
 	{
-		if ((bool)MailWindow.Instance)
+		if (MailWindow.Instance)
 		{
 			MailWindow.Instance.RemoveAlreadyReadMailtem();
 		}
@@ -1783,7 +1783,7 @@ public class NetworkData
 	public void Data_10170(InputNetworkMessageEvent data)
 	{
         AchievementDataManager.GetInstance().InitData(data);
-		if ((bool)HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleSate.MainToggle)
+		if (HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleSate.MainToggle)
 		{
 			HomeWindow.Instance.AchievementData();
 		}
@@ -1792,11 +1792,11 @@ public class NetworkData
 	public void Data_10172(InputNetworkMessageEvent data)
 	{
 		AchievementDataManager.GetInstance().SetStatus(data);
-		if ((bool)HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleSate.MainToggle)
+		if (HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleSate.MainToggle)
 		{
 			HomeWindow.Instance.AchievementData();
 		}
-		if ((bool)AchieveWindow.Instance)
+		if (AchieveWindow.Instance)
 		{
 			AchieveWindow.Instance.AchievementData();
 		}
@@ -1881,7 +1881,7 @@ public class NetworkData
 				string activateId = dictionary["activateId"].ToString();
 				dictionary["activateType"].ToString();
 				SkillDataManager.GetInstance().ChangeSoldierDicisActiveData(activateId, 1, toggleType);
-				if ((bool)LoginWindow.Instance)
+				if (LoginWindow.Instance)
 				{
 					LoginWindow.Instance.ChangeSkillItem(activateId, toggleType);
 				}
@@ -1991,7 +1991,7 @@ public class NetworkData
 		case ErrorCode.ShortageCoin:
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_0"), GameManager.GetLanguageByString("MessageBox_25"), delegate
 			{
-				if ((bool)LoginWindow.Instance)
+				if (LoginWindow.Instance)
 				{
 					LoginWindow.GoCoinShop();
 				}
