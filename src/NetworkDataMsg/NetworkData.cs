@@ -104,7 +104,7 @@ public class NetworkData
 				},
 				{
 					"stage",
-					4
+					(int)GuideState.four
 				}
 			};
 				NetworkManager.SendMessage(value);
@@ -152,7 +152,7 @@ public class NetworkData
 		{
 			// Guest players past the early tutorial states are asked to bind their account, once
 			// for each login.
-			if (GameManager.Instance.isTourist && (int)PlayerManager.GetInstance().GuiState > 5)
+			if (GameManager.Instance.isTourist && PlayerManager.GetInstance().GuiState > GuideState.five)
 			{
 				MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_30"), GameManager.GetLanguageByString("MessageBox_31"), delegate
 				{
@@ -1915,9 +1915,9 @@ public class NetworkData
 	{
 		// Stage 100 closes the tutorial. Stage 4 opens the stage-four guide unless the player is
 		// already there. Every stage, including 2, is stored at the end.
-		if (2 != int.Parse(data.Data["stage"].ToString()))
+		if ((int)GuideState.two != int.Parse(data.Data["stage"].ToString()))
 		{
-			if (100 == int.Parse(data.Data["stage"].ToString()))
+			if ((int)GuideState.over == int.Parse(data.Data["stage"].ToString()))
 			{
 				if (GuideWindow.Instance != null)
 				{
@@ -1925,7 +1925,7 @@ public class NetworkData
 					GuideWindow.Instance = null;
 				}
 			}
-			else if (4 == int.Parse(data.Data["stage"].ToString()) && PlayerManager.GetInstance().GuiState != GuideState.four)
+			else if ((int)GuideState.four == int.Parse(data.Data["stage"].ToString()) && PlayerManager.GetInstance().GuiState != GuideState.four)
 			{
 				if (GuideWindow.Instance == null)
 				{
