@@ -96,7 +96,7 @@ public class NetworkData
 			// 4, without the upgrade tutorial.
 			if (PlayerManager.GetInstance().Coin <= 250)
 			{
-				Dictionary<string, object> value = new Dictionary<string, object>
+				NetworkManager.SendMessage(new Dictionary<string, object>
 			{
 				{
 					"actionId",
@@ -106,8 +106,7 @@ public class NetworkData
 					"stage",
 					(int)GuideState.four
 				}
-			};
-				NetworkManager.SendMessage(value);
+			});
 			}
 			else
 			{
@@ -285,8 +284,7 @@ public class NetworkData
 
     public void Data_10006(InputNetworkMessageEvent data)
     {
-        IList value = (IList)data.Data["shop"];
-        ShopManager.GetInstance().ChangeValue(value);
+        ShopManager.GetInstance().ChangeValue((IList)data.Data["shop"]);
         if (LoginWindow.Instance != null)
         {
             LoginWindow.Instance.InitShopGoodBody();
@@ -453,11 +451,10 @@ public class NetworkData
 			friendItemData.trophyCount = Convert.ToInt32(data.Data["trophy"]);
 			friendItemData.onLineTime = int.Parse(data.Data["offline"].ToString()) / 1000;
 			friendItemData.level = data.Data["level"].ToString();
-			FriendItemData data2 = friendItemData;
 			// A request from someone already listed is ignored.
-			if (!FriendManager.GetInstance().Contains(data2.uuid))
+			if (!FriendManager.GetInstance().Contains(friendItemData.uuid))
 			{
-				FriendManager.GetInstance().ApplyFriendList.Add(data2);
+				FriendManager.GetInstance().ApplyFriendList.Add(friendItemData);
 				if (LoginWindow.Instance != null)
 				{
 					LoginWindow.Instance.friendState = FriendToggleState.ApplyFriend;
@@ -502,8 +499,7 @@ public class NetworkData
 			friendItemData.trophyCount = Convert.ToInt32(data.Data["trophy"]);
 			friendItemData.onLineTime = int.Parse(data.Data["offline"].ToString()) / 1000;
 			friendItemData.level = data.Data["level"].ToString();
-			FriendItemData item = friendItemData;
-			FriendManager.GetInstance().FriendList.Add(item);
+			FriendManager.GetInstance().FriendList.Add(friendItemData);
 			if (LoginWindow.Instance != null)
 			{
 				LoginWindow.Instance.friendState = FriendToggleState.MyFriend;
@@ -522,8 +518,7 @@ public class NetworkData
 
 	public void Data_10102(InputNetworkMessageEvent data)
 	{
-		int id = Convert.ToInt32(data.Data["playerId"]);
-		FriendManager.GetInstance().RemoveFriend(id);
+		FriendManager.GetInstance().RemoveFriend(Convert.ToInt32(data.Data["playerId"]));
 		if (LoginWindow.Instance != null)
 		{
 			LoginWindow.Instance.RefreshMyFriend();
@@ -1084,14 +1079,13 @@ public class NetworkData
 		}
 		else
 		{
-			Dictionary<string, object> value = new Dictionary<string, object>
+			NetworkManager.SendMessage(new Dictionary<string, object>
 			{
 				{
 					"actionId",
 					"10079"
 				}
-			};
-			NetworkManager.SendMessage(value);
+			});
 		}
 	}
 
@@ -1114,14 +1108,13 @@ public class NetworkData
 			{
 				UnityEngine.Object.Destroy(item.gameObject);
 			}
-			Dictionary<string, object> value = new Dictionary<string, object>
+			NetworkManager.SendMessage(new Dictionary<string, object>
 			{
 				{
 					"actionId",
 					"10053"
 				}
-			};
-			NetworkManager.SendMessage(value);
+			});
 		}
 		else
 		{
@@ -1524,8 +1517,7 @@ public class NetworkData
 	public void Data_10112(InputNetworkMessageEvent data)
 	{
 
-        IList datas = (IList)data.Data["DailyTasks"];
-		DailyTaskManager.GetInstance().InitDailyTask(datas);
+		DailyTaskManager.GetInstance().InitDailyTask((IList)data.Data["DailyTasks"]);
 		DailyTaskManager.GetInstance().IsOpenBox = Convert.ToBoolean(data.Data["isOpen"]);
 		UIManager.OpenUIWindow<DailyTasksWindow>();
 	}
@@ -1544,8 +1536,7 @@ public class NetworkData
 
 	public void Data_10116(InputNetworkMessageEvent data)
 	{
-		IList value = (IList)data.Data["Dailys"];
-		DailyTaskManager.GetInstance().ChangeValue(value);
+		DailyTaskManager.GetInstance().ChangeValue((IList)data.Data["Dailys"]);
 		DailyTaskManager.GetInstance().DailyTaskLevel = Convert.ToInt32(data.Data["activity"]);
 		if (DailyTasksWindow.Instace != null)
 		{
@@ -1663,8 +1654,7 @@ public class NetworkData
 
 	public void Data_10162(InputNetworkMessageEvent data)
 	{
-		IList datas = (IList)data.Data["soldierSkin"];
-		SkinManager.GetInstance().InitSoldierSkinData(datas);
+		SkinManager.GetInstance().InitSoldierSkinData((IList)data.Data["soldierSkin"]);
 	}
 
 	public void Data_10164(InputNetworkMessageEvent data)
@@ -1702,8 +1692,7 @@ public class NetworkData
 
     public void Data_10094(InputNetworkMessageEvent data)
     {
-            IDictionary data2 = (IDictionary)data.Data["email"];
-            MailDataManager.GetInstance().AddItem(data2);
+            MailDataManager.GetInstance().AddItem((IDictionary)data.Data["email"]);
             if (MailWindow.Instance)
             {
                 MailWindow.Instance.Init();
@@ -1907,8 +1896,7 @@ public class NetworkData
 	public void Data_10186(InputNetworkMessageEvent data)
 	{
 		UIManager.OpenUIWindow<MyStandingsWindow>();
-		IList value = (IList)data.Data["records"];
-		MyStandingsWindow.Instance.initItem(value);
+		MyStandingsWindow.Instance.initItem((IList)data.Data["records"]);
 	}
 
 	public void Data_10126(InputNetworkMessageEvent data)
