@@ -12,8 +12,8 @@ public class EmotionItem : MonoBehaviour, IPointerClickHandler
     public void InitEmotion(string phizID)
     {
         this.phizID = phizID;
-        PhizTableGenerate ds = DataGenerateManager<PhizTableGenerate>.GetData(phizID);
-        EmotionIcon.sprite = ResManager.GetEmotionAtlas().GetSprite(ds.m_Icon);
+        PhizTableGenerate phizTable = DataGenerateManager<PhizTableGenerate>.GetData(phizID);
+        EmotionIcon.sprite = ResManager.GetEmotionAtlas().GetSprite(phizTable.m_Icon);
     }
 
     /// <summary>
