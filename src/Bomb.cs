@@ -4,7 +4,7 @@ using UnityEngine;
 public class Bomb : MonoBehaviour
 {
     private bool isDown;
-    private float v0;
+    private float velocity;
 
     private SkillLvTableGenerate skillLvTable;
 
@@ -41,12 +41,11 @@ public class Bomb : MonoBehaviour
                 playerId = PlayerManager.GetInstance().EnemyId;
             }
 
-            List<string> tracks = new List<string>();
-            tracks = GameManager.Instance.SelectEnemySoldierId(isSelf, transform.position,
+            List<string> targets = GameManager.Instance.SelectEnemySoldierId(isSelf, transform.position,
                 skillLvTable.m_SkillR / 100f);
             NetworkManager.SendMessage(new Dictionary<string, object>()
             {
-                {"actionId", "10089"}, {"targetUid", tracks}, {"skillLevelID", skillLvTable.m_key},
+                {"actionId", "10089"}, {"targetUid", targets}, {"skillLevelID", skillLvTable.m_key},
                 {"playerId", playerId}, {"pos", GameManager.Instance.Vector3ToString(transform.position)}
             });
         }
@@ -65,8 +64,8 @@ public class Bomb : MonoBehaviour
         if (isDown)
         {
             // Uniform gravity: velocity gains -9.8 a second.
-            v0 += -9.8f * Time.deltaTime;
-            pos.y += v0 * Time.deltaTime;
+            velocity += -9.8f * Time.deltaTime;
+            pos.y += velocity * Time.deltaTime;
 
             if (pos.y < 1)
             {

@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour
 	public static int seasonWin; //赛季胜利
 	public static int receive;//奖励
 
-	public static bool IsLoGoutLogin;
+	public static bool IsLogoutLogin;
 	[HideInInspector]
 	public bool IsAI;
 
@@ -82,9 +82,9 @@ public class GameManager : MonoBehaviour
 
 	private bool isOnUI;
 
-	private Vector3 CameraPosMain = new Vector3(45, 0f, 0f);
+	private Vector3 CameraAnglesMain = new Vector3(45, 0f, 0f);
 
-	private Vector3 CameraPosClient = new Vector3(45, 180f, 0f);
+	private Vector3 CameraAnglesClient = new Vector3(45, 180f, 0f);
 
 	/// <summary>
 	/// Milliseconds since the Unix epoch, taken from the local clock converted to UTC.
@@ -112,8 +112,8 @@ public class GameManager : MonoBehaviour
 	/// <returns></returns>
 	private Unit GetMyObjUnit(Unit unit)
 	{
-		Unit unit1 = null;
-		Unit unit2 = null;
+		Unit target = null;
+		Unit candidate = null;
 		foreach (int pos in unit.SoldierLvTable.m_AttackTarget)
 		{
 			if (SoldierPosType.Near.Equals((SoldierPosType)pos) && NearSoldierDic.Count > 0)
@@ -124,27 +124,27 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf))
 						{
-							// unit1 is never reset between range classes, so a candidate from an
+							// target is never reset between range classes, so a candidate from an
 							// earlier class competes with the later ones.
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
+								candidate = item;
 								// This is a strict >, so on equal missing HP the later item wins.
-								// For example, 30/100 against 30/100 keeps unit2.
-								unit1 = ((unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > (unit2.SoldierInfo.MaxHp - unit2.SoldierInfo.CurHp)
-									? unit1 : unit2);
+								// For example, 30/100 against 30/100 keeps the candidate.
+								target = ((target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > (candidate.SoldierInfo.MaxHp - candidate.SoldierInfo.CurHp)
+									? target : candidate);
 							}
 						}
 					}
 				}
 				// Returns as soon as a class yields a damaged ally. If no class does, the
 				// fall-through return can still hand back a full-HP ally.
-				if (unit1 && (unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > 0)
-					return unit1;
+				if (target && (target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > 0)
+					return target;
 			}
 			else if (SoldierPosType.Middle.Equals((SoldierPosType)pos) && MiddleSoldierDic.Count > 0)
 			{
@@ -154,21 +154,21 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf))
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
-								unit1 = ((unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > (unit2.SoldierInfo.MaxHp - unit2.SoldierInfo.CurHp)
-									? unit1 : unit2);
+								candidate = item;
+								target = ((target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > (candidate.SoldierInfo.MaxHp - candidate.SoldierInfo.CurHp)
+									? target : candidate);
 							}
 						}
 					}
 				}
-				if (unit1 && (unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > 0)
-					return unit1;
+				if (target && (target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > 0)
+					return target;
 			}
 			else if (SoldierPosType.Far.Equals((SoldierPosType)pos) && FarSoldierDic.Count > 0)
 			{
@@ -178,25 +178,25 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf))
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
-								unit1 = ((unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > (unit2.SoldierInfo.MaxHp - unit2.SoldierInfo.CurHp)
-									? unit1 : unit2);
+								candidate = item;
+								target = ((target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > (candidate.SoldierInfo.MaxHp - candidate.SoldierInfo.CurHp)
+									? target : candidate);
 
 							}
 						}
 					}
 				}
-				if (unit1 && (unit1.SoldierInfo.MaxHp - unit1.SoldierInfo.CurHp) > 0)
-					return unit1;
+				if (target && (target.SoldierInfo.MaxHp - target.SoldierInfo.CurHp) > 0)
+					return target;
 			}
 		}
-		return unit1;
+		return target;
 	}
 
 	/// <summary>
@@ -290,7 +290,7 @@ public class GameManager : MonoBehaviour
 	/// Attack type 3 means the unit seeks damaged allies, so "has a target" becomes "some ally is
 	/// hurt". Every other type looks for any opposite-side unit.
 	/// </summary>
-	public bool IsHabeSoldierUnit(Unit unit)
+	public bool IsHaveSoldierUnit(Unit unit)
 	{
 		var isAttack = false;
 		if (unit.SoldierLvTable.m_AttackType.Equals(3))
@@ -352,12 +352,12 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public Unit GetSoldierUnit(Unit unit)
 	{
-		Unit unit1 = null;
-		Unit unit2 = null;
+		Unit target = null;
+		Unit candidate = null;
 		if (unit.SoldierLvTable.m_AttackType.Equals(3))
 		{
-			unit1 = GetMyObjUnit(unit);
-			return unit1;
+			target = GetMyObjUnit(unit);
+			return target;
 		}
 
 		foreach (int pos in unit.SoldierLvTable.m_AttackTarget)
@@ -370,28 +370,28 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf) == false)
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
+								candidate = item;
 								// A strict < means that at equal distance the later item in the
 								// dictionary enumeration is kept.
-								unit1 = ((unit1.transform.position - unit.transform.position).magnitude <
-									(unit2.transform.position - unit.transform.position).magnitude 
-									? unit1 : unit2);
+								target = ((target.transform.position - unit.transform.position).magnitude <
+									(candidate.transform.position - unit.transform.position).magnitude 
+									? target : candidate);
 							}
 						}
 					}
 				}
-				if (unit1)
+				if (target)
 				{
 					// FightBack is false when the target came from the table-driven class search
 					// and true only when it came from the Enemys fallback below.
 					unit.FightBack = false;
-					return unit1;
+					return target;
 				}
 			}
 			else if (SoldierPosType.Middle.Equals((SoldierPosType)pos) && MiddleSoldierDic.Count > 0)
@@ -402,24 +402,24 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf) == false)
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
-								unit1 = ((unit1.transform.position - unit.transform.position).magnitude <
-										(unit2.transform.position - unit.transform.position).magnitude ?
-										unit1 : unit2);
+								candidate = item;
+								target = ((target.transform.position - unit.transform.position).magnitude <
+										(candidate.transform.position - unit.transform.position).magnitude ?
+										target : candidate);
 							}
 						}
 					}
 				}
-				if (unit1)
+				if (target)
 				{
 					unit.FightBack = false;
-					return unit1;
+					return target;
 				}
 			}
 			else if (SoldierPosType.Far.Equals((SoldierPosType)pos) && FarSoldierDic.Count > 0)
@@ -430,54 +430,54 @@ public class GameManager : MonoBehaviour
 					{
 						if (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf) == false)
 						{
-							if (unit1 == null)
+							if (target == null)
 							{
-								unit1 = item;
+								target = item;
 							}
 							else
 							{
-								unit2 = item;
-								unit1 = ((unit1.transform.position - unit.transform.position).magnitude <
-										(unit2.transform.position - unit.transform.position).magnitude ?
-										unit1 : unit2);
+								candidate = item;
+								target = ((target.transform.position - unit.transform.position).magnitude <
+										(candidate.transform.position - unit.transform.position).magnitude ?
+										target : candidate);
 							}
 						}
 					}
 				}
-				if (unit1)
+				if (target)
 				{
 					unit.FightBack = false;
-					return unit1;
+					return target;
 				}
 			}
 		}
 
-		// Reached only when no targeted class produced a candidate, so unit1 is still null here.
+		// Reached only when no targeted class produced a candidate, so target is still null here.
 		foreach (var item in unit.Enemys)
 		{
 			if (item && (!item.m_State.Equals(SoldierState.Roll)) && (unit.SoldierInfo.IsSelf.Equals(item.SoldierInfo.IsSelf) == false))
 			{
-				if (unit1 == null)
+				if (target == null)
 				{
-					unit1 = item;
+					target = item;
 				}
 				else
 				{
-					unit2 = item;
-					unit1 = ((unit1.transform.position - unit.transform.position).magnitude <
-						(unit2.transform.position - unit.transform.position).magnitude ?
-						unit1 : unit2);
+					candidate = item;
+					target = ((target.transform.position - unit.transform.position).magnitude <
+						(candidate.transform.position - unit.transform.position).magnitude ?
+						target : candidate);
 
 				}
 			}
 		}
 
-		if (unit1)
+		if (target)
 		{
 			unit.FightBack = true;
-			return unit1;
+			return target;
 		}
-		return unit1;
+		return target;
 	}
 
 
@@ -584,7 +584,7 @@ public class GameManager : MonoBehaviour
 			FlagGameManager.Instance.FlogTF.localEulerAngles = new Vector3(0, 180f, 0);
 
 			Camera.main.transform.position = new Vector3(0, 60.2f, 61.6f);
-			Camera.main.transform.eulerAngles = CameraPosClient;
+			Camera.main.transform.eulerAngles = CameraAnglesClient;
 		}
 		else
 		{
@@ -592,7 +592,7 @@ public class GameManager : MonoBehaviour
 			FlagGameManager.Instance.FlogTF.localEulerAngles = new Vector3(0, 0, 0);
 
 			Camera.main.transform.position = new Vector3(0, 60.2f, -61.6f);
-			Camera.main.transform.eulerAngles = CameraPosMain;
+			Camera.main.transform.eulerAngles = CameraAnglesMain;
 		}
 
 	}
@@ -755,9 +755,9 @@ public class GameManager : MonoBehaviour
 	public RaycastHit Raycast()
 	{
 		Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
-		RaycastHit pos;
-		Physics.Raycast(ray, out pos);
-		return pos;
+		RaycastHit hit;
+		Physics.Raycast(ray, out hit);
+		return hit;
 	}
 
 
@@ -770,24 +770,24 @@ public class GameManager : MonoBehaviour
 	/// <returns></returns>
 	public List<string> SelectEnemySoldierId(bool isSelf, Vector3 pos, float R, int num = 0)
 	{
-		List<string> delList = new List<string>();
+		List<string> ids = new List<string>();
 		Collider[] colliders = Physics.OverlapSphere(pos, R);
 		foreach (var collider in colliders)
 		{
 			if (collider.CompareTag("Soldier"))
 			{
 				Unit unit = collider.GetComponent<Unit>();
-				if (delList.Count < num || num <= 0)
+				if (ids.Count < num || num <= 0)
 				{
 					if (unit.SoldierInfo.IsSelf != isSelf)
 					{
-						delList.Add(unit.SoldierInfo.UUID);
+						ids.Add(unit.SoldierInfo.UUID);
 					}
 				}
 			}
 		}
 
-		return delList;
+		return ids;
 	}
 	/// <summary>
 	/// 根据范围选择周边自己军
@@ -797,7 +797,7 @@ public class GameManager : MonoBehaviour
 	/// <returns></returns>
 	public List<string> SelectSelfSoldierId(bool isSelf, Vector3 pos, float R)
 	{
-		List<string> delList = new List<string>();
+		List<string> ids = new List<string>();
 		Collider[] colliders = Physics.OverlapSphere(pos, R);
 		foreach (var collider in colliders)
 		{
@@ -806,11 +806,11 @@ public class GameManager : MonoBehaviour
 				Unit unit = collider.GetComponent<Unit>();
 				if (unit.SoldierInfo.IsSelf == isSelf)
 				{
-					delList.Add(unit.SoldierInfo.UUID);
+					ids.Add(unit.SoldierInfo.UUID);
 				}
 			}
 		}
-		return delList;
+		return ids;
 	}
 
 	/// <summary>
@@ -967,7 +967,7 @@ public class GameManager : MonoBehaviour
 				}
 				// The closure reads data and SkillLvTable one second later from Update, so both
 				// must still be valid then.
-				GameManager.DelayedFunc(1f, (fund) =>
+				GameManager.DelayedFunc(1f, (args) =>
 				{
 					obj = GameObjectManager.CreateGameObject("ZhaDan", FlagGameManager.Instance.gameObject);
 					obj.name = "ZhaDan";
@@ -1116,14 +1116,14 @@ public class GameManager : MonoBehaviour
 				pos.x = 0;
 				pos.y = 0;
 				obj.transform.position = pos;
-				var SpaceElectricDoor = obj.GetComponent<Trap>();
-				SpaceElectricDoor.TrapId = data["skillObjUid"].ToString();
-				SpaceElectricDoor.Init(SkillLvTable.m_Time / 1000f);
-				SpaceElectricDoor.SetType(Convert.ToInt32(data["trapType"]));
+				var trap = obj.GetComponent<Trap>();
+				trap.TrapId = data["skillObjUid"].ToString();
+				trap.Init(SkillLvTable.m_Time / 1000f);
+				trap.SetType(Convert.ToInt32(data["trapType"]));
 
-				if (!TrapDic.ContainsKey(SpaceElectricDoor.TrapId))
+				if (!TrapDic.ContainsKey(trap.TrapId))
 				{
-					TrapDic.Add(SpaceElectricDoor.TrapId, SpaceElectricDoor);
+					TrapDic.Add(trap.TrapId, trap);
 				}
 				
 
@@ -1135,7 +1135,7 @@ public class GameManager : MonoBehaviour
 				}
 				else
 				{
-					SpaceElectricDoor.isSelf = false;
+					trap.isSelf = false;
 				}
 				break;
 			case SkillType.BaoNuWaWa:
@@ -1174,27 +1174,27 @@ public class GameManager : MonoBehaviour
 				obj = GameObjectManager.CreateGameObject("DaXingXing", FlagGameManager.Instance.gameObject);
 				obj.name = "DaXingXing";
 				var daXingXing = obj.GetComponent<DaXingXing>();
-				int s;
+				int sign;
 				if (PlayerManager.GetInstance().IsGroupOne)
 				{
-					s = 1;
+					sign = 1;
 				}
 				else
 				{
-					s = -1;
+					sign = -1;
 				}
 				if (PlayerManager.GetInstance().PlayerId.Equals(data["playerId"].ToString()))
 				{
 					// Faces the figure toward the opposing spawn. It is placed ±1.6 on z, mirrored
 					// by group and caster.
 					obj.transform.eulerAngles = Vector3.up * GetRotateAngle(PlayerManager.GetInstance().OtherSpawnPos);
-					obj.transform.position = new Vector3(0, 0, 1.6f * s);
+					obj.transform.position = new Vector3(0, 0, 1.6f * sign);
 					daXingXing.IsSelf = true;
 				}
 				else
 				{
 					obj.transform.eulerAngles = Vector3.up * GetRotateAngle(PlayerManager.GetInstance().SpawnPos);
-					obj.transform.position = new Vector3(0, 0, -1.6f * s);
+					obj.transform.position = new Vector3(0, 0, -1.6f * sign);
 					daXingXing.IsSelf = false;
 				}
 				daXingXing.Id = data["skillObjUid"].ToString();
@@ -1355,8 +1355,7 @@ public class GameManager : MonoBehaviour
 		// orthographic size by the screen's aspect. A 1080×2280 screen gives about 20.128.
 		float height = 20.12812f;
 		float width = height * 1080 / 2280;
-		float pr = (Screen.height * width) / Screen.width;
-		Camera.main.orthographicSize = pr;
+		Camera.main.orthographicSize = (Screen.height * width) / Screen.width;
 	}
 
 
@@ -1429,8 +1428,8 @@ public class GameManager : MonoBehaviour
 	public bool IsDeviceModel()
 	{
 		bool iPhoneX = false;
-		string[] resolutions = { "iPhone10,3", "iPhone10,6", "iPhone11,2", "iPhone11,4", "iPhone11,6", "iPhone11,8", "iPhone12,1", "iPhone12,3", "iPhone12,5" };
-		foreach (string item in resolutions)
+		string[] models = { "iPhone10,3", "iPhone10,6", "iPhone11,2", "iPhone11,4", "iPhone11,6", "iPhone11,8", "iPhone12,1", "iPhone12,3", "iPhone12,5" };
+		foreach (string item in models)
 		{
 			if (SystemInfo.deviceModel.Contains(item))
 			{

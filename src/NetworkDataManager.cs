@@ -65,9 +65,9 @@ public class NetworkDataManager : MonoBehaviour
 		NetworkManager.Connect();
 		// Handlers are found by name on this object: a message with event type X calls its public
 		// method Data_X, if it has one.
-		obj = System.Activator.CreateInstance(System.Type.GetType("NetworkDataMsg.NetworkData"));
+		messageHandlers = System.Activator.CreateInstance(System.Type.GetType("NetworkDataMsg.NetworkData"));
 	}
-    private object obj;
+    private object messageHandlers;
     private System.Reflection.MethodInfo info = null;
     [SerializeField]
     private bool useMethod;
@@ -79,8 +79,8 @@ public class NetworkDataManager : MonoBehaviour
 	//网络连接状状态
 	private void NetworkConnectStatus(string eventType, IInputEventBase inputEvent)
 	{
-		InputNetworkConnectStatusEvent networkState = inputEvent as InputNetworkConnectStatusEvent;
-		switch (networkState.m_status)
+		InputNetworkConnectStatusEvent statusEvent = inputEvent as InputNetworkConnectStatusEvent;
+		switch (statusEvent.m_status)
 		{
 			case NetworkState.Connected:
 				// The heartbeat is started on every successful connect, including reconnects.
@@ -120,8 +120,7 @@ public class NetworkDataManager : MonoBehaviour
 				// Test_Ping is added only once; later reconnects find the existing component.
 				if (transform.GetComponent<Test_Ping>() == null)
 					{
-						GameObject go = transform.gameObject;
-						go.AddComponent<Test_Ping>();
+						transform.gameObject.AddComponent<Test_Ping>();
 					}
 				break;
 			case NetworkState.Connecting:
@@ -136,7 +135,7 @@ public class NetworkDataManager : MonoBehaviour
 				ContinueConnect();
 				break;
 		}
-		this.networkState = networkState.m_status;
+		this.networkState = statusEvent.m_status;
 	}
     //网络数据接收回调
     private void NetworkData(string eventType, IInputEventBase inputEvent)
@@ -144,10 +143,10 @@ public class NetworkDataManager : MonoBehaviour
 		// Message 10088 is dropped before dispatch and before logging.
 		if (eventType.Equals("10088"))
 			return;
-		info = obj.GetType().GetMethod("Data_" + eventType);
+		info = messageHandlers.GetType().GetMethod("Data_" + eventType);
 		if (info != null)
 		{
-			info.Invoke(obj, new System.Object[] { inputEvent as InputNetworkMessageEvent });
+			info.Invoke(messageHandlers, new System.Object[] { inputEvent as InputNetworkMessageEvent });
 			info = null;
 		}
 		InputNetworkMessageEvent networkData = inputEvent as InputNetworkMessageEvent;

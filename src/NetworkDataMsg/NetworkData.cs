@@ -70,7 +70,7 @@ public class NetworkData
 			if (GuideWindow.Instance != null)
 			{
 				GuideWindow.Instance.initGuideEventArray();
-				GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_15"), 1, false);
+				GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_15"), 1, false);
 				// The next guide step follows three seconds after the opening line.
 				GameManager.DelayedFunc(3f, delegate
 				{
@@ -86,7 +86,7 @@ public class NetworkData
 			}
 			GuideWindow.Instance.Restore();
 			GuideWindow.Instance.HideTalk(8);
-			GuideWindow.Instance.ShowTilk(GameManager.GetLanguageByString("Guide_10"), 8, false);
+			GuideWindow.Instance.ShowTalk(GameManager.GetLanguageByString("Guide_10"), 8, false);
 			GuideWindow.Instance.AddGuide(HomeWindow.Instance.GetGameObject("PVPBtn"));
 			GuideWindow.Instance.Next(2, GuideState.two, -1);
 		}
@@ -96,7 +96,7 @@ public class NetworkData
 			// 4, without the upgrade tutorial.
 			if (PlayerManager.GetInstance().Coin <= 250)
 			{
-				Dictionary<string, object> value = new Dictionary<string, object>
+				NetworkManager.SendMessage(new Dictionary<string, object>
 			{
 				{
 					"actionId",
@@ -104,10 +104,9 @@ public class NetworkData
 				},
 				{
 					"stage",
-					4
+					(int)GuideState.four
 				}
-			};
-				NetworkManager.SendMessage(value);
+			});
 			}
 			else
 			{
@@ -115,7 +114,7 @@ public class NetworkData
 				if (GuideWindow.Instance != null)
 				{
 					GuideWindow.Instance.Restore();
-					GuideWindow.Instance.initGuideEventArray1();
+					GuideWindow.Instance.initUpgradeSoldierGuideEventArray();
 					GuideWindow.Instance.Next(2, GuideState.three);
 				}
 			}
@@ -139,20 +138,20 @@ public class NetworkData
 			if (GuideWindow.Instance != null)
 			{
 				GuideWindow.Instance.Restore();
-				GuideWindow.Instance.initGuideEventArray2();
+				GuideWindow.Instance.initUpgradeSkillGuideEventArray();
 				GuideWindow.Instance.Next(2, GuideState.five, -1);
 			}
 		}
-		string text = data.Data["roomId"].ToString();
-		float num = float.Parse(data.Data["leaveTime"].ToString());
-		PlayerManager.GetInstance().RoomId = text;
+		string roomId = data.Data["roomId"].ToString();
+		float leaveTime = float.Parse(data.Data["leaveTime"].ToString());
+		PlayerManager.GetInstance().RoomId = roomId;
 		// A roomId of "0" means no match is in progress. Otherwise the player left a match that is
 		// still running, and is offered a rejoin when the match scene is not loaded.
-		if (text.Equals("0"))
+		if (roomId.Equals("0"))
 		{
 			// Guest players past the early tutorial states are asked to bind their account, once
 			// for each login.
-			if (GameManager.Instance.isTourist && (int)PlayerManager.GetInstance().GuiState > 5)
+			if (GameManager.Instance.isTourist && PlayerManager.GetInstance().GuiState > GuideState.five)
 			{
 				MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_30"), GameManager.GetLanguageByString("MessageBox_31"), delegate
 				{
@@ -170,7 +169,7 @@ public class NetworkData
 	{
 		switch ((ErrorCode)int.Parse(data.Data["code"].ToString()))
 		{
-		case ErrorCode.SUCCECE_Register:
+		case ErrorCode.SUCCESS_Register:
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_2"), delegate
 			{
 			});
@@ -182,7 +181,7 @@ public class NetworkData
 			{
 			});
 			break;
-		case ErrorCode.SUCCECE_Bind:
+		case ErrorCode.SUCCESS_Bind:
 			BindTouristAccountWindow.SavePassword();
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_29"), delegate
 			{
@@ -205,7 +204,7 @@ public class NetworkData
 			{
 				GameManager.ClearUserData();
 				GameManager.Instance.IsLogin = false;
-				GameManager.IsLoGoutLogin = true;
+				GameManager.IsLogoutLogin = true;
 				if (UserLoginWindow.m_Instance == null)
 				{
 					UIManager.OpenUIWindow<UserLoginWindow>();
@@ -240,7 +239,7 @@ public class NetworkData
 				GameManager.ClearUserData();
 				GlobalEvent.DispatchEvent(UIEventType.CloseWindow);
 				GameManager.Instance.IsLogin = false;
-				GameManager.IsLoGoutLogin = true;
+				GameManager.IsLogoutLogin = true;
 				if (UserLoginWindow.m_Instance == null)
 				{
 					UIManager.OpenUIWindow<UserLoginWindow>();
@@ -285,8 +284,7 @@ public class NetworkData
 
     public void Data_10006(InputNetworkMessageEvent data)
     {
-        IList value = (IList)data.Data["shop"];
-        ShopManager.GetInstance().ChangeValue(value);
+        ShopManager.GetInstance().ChangeValue((IList)data.Data["shop"]);
         if (LoginWindow.Instance != null)
         {
             LoginWindow.Instance.InitShopGoodBody();
@@ -306,7 +304,7 @@ public class NetworkData
 	{
 		RankManager.GetInstance().selfRankOrder = int.Parse(data.Data["myRank"].ToString());
 		IList list = (IList)data.Data["rank"];
-		List<RankItemData> list2 = new List<RankItemData>();
+		List<RankItemData> rankItems = new List<RankItemData>();
 		for (int i = 0; i < list.Count; i++)
 		{
 			RankItemData rankItemData = new RankItemData();
@@ -326,22 +324,22 @@ public class NetworkData
 			}
 			rankItemData.trophyNum = Convert.ToInt32(list[++i]);
 			rankItemData.uuid = Convert.ToInt32(list[++i]);
-			list2.Add(rankItemData);
+			rankItems.Add(rankItemData);
 		}
 		// When the ranking window is already open, this reply is a further page. Its rows are
 		// copied onto the end of RankItems instead of replacing it, and the window adds them to
 		// what it shows.
-		if ((bool)RankingWindow.Instance)
+		if (RankingWindow.Instance)
 		{
-			RankManager.GetInstance().AddRankItems = list2;
+			RankManager.GetInstance().AddRankItems = rankItems;
 			for (int j = 0; j < RankManager.GetInstance().AddRankItems.Count; j++)
 			{
-				RankItemData rankItemData2 = new RankItemData();
-				rankItemData2.rankOrder = RankManager.GetInstance().AddRankItems[j].rankOrder;
-				rankItemData2.name = RankManager.GetInstance().AddRankItems[j].name;
-				rankItemData2.trophyNum = RankManager.GetInstance().AddRankItems[j].trophyNum;
-				rankItemData2.uuid = RankManager.GetInstance().AddRankItems[j].uuid;
-				RankManager.GetInstance().RankItems.Add(rankItemData2);
+				RankItemData rankItemCopy = new RankItemData();
+				rankItemCopy.rankOrder = RankManager.GetInstance().AddRankItems[j].rankOrder;
+				rankItemCopy.name = RankManager.GetInstance().AddRankItems[j].name;
+				rankItemCopy.trophyNum = RankManager.GetInstance().AddRankItems[j].trophyNum;
+				rankItemCopy.uuid = RankManager.GetInstance().AddRankItems[j].uuid;
+				RankManager.GetInstance().RankItems.Add(rankItemCopy);
 			}
 			RankingWindow.Instance.AddRankItems();
 			RankingWindow.Instance.InitSelfRankInfo();
@@ -350,7 +348,7 @@ public class NetworkData
 		{
 			// When no ranking window is open, this is the first page. It replaces the list before
 			// the window opens, so the window builds from this data.
-			RankManager.GetInstance().RankItems = list2;
+			RankManager.GetInstance().RankItems = rankItems;
 			UIManager.OpenUIWindow<RankingWindow>();
 		}
 	}
@@ -362,49 +360,49 @@ public class NetworkData
 
 	public void Data_10012(InputNetworkMessageEvent data)
 	{
-		IList list = (IList)data.Data["friends"];
-		List<FriendItemData> list2 = new List<FriendItemData>();
-		for (int i = 0; i < list.Count; i++)
+		IList friends = (IList)data.Data["friends"];
+		List<FriendItemData> friendList = new List<FriendItemData>();
+		for (int i = 0; i < friends.Count; i++)
 		{
-			IDictionary dictionary = (IDictionary)list[i];
+			IDictionary friend = (IDictionary)friends[i];
 			FriendItemData friendItemData = new FriendItemData();
-			friendItemData.uuid = Convert.ToInt32(dictionary["uuid"]);
-			friendItemData.name = dictionary["name"].ToString();
-			friendItemData.stage = dictionary["stage"].ToString();
-			friendItemData.stageLevel = dictionary["stageLevel"].ToString();
-			friendItemData.headURL = dictionary["headURL"].ToString();
-			friendItemData.headKuangID = dictionary["headFrame"].ToString();
-			friendItemData.trophyCount = Convert.ToInt32(dictionary["trophy"]);
+			friendItemData.uuid = Convert.ToInt32(friend["uuid"]);
+			friendItemData.name = friend["name"].ToString();
+			friendItemData.stage = friend["stage"].ToString();
+			friendItemData.stageLevel = friend["stageLevel"].ToString();
+			friendItemData.headURL = friend["headURL"].ToString();
+			friendItemData.headKuangID = friend["headFrame"].ToString();
+			friendItemData.trophyCount = Convert.ToInt32(friend["trophy"]);
 			// The server sends offline time in milliseconds; it is stored in seconds. Example:
 			// 90000 becomes 90.
-			friendItemData.onLineTime = Convert.ToInt64(dictionary["offline"]) / 1000;
-			friendItemData.level = dictionary["level"].ToString();
-			list2.Add(friendItemData);
+			friendItemData.onLineTime = Convert.ToInt64(friend["offline"]) / 1000;
+			friendItemData.level = friend["level"].ToString();
+			friendList.Add(friendItemData);
 		}
-		FriendManager.GetInstance().FriendList = list2;
-		IList list3 = (IList)data.Data["applyFriends"];
-		List<FriendItemData> list4 = new List<FriendItemData>();
-		for (int j = 0; j < list3.Count; j++)
+		FriendManager.GetInstance().FriendList = friendList;
+		IList applyFriends = (IList)data.Data["applyFriends"];
+		List<FriendItemData> applyFriendList = new List<FriendItemData>();
+		for (int j = 0; j < applyFriends.Count; j++)
 		{
-			IDictionary dictionary2 = (IDictionary)list3[j];
-			FriendItemData friendItemData2 = new FriendItemData();
-			friendItemData2.uuid = Convert.ToInt32(dictionary2["uuid"]);
-			friendItemData2.name = dictionary2["name"].ToString();
-			friendItemData2.stage = dictionary2["stage"].ToString();
-			friendItemData2.stageLevel = dictionary2["stageLevel"].ToString();
-			friendItemData2.headURL = dictionary2["headURL"].ToString();
-			friendItemData2.headKuangID = dictionary2["headFrame"].ToString();
-			friendItemData2.trophyCount = Convert.ToInt32(dictionary2["trophy"]);
-			friendItemData2.onLineTime = Convert.ToInt64(dictionary2["offline"]) / 1000;
-			friendItemData2.level = dictionary2["level"].ToString();
-			list4.Add(friendItemData2);
+			IDictionary applyFriend = (IDictionary)applyFriends[j];
+			FriendItemData applyFriendItemData = new FriendItemData();
+			applyFriendItemData.uuid = Convert.ToInt32(applyFriend["uuid"]);
+			applyFriendItemData.name = applyFriend["name"].ToString();
+			applyFriendItemData.stage = applyFriend["stage"].ToString();
+			applyFriendItemData.stageLevel = applyFriend["stageLevel"].ToString();
+			applyFriendItemData.headURL = applyFriend["headURL"].ToString();
+			applyFriendItemData.headKuangID = applyFriend["headFrame"].ToString();
+			applyFriendItemData.trophyCount = Convert.ToInt32(applyFriend["trophy"]);
+			applyFriendItemData.onLineTime = Convert.ToInt64(applyFriend["offline"]) / 1000;
+			applyFriendItemData.level = applyFriend["level"].ToString();
+			applyFriendList.Add(applyFriendItemData);
 			// The new-request alert is raised once for each pending request.
 			if (LoginWindow.Instance != null)
 			{
                 LoginWindow.Instance.NewFriendPush();
             }
         }
-		FriendManager.GetInstance().ApplyFriendList = list4;
+		FriendManager.GetInstance().ApplyFriendList = applyFriendList;
 		if (LoginWindow.Instance != null)
 		{
 			LoginWindow.Instance.MoveFriend();
@@ -453,11 +451,10 @@ public class NetworkData
 			friendItemData.trophyCount = Convert.ToInt32(data.Data["trophy"]);
 			friendItemData.onLineTime = int.Parse(data.Data["offline"].ToString()) / 1000;
 			friendItemData.level = data.Data["level"].ToString();
-			FriendItemData data2 = friendItemData;
 			// A request from someone already listed is ignored.
-			if (!FriendManager.GetInstance().Contains(data2.uuid))
+			if (!FriendManager.GetInstance().Contains(friendItemData.uuid))
 			{
-				FriendManager.GetInstance().ApplyFriendList.Add(data2);
+				FriendManager.GetInstance().ApplyFriendList.Add(friendItemData);
 				if (LoginWindow.Instance != null)
 				{
 					LoginWindow.Instance.friendState = FriendToggleState.ApplyFriend;
@@ -502,8 +499,7 @@ public class NetworkData
 			friendItemData.trophyCount = Convert.ToInt32(data.Data["trophy"]);
 			friendItemData.onLineTime = int.Parse(data.Data["offline"].ToString()) / 1000;
 			friendItemData.level = data.Data["level"].ToString();
-			FriendItemData item = friendItemData;
-			FriendManager.GetInstance().FriendList.Add(item);
+			FriendManager.GetInstance().FriendList.Add(friendItemData);
 			if (LoginWindow.Instance != null)
 			{
 				LoginWindow.Instance.friendState = FriendToggleState.MyFriend;
@@ -522,8 +518,7 @@ public class NetworkData
 
 	public void Data_10102(InputNetworkMessageEvent data)
 	{
-		int id = Convert.ToInt32(data.Data["playerId"]);
-		FriendManager.GetInstance().RemoveFriend(id);
+		FriendManager.GetInstance().RemoveFriend(Convert.ToInt32(data.Data["playerId"]));
 		if (LoginWindow.Instance != null)
 		{
 			LoginWindow.Instance.RefreshMyFriend();
@@ -553,19 +548,19 @@ public class NetworkData
 	public void Data_10024(InputNetworkMessageEvent data)
 	{
 		data.Data["phizId"].ToString();
-		string text = data.Data["index"].ToString();
+		string phizId = data.Data["index"].ToString();
 		if (MainUiWindow.Instance)
 		{
 			AudioPlayManager.PlaySFX2D("发送表情成功");
 			if (PlayerManager.GetInstance().PlayerId == data.Data["playerId"].ToString())
 			{
 				AudioPlayManager.PlaySFX2D("啊噢");
-				MainUiWindow.Instance.ShowSelfEmotion(text);
+				MainUiWindow.Instance.ShowSelfEmotion(phizId);
 			}
 			else
 			{
 				AudioPlayManager.PlaySFX2D("啊噢");
-				MainUiWindow.Instance.ShowEnemyEmotion(text);
+				MainUiWindow.Instance.ShowEnemyEmotion(phizId);
 			}
 		}
 	}
@@ -573,7 +568,7 @@ public class NetworkData
 	public void Data_10026(InputNetworkMessageEvent data)
 	{
 		PlayerManager.GetInstance().PhizGroup.Add(data.Data["phizId"]);
-		if ((bool)HeadWindow.Instance)
+		if (HeadWindow.Instance)
 		{
 			HeadWindow.Instance.ChangeEmotionState(data.Data["phizId"].ToString());
 		}
@@ -665,31 +660,31 @@ public class NetworkData
 		PlayerManager.GetInstance().SpawnPos = GameManager.Instance.StringToVector3(data.Data["mySpawnPos"].ToString());
 		PlayerManager.GetInstance().FlagPos = GameManager.Instance.StringToVector3(data.Data["flagPos"].ToString());
 		PlayerManager.GetInstance().OtherSpawnPos = GameManager.Instance.StringToVector3(data.Data["otherSpawnPos"].ToString());
-		IList list = (IList)data.Data["soldiers"];
-		IList list2 = (IList)data.Data["skills"];
+		IList soldiers = (IList)data.Data["soldiers"];
+		IList skills = (IList)data.Data["skills"];
 		// Soldiers and skills arrive as flat id/level pairs. An odd count means a pair is
 		// incomplete, so the whole list is skipped and the earlier levels stay. Example: ["s1", 2,
 		// "s2", 3] gives s1→2 and s2→3.
-		if (list.Count % 2 == 0)
+		if (soldiers.Count % 2 == 0)
 		{
 			PlayerManager.GetInstance().SoldierLvDic.Clear();
-			for (int i = 0; i < list.Count; i += 2)
+			for (int i = 0; i < soldiers.Count; i += 2)
 			{
 				// A repeated id keeps its first level; later duplicates are ignored.
-				if (!PlayerManager.GetInstance().SoldierLvDic.ContainsKey(list[i].ToString()))
+				if (!PlayerManager.GetInstance().SoldierLvDic.ContainsKey(soldiers[i].ToString()))
 				{
-					PlayerManager.GetInstance().SoldierLvDic.Add(list[i].ToString(), int.Parse(list[i + 1].ToString()));
+					PlayerManager.GetInstance().SoldierLvDic.Add(soldiers[i].ToString(), int.Parse(soldiers[i + 1].ToString()));
 				}
 			}
 		}
-		if (list2.Count % 2 == 0)
+		if (skills.Count % 2 == 0)
 		{
 			PlayerManager.GetInstance().FixedSkillLvDic.Clear();
-			for (int j = 0; j < list2.Count; j += 2)
+			for (int j = 0; j < skills.Count; j += 2)
 			{
-				if (!PlayerManager.GetInstance().FixedSkillLvDic.ContainsKey(list2[j].ToString()))
+				if (!PlayerManager.GetInstance().FixedSkillLvDic.ContainsKey(skills[j].ToString()))
 				{
-					PlayerManager.GetInstance().FixedSkillLvDic.Add(list2[j].ToString(), int.Parse(list2[j + 1].ToString()));
+					PlayerManager.GetInstance().FixedSkillLvDic.Add(skills[j].ToString(), int.Parse(skills[j + 1].ToString()));
 				}
 			}
 		}
@@ -715,19 +710,19 @@ public class NetworkData
 		}
 		if (data.Data["code"].ToString().Equals("1"))
 		{
-			GameObject gameObject = GameManager.Instance.CreateSoldier(data.Data["soldierId"].ToString(), data.Data["playerId"].ToString());
-			Unit component = gameObject.GetComponent<Unit>();
-			gameObject.SetActive(true);
-			component.enabled = true;
-			component.InitInfo(data);
-			component.InitHp();
-			component.SetHpType();
-			component.SetWeaponSkin(data.Data["curweanpon"].ToString());
-			if (!GameManager.Instance.GameobjectDic.ContainsKey(component.SoldierInfo.UUID))
+			GameObject soldierObj = GameManager.Instance.CreateSoldier(data.Data["soldierId"].ToString(), data.Data["playerId"].ToString());
+			Unit unit = soldierObj.GetComponent<Unit>();
+			soldierObj.SetActive(true);
+			unit.enabled = true;
+			unit.InitInfo(data);
+			unit.InitHp();
+			unit.SetHpType();
+			unit.SetWeaponSkin(data.Data["curweanpon"].ToString());
+			if (!GameManager.Instance.GameobjectDic.ContainsKey(unit.SoldierInfo.UUID))
 			{
-				GameManager.Instance.GameobjectDic.Add(component.SoldierInfo.UUID, component);
+				GameManager.Instance.GameobjectDic.Add(unit.SoldierInfo.UUID, unit);
 			}
-			component.UIRoot.SetActive(true);
+			unit.UIRoot.SetActive(true);
 			if (data.Data["playerId"].ToString().Equals(PlayerManager.GetInstance().PlayerId) && MainUiWindow.Instance != null)
 			{
 				MainUiWindow.Instance.CreateSoldierData(data.Data["soldierId"].ToString());
@@ -802,43 +797,43 @@ public class NetworkData
 	{
 		// An objUid of "0" means no casting unit, so only the skill effect is created from the
 		// message data.
-		string key = data.Data["objUid"].ToString();
-		if (key.Equals("0"))
+		string objUid = data.Data["objUid"].ToString();
+		if (objUid.Equals("0"))
 		{
 			GameManager.Instance.CreateSkillPS(data.Data["skillid"].ToString(), data.Data);
 			return;
 		}
 		IList list = (IList)data.Data["targetUid"];
 		// Only the first target uid is used to add the caster to that target's enemy list.
-		string key2 = list[0].ToString();
-		if (GameManager.Instance.GameobjectDic.ContainsKey(key) && GameManager.Instance.GameobjectDic.ContainsKey(key2))
+		string targetUid = list[0].ToString();
+		if (GameManager.Instance.GameobjectDic.ContainsKey(objUid) && GameManager.Instance.GameobjectDic.ContainsKey(targetUid))
 		{
-			Unit unit = GameManager.Instance.GameobjectDic[key];
-			Unit unit2 = GameManager.Instance.GameobjectDic[key2];
+			Unit caster = GameManager.Instance.GameobjectDic[objUid];
+			Unit targetUnit = GameManager.Instance.GameobjectDic[targetUid];
 			// The caster is added only once, so repeated casts keep the enemy list free of
 			// duplicates.
-			if (!unit2.Enemys.Contains(unit))
+			if (!targetUnit.Enemys.Contains(caster))
 			{
-				unit2.Enemys.Add(unit);
+				targetUnit.Enemys.Add(caster);
 			}
 		}
 		else
 		{
-			if (GameManager.Instance.ShiYaoZheDic.ContainsKey(key))
+			if (GameManager.Instance.ShiYaoZheDic.ContainsKey(objUid))
 			{
-				ShiYaoZhe shiYaoZhe = GameManager.Instance.ShiYaoZheDic[key];
+				ShiYaoZhe shiYaoZhe = GameManager.Instance.ShiYaoZheDic[objUid];
 				foreach (object item in list)
 				{
 					if (GameManager.Instance.GameobjectDic.ContainsKey(item.ToString()))
 					{
 						Unit target = GameManager.Instance.GameobjectDic[item.ToString()];
-						GameObject gameObject = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
-						gameObject.name = "ShiYaoZhe";
-						gameObject.transform.position = shiYaoZhe.transform.position;
-						gameObject.transform.localScale = Vector3.one * 0.4f;
-						ShiYaoZhe component = gameObject.GetComponent<ShiYaoZhe>();
-						component.SkillLvTable = shiYaoZhe.SkillLvTable;
-						component.RunSoldier(target);
+						GameObject helperObj = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
+						helperObj.name = "ShiYaoZhe";
+						helperObj.transform.position = shiYaoZhe.transform.position;
+						helperObj.transform.localScale = Vector3.one * 0.4f;
+						ShiYaoZhe helper = helperObj.GetComponent<ShiYaoZhe>();
+						helper.SkillLvTable = shiYaoZhe.SkillLvTable;
+						helper.RunSoldier(target);
 					}
 				}
 				// The summoning object is removed from its dictionary and destroyed after its
@@ -848,13 +843,13 @@ public class NetworkData
 			}
 			else
 			{
-				if (!GameManager.Instance.BaoNuWaWaDic.ContainsKey(key))
+				if (!GameManager.Instance.BaoNuWaWaDic.ContainsKey(objUid))
 				{
 					return;
 				}
-				if (GameManager.Instance.GameobjectDic.ContainsKey(key2))
+				if (GameManager.Instance.GameobjectDic.ContainsKey(targetUid))
 				{
-					GameManager.Instance.BaoNuWaWaDic[key].Attack(GameManager.Instance.GameobjectDic[key2]);
+					GameManager.Instance.BaoNuWaWaDic[objUid].Attack(GameManager.Instance.GameobjectDic[targetUid]);
 				}
 				foreach (object item2 in list)
 				{
@@ -869,10 +864,10 @@ public class NetworkData
 		if (GameManager.Instance.GameobjectDic.ContainsKey(key))
 		{
 			Unit unit = GameManager.Instance.GameobjectDic[key];
-			float num = float.Parse(data.Data["hp"].ToString());
+			float hp = float.Parse(data.Data["hp"].ToString());
 			// At zero or below the unit is set to Death and its soldier data is removed, before
 			// the damage call below.
-			if (num <= 0f)
+			if (hp <= 0f)
 			{
 				unit.SetState(SoldierState.Death);
 				GameManager.Instance.RemoveSoldierData(
@@ -882,9 +877,9 @@ public class NetworkData
             // Damage is the change from the current hp, so healing gives a positive number.
             // Example: hp 80 → 55 calls Damage(-25). CurHp is updated first so the unit sees its
             // new value.
-            float num2 = num - unit.SoldierInfo.CurHp;
-			unit.SoldierInfo.CurHp = num;
-			unit.Damage(num2);
+            float hpChange = hp - unit.SoldierInfo.CurHp;
+			unit.SoldierInfo.CurHp = hp;
+			unit.Damage(hpChange);
             
 		}
 	}
@@ -898,7 +893,7 @@ public class NetworkData
 			unit.SetState(SoldierState.Idle);
 			GameManager.Instance.AddSoldierUnit(unit);
 			// An idle report during guide stage two moves the PVP guide on, but only from step 3.
-			if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.two) && (bool)PVPGuideManager.Instance && PVPGuideManager.Instance.Step == 3)
+			if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.two) && PVPGuideManager.Instance && PVPGuideManager.Instance.Step == 3)
 			{
 				PVPGuideManager.Instance.NextStep();
 			}
@@ -909,16 +904,16 @@ public class NetworkData
 	{
 		if (FlagManager.Instance != null)
 		{
-			string text = data.Data["playerId"].ToString();
-			float num = float.Parse(data.Data["progress"].ToString());
+			string playerId = data.Data["playerId"].ToString();
+			float progress = float.Parse(data.Data["progress"].ToString());
 			// A playerId of "0" means nobody holds the flag, so the colour and overtime state are
 			// left unchanged.
-			if (text.Equals("0"))
+			if (playerId.Equals("0"))
 			{
 				return;
 			}
 			// Progress of 100 or more shows the overtime indicator. Anything lower hides it.
-			if (num >= 100f)
+			if (progress >= 100f)
 			{
 				if (MainUiWindow.Instance != null)
 				{
@@ -930,15 +925,15 @@ public class NetworkData
 				MainUiWindow.Instance.HideOverDown();
 			}
 			// The flag fills green for this player and red for the opponent, by progress.
-			if (PlayerManager.GetInstance().PlayerId.Equals(text))
+			if (PlayerManager.GetInstance().PlayerId.Equals(playerId))
 			{
-				FlagManager.Instance.ChangeFlagColor(Color.white, Color.green, num);
+				FlagManager.Instance.ChangeFlagColor(Color.white, Color.green, progress);
 			}
 			else
 			{
-				FlagManager.Instance.ChangeFlagColor(Color.white, Color.red, num);
+				FlagManager.Instance.ChangeFlagColor(Color.white, Color.red, progress);
 			}
-			GlobalEvent.DispatchEvent("UnLockGodHand", text, num);
+			GlobalEvent.DispatchEvent("UnLockGodHand", playerId, progress);
 		}
       
     }
@@ -946,16 +941,16 @@ public class NetworkData
 	public void Data_10070(InputNetworkMessageEvent data)
 	{
 		AudioPlayManager.PlaySFX2D("GameOverSD");
-		string text = data.Data["playerId"].ToString();
+		string winnerId = data.Data["playerId"].ToString();
 		// RoomId goes back to "0" so later logins and room checks treat the player as out of a
 		// match.
 		PlayerManager.GetInstance().RoomId = "0";
 		// A winner id of "0" is a draw and opens the result window without the reward data.
-		if (text.Equals("0"))
+		if (winnerId.Equals("0"))
 		{
 			ClearingWindow.ShowClearingWindow("平局!");
 		}
-		else if (PlayerManager.GetInstance().PlayerId.Equals(text))
+		else if (PlayerManager.GetInstance().PlayerId.Equals(winnerId))
 		{
 			ClearingWindow.ShowClearingWindow("获胜!", data.Data);
 		}
@@ -990,11 +985,11 @@ public class NetworkData
 		string key = data.Data["objUid"].ToString();
 		if (GameManager.Instance.GameobjectDic.ContainsKey(key))
 		{
-			string key2 = data.Data["buffId"].ToString();
+			string buffId = data.Data["buffId"].ToString();
 			string skillId = data.Data["skillId"].ToString();
 			float duration = float.Parse(data.Data["time"].ToString());
 			Unit unit = GameManager.Instance.GameobjectDic[key];
-			unit.AddBuff(key2, skillId, duration);
+			unit.AddBuff(buffId, skillId, duration);
 		}
 	}
 
@@ -1003,9 +998,9 @@ public class NetworkData
 		string key = data.Data["objUid"].ToString();
 		if (GameManager.Instance.GameobjectDic.ContainsKey(key))
 		{
-			string key2 = data.Data["buffId"].ToString();
+			string buffId = data.Data["buffId"].ToString();
 			Unit unit = GameManager.Instance.GameobjectDic[key];
-			unit.RemoveBuff(key2);
+			unit.RemoveBuff(buffId);
 		}
 	}
 
@@ -1032,7 +1027,7 @@ public class NetworkData
 				if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.two))
 				{
 					GuideWindow.Instance.Next(2, GuideState.two, -1);
-					if ((bool)PVPGuideManager.Instance && PVPGuideManager.Instance.Step == 7)
+					if (PVPGuideManager.Instance && PVPGuideManager.Instance.Step == 7)
 					{
 						PVPGuideManager.Instance.NextStep();
 					}
@@ -1054,12 +1049,12 @@ public class NetworkData
 
 	public void Data_10078(InputNetworkMessageEvent data)
 	{
-		string text = data.Data["roomId"].ToString();
+		string roomId = data.Data["roomId"].ToString();
 		// A roomId of "0" means the match is over. The match scene is unloaded and the client
 		// returns to login status. Any other id is answered with a request to rejoin.
-		if (text.Equals("0"))
+		if (roomId.Equals("0"))
 		{
-			PlayerManager.GetInstance().RoomId = text;
+			PlayerManager.GetInstance().RoomId = roomId;
 			if (FlagGameManager.Instance != null)
 			{
 				GameManager.ClearGameObjectList();
@@ -1084,14 +1079,13 @@ public class NetworkData
 		}
 		else
 		{
-			Dictionary<string, object> value = new Dictionary<string, object>
+			NetworkManager.SendMessage(new Dictionary<string, object>
 			{
 				{
 					"actionId",
 					"10079"
 				}
-			};
-			NetworkManager.SendMessage(value);
+			});
 		}
 	}
 
@@ -1114,14 +1108,13 @@ public class NetworkData
 			{
 				UnityEngine.Object.Destroy(item.gameObject);
 			}
-			Dictionary<string, object> value = new Dictionary<string, object>
+			NetworkManager.SendMessage(new Dictionary<string, object>
 			{
 				{
 					"actionId",
 					"10053"
 				}
-			};
-			NetworkManager.SendMessage(value);
+			});
 		}
 		else
 		{
@@ -1137,30 +1130,30 @@ public class NetworkData
 		// in the single-spawn handler.
 		foreach (IDictionary item in (IList)data.Data["soldiers"])
 		{
-			GameObject gameObject = GameManager.Instance.CreateSoldier(item["soldierId"].ToString(), item["playerId"].ToString());
-			gameObject.transform.position = GameManager.Instance.StringToVector3(item["pos"].ToString());
-			gameObject.transform.eulerAngles = GameManager.Instance.StringToVector3(item["rot"].ToString());
-			Unit component = gameObject.GetComponent<Unit>();
-			component.enabled = true;
-			gameObject.SetActive(true);
-			component.InitInfo(item);
-			component.InitHp();
-			component.SetHpType();
-			component.SetWeaponSkin(item["curweanpon"].ToString());
+			GameObject soldierObj = GameManager.Instance.CreateSoldier(item["soldierId"].ToString(), item["playerId"].ToString());
+			soldierObj.transform.position = GameManager.Instance.StringToVector3(item["pos"].ToString());
+			soldierObj.transform.eulerAngles = GameManager.Instance.StringToVector3(item["rot"].ToString());
+			Unit unit = soldierObj.GetComponent<Unit>();
+			unit.enabled = true;
+			soldierObj.SetActive(true);
+			unit.InitInfo(item);
+			unit.InitHp();
+			unit.SetHpType();
+			unit.SetWeaponSkin(item["curweanpon"].ToString());
 			// GameobjectDic keeps the first unit for each UUID, so a repeated UUID in the snapshot
 			// does not replace the registered one.
-			if (!GameManager.Instance.GameobjectDic.ContainsKey(component.SoldierInfo.UUID))
+			if (!GameManager.Instance.GameobjectDic.ContainsKey(unit.SoldierInfo.UUID))
 			{
-				GameManager.Instance.GameobjectDic.Add(component.SoldierInfo.UUID, component);
+				GameManager.Instance.GameobjectDic.Add(unit.SoldierInfo.UUID, unit);
 			}
-			component.UIRoot.SetActive(true);
-			GameManager.Instance.AddSoldierUnit(component);
+			unit.UIRoot.SetActive(true);
+			GameManager.Instance.AddSoldierUnit(unit);
 		}
 		if (FlagManager.Instance != null)
 		{
-			string text = data.Data["playerId"].ToString();
-			float num = float.Parse(data.Data["progress"].ToString());
-			if (num >= 100f)
+			string playerId = data.Data["playerId"].ToString();
+			float progress = float.Parse(data.Data["progress"].ToString());
+			if (progress >= 100f)
 			{
 				if (MainUiWindow.Instance != null)
 				{
@@ -1171,15 +1164,15 @@ public class NetworkData
 			{
 				MainUiWindow.Instance.HideOverDown();
 			}
-			if (PlayerManager.GetInstance().PlayerId.Equals(text))
+			if (PlayerManager.GetInstance().PlayerId.Equals(playerId))
 			{
-				FlagManager.Instance.ChangeFlagColor(Color.white, Color.green, num);
+				FlagManager.Instance.ChangeFlagColor(Color.white, Color.green, progress);
 			}
 			else
 			{
-				FlagManager.Instance.ChangeFlagColor(Color.white, Color.red, num);
+				FlagManager.Instance.ChangeFlagColor(Color.white, Color.red, progress);
 			}
-			GlobalEvent.DispatchEvent("UnLockGodHand", text, num);
+			GlobalEvent.DispatchEvent("UnLockGodHand", playerId, progress);
 		}
 		data.Data["resLevel"].ToString();
 		PlayerManager.GetInstance().ResNum = float.Parse(data.Data["resNum"].ToString());
@@ -1214,30 +1207,30 @@ public class NetworkData
 
 	public void Data_10090(InputNetworkMessageEvent data)
 	{
-		string key = data.Data["skillLevelID"].ToString();
-		string key2 = data.Data["objUid"].ToString();
-		SkillLvTableGenerate data2 = DataGenerateManager<SkillLvTableGenerate>.GetData(key);
+		string skillLevelId = data.Data["skillLevelID"].ToString();
+		string objUid = data.Data["objUid"].ToString();
+		SkillLvTableGenerate skillLvTable = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLevelId);
 		// Only self-destruct skills act here. The bomb goes off once, and its entry is removed so
 		// a repeated message does nothing.
-		if (SkillType.ZiBaoJi.Equals((SkillType)data2.m_SkillGroup))
+		if (SkillType.ZiBaoJi.Equals((SkillType)skillLvTable.m_SkillGroup))
 		{
-			if (GameManager.Instance.ZiBaoJiDic.ContainsKey(key2))
+			if (GameManager.Instance.ZiBaoJiDic.ContainsKey(objUid))
 			{
 				AudioPlayManager.PlaySFX2D("Skill_SD_Bomb_11001");
-				GameManager.Instance.ZiBaoJiDic[key2].Bomb();
-				GameManager.Instance.ZiBaoJiDic.Remove(key2);
+				GameManager.Instance.ZiBaoJiDic[objUid].Bomb();
+				GameManager.Instance.ZiBaoJiDic.Remove(objUid);
 			}
 		}
 		else
 		{
-			SkillType.OMYGOD.Equals((SkillType)data2.m_SkillGroup);
+			SkillType.OMYGOD.Equals((SkillType)skillLvTable.m_SkillGroup);
 		}
 	}
 
 	public void Data_10132(InputNetworkMessageEvent data)
 	{
-        string text = data.Data["trapid"].ToString();
-		string text2 = data.Data["soldierId"].ToString();
+        string trapId = data.Data["trapid"].ToString();
+		string soldierUid = data.Data["soldierId"].ToString();
 		TrapType trapType = (TrapType)int.Parse(data.Data["traptype"].ToString());
 		switch (trapType)
 		{
@@ -1245,19 +1238,19 @@ public class NetworkData
 		{
             // The server sends distance in hundredths. Example: 250 becomes a fly force of 2.5.
             float force = float.Parse(data.Data["distance"].ToString()) / 100f;
-			if (GameManager.Instance.GameobjectDic.ContainsKey(text2))
+			if (GameManager.Instance.GameobjectDic.ContainsKey(soldierUid))
 			{
-                    GameManager.Instance.GameobjectDic[text2].Fly(force);
+                    GameManager.Instance.GameobjectDic[soldierUid].Fly(force);
             }
 			break;
 		}
 		case TrapType.Bomb:
 		{
-			if (GameManager.Instance.GameobjectDic.ContainsKey(text2))
+			if (GameManager.Instance.GameobjectDic.ContainsKey(soldierUid))
 			{
-				GameObject gameObject = GameObjectManager.CreateGameObject("Skill_Res_16001");
-				gameObject.transform.position = GameManager.Instance.GameobjectDic[text2].transform.position;
-				gameObject.SetActive(true);
+				GameObject effectObj = GameObjectManager.CreateGameObject("Skill_Res_16001");
+				effectObj.transform.position = GameManager.Instance.GameobjectDic[soldierUid].transform.position;
+				effectObj.SetActive(true);
 			}
 			break;
 		}
@@ -1266,28 +1259,28 @@ public class NetworkData
 		}
 		// A trap with zero or fewer uses left is destroyed and removed from TrapDic, whatever its
 		// type.
-		if (int.Parse(data.Data["num"].ToString()) <= 0 && GameManager.Instance.TrapDic.ContainsKey(text))
+		if (int.Parse(data.Data["num"].ToString()) <= 0 && GameManager.Instance.TrapDic.ContainsKey(trapId))
 		{
-			UnityEngine.Object.Destroy(GameManager.Instance.TrapDic[text].gameObject);
-			GameManager.Instance.TrapDic.Remove(text);
+			UnityEngine.Object.Destroy(GameManager.Instance.TrapDic[trapId].gameObject);
+			GameManager.Instance.TrapDic.Remove(trapId);
 		}
     }
 
 	public void Data_10134(InputNetworkMessageEvent data)
 	{
 		IList list = (IList)data.Data["soldiers"];
-		string key = data.Data["skillObj"].ToString();
-		if (GameManager.Instance.DaXingXingDic.ContainsKey(key))
+		string skillObjUid = data.Data["skillObj"].ToString();
+		if (GameManager.Instance.DaXingXingDic.ContainsKey(skillObjUid))
 		{
-			GameManager.Instance.DaXingXingDic[key].Attack();
+			GameManager.Instance.DaXingXingDic[skillObjUid].Attack();
 		}
 		foreach (IDictionary item in list)
 		{
-			string key2 = item["soldierId"].ToString();
+			string soldierUid = item["soldierId"].ToString();
 			Vector3 force = GameManager.Instance.StringToVector3(item["pos"].ToString());
-			if (GameManager.Instance.GameobjectDic.ContainsKey(key2))
+			if (GameManager.Instance.GameobjectDic.ContainsKey(soldierUid))
 			{
-				GameManager.Instance.GameobjectDic[key2].Fly(force);
+				GameManager.Instance.GameobjectDic[soldierUid].Fly(force);
 			}
 		}
 	}
@@ -1304,15 +1297,15 @@ public class NetworkData
 				if (GameManager.Instance.GameobjectDic.ContainsKey(item.ToString()))
 				{
 					Unit target = GameManager.Instance.GameobjectDic[item.ToString()];
-					GameObject gameObject = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
-					gameObject.name = "ShiYaoZhe";
-					gameObject.transform.position = shiYaoZhe.transform.position;
+					GameObject helperObj = GameObjectManager.CreateGameObject("ShiYaoZhe", FlagGameManager.Instance.gameObject);
+					helperObj.name = "ShiYaoZhe";
+					helperObj.transform.position = shiYaoZhe.transform.position;
 					// These copies are scaled to 0.6.
-					gameObject.transform.localScale = Vector3.one * 0.6f;
-					ShiYaoZhe component = gameObject.GetComponent<ShiYaoZhe>();
-					component.SkillLvTable = shiYaoZhe.SkillLvTable;
+					helperObj.transform.localScale = Vector3.one * 0.6f;
+					ShiYaoZhe helper = helperObj.GetComponent<ShiYaoZhe>();
+					helper.SkillLvTable = shiYaoZhe.SkillLvTable;
 
-                    component.RunSoldier(target);
+                    helper.RunSoldier(target);
                 }
 			}
 			// Each copy inherits the summoner's SkillLvTable before RunSoldier. The summoner is
@@ -1324,28 +1317,28 @@ public class NetworkData
 
 	public void Data_10166(InputNetworkMessageEvent data)
 	{
-		string key = data.Data["soldierId"].ToString();
-		string key2 = data.Data["enemyUid"].ToString();
-        int num = int.Parse(data.Data["state"].ToString());
-		if (GameManager.Instance.GameobjectDic.ContainsKey(key))
+		string soldierUid = data.Data["soldierId"].ToString();
+		string enemyUid = data.Data["enemyUid"].ToString();
+        int state = int.Parse(data.Data["state"].ToString());
+		if (GameManager.Instance.GameobjectDic.ContainsKey(soldierUid))
 		{
-			Unit unit = GameManager.Instance.GameobjectDic[key];
+			Unit unit = GameManager.Instance.GameobjectDic[soldierUid];
 			// As with movement, state changes apply only to other-side units in matches against a
 			// person.
 			if (!unit.SoldierInfo.IsSelf && !GameManager.Instance.IsAI)
 			{
                 // An empty enemyUid, or one not known locally, sets the state with no target.
-                if (key2.Equals(""))
+                if (enemyUid.Equals(""))
 				{
-					unit.SetState((SoldierState)num);
+					unit.SetState((SoldierState)state);
 				}
-				else if (GameManager.Instance.GameobjectDic.ContainsKey(key2))
+				else if (GameManager.Instance.GameobjectDic.ContainsKey(enemyUid))
 				{
-					unit.SetState((SoldierState)num, GameManager.Instance.GameobjectDic[key2]);
+					unit.SetState((SoldierState)state, GameManager.Instance.GameobjectDic[enemyUid]);
 				}
 				else
 				{
-					unit.SetState((SoldierState)num);
+					unit.SetState((SoldierState)state);
 				}
             
 			}
@@ -1354,41 +1347,41 @@ public class NetworkData
 
 	public void Data_10168(InputNetworkMessageEvent data)
 	{
-		string strB = data.Data["playerId"].ToString();
+		string playerId = data.Data["playerId"].ToString();
         IList list = (IList)data.Data["randomSkills"];
         
 		// Random skills count only for this player and only as complete id/level pairs.
-		if (strB.Equals(PlayerManager.GetInstance().PlayerId) && list.Count % 2 == 0)
+		if (playerId.Equals(PlayerManager.GetInstance().PlayerId) && list.Count % 2 == 0)
 		{
-			string empty = string.Empty;
-			int num = 0;
-			int num2 = 0;
+			string skillId = string.Empty;
+			int level = 0;
+			int slot = 0;
 			for (int i = 0; i < list.Count; i += 2)
 			{
-				empty = list[i].ToString();
-				num = Convert.ToInt32(list[i + 1]);
+				skillId = list[i].ToString();
+				level = Convert.ToInt32(list[i + 1]);
 				// The slot is the table's m_SkillBG minus one, so table value 1 maps to slot 0. A
 				// new skill in an existing slot replaces the old one.
-				num2 = Convert.ToInt32(DataGenerateManager<SkillTableGenerate>.GetData(empty).m_SkillBG) - 1;
-				if (PlayerManager.GetInstance().RandomSkillLvDic.ContainsKey(num2))
+				slot = Convert.ToInt32(DataGenerateManager<SkillTableGenerate>.GetData(skillId).m_SkillBG) - 1;
+				if (PlayerManager.GetInstance().RandomSkillLvDic.ContainsKey(slot))
 				{
-					PlayerManager.GetInstance().RandomSkillLvDic[num2] = new RandomSkillItem
+					PlayerManager.GetInstance().RandomSkillLvDic[slot] = new RandomSkillItem
 					{
-						id = empty,
-						lv = num
+						id = skillId,
+						lv = level
 					};
 				}
 				else
 				{
-					PlayerManager.GetInstance().RandomSkillLvDic.Add(num2, new RandomSkillItem
+					PlayerManager.GetInstance().RandomSkillLvDic.Add(slot, new RandomSkillItem
 					{
-						id = empty,
-						lv = num
+						id = skillId,
+						lv = level
 					});
 				}
 				if (MainUiWindow.Instance != null)
 				{
-					MainUiWindow.Instance.RandomSkill(num2);
+					MainUiWindow.Instance.RandomSkill(slot);
 				}
 			}
 		}
@@ -1400,12 +1393,12 @@ public class NetworkData
         if (GameManager.Instance.GameobjectDic.ContainsKey(key))
 		{
 			Unit unit = GameManager.Instance.GameobjectDic[key];
-			GameObject gameObject = GameObjectManager.CreateGameObject("Skill_Res_19001");
-			gameObject.transform.localScale = unit.transform.localScale;
-			gameObject.transform.parent = unit.transform;
-			gameObject.transform.localPosition = Vector3.up * 0.14f;
+			GameObject effectObj = GameObjectManager.CreateGameObject("Skill_Res_19001");
+			effectObj.transform.localScale = unit.transform.localScale;
+			effectObj.transform.parent = unit.transform;
+			effectObj.transform.localPosition = Vector3.up * 0.14f;
 			// The effect is attached to the target at its scale and destroyed after 1.4 seconds.
-			UnityEngine.Object.Destroy(gameObject, 1.4f);
+			UnityEngine.Object.Destroy(effectObj, 1.4f);
 		}
 	}
 
@@ -1420,8 +1413,8 @@ public class NetworkData
 			good.key = dictionary["itemId"].ToString();
 			good.count = int.Parse(dictionary["itemNum"].ToString());
 			good.openTime = long.Parse(dictionary["openTime"].ToString());
-			ItemTableGenerate data1 = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
-			good.itemType = (ItemType)data1.m_ItemType;
+			ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
+			good.itemType = (ItemType)itemTable.m_ItemType;
 			BackpackManager.GetInstance().AddGood(good.itemUUID, good);
 			if (good.itemType == ItemType.Box1)
 			{
@@ -1433,26 +1426,26 @@ public class NetworkData
 	public void Data_20004(InputNetworkMessageEvent data)
 	{
 		IList list = (IList)data.Data["items"];
-		List<Good> list2 = new List<Good>();
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
+		List<Good> goods = new List<Good>();
+		Dictionary<string, int> gains = new Dictionary<string, int>();
 		for (int i = 0; i < list.Count; i++)
 		{
 			Good good = new Good();
-			IDictionary dictionary2 = (IDictionary)list[i];
-			good.itemUUID = dictionary2["itemidUid"].ToString();
-			good.key = dictionary2["itemId"].ToString();
-			good.count = int.Parse(dictionary2["itemNum"].ToString());
-			good.openTime = long.Parse(dictionary2["openTime"].ToString());
-			ItemTableGenerate data1 = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
-			good.itemType = (ItemType)data1.m_ItemType;
+			IDictionary itemData = (IDictionary)list[i];
+			good.itemUUID = itemData["itemidUid"].ToString();
+			good.key = itemData["itemId"].ToString();
+			good.count = int.Parse(itemData["itemNum"].ToString());
+			good.openTime = long.Parse(itemData["openTime"].ToString());
+			ItemTableGenerate itemTable = DataGenerateManager<ItemTableGenerate>.GetData(good.key);
+			good.itemType = (ItemType)itemTable.m_ItemType;
 			BackpackManager.GetInstance().AddGood(good.itemUUID, good);
-			list2.Add(good);
+			goods.Add(good);
 			// Gains are collected only during a match, and only the first count for each item id
 			// is kept. They go to the result window if it is open, or else they wait in
 			// ClearingDic.
-			if (FlagGameManager.Instance != null && !dictionary.ContainsKey(good.key))
+			if (FlagGameManager.Instance != null && !gains.ContainsKey(good.key))
 			{
-				dictionary.Add(good.key, good.count);
+				gains.Add(good.key, good.count);
 			}
 			if (good.itemType == ItemType.Box1)
 			{
@@ -1461,16 +1454,16 @@ public class NetworkData
 			TweenControlWindow.Instance.IsCreateTweenMoveObj(good.count, good.itemType);
 		}
 		// Nothing is passed on when the list is empty or its first item has a zero count.
-		if (list2.Count <= 0 || list2[0].count <= 0 || FlagGameManager.Instance == null)
+		if (goods.Count <= 0 || goods[0].count <= 0 || FlagGameManager.Instance == null)
 		{
 			return;
 		}
-		if ((bool)ClearingWindow.Instance)
+		if (ClearingWindow.Instance)
 		{
-			ClearingWindow.Instance.InitGetItem(dictionary);
+			ClearingWindow.Instance.InitGetItem(gains);
 			return;
 		}
-		foreach (KeyValuePair<string, int> item in dictionary)
+		foreach (KeyValuePair<string, int> item in gains)
 		{
 			if (!GameManager.Instance.ClearingDic.ContainsKey(item.Key))
 			{
@@ -1481,42 +1474,42 @@ public class NetworkData
 
 	public void Data_20006(InputNetworkMessageEvent data)
 	{
-		int num = Convert.ToInt32(data.Data["coin"]);
-		int num2 = Convert.ToInt32(data.Data["ingot"]);
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
+		int coin = Convert.ToInt32(data.Data["coin"]);
+		int diamond = Convert.ToInt32(data.Data["ingot"]);
+		Dictionary<string, int> gains = new Dictionary<string, int>();
 		// Only increases are recorded as gains, as new value minus old value. Example: coin 500 →
 		// 650 records 150. Spending records nothing. The comparison must happen before Coin and
 		// Diamond are overwritten below.
-		if (num > PlayerManager.GetInstance().Coin)
+		if (coin > PlayerManager.GetInstance().Coin)
 		{
-			dictionary.Add("101002", num - PlayerManager.GetInstance().Coin);
+			gains.Add("101002", coin - PlayerManager.GetInstance().Coin);
 		}
-		if (num2 > PlayerManager.GetInstance().Diamond)
+		if (diamond > PlayerManager.GetInstance().Diamond)
 		{
-			dictionary.Add("101001", num2 - PlayerManager.GetInstance().Diamond);
+			gains.Add("101001", diamond - PlayerManager.GetInstance().Diamond);
 		}
-		PlayerManager.GetInstance().Coin = num;
-		PlayerManager.GetInstance().Diamond = num2;
-		foreach (KeyValuePair<string, int> item in dictionary)
+		PlayerManager.GetInstance().Coin = coin;
+		PlayerManager.GetInstance().Diamond = diamond;
+		foreach (KeyValuePair<string, int> gain in gains)
 		{
-			TweenControlWindow.Instance.IsCreateTweenMoveObj(item.Key, item.Value);
+			TweenControlWindow.Instance.IsCreateTweenMoveObj(gain.Key, gain.Value);
 		}
 		// Gains are handed to the result window or ClearingDic only during a match, just as for
 		// items.
-		if (dictionary.Count <= 0 || FlagGameManager.Instance == null)
+		if (gains.Count <= 0 || FlagGameManager.Instance == null)
 		{
 			return;
 		}
-		if ((bool)ClearingWindow.Instance)
+		if (ClearingWindow.Instance)
 		{
-			ClearingWindow.Instance.InitGetItem(dictionary);
+			ClearingWindow.Instance.InitGetItem(gains);
 			return;
 		}
-		foreach (KeyValuePair<string, int> item2 in dictionary)
+		foreach (KeyValuePair<string, int> gain in gains)
 		{
-			if (!GameManager.Instance.ClearingDic.ContainsKey(item2.Key))
+			if (!GameManager.Instance.ClearingDic.ContainsKey(gain.Key))
 			{
-				GameManager.Instance.ClearingDic.Add(item2.Key, item2.Value);
+				GameManager.Instance.ClearingDic.Add(gain.Key, gain.Value);
 			}
 		}
 	}
@@ -1524,8 +1517,7 @@ public class NetworkData
 	public void Data_10112(InputNetworkMessageEvent data)
 	{
 
-        IList datas = (IList)data.Data["DailyTasks"];
-		DailyTaskManager.GetInstance().InitDailyTask(datas);
+		DailyTaskManager.GetInstance().InitDailyTask((IList)data.Data["DailyTasks"]);
 		DailyTaskManager.GetInstance().IsOpenBox = Convert.ToBoolean(data.Data["isOpen"]);
 		UIManager.OpenUIWindow<DailyTasksWindow>();
 	}
@@ -1544,8 +1536,7 @@ public class NetworkData
 
 	public void Data_10116(InputNetworkMessageEvent data)
 	{
-		IList value = (IList)data.Data["Dailys"];
-		DailyTaskManager.GetInstance().ChangeValue(value);
+		DailyTaskManager.GetInstance().ChangeValue((IList)data.Data["Dailys"]);
 		DailyTaskManager.GetInstance().DailyTaskLevel = Convert.ToInt32(data.Data["activity"]);
 		if (DailyTasksWindow.Instance != null)
 		{
@@ -1572,26 +1563,26 @@ public class NetworkData
 	public void Data_10154(InputNetworkMessageEvent data)
 	{
         string key = data.Data["key"].ToString();
-		int num = Convert.ToInt32(data.Data["level"]);
+		int level = Convert.ToInt32(data.Data["level"]);
 		// The skill state is read from the login window before the null check below, so that
 		// window must exist when this arrives.
-		int num2 = (int)LoginWindow.Instance.skillState;
-		SkillDataManager.GetInstance().ChangeSkillData(key, num, num2);
+		int skillState = (int)LoginWindow.Instance.skillState;
+		SkillDataManager.GetInstance().ChangeSkillData(key, level, skillState);
 		AudioPlayManager.PlaySFX2D("角技升音");
-		if ((bool)LoginWindow.Instance)
+		if (LoginWindow.Instance)
 		{
-			LoginWindow.Instance.ChangeSkillItem(key, num, num2);
+			LoginWindow.Instance.ChangeSkillItem(key, level, skillState);
 			LoginWindow.Instance.UpdateCoin();
 		}
-		if ((bool)UpgradeSoldierSkillWindow.Instance)
+		if (UpgradeSoldierSkillWindow.Instance)
 		{
 			// State 0 upgrades a soldier; any other state upgrades a skill. An empty id for the
 			// next level means the maximum is reached, and a different notice is shown.
-			if (num2 == 0)
+			if (skillState == 0)
 			{
-				SoldierTableGenerate data1 = DataGenerateManager<SoldierTableGenerate>.GetData(key);
-				UpgradeSoldierSkillWindow.Instance.UpgradeSoldier(data1, SkillDataManager.GetInstance().GetLvID(key, num, num2), SkillDataManager.GetInstance().GetLvID(key, num + 1, num2));
-				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, num + 1, num2)))
+				SoldierTableGenerate soldierTable = DataGenerateManager<SoldierTableGenerate>.GetData(key);
+				UpgradeSoldierSkillWindow.Instance.UpgradeSoldier(soldierTable, SkillDataManager.GetInstance().GetLvID(key, level, skillState), SkillDataManager.GetInstance().GetLvID(key, level + 1, skillState));
+				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, level + 1, skillState)))
 				{
 					GUIData.AddNotifyData(GameManager.GetLanguageByString("AddNotify_1"), 3f);
 				}
@@ -1602,9 +1593,9 @@ public class NetworkData
 			}
 			else
 			{
-				SkillTableGenerate data2 = DataGenerateManager<SkillTableGenerate>.GetData(key);
-				UpgradeSoldierSkillWindow.Instance.UpgradeSkill(data2, SkillDataManager.GetInstance().GetLvID(key, num, num2), SkillDataManager.GetInstance().GetLvID(key, num + 1, num2));
-				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, num + 1, num2)))
+				SkillTableGenerate skillTable = DataGenerateManager<SkillTableGenerate>.GetData(key);
+				UpgradeSoldierSkillWindow.Instance.UpgradeSkill(skillTable, SkillDataManager.GetInstance().GetLvID(key, level, skillState), SkillDataManager.GetInstance().GetLvID(key, level + 1, skillState));
+				if (string.IsNullOrEmpty(SkillDataManager.GetInstance().GetLvID(key, level + 1, skillState)))
 				{
 					GUIData.AddNotifyData(GameManager.GetLanguageByString("AddNotify_1"), 3f);
 				}
@@ -1663,16 +1654,15 @@ public class NetworkData
 
 	public void Data_10162(InputNetworkMessageEvent data)
 	{
-		IList datas = (IList)data.Data["soldierSkin"];
-		SkinManager.GetInstance().InitSoldierSkinData(datas);
+		SkinManager.GetInstance().InitSoldierSkinData((IList)data.Data["soldierSkin"]);
 	}
 
 	public void Data_10164(InputNetworkMessageEvent data)
 	{
-		string value = data.Data["skinId"].ToString();
-		int key = Convert.ToInt32(data.Data["soldierId"]);
-		SkinManager.GetInstance().ChangeSoldierSkinState(key, value);
-		if ((bool)SelectSkinWindow.Instance)
+		string skinId = data.Data["skinId"].ToString();
+		int soldierId = Convert.ToInt32(data.Data["soldierId"]);
+		SkinManager.GetInstance().ChangeSoldierSkinState(soldierId, skinId);
+		if (SelectSkinWindow.Instance)
 		{
 			SelectSkinWindow.Instance.ChangeSoldierSkinItemState();
 		}
@@ -1702,8 +1692,7 @@ public class NetworkData
 
     public void Data_10094(InputNetworkMessageEvent data)
     {
-            IDictionary data2 = (IDictionary)data.Data["email"];
-            MailDataManager.GetInstance().AddItem(data2);
+            MailDataManager.GetInstance().AddItem((IDictionary)data.Data["email"]);
             if (MailWindow.Instance)
             {
                 MailWindow.Instance.Init();
@@ -1734,11 +1723,11 @@ public class NetworkData
 	public void Data_10098(InputNetworkMessageEvent data)
 	{
 		MailDataManager.GetInstance().SetReadStatus(data.Data);
-		if ((bool)MailWindow.Instance)
+		if (MailWindow.Instance)
 		{
 			MailWindow.Instance.ReadMail();
 		}
-		if ((bool)HomeWindow.Instance)
+		if (HomeWindow.Instance)
 		{
 			HomeWindow.Instance.ShowMailDian();
 		}
@@ -1757,12 +1746,12 @@ public class NetworkData
 			IList itemsList = (IList)item["items"];
 			GetBoxItemWindow.Instance.CreateItemObj(itemsList);
 		}
-		if ((bool)MailWindow.Instance)
+		if (MailWindow.Instance)
 		{
 			MailWindow.Instance.Init();
 			MailWindow.Instance.RemoveAlreadyGetMailItem();
 		}
-		if ((bool)HomeWindow.Instance)
+		if (HomeWindow.Instance)
 		{
 			HomeWindow.Instance.ShowMailDian();
 		}
@@ -1774,7 +1763,7 @@ public class NetworkData
 
 	public void Data_10104(InputNetworkMessageEvent data)
 	{
-		if ((bool)MailWindow.Instance)
+		if (MailWindow.Instance)
 		{
 			MailWindow.Instance.RemoveAlreadyReadMailItem();
 		}
@@ -1783,7 +1772,7 @@ public class NetworkData
 	public void Data_10170(InputNetworkMessageEvent data)
 	{
         AchievementDataManager.GetInstance().InitData(data);
-		if ((bool)HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleState.MainToggle)
+		if (HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleState.MainToggle)
 		{
 			HomeWindow.Instance.AchievementData();
 		}
@@ -1792,11 +1781,11 @@ public class NetworkData
 	public void Data_10172(InputNetworkMessageEvent data)
 	{
 		AchievementDataManager.GetInstance().SetStatus(data);
-		if ((bool)HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleState.MainToggle)
+		if (HomeWindow.Instance && LoginWindow.Instance.toggleSate == LoginWindow.ToggleState.MainToggle)
 		{
 			HomeWindow.Instance.AchievementData();
 		}
-		if ((bool)AchieveWindow.Instance)
+		if (AchieveWindow.Instance)
 		{
 			AchieveWindow.Instance.AchievementData();
 		}
@@ -1877,15 +1866,15 @@ public class NetworkData
 			for (int i = 0; i < UnlockWindow.activateData.Count; i++)
 			{
 				IDictionary dictionary = (IDictionary)UnlockWindow.activateData[i];
-				int num = int.Parse(dictionary["toggleType"].ToString());
-				string str = dictionary["activateId"].ToString();
+				int toggleType = int.Parse(dictionary["toggleType"].ToString());
+				string activateId = dictionary["activateId"].ToString();
 				dictionary["activateType"].ToString();
-				SkillDataManager.GetInstance().ChangeSoldierDicisActiveData(str, 1, num);
-				if ((bool)LoginWindow.Instance)
+				SkillDataManager.GetInstance().ChangeSoldierDicisActiveData(activateId, 1, toggleType);
+				if (LoginWindow.Instance)
 				{
-					LoginWindow.Instance.ChangeSkillItem(str, num);
+					LoginWindow.Instance.ChangeSkillItem(activateId, toggleType);
 				}
-				UnlockWindow.Instance.UpUnlockItem(str, num);
+				UnlockWindow.Instance.UpUnlockItem(activateId, toggleType);
 			}
 			// The callback clears itself after running so the unlocks apply once.
 			UnlockWindow.unlockEvent = null;
@@ -1907,17 +1896,16 @@ public class NetworkData
 	public void Data_10186(InputNetworkMessageEvent data)
 	{
 		UIManager.OpenUIWindow<MyStandingsWindow>();
-		IList value = (IList)data.Data["records"];
-		MyStandingsWindow.Instance.initItem(value);
+		MyStandingsWindow.Instance.initItem((IList)data.Data["records"]);
 	}
 
 	public void Data_10126(InputNetworkMessageEvent data)
 	{
 		// Stage 100 closes the tutorial. Stage 4 opens the stage-four guide unless the player is
 		// already there. Every stage, including 2, is stored at the end.
-		if (2 != int.Parse(data.Data["stage"].ToString()))
+		if ((int)GuideState.two != int.Parse(data.Data["stage"].ToString()))
 		{
-			if (100 == int.Parse(data.Data["stage"].ToString()))
+			if ((int)GuideState.over == int.Parse(data.Data["stage"].ToString()))
 			{
 				if (GuideWindow.Instance != null)
 				{
@@ -1925,7 +1913,7 @@ public class NetworkData
 					GuideWindow.Instance = null;
 				}
 			}
-			else if (4 == int.Parse(data.Data["stage"].ToString()) && PlayerManager.GetInstance().GuiState != GuideState.four)
+			else if ((int)GuideState.four == int.Parse(data.Data["stage"].ToString()) && PlayerManager.GetInstance().GuiState != GuideState.four)
 			{
 				if (GuideWindow.Instance == null)
 				{
@@ -1957,7 +1945,7 @@ public class NetworkData
 	{
 		switch ((ErrorCode)int.Parse(data.Data["code"].ToString()))
 		{
-		case ErrorCode.SUCCECE_Register:
+		case ErrorCode.SUCCESS_Register:
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_2"), delegate
 			{
 			});
@@ -1991,7 +1979,7 @@ public class NetworkData
 		case ErrorCode.ShortageCoin:
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_0"), GameManager.GetLanguageByString("MessageBox_25"), delegate
 			{
-				if ((bool)LoginWindow.Instance)
+				if (LoginWindow.Instance)
 				{
 					LoginWindow.GoCoinShop();
 				}
@@ -2021,7 +2009,7 @@ public class NetworkData
 			{
 			});
 			break;
-		case ErrorCode.PASSWARD_ERROR:
+		case ErrorCode.PASSWORD_ERROR:
 			LogingWindow.HideLoging();
 			MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_8"), delegate
 			{
@@ -2038,23 +2026,23 @@ public class NetworkData
 
 	public void Data_20010(InputNetworkMessageEvent data)
 	{
-		string text = data.Data["noticeId"].ToString();
+		string noticeId = data.Data["noticeId"].ToString();
 		// Each notice is shown only while PlayerPrefs has no key for its id.
-		if (!PlayerPrefs.HasKey(text))
+		if (!PlayerPrefs.HasKey(noticeId))
 		{
 			string noticeName = data.Data["noticeName"].ToString();
 			string noticeContent = data.Data["noticeContent"].ToString();
-			NoticeWindow.ShowNoticeWindow(text, noticeName, noticeContent);
+			NoticeWindow.ShowNoticeWindow(noticeId, noticeName, noticeContent);
 		}
 	}
 
 	public void Data_10124(InputNetworkMessageEvent data)
 	{
-		long num = Convert.ToInt64(data.Data["time"]);
+		long serverTime = Convert.ToInt64(data.Data["time"]);
 		// DiffTimestamp is local time minus server time. Example: local 1000, server 940 gives 60,
 		// which later code can use to correct local time.
-		GameManager.DiffTimestamp = GameManager.GetTimeStamp() - num;
-		GameManager.serverTime = num;
+		GameManager.DiffTimestamp = GameManager.GetTimeStamp() - serverTime;
+		GameManager.serverTime = serverTime;
 	}
 
 	public void Data_20016(InputNetworkMessageEvent data)
