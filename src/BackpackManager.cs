@@ -96,7 +96,7 @@ public class BackpackManager
 	/// </summary>
 	/// <param name="itemUid"></param>
 	/// <returns></returns>
-	public Good GeyItme(string itemUid)
+	public Good GetItem(string itemUid)
 	{
 		if (IsHave(itemUid))
 		{

@@ -143,7 +143,7 @@ public class DailyTaskManager
         //排序
         string[] fields = { "isCanGet",};
         bool[] type = { true, };
-        DailyTaskItems = Utils.MultySortByFields<TaskItem>(
+        DailyTaskItems = Utils.MultiSortByFields<TaskItem>(
             DailyTaskItems,
             fields,
             type

@@ -20,7 +20,7 @@ public class IListSort<T>
         this.directions = directions;
     }
 
-    public IEnumerable<T> SortByFeild()
+    public IEnumerable<T> SortByField()
     {
         IOrderedEnumerable<T> sorted = null;
         for (int i = 0; i < fields.Length; i++)

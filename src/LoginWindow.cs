@@ -570,7 +570,7 @@ public class LoginWindow : UIWindowBase
             {
                 IsCurGroupUse = true;
                 GetRectTransform("FormationUseBtn").Find("Text").GetComponent<Text>().text = GameManager.GetLanguageByString("Login_16");
-                GetImage("FormationUseBtn").material = ResManager.GetuIGray();
+                GetImage("FormationUseBtn").material = ResManager.GetUIGray();
                 CurGroup = FormationGroups[CurGroupNumber - 1];
                 CurGroup.PitchOn();
             }
@@ -729,7 +729,7 @@ public class LoginWindow : UIWindowBase
         {
             IsCurGroupUse = true;
             GetRectTransform("FormationUseBtn").Find("Text").GetComponent<Text>().text = GameManager.GetLanguageByString("Login_16");
-            GetImage("FormationUseBtn").material = ResManager.GetuIGray();
+            GetImage("FormationUseBtn").material = ResManager.GetUIGray();
         }
         else
         {
@@ -1276,7 +1276,7 @@ public class LoginWindow : UIWindowBase
         {
             IsCurGroupUse = true;
             GetRectTransform("FormationUseBtn").Find("Text").GetComponent<Text>().text = GameManager.GetLanguageByString("Login_16");
-            GetImage("FormationUseBtn").material = ResManager.GetuIGray();
+            GetImage("FormationUseBtn").material = ResManager.GetUIGray();
         }
         else
         {

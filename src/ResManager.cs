@@ -15,7 +15,7 @@ public class ResManager
     private static SpriteAtlas SpecAtlas;
     private static SpriteAtlas headIconAtlas;
     private static SpriteAtlas achievementAtlas;
-    private static Material uIGray;
+    private static Material uiGray;
     public static SpriteAtlas GetHeadIconAtlas()
     {
         // Uses Unity's null check, so an atlas whose object was destroyed, or one whose load
@@ -127,15 +127,15 @@ public class ResManager
     /// <summary>
     /// Same load-once caching, but for the grey UI material.
     /// </summary>
-    public static Material GetuIGray()
+    public static Material GetUIGray()
     {
-        if (uIGray == null)
+        if (uiGray == null)
         {
-            uIGray = ResourceManager.Load<Material>("UIGray");
+            uiGray = ResourceManager.Load<Material>("UIGray");
 
-            return uIGray;
+            return uiGray;
         }
-        return uIGray;
+        return uiGray;
 
     }
 }

@@ -61,7 +61,7 @@ public class SignInWindow : UIWindowBase
         else
         {
             GetImage("Icon").sprite = ResManager.GetItemAtlas().GetSprite("LIHE02");
-            GetImage("CumulativeSignIn").material = ResManager.GetuIGray();
+            GetImage("CumulativeSignIn").material = ResManager.GetUIGray();
             GetGameObject("Shan").SetActive(false);
         }
         GetText("SignInDayText").text = string.Format(GameManager.GetLanguageByString("SignIn_2"), SignInManager.GetInstance().signDay);

@@ -186,11 +186,11 @@ public class SkillItem : MonoBehaviour
         this.isActive = isActive;
         if (isActive == 0)
         {
-            soldierIcon.material = ResManager.GetuIGray();
-            skillIconBG.material = ResManager.GetuIGray();
-            skillIcon.material = ResManager.GetuIGray();
-            skillNameBG.material = ResManager.GetuIGray();
-            soldierIconBG.material = ResManager.GetuIGray();
+            soldierIcon.material = ResManager.GetUIGray();
+            skillIconBG.material = ResManager.GetUIGray();
+            skillIcon.material = ResManager.GetUIGray();
+            skillNameBG.material = ResManager.GetUIGray();
+            soldierIconBG.material = ResManager.GetUIGray();
             upGradeBtn.gameObject.SetActive(false);
 
 

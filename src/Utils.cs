@@ -8,38 +8,38 @@ public class Utils
     /// <summary>
     /// The sorted result comes back as a new list built from the sorter's output.
     /// </summary>
-    public static List<T> MultySortByFields<T>(List<T> list, string[] fields, bool[] directions)
+    public static List<T> MultiSortByFields<T>(List<T> list, string[] fields, bool[] directions)
     {
         List<T> result = new List<T>();
 
-        IListSort<T> sortor = new IListSort<T>(list, fields, directions); // 将需要排序的原始集合放到排序对象中
-        result = sortor.SortByFeild().ToList<T>();
+        IListSort<T> sorter = new IListSort<T>(list, fields, directions); // 将需要排序的原始集合放到排序对象中
+        result = sorter.SortByField().ToList<T>();
 
         return result;
     }
 
-    public static string ChageSecondsToMinutes(int Scened)
+    public static string ChangeSecondsToMinutes(int totalSeconds)
     {
         string str = string.Empty;
         int minutes, seconds;
 
         // 秒数转化为分钟，下面是秒数计算成00：00模式
-        minutes = Scened / 60;
-        seconds = Scened % 60;
+        minutes = totalSeconds / 60;
+        seconds = totalSeconds % 60;
         str = string.Format("{0:D2}:{1:D2}", minutes, seconds);
 
         return str;
     }
 
-    public static string ChageSecondsbyMinutes(int Scened)
+    public static string ChangeSecondsToHours(int totalSeconds)
     {
         string str = string.Empty;
         int hours, minutes, seconds;
 
         // For example, 3725 gives 1时2分5秒.
-        hours = Scened / 3600;
-        minutes = (Scened % 3600) / 60;
-        seconds = Scened % 60;
+        hours = totalSeconds / 3600;
+        minutes = (totalSeconds % 3600) / 60;
+        seconds = totalSeconds % 60;
         str = string.Format("{0}时{1}分{2}秒", hours, minutes, seconds);
 
         return str;
