@@ -10,12 +10,8 @@ public class Utils
     /// </summary>
     public static List<T> MultiSortByFields<T>(List<T> list, string[] fields, bool[] directions)
     {
-        List<T> result = new List<T>();
-
         IListSort<T> sorter = new IListSort<T>(list, fields, directions); // 将需要排序的原始集合放到排序对象中
-        result = sorter.SortByField().ToList<T>();
-
-        return result;
+        return sorter.SortByField().ToList<T>();
     }
 
     public static string ChangeSecondsToMinutes(int totalSeconds)
@@ -116,7 +112,7 @@ public class Utils
                 G = Convert.ToInt32(g, 16);
                 B = Convert.ToInt32(b, 16);
             }
-            return new Color((float)(R / 255f), (float)(G / 255f), (float)(B / 255f));
+            return new Color(R / 255f, G / 255f, B / 255f);
         }
         else
         {
@@ -142,7 +138,7 @@ public class Utils
                 B = Convert.ToInt32(b, 16);
                 A = Convert.ToInt32(a, 16);
             }
-            return new Color((float)(R / 255f), (float)(G / 255f), (float)(B / 255f), (float)(A / 255f));
+            return new Color(R / 255f, G / 255f, B / 255f, A / 255f);
         }
     }
 
@@ -152,8 +148,7 @@ public class Utils
         // 1234567 gives "123".
         if (num >= 1000000)
         {
-            int num1 = num / 10000;
-            return num1.ToString();
+            return (num / 10000).ToString();
         }
         else
         {
@@ -165,8 +160,7 @@ public class Utils
         // From 100000 up, this returns the count of ten-thousands. For example, 150000 gives "15".
         if (num >= 100000)
         {
-            long num1 = num / 10000;
-            return num1.ToString();
+            return (num / 10000).ToString();
         }
         else
         {
@@ -178,9 +172,9 @@ public class Utils
         // This is a depth-first search that checks the node before its children and returns the
         // first match.
         if (root.name == name) return root;
-        foreach (Transform i in root)
+        foreach (Transform child in root)
         {
-            Transform found = FindRecursively(i, name);
+            Transform found = FindRecursively(child, name);
             if (found != null) return found;
         }
         return null;
