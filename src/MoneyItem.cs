@@ -26,7 +26,7 @@ public class MoneyItem : MonoBehaviour, IPointerClickHandler
     private void Start()
     {
 
-        rechargeBtn.onClick.AddListener(OnRechageClick);
+        rechargeBtn.onClick.AddListener(OnRechargeClick);
     }
     //初始化接口
     public void InitUI(ShopItemData shopItemData)
@@ -72,7 +72,7 @@ public class MoneyItem : MonoBehaviour, IPointerClickHandler
     }
 
     //充值按钮点击事件
-    private void OnRechageClick()
+    private void OnRechargeClick()
     {
         // The costType checks only show a message box; they never return, so the purchase request
         // below is sent even when the balance is short.
@@ -109,7 +109,7 @@ public class MoneyItem : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// Same logic as OnRechageClick. If the button sits inside this entry, one tap may reach both
+    /// Same logic as OnRechargeClick. If the button sits inside this entry, one tap may reach both
     /// handlers, so keep the two in step.
     /// </summary>
     public void OnPointerClick(PointerEventData eventData)
