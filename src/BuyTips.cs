@@ -63,8 +63,8 @@ public class BuyTips : MonoBehaviour
 		{
 			// costType 2 is paid in coins and costType 1 in diamonds. Any other type falls to the
 			// not-enough notice.
-			if ((shopItemData.costType == 2 && PlayerManager.GetInstance().Coin >= shopItemData.price * count) ||
-			    (shopItemData.costType == 1 && PlayerManager.GetInstance().Diamond >= shopItemData.price * count))
+			if ((shopItemData.costType == (int)CostType.Coin && PlayerManager.GetInstance().Coin >= shopItemData.price * count) ||
+			    (shopItemData.costType == (int)CostType.Diamond && PlayerManager.GetInstance().Diamond >= shopItemData.price * count))
 			{
 				// shopID must parse as an int, or int.Parse throws.
 				NetworkManager.SendMessage(new Dictionary<string, object>{{"actionId", 10007}, {"shopID", int.Parse(shopItemData.shopID)},{"num", count}});

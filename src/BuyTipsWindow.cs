@@ -98,19 +98,19 @@ public class BuyTipsWindow : UIWindowBase
         // sprite on both the unit and total lines.
         switch (shopItemData.costType)
         {
-            case 0: //人民币
+            case (int)CostType.Good: //人民币
                 SinginMoneyIcon.gameObject.SetActive(false);
                 AllMoneyIcon.gameObject.SetActive(false);
                 SinginMoneyText.text = "￥" + shopData.price.ToString();
                 AllMoneyText.text = "￥" + (shopData.price * count).ToString();
                 break;
-            case 1://钻石
+            case (int)CostType.Diamond://钻石
                 SinginMoneyIcon.gameObject.SetActive(true);
                 AllMoneyIcon.gameObject.SetActive(true);
                 SinginMoneyIcon.sprite = ResManager.GetItemAtlas().GetSprite("Item101001");
                 AllMoneyIcon.sprite = SinginMoneyIcon.sprite;
                 break;
-            case 2://金币
+            case (int)CostType.Coin://金币
                 SinginMoneyIcon.gameObject.SetActive(true);
                 AllMoneyIcon.gameObject.SetActive(true);
                 SinginMoneyIcon.sprite = ResManager.GetItemAtlas().GetSprite("Item101002");
@@ -128,7 +128,7 @@ public class BuyTipsWindow : UIWindowBase
         if (shopItemData.limiteNum > 0)
         {
             int totalPrice = shopItemData.price * count;
-            if ((shopItemData.costType == 2&&PlayerManager.GetInstance().Coin>=totalPrice)||(shopItemData.costType == 1&&PlayerManager.GetInstance().Diamond>=totalPrice))
+            if ((shopItemData.costType == (int)CostType.Coin&&PlayerManager.GetInstance().Coin>=totalPrice)||(shopItemData.costType == (int)CostType.Diamond&&PlayerManager.GetInstance().Diamond>=totalPrice))
             {
                 NetworkManager.SendMessage(new Dictionary<string, object>()
                 {
