@@ -23,7 +23,7 @@ public class AniEvent : MonoBehaviour
         // Values other than 1 and 2 do nothing here.
         if (type == 1)
         {
-            BoxAnimWindow.Instance.TweentMoveItem();
+            BoxAnimWindow.Instance.TweenMoveItem();
         }
         else if (type == 2)
         {

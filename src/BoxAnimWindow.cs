@@ -42,7 +42,7 @@ public class BoxAnimItem : MonoBehaviour
 
     public void InitData(string itemId, int num)
     {
-        // The item starts at scale 0 so that the DOScale in TweentMoveItem grows it to full size
+        // The item starts at scale 0 so that the DOScale in TweenMoveItem grows it to full size
         // while it travels.
         this.transform.SetScale(new Vector3(0, 0, 0));
         CountLabel.text = "+" + num.ToString();
@@ -69,7 +69,7 @@ public class BoxAnimItem : MonoBehaviour
     /// scale 1 at the same time. Each Delayed step adds 0.35 s of wait, so item 3 starts after 1.05
     /// s.
     /// </summary>
-    public void TweentMoveItem(Vector3 endPos, Vector3 centralPos,int Delayed)
+    public void TweenMoveItem(Vector3 endPos, Vector3 centralPos,int Delayed)
     {
         Vector3[] targetPos = new Vector3[3];
         Sequence seq = DOTween.Sequence();
@@ -203,11 +203,11 @@ public class BoxAnimWindow : UIWindowBase
     /// Item i flies to PosObj[i], so the slot array must hold at least as many entries as there are
     /// items. The list is emptied so a second call does not move the same items again.
     /// </summary>
-    public void TweentMoveItem()
+    public void TweenMoveItem()
     {
         for (int i = 0; i < ListBoxAni.Count; i++)
         {
-            ListBoxAni[i].TweentMoveItem(PosObj[i].transform.position, GetGameObject("Boxpraent").transform.position,i);
+            ListBoxAni[i].TweenMoveItem(PosObj[i].transform.position, GetGameObject("Boxpraent").transform.position,i);
         }
         ListBoxAni.Clear();
     }
@@ -248,15 +248,15 @@ public class BoxAnimWindow : UIWindowBase
         }
         for (int i = 0; i < data.Count; i++)
         {
-            BoxAnimItem land = GetPoolItem();
+            BoxAnimItem item = GetPoolItem();
 
-            land.gameObject.transform.localPosition = new Vector3(0, -576, 1);
+            item.gameObject.transform.localPosition = new Vector3(0, -576, 1);
             // i is always even here, so (i + 1) / 2 is the pair index: i = 4 gives slot 2.
             PosObj[(i + 1) / 2].gameObject.SetActive(true);
             // The index expression moves i on to the count entry, so the loop's own i++ lands on
             // the next id.
-            land.InitData(data[i].ToString(), int.Parse(data[i = i + 1].ToString()));
-            ListBoxAni.Add(land);
+            item.InitData(data[i].ToString(), int.Parse(data[i = i + 1].ToString()));
+            ListBoxAni.Add(item);
         }
     }
 
@@ -268,9 +268,9 @@ public class BoxAnimWindow : UIWindowBase
         {
             // A new item is cloned from the template and parented under Boxpraent, the same point
             // the path curves through.
-            GameObject Li = Instantiate(GetGameObject("BoxAnimItem"), GetGameObject("Boxpraent").transform);
-            Li.transform.SetScale(new Vector3(1,1,1), true);
-            item = Li.GetComponent<BoxAnimItem>();
+            GameObject itemObj = Instantiate(GetGameObject("BoxAnimItem"), GetGameObject("Boxpraent").transform);
+            itemObj.transform.SetScale(new Vector3(1,1,1), true);
+            item = itemObj.GetComponent<BoxAnimItem>();
         }
         else
         {
@@ -280,10 +280,10 @@ public class BoxAnimWindow : UIWindowBase
         return item;
     }
 
-    public void pushPoolLand(BoxAnimItem _land)
+    public void pushPoolLand(BoxAnimItem item)
     {
-        _land.gameObject.active = false;
-        PoolItemList.Enqueue(_land);
+        item.gameObject.active = false;
+        PoolItemList.Enqueue(item);
     }
 
     private void Update()

@@ -78,28 +78,28 @@ public class GetBoxItemWindow : UIWindowBase
     }
     private GetBoxItem GetPoolItem()
     {
-        GetBoxItem _land = null;
+        GetBoxItem item = null;
         // A new item is cloned from the template only when the pool is empty.
         if (PoolItemList.Count <= 0)
         {
             GameObject go = GameObject.Instantiate(GetGameObject("GetBoxItem"), GetGameObject("boxPraent").transform);
             ExpandMethod.SetScale(go.transform, new Vector3(1f, 1f, 1f), true);
-            _land = go.GetComponent<GetBoxItem>();
+            item = go.GetComponent<GetBoxItem>();
         }
         else
         {
 
-            _land = PoolItemList.Dequeue();
-            _land.gameObject.SetActive(true);
+            item = PoolItemList.Dequeue();
+            item.gameObject.SetActive(true);
         }
-        return _land;
+        return item;
     }
     //回收
-    public void pushPoolLand(GetBoxItem _land)
+    public void pushPoolLand(GetBoxItem item)
     {
         // Returned items are deactivated and queued for reuse.
-        _land.gameObject.active = false;
-        PoolItemList.Enqueue(_land);
+        item.gameObject.active = false;
+        PoolItemList.Enqueue(item);
     }
 
 
