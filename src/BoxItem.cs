@@ -15,18 +15,18 @@ public class BoxItem : MonoBehaviour
     public Text TimeText;
 
     /// <summary>
-    /// openTiem is in milliseconds. A positive value starts a once-a-second countdown. Zero or less
+    /// openTime is in milliseconds. A positive value starts a once-a-second countdown. Zero or less
     /// shows the box as ready to open.
     /// </summary>
-    public void InitBox(string itemUid, float openTiem)
+    public void InitBox(string itemUid, float openTime)
     {
         m_itemUid = itemUid;
-        m_OpenTiem = openTiem;
+        m_OpenTiem = openTime;
 
         //开启箱子
         if (m_OpenTiem > 0)
         {
-            TimeText.text = openTiem.ToString();
+            TimeText.text = openTime.ToString();
             noNode.SetActive(false);
             Box_Anim.gameObject.SetActive(true);
             Box_OpenPraent.gameObject.SetActive(false);
@@ -80,13 +80,13 @@ public class BoxItem : MonoBehaviour
     /// Shows whole hours and minutes only. For example, 5,400,000 ms is 1.5 h, so hour 1 and min
     /// 30. A zero minute shows as 1, so anything under a minute reads as 1 minute.
     /// </summary>
-    public void upTime(float tiem) 
+    public void upTime(float time) 
     {
         string str = "";
         //获取小时
-        float shut = tiem / (1000f * 3600f);
-        int hour = (int)shut; 
-        int min = (int)((shut - hour)*60);
+        float totalHours = time / (1000f * 3600f);
+        int hour = (int)totalHours; 
+        int min = (int)((totalHours - hour)*60);
         if (min == 0)
         {
             min = 1;
