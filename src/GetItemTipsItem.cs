@@ -65,7 +65,7 @@ public class GetItemTipsItem : MonoBehaviour
         image.color = new Color(1, 1, 1, 1);
         // The rise from -220 to -140 runs on its own tween. When it ends, the window is told to
         // create the next tip, so tips appear one after another.
-        rectTransform.DOLocalMove(new Vector3(0f, -140f, 0f), 0.3f, false).OnComplete<TweenerCore<Vector3, Vector3, VectorOptions>>(new TweenCallback(on_tween_end1)).SetEase(Ease.InOutQuad);
+        rectTransform.DOLocalMove(new Vector3(0f, -140f, 0f), 0.3f, false).OnComplete<TweenerCore<Vector3, Vector3, VectorOptions>>(new TweenCallback(on_rise_end)).SetEase(Ease.InOutQuad);
         seqImage.Join(rectTransform.DOScale(new Vector3(1f, 1f, 1f), 0.3f)).SetEase(Ease.InOutQuad);
         // The 2 second rise to 180 runs together with the fades.
         seqImage.Append(rectTransform.DOLocalMove(new Vector3(0f, 180f, 0f), 2.0f, false)).SetEase(Ease.InOutQuad);
@@ -81,9 +81,9 @@ public class GetItemTipsItem : MonoBehaviour
     {
         GetItemTipsWindow.Instance.pushPoolLand(this);
     }
-    void on_tween_end1()
+    void on_rise_end()
     {
-        GetItemTipsWindow.Instance.CreateItemObj1();
+        GetItemTipsWindow.Instance.CreateNextItemObj();
         
     }
     // Update is called once per frame

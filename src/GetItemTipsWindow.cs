@@ -21,7 +21,7 @@ public class GetItemTipsWindow : UIWindowBase
     /// <summary>
     /// 下一个提示
     /// </summary>
-    public void CreateItemObj1()
+    public void CreateNextItemObj()
     {
         isCreating = goodList.Count > 0;
         if (!isCreating)
