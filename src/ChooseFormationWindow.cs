@@ -48,7 +48,7 @@ public class ChooseFormationWindow : UIWindowBase
     /// Candidates must be flagged for battle, be active, and not already be in the current group.
     /// Skills must also be of the selectable fixed type.
     /// </summary>
-    private void SoliderOrSkill(FormationType type, SoldierGroup soldierGroup, SkillGroup skillGroup)
+    private void SoldierOrSkill(FormationType type, SoldierGroup soldierGroup, SkillGroup skillGroup)
     {
         Type = type;
         SoldierGroup = soldierGroup;
@@ -61,7 +61,7 @@ public class ChooseFormationWindow : UIWindowBase
             {
                 if (data.Value.m_JionWar.Equals(1))
                 {
-                    if (SkillDataManager.GetInstance().getChanSolidierDicisActiveData(data.Key, 1).Equals(1))
+                    if (SkillDataManager.GetInstance().GetSoldierDicisActiveData(data.Key, 1).Equals(1))
                     {
                         if (FixedSkillType.Select.Equals((FixedSkillType)data.Value.m_FixedSkill))
                         {
@@ -87,7 +87,7 @@ public class ChooseFormationWindow : UIWindowBase
             {
                 if (data.Value.m_JoinWar.Equals(1))
                 {
-                    if (SkillDataManager.GetInstance().getChanSolidierDicisActiveData(data.Key, 0).Equals(1))
+                    if (SkillDataManager.GetInstance().GetSoldierDicisActiveData(data.Key, 0).Equals(1))
                     {
                         if (!GroupDataManager.GetInstance().SoldierDic.ContainsKey(GroupNumber) ||
                             !GroupDataManager.GetInstance().SoldierDic[GroupNumber].Contains(data.Key))
@@ -108,13 +108,13 @@ public class ChooseFormationWindow : UIWindowBase
     /// An empty curId means the slot was empty, so Choose removes nothing. Instance is set in
     /// Awake, so it exists by the time the open callback runs.
     /// </summary>
-    public static void ChooseSoldierOrSKill(FormationType type, SoldierGroup soldierGroup = null,
+    public static void ChooseSoldierOrSkill(FormationType type, SoldierGroup soldierGroup = null,
         SkillGroup skillGroup = null, string curId = "")
     {
         UIManager.OpenUIWindow("ChooseFormationWindow", (a, b) =>
         {
             Instance.OldId = curId;
-            Instance.SoliderOrSkill(type, soldierGroup, skillGroup);
+            Instance.SoldierOrSkill(type, soldierGroup, skillGroup);
             // The guide advances after 0.1 s, and only while a guide window exists.
             GameManager.DelayedFunc(0.1f, fund => {
                 

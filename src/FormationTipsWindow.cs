@@ -215,7 +215,7 @@ public class FormationTipsWindow : UIWindowBase
     /// <param name="e"></param>
     private void OnSoldierTiHuanBtnClick(InputUIOnClickEvent e)
     {
-        ChooseFormationWindow.ChooseSoldierOrSKill(FormationType.Soldier, soldierGroup, null, id);
+        ChooseFormationWindow.ChooseSoldierOrSkill(FormationType.Soldier, soldierGroup, null, id);
         UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);
@@ -228,7 +228,7 @@ public class FormationTipsWindow : UIWindowBase
     /// <param name="e"></param>
     private void OnSkillTiHuanBtnClick(InputUIOnClickEvent e)
     {
-        ChooseFormationWindow.ChooseSoldierOrSKill(FormationType.Skill, null, skillGroup, id);
+        ChooseFormationWindow.ChooseSoldierOrSkill(FormationType.Skill, null, skillGroup, id);
         UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);

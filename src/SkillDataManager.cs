@@ -151,7 +151,7 @@ public class SkillDataManager
     /// <summary>
     /// Returns 0 both for an unknown key and for an inactive entry.
     /// </summary>
-    public int getChanSolidierDicisActiveData(string key, int toggle)
+    public int GetSoldierDicisActiveData(string key, int toggle)
     {
         if (toggle == 0)
         {

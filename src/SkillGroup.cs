@@ -29,7 +29,7 @@ public class SkillGroup : MonoBehaviour
     }
     private void OnClick()
     {
-        ChooseFormationWindow.ChooseSoldierOrSKill(FormationType.Skill, null, this);
+        ChooseFormationWindow.ChooseSoldierOrSkill(FormationType.Skill, null, this);
     }
     private void OnClickReplaceBtn()
     {

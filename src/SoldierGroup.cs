@@ -36,7 +36,7 @@ public class SoldierGroup : MonoBehaviour
     }
     private void OnClick()
     {
-        ChooseFormationWindow.ChooseSoldierOrSKill(FormationType.Soldier, this);
+        ChooseFormationWindow.ChooseSoldierOrSkill(FormationType.Soldier, this);
     }
     private void OnClickReplaceBtn()
     {
@@ -45,19 +45,19 @@ public class SoldierGroup : MonoBehaviour
 
     public void SetInfo(string id)
     {
-        SoldierTableGenerate soldierTale = DataGenerateManager<SoldierTableGenerate>.GetData(id);
+        SoldierTableGenerate soldierTable = DataGenerateManager<SoldierTableGenerate>.GetData(id);
         // The soldier must already be in soldierDicData; the dictionary indexer throws for an
         // unknown id.
         int lv = SkillDataManager.GetInstance().soldierDicData[id].SoldierLv;
         Id = id;
         IconBG.SetActive(true);
-        Name.text = GameManager.GetLanguageByString(soldierTale.m_NameId);
+        Name.text = GameManager.GetLanguageByString(soldierTable.m_NameId);
         LvText.text = "Lv." + lv;
-        Icon.sprite = ResManager.GetItemAtlas().GetSprite(soldierTale.m_Icon);
+        Icon.sprite = ResManager.GetItemAtlas().GetSprite(soldierTable.m_Icon);
         IsSelect = true;
 
         // The level is 1-based, so level 1 reads m_LvId[0].
-        SoldierPropertyTableGenerate soldierProperty = DataGenerateManager<SoldierPropertyTableGenerate>.GetData(soldierTale.m_LvId[lv - 1]);
+        SoldierPropertyTableGenerate soldierProperty = DataGenerateManager<SoldierPropertyTableGenerate>.GetData(soldierTable.m_LvId[lv - 1]);
         consumeText.text = soldierProperty.m_Consume.ToString();
         // Old property icons are destroyed at the end of the frame, after the new ones are
         // created.
@@ -65,10 +65,10 @@ public class SoldierGroup : MonoBehaviour
         {
             Destroy(child.gameObject);
         }
-        for (int i = 0; i < soldierTale.m_PropertiesIcon.Length; i++)
+        for (int i = 0; i < soldierTable.m_PropertiesIcon.Length; i++)
         {
             GameObject obj = Instantiate(Original, Parent);
-            obj.name = soldierTale.m_PropertiesIcon[i];
+            obj.name = soldierTable.m_PropertiesIcon[i];
             obj.GetComponent<RectTransform>().localScale = Vector3.one;
             obj.GetComponent<Image>().sprite = ResManager.GetHeadIconAtlas().GetSprite(obj.name);
         }
