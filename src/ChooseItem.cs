@@ -68,11 +68,11 @@ public class ChooseItem : MonoBehaviour
 
         for (int i = 0; i < soldierTable.m_PropertiesIcon.Length; i++)
         {
-            GameObject text = Instantiate(Original, Parent);
+            GameObject icon = Instantiate(Original, Parent);
             // Each icon object is named by its property key, which is also its sprite name.
-            text.name = soldierTable.m_PropertiesIcon[i];
-            text.GetComponent<RectTransform>().localScale = Vector3.one;
-            text.GetComponent<Image>().sprite = ResManager.GetHeadIconAtlas().GetSprite(text.name);
+            icon.name = soldierTable.m_PropertiesIcon[i];
+            icon.GetComponent<RectTransform>().localScale = Vector3.one;
+            icon.GetComponent<Image>().sprite = ResManager.GetHeadIconAtlas().GetSprite(icon.name);
         }
 
         SoldierInfo.SetActive(true);

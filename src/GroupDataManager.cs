@@ -50,13 +50,13 @@ public class GroupDataManager
 	public void InitGroupData(InputNetworkMessageEvent data)
 	{
 		//当前编组军队 string string
-		foreach (System.Collections.IDictionary son in (System.Collections.IList)data.Data["formations"])
+		foreach (System.Collections.IDictionary formation in (System.Collections.IList)data.Data["formations"])
 		{
 			// Formations are merged into what is already stored, so Clear must come first for a
 			// fresh load. curformation becomes the current id even if no formation in the list has
 			// it.
-			string groupId = son["formationId"].ToString();
-            foreach (var item in (System.Collections.IList)(son["soldier"]))
+			string groupId = formation["formationId"].ToString();
+            foreach (var item in (System.Collections.IList)(formation["soldier"]))
             {
                 SetSoldier(groupId,item.ToString());
             }

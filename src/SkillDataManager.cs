@@ -177,7 +177,7 @@ public class SkillDataManager
     /// </summary>
     public string GetLvID(string key, int level, int toggle)
     {
-        string st = "";
+        string lvId = "";
         if (toggle == 0)
         {
             SoldierTableGenerate soldTable = DataGenerateManager<SoldierTableGenerate>.GetData(key);
@@ -185,7 +185,7 @@ public class SkillDataManager
             {
                 if (level == soldTable.m_LV[i])
                 {
-                    st = soldTable.m_LvId[i];
+                    lvId = soldTable.m_LvId[i];
                     break;
                 }
             }
@@ -198,13 +198,13 @@ public class SkillDataManager
             {
                 if (level == skillTable.m_LV[i])
                 {
-                    st = skillTable.m_LVId[i];
+                    lvId = skillTable.m_LVId[i];
                     break;
                 }
             }
         }
 
-        return st;
+        return lvId;
     }
 }
 

@@ -62,10 +62,10 @@ public class UnlockWindow : UIWindowBase
         else
         {
             GetGameObject("UnlockSkillsBox").SetActive(true);
-            GameObject SkillItem = GameObjectManager.CreateGameObject(GetGameObject("SkillIconBG"), GetGameObject("UnlockSkillsBox1"));
-            SkillItem.GetComponent<RectTransform>().localScale = Vector3.one;
-            SkillItem.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
-            SkillItem.GetComponent<UnlockItem>().InitUI(activateId, activateType);
+            GameObject skillItem = GameObjectManager.CreateGameObject(GetGameObject("SkillIconBG"), GetGameObject("UnlockSkillsBox1"));
+            skillItem.GetComponent<RectTransform>().localScale = Vector3.one;
+            skillItem.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+            skillItem.GetComponent<UnlockItem>().InitUI(activateId, activateType);
         }
 
     }
