@@ -64,7 +64,7 @@ public class SkillItem : MonoBehaviour
     private int isActive;
 
     //解锁
-    private int[] UnlokckType;
+    private int[] UnlockType;
     private int UnlockParam;
 
     [HideInInspector]
@@ -99,7 +99,7 @@ public class SkillItem : MonoBehaviour
 
             //解锁
             UnlockParam = soldierTable.m_UnlockParam[0];
-            UnlokckType = soldierTable.m_UnlockType;
+            UnlockType = soldierTable.m_UnlockType;
 
             SoldierPropertyTableGenerate soldierProperty = DataGenerateManager<SoldierPropertyTableGenerate>.GetData(soldierTable.m_LvId[level - 1]);
             consumeText.text = soldierProperty.m_Consume.ToString();
@@ -130,11 +130,11 @@ public class SkillItem : MonoBehaviour
 
             //解锁
             UnlockParam = skillTable.m_UnlockParam[0];
-            UnlokckType = skillTable.m_UnlockType;
+            UnlockType = skillTable.m_UnlockType;
 
             // Unlock type 3 means the skill is bought with coins, and the unlock parameter is the
             // price shown.
-            if(UnlokckType[0] == 3)
+            if(UnlockType[0] == 3)
             {
                 UnlockCoinText.text = skillTable.m_UnlockParam[0].ToString();
             }
@@ -173,7 +173,7 @@ public class SkillItem : MonoBehaviour
                 UpImgObj.SetActive(false);
             }
         }
-        UpdateCoinisActive(isActive);
+        UpdateIsActive(isActive);
     }
 
 
@@ -181,7 +181,7 @@ public class SkillItem : MonoBehaviour
     /// Call again after unlocking so the gray material and button visibility follow the new state;
     /// a null material goes back to the UI default.
     /// </summary>
-    public void UpdateCoinisActive(int isActive)
+    public void UpdateIsActive(int isActive)
     {
         this.isActive = isActive;
         if (isActive == 0)
@@ -197,7 +197,7 @@ public class SkillItem : MonoBehaviour
             //技能特殊显示
             if (toggleType != 0)
             {
-                if (UnlokckType[0] == 3)
+                if (UnlockType[0] == 3)
                 {
                     UnlockBtn.gameObject.SetActive(true);
                 }
@@ -215,7 +215,7 @@ public class SkillItem : MonoBehaviour
             //技能特殊显示
             if (toggleType != 0)
             {
-                if (UnlokckType[0] == 3)
+                if (UnlockType[0] == 3)
                 {
                     UnlockBtn.gameObject.SetActive(false);
                 }
@@ -324,11 +324,11 @@ public class SkillItem : MonoBehaviour
         {
             if (isActive == 0)
             {
-                if (UnlokckType[0] == 1)
+                if (UnlockType[0] == 1)
                 {
                     MessageBoxWindow.ShowMessagePage(string.Format(GameManager.GetLanguageByString("MessageBox_26"), UnlockParam), (object[] a) => { }, null, null, null);
                 }
-                else if (UnlokckType[0] == 4)
+                else if (UnlockType[0] == 4)
                 {
                     MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_27"), (object[] a) => { }, null, null, null);
                 }
@@ -352,16 +352,16 @@ public class SkillItem : MonoBehaviour
         {
             if (isActive == 0)
             {
-                if (UnlokckType[0] == 3)
+                if (UnlockType[0] == 3)
                 {
                     UIManager.OpenUIWindow<LockSkillWindow>();
                     LockSkillWindow.Instance.InitUI(m_key,toggleType);
                 }
-                else if (UnlokckType[0] == 1)
+                else if (UnlockType[0] == 1)
                 {
                     MessageBoxWindow.ShowMessagePage(string.Format(GameManager.GetLanguageByString("MessageBox_26"), UnlockParam), (object[] a) => { }, null, null, null);
                 }
-                else if (UnlokckType[0] == 4)
+                else if (UnlockType[0] == 4)
                 {
                     MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_27"), (object[] a) => { }, null, null, null);
                 }
