@@ -70,14 +70,14 @@ public class FormationTipsWindow : UIWindowBase
 
     #region 数值变量
 
-    private Vector3 oldMoustPos;
+    private Vector3 oldMousePos;
     private float dis;
     #endregion
 
     #region 滑动ui事件
     public void ScrollViewDown()
     {
-        oldMoustPos = Input.mousePosition;
+        oldMousePos = Input.mousePosition;
         dis = 0;
     }
 
@@ -86,8 +86,8 @@ public class FormationTipsWindow : UIWindowBase
         // Only the last frame's horizontal delta is kept, so the release decision depends on the
         // final move and not on the total drag distance. A positive value means the finger moved
         // left.
-        dis = oldMoustPos.x - Input.mousePosition.x;
-        oldMoustPos = Input.mousePosition;
+        dis = oldMousePos.x - Input.mousePosition.x;
+        oldMousePos = Input.mousePosition;
     }
 
     public void ScrollViewUp()
@@ -263,7 +263,7 @@ public class FormationTipsWindow : UIWindowBase
         obj.transform.localScale = Vector3.one;
         // The display scale from the table goes on the parent, so the model itself stays at unit
         // scale.
-        objParent.transform.localScale = Vector3.one * (float)soldierTable.m_ShowScale;
+        objParent.transform.localScale = Vector3.one * soldierTable.m_ShowScale;
 
         foreach (Transform item in obj.transform)
         {

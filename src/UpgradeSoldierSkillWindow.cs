@@ -55,14 +55,14 @@ public class UpgradeSoldierSkillWindow : UIWindowBase
 
     public void ScrollViewDown()
     {
-        oldMoustPos =Input.mousePosition;
+        oldMousePos =Input.mousePosition;
         dis = 0;
     }
 
     public void ScrollViewMove()
     {
-        dis = oldMoustPos.x-Input.mousePosition.x;
-        oldMoustPos = Input.mousePosition;
+        dis = oldMousePos.x-Input.mousePosition.x;
+        oldMousePos = Input.mousePosition;
     }
 
     public void ScrollViewUp()
@@ -172,7 +172,7 @@ public class UpgradeSoldierSkillWindow : UIWindowBase
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localEulerAngles = Vector3.zero;
         obj.transform.localScale = Vector3.one;
-        objParent.transform.localScale = Vector3.one * (float)soldierTable.m_ShowScale;
+        objParent.transform.localScale = Vector3.one * soldierTable.m_ShowScale;
         foreach (Transform t in obj.transform)
         {
             t.gameObject.layer = 5;
@@ -386,12 +386,12 @@ public class UpgradeSoldierSkillWindow : UIWindowBase
             UpgradeSoldierSkillWindow.Instance.UpgradeSoldier(soldierTable, soldierLvId, nextSoldierLvId);
         });//更新兵种属性
     }
-    public static void ShowUpgradeSkill(SkillTableGenerate skillTable, string soldierLvId, string nextSoldierLvId, SkillItem item)
+    public static void ShowUpgradeSkill(SkillTableGenerate skillTable, string skillLvId, string nextSkillLvId, SkillItem item)
     {
         UIManager.OpenUIWindow("UpgradeSoldierSkillWindow", (a, b) =>
         {
             UpgradeSoldierSkillWindow.Instance.skillItem = item;
-            UpgradeSoldierSkillWindow.Instance.UpgradeSkill(skillTable, soldierLvId, nextSoldierLvId);
+            UpgradeSoldierSkillWindow.Instance.UpgradeSkill(skillTable, skillLvId, nextSkillLvId);
         });//更新技能属性
     }
 
@@ -496,6 +496,6 @@ public class UpgradeSoldierSkillWindow : UIWindowBase
         return _type;
     }
 
-    Vector3 oldMoustPos;
+    Vector3 oldMousePos;
     float dis;
 }
