@@ -61,7 +61,7 @@ public class ChooseFormationWindow : UIWindowBase
             {
                 if (data.Value.m_JionWar.Equals(1))
                 {
-                    if (SkillDataManager.GetInstance().GetSoldierDicisActiveData(data.Key, 1).Equals(1))
+                    if (SkillDataManager.GetInstance().GetSoldierDicisActiveData(data.Key, (int)SkillToggleState.Skill).Equals(1))
                     {
                         if (FixedSkillType.Select.Equals((FixedSkillType)data.Value.m_FixedSkill))
                         {
@@ -87,7 +87,7 @@ public class ChooseFormationWindow : UIWindowBase
             {
                 if (data.Value.m_JoinWar.Equals(1))
                 {
-                    if (SkillDataManager.GetInstance().GetSoldierDicisActiveData(data.Key, 0).Equals(1))
+                    if (SkillDataManager.GetInstance().GetSoldierDicisActiveData(data.Key, (int)SkillToggleState.Soldier).Equals(1))
                     {
                         if (!GroupDataManager.GetInstance().SoldierDic.ContainsKey(GroupNumber) ||
                             !GroupDataManager.GetInstance().SoldierDic[GroupNumber].Contains(data.Key))

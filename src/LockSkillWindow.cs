@@ -59,7 +59,7 @@ public class LockSkillWindow : UIWindowBase
     {
         m_key = key;
         m_toggle = toggle;
-        if (toggle != 0)
+        if (toggle != (int)SkillToggleState.Soldier)
         {
             skillTable = DataGenerateManager<SkillTableGenerate>.GetData(key);
             skillIconBG.sprite = ResManager.GetBtnBGAtlas().GetSprite("Login_SkillBG_" + skillTable.m_SkillBG);

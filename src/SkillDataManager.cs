@@ -53,7 +53,7 @@ public class SkillDataManager
     public void InitSkillData(IList list, int toggle)
     {
         string keyStr;
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             soldierDicData.Clear();
             for (int i = 0; i < list.Count; i++)
@@ -100,7 +100,7 @@ public class SkillDataManager
     /// </summary>
     public void ChangeSkillData(string key, int level, int toggle)
     {
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             if (soldierDicData.ContainsKey(key))
             {
@@ -126,7 +126,7 @@ public class SkillDataManager
     /// </summary>
     public void ChangeSoldierDicisActiveData(string key, int isActive, int toggle)
     {
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             if (soldierDicData.ContainsKey(key))
             {
@@ -153,7 +153,7 @@ public class SkillDataManager
     /// </summary>
     public int GetSoldierDicisActiveData(string key, int toggle)
     {
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             if (soldierDicData.ContainsKey(key))
             {
@@ -178,7 +178,7 @@ public class SkillDataManager
     public string GetLvID(string key, int level, int toggle)
     {
         string lvId = "";
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             SoldierTableGenerate soldTable = DataGenerateManager<SoldierTableGenerate>.GetData(key);
             for (int i = 0; i < soldTable.m_LV.Length; i++)

@@ -89,7 +89,7 @@ public class SkillItem : MonoBehaviour
         this.level = level;
         this.isActive = isActive;
         this.toggleType = toggle;
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             soldierTable = DataGenerateManager<SoldierTableGenerate>.GetData(key);
             soldierIcon.sprite = ResManager.GetItemAtlas().GetSprite(soldierTable.m_Icon);
@@ -195,7 +195,7 @@ public class SkillItem : MonoBehaviour
 
 
             //技能特殊显示
-            if (toggleType != 0)
+            if (toggleType != (int)SkillToggleState.Soldier)
             {
                 if (UnlockType[0] == 3)
                 {
@@ -213,7 +213,7 @@ public class SkillItem : MonoBehaviour
             upGradeBtn.gameObject.SetActive(true);
 
             //技能特殊显示
-            if (toggleType != 0)
+            if (toggleType != (int)SkillToggleState.Soldier)
             {
                 if (UnlockType[0] == 3)
                 {
@@ -264,7 +264,7 @@ public class SkillItem : MonoBehaviour
     private int GetMoneyByLv(int toggle)
     {
         int money = 0;
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             for (int i = 0; i < soldierTable.m_LV.Length; i++)
             {
@@ -320,7 +320,7 @@ public class SkillItem : MonoBehaviour
     {
 
         SoundManager.BtnClickSFX();
-        if (toggleType == 0)//第一个单位页面
+        if (toggleType == (int)SkillToggleState.Soldier)//第一个单位页面
         {
             if (isActive == 0)
             {

@@ -26,7 +26,7 @@ public class UnlockItem : MonoBehaviour
     /// </summary>
     public void InitUI(string key, int toggle)
     {
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             soldierTable = DataGenerateManager<SoldierTableGenerate>.GetData(key);
             soldierIcon.sprite = ResManager.GetItemAtlas().GetSprite(soldierTable.m_Icon);

@@ -49,7 +49,7 @@ public class UnlockWindow : UIWindowBase
     /// </summary>
     public void UpUnlockItem(string activateId, int activateType)//激活类型  v0兵种；1技能
     {
-        if (activateType == 0)
+        if (activateType == (int)SkillToggleState.Soldier)
         {
             GetGameObject("UnlockCorpsBox").SetActive(true);
             GameObject corpsItem = GameObjectManager.CreateGameObject(GetGameObject("SoldierIconBG"), GetGameObject("UnlockCorpsBox1"));

@@ -222,7 +222,7 @@ public class UpgradeSoldierSkillWindow : UIWindowBase
         }
 
         IsSkill = false;
-        toggle = 0;
+        toggle = (int)SkillToggleState.Soldier;
         key = soldierTable.m_key;
         nextKey = nextSoldierLvId;
 
@@ -312,7 +312,7 @@ public class UpgradeSoldierSkillWindow : UIWindowBase
     /// <param name="nextSkillLvId"></param>
     public void UpgradeSkill(SkillTableGenerate skillTable, string skillLvId, string nextSkillLvId)
     {
-        toggle = 1;
+        toggle = (int)SkillToggleState.Skill;
         key = skillTable.m_key;
         nextKey = nextSkillLvId;
         IsSkill = true;
