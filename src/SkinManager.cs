@@ -105,7 +105,7 @@ public class SkinManager
         {
             foreach (var item in SoldierSkinDataDic[soldId])
             {
-                if (DataGenerateManager<SkinTableGenerate>.GetData(item.Key).m_SkinType == 1)
+                if (DataGenerateManager<SkinTableGenerate>.GetData(item.Key).m_SkinType == (int)SkinToggleState.Equip)
                 {
                     if (item.Value.skinWearState == SkinWaerState.AlreadyWorn)
                     {
@@ -134,7 +134,7 @@ public class SkinManager
         {
             foreach (var item in SoldierSkinDataDic[soldId])
             {
-                if (DataGenerateManager<SkinTableGenerate>.GetData(item.Key).m_SkinType == 2)
+                if (DataGenerateManager<SkinTableGenerate>.GetData(item.Key).m_SkinType == (int)SkinToggleState.weapon)
                 {
                     if (item.Value.skinWearState == SkinWaerState.AlreadyWorn)
                     {
