@@ -568,7 +568,7 @@ public class LoginWindow : UIWindowBase
             {
                 IsCurGroupUse = true;
                 GetRectTransform("FormationUseBtn").Find("Text").GetComponent<Text>().text = GameManager.GetLanguageByString("Login_16");
-                GetImage("FormationUseBtn").material = ResManager.GetuIGray();
+                GetImage("FormationUseBtn").material = ResManager.GetUIGray();
                 CurGroup = FormationGroups[CurGroupNumber - 1];
                 CurGroup.PitchOn();
             }
@@ -727,7 +727,7 @@ public class LoginWindow : UIWindowBase
         {
             IsCurGroupUse = true;
             GetRectTransform("FormationUseBtn").Find("Text").GetComponent<Text>().text = GameManager.GetLanguageByString("Login_16");
-            GetImage("FormationUseBtn").material = ResManager.GetuIGray();
+            GetImage("FormationUseBtn").material = ResManager.GetUIGray();
         }
         else
         {
@@ -1274,7 +1274,7 @@ public class LoginWindow : UIWindowBase
         {
             IsCurGroupUse = true;
             GetRectTransform("FormationUseBtn").Find("Text").GetComponent<Text>().text = GameManager.GetLanguageByString("Login_16");
-            GetImage("FormationUseBtn").material = ResManager.GetuIGray();
+            GetImage("FormationUseBtn").material = ResManager.GetUIGray();
         }
         else
         {

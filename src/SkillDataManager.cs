@@ -53,7 +53,7 @@ public class SkillDataManager
     public void InitSkillData(IList list, int toggle)
     {
         string keyStr;
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             soldierDicData.Clear();
             for (int i = 0; i < list.Count; i++)
@@ -100,7 +100,7 @@ public class SkillDataManager
     /// </summary>
     public void ChangeSkillData(string key, int level, int toggle)
     {
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             if (soldierDicData.ContainsKey(key))
             {
@@ -126,7 +126,7 @@ public class SkillDataManager
     /// </summary>
     public void ChangeSoldierDicisActiveData(string key, int isActive, int toggle)
     {
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             if (soldierDicData.ContainsKey(key))
             {
@@ -151,9 +151,9 @@ public class SkillDataManager
     /// <summary>
     /// Returns 0 both for an unknown key and for an inactive entry.
     /// </summary>
-    public int getChanSolidierDicisActiveData(string key, int toggle)
+    public int GetSoldierDicisActiveData(string key, int toggle)
     {
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             if (soldierDicData.ContainsKey(key))
             {
@@ -177,15 +177,15 @@ public class SkillDataManager
     /// </summary>
     public string GetLvID(string key, int level, int toggle)
     {
-        string st = "";
-        if (toggle == 0)
+        string lvId = "";
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             SoldierTableGenerate soldTable = DataGenerateManager<SoldierTableGenerate>.GetData(key);
             for (int i = 0; i < soldTable.m_LV.Length; i++)
             {
                 if (level == soldTable.m_LV[i])
                 {
-                    st = soldTable.m_LvId[i];
+                    lvId = soldTable.m_LvId[i];
                     break;
                 }
             }
@@ -198,13 +198,13 @@ public class SkillDataManager
             {
                 if (level == skillTable.m_LV[i])
                 {
-                    st = skillTable.m_LVId[i];
+                    lvId = skillTable.m_LVId[i];
                     break;
                 }
             }
         }
 
-        return st;
+        return lvId;
     }
 }
 

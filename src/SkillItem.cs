@@ -64,7 +64,7 @@ public class SkillItem : MonoBehaviour
     private int isActive;
 
     //解锁
-    private int[] UnlokckType;
+    private int[] UnlockType;
     private int UnlockParam;
 
     [HideInInspector]
@@ -89,7 +89,7 @@ public class SkillItem : MonoBehaviour
         this.level = level;
         this.isActive = isActive;
         this.toggleType = toggle;
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             soldierTable = DataGenerateManager<SoldierTableGenerate>.GetData(key);
             soldierIcon.sprite = ResManager.GetItemAtlas().GetSprite(soldierTable.m_Icon);
@@ -99,7 +99,7 @@ public class SkillItem : MonoBehaviour
 
             //解锁
             UnlockParam = soldierTable.m_UnlockParam[0];
-            UnlokckType = soldierTable.m_UnlockType;
+            UnlockType = soldierTable.m_UnlockType;
 
             SoldierPropertyTableGenerate soldierProperty = DataGenerateManager<SoldierPropertyTableGenerate>.GetData(soldierTable.m_LvId[level - 1]);
             consumeText.text = soldierProperty.m_Consume.ToString();
@@ -130,11 +130,11 @@ public class SkillItem : MonoBehaviour
 
             //解锁
             UnlockParam = skillTable.m_UnlockParam[0];
-            UnlokckType = skillTable.m_UnlockType;
+            UnlockType = skillTable.m_UnlockType;
 
             // Unlock type 3 means the skill is bought with coins, and the unlock parameter is the
             // price shown.
-            if(UnlokckType[0] == 3)
+            if(UnlockType[0] == 3)
             {
                 UnlockCoinText.text = skillTable.m_UnlockParam[0].ToString();
             }
@@ -173,7 +173,7 @@ public class SkillItem : MonoBehaviour
                 UpImgObj.SetActive(false);
             }
         }
-        UpdateCoinisActive(isActive);
+        UpdateIsActive(isActive);
     }
 
 
@@ -181,23 +181,23 @@ public class SkillItem : MonoBehaviour
     /// Call again after unlocking so the gray material and button visibility follow the new state;
     /// a null material goes back to the UI default.
     /// </summary>
-    public void UpdateCoinisActive(int isActive)
+    public void UpdateIsActive(int isActive)
     {
         this.isActive = isActive;
         if (isActive == 0)
         {
-            soldierIcon.material = ResManager.GetuIGray();
-            skillIconBG.material = ResManager.GetuIGray();
-            skillIcon.material = ResManager.GetuIGray();
-            skillNameBG.material = ResManager.GetuIGray();
-            soldierIconBG.material = ResManager.GetuIGray();
+            soldierIcon.material = ResManager.GetUIGray();
+            skillIconBG.material = ResManager.GetUIGray();
+            skillIcon.material = ResManager.GetUIGray();
+            skillNameBG.material = ResManager.GetUIGray();
+            soldierIconBG.material = ResManager.GetUIGray();
             upGradeBtn.gameObject.SetActive(false);
 
 
             //技能特殊显示
-            if (toggleType != 0)
+            if (toggleType != (int)SkillToggleState.Soldier)
             {
-                if (UnlokckType[0] == 3)
+                if (UnlockType[0] == 3)
                 {
                     UnlockBtn.gameObject.SetActive(true);
                 }
@@ -213,9 +213,9 @@ public class SkillItem : MonoBehaviour
             upGradeBtn.gameObject.SetActive(true);
 
             //技能特殊显示
-            if (toggleType != 0)
+            if (toggleType != (int)SkillToggleState.Soldier)
             {
-                if (UnlokckType[0] == 3)
+                if (UnlockType[0] == 3)
                 {
                     UnlockBtn.gameObject.SetActive(false);
                 }
@@ -264,7 +264,7 @@ public class SkillItem : MonoBehaviour
     private int GetMoneyByLv(int toggle)
     {
         int money = 0;
-        if (toggle == 0)
+        if (toggle == (int)SkillToggleState.Soldier)
         {
             for (int i = 0; i < soldierTable.m_LV.Length; i++)
             {
@@ -320,15 +320,15 @@ public class SkillItem : MonoBehaviour
     {
 
         SoundManager.BtnClickSFX();
-        if (toggleType == 0)//第一个单位页面
+        if (toggleType == (int)SkillToggleState.Soldier)//第一个单位页面
         {
             if (isActive == 0)
             {
-                if (UnlokckType[0] == 1)
+                if (UnlockType[0] == 1)
                 {
                     MessageBoxWindow.ShowMessagePage(string.Format(GameManager.GetLanguageByString("MessageBox_26"), UnlockParam), (object[] a) => { }, null, null, null);
                 }
-                else if (UnlokckType[0] == 4)
+                else if (UnlockType[0] == 4)
                 {
                     MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_27"), (object[] a) => { }, null, null, null);
                 }
@@ -352,16 +352,16 @@ public class SkillItem : MonoBehaviour
         {
             if (isActive == 0)
             {
-                if (UnlokckType[0] == 3)
+                if (UnlockType[0] == 3)
                 {
                     UIManager.OpenUIWindow<LockSkillWindow>();
                     LockSkillWindow.Instance.InitUI(m_key,toggleType);
                 }
-                else if (UnlokckType[0] == 1)
+                else if (UnlockType[0] == 1)
                 {
                     MessageBoxWindow.ShowMessagePage(string.Format(GameManager.GetLanguageByString("MessageBox_26"), UnlockParam), (object[] a) => { }, null, null, null);
                 }
-                else if (UnlokckType[0] == 4)
+                else if (UnlockType[0] == 4)
                 {
                     MessageBoxWindow.ShowMessagePage(GameManager.GetLanguageByString("MessageBox_27"), (object[] a) => { }, null, null, null);
                 }

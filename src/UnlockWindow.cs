@@ -49,7 +49,7 @@ public class UnlockWindow : UIWindowBase
     /// </summary>
     public void UpUnlockItem(string activateId, int activateType)//激活类型  v0兵种；1技能
     {
-        if (activateType == 0)
+        if (activateType == (int)SkillToggleState.Soldier)
         {
             GetGameObject("UnlockCorpsBox").SetActive(true);
             GameObject corpsItem = GameObjectManager.CreateGameObject(GetGameObject("SoldierIconBG"), GetGameObject("UnlockCorpsBox1"));
@@ -62,10 +62,10 @@ public class UnlockWindow : UIWindowBase
         else
         {
             GetGameObject("UnlockSkillsBox").SetActive(true);
-            GameObject SkillItem = GameObjectManager.CreateGameObject(GetGameObject("SkillIconBG"), GetGameObject("UnlockSkillsBox1"));
-            SkillItem.GetComponent<RectTransform>().localScale = Vector3.one;
-            SkillItem.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
-            SkillItem.GetComponent<UnlockItem>().InitUI(activateId, activateType);
+            GameObject skillItem = GameObjectManager.CreateGameObject(GetGameObject("SkillIconBG"), GetGameObject("UnlockSkillsBox1"));
+            skillItem.GetComponent<RectTransform>().localScale = Vector3.one;
+            skillItem.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+            skillItem.GetComponent<UnlockItem>().InitUI(activateId, activateType);
         }
 
     }
