@@ -131,14 +131,14 @@ public class Unit10001 : Unit
 			}
 			if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 			{
-				SelfSate(state, other);
+				SelfState(state, other);
 				return;
 			}
 			OtherState(state, other);
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		switch (state)
 		{

@@ -150,7 +150,7 @@ public class Unit12001 : Unit
 		// just mirror the state they are given.
 		if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 		{
-			SelfSate(state, other);
+			SelfState(state, other);
 		}
 		else
 		{
@@ -158,7 +158,7 @@ public class Unit12001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		if (!state.Equals(SoldierState.Attack))
 		{

@@ -149,7 +149,7 @@ public class Unit13001 : Unit
 		// just mirrors them.
 		if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 		{
-			SelfSate(state, other);
+			SelfState(state, other);
 		}
 		else
 		{
@@ -157,7 +157,7 @@ public class Unit13001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// The repeating attack timer exists only while attacking; any other state stops it.
 		if (!state.Equals(SoldierState.Attack))

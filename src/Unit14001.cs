@@ -245,7 +245,7 @@ public class Unit14001 : Unit
 				}
 				if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 				{
-					SelfSate(state, other);
+					SelfState(state, other);
 				}
 				else
 				{
@@ -275,7 +275,7 @@ public class Unit14001 : Unit
 	/// <summary>
 	/// Owning side of a state change. Every state other than Attack stops the repeating tend timer.
 	/// </summary>
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		if (!state.Equals(SoldierState.Attack))
 		{
@@ -369,7 +369,7 @@ public class Unit14001 : Unit
 	}
 
 	/// <summary>
-	/// State change for a copy this client does not own. With AI it mirrors SelfSate's timing but
+	/// State change for a copy this client does not own. With AI it mirrors SelfState's timing but
 	/// sends nothing.
 	/// </summary>
 	private void OtherState(SoldierState state, Unit other = null)

@@ -138,7 +138,7 @@ public class Unit15001 : Unit
         // players' units only copy the state they are given.
         if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
         {
-            SelfSate(state, other);
+            SelfState(state, other);
         }
         else
         {
@@ -146,7 +146,7 @@ public class Unit15001 : Unit
         }
     }
 
-    private void SelfSate(SoldierState state, Unit other = null)
+    private void SelfState(SoldierState state, Unit other = null)
     {
         // The repeating attack timer only runs while in Attack, so it is stopped on any other
         // state.
@@ -231,7 +231,7 @@ public class Unit15001 : Unit
 
     private void Fire()
     {
-        // The message carries the state last stored by SelfSate. enemyUid is sent as an empty
+        // The message carries the state last stored by SelfState. enemyUid is sent as an empty
         // string when there is no enemy.
         var sdata = new Dictionary<string, object>
             {

@@ -152,7 +152,7 @@ public class Unit16001 : Unit
 			// server. Other soldiers just mirror the states they are given.
 			if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 			{
-				SelfSate(state, other);
+				SelfState(state, other);
 			}
 			else
 			{
@@ -161,7 +161,7 @@ public class Unit16001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		if (!state.Equals(SoldierState.Attack))
 		{

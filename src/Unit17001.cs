@@ -136,7 +136,7 @@ public class Unit17001 : Unit
 			// the server. Other units only mirror the state they are given.
 			if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 			{
-				SelfSate(state, other);
+				SelfState(state, other);
 			}
 			else
 			{
@@ -145,7 +145,7 @@ public class Unit17001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		switch (state)
 		{

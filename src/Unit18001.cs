@@ -140,7 +140,7 @@ public class Unit18001 : Unit
 			// the server; remote units only mirror state.
 			if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 			{
-				SelfSate(state, other);
+				SelfState(state, other);
 			}
 			else
 			{
@@ -149,7 +149,7 @@ public class Unit18001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// Any state other than Attack stops the repeating attack timer, so attacks cannot continue
 		// after leaving combat.
@@ -415,7 +415,7 @@ public class Unit18001 : Unit
 		else
 		{
 			// The timer cancels itself once the unit has left Attack, covering state changes that
-			// skipped SelfSate.
+			// skipped SelfState.
 			CancelInvoke("SoldierAttackSpeed");
 		}
 	}

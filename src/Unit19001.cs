@@ -115,7 +115,7 @@ public class Unit19001:Unit
 			return;
 		}
 
-		// A repeated state or None only refreshes the attack animation; it never reaches SelfSate
+		// A repeated state or None only refreshes the attack animation; it never reaches SelfState
 		// or OtherState, so no message is sent.
 		if (state == m_State || state == SoldierState.None)
 		{
@@ -149,7 +149,7 @@ public class Unit19001:Unit
 		// This client decides the state of its own units, and of every unit in AI games.
 		if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 		{
-			SelfSate(state, other);
+			SelfState(state, other);
 		}
 		else
 		{
@@ -158,7 +158,7 @@ public class Unit19001:Unit
 		}
 	}
 	
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// Any state other than Attack stops the repeating attack timer.
 		if (!state.Equals(SoldierState.Attack))

@@ -110,7 +110,7 @@ public class Unit20001 : Unit
     }
     /// <summary>
     /// Entry point for state changes. Death is applied directly to the animator with no network
-    /// message; everything else is routed to SelfSate for local or AI-controlled units and to
+    /// message; everything else is routed to SelfState for local or AI-controlled units and to
     /// OtherState for remote units.
     /// </summary>
     public override void SetState(SoldierState state, Unit other = null)
@@ -159,7 +159,7 @@ public class Unit20001 : Unit
         }
         if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
         {
-            SelfSate(state, other);
+            SelfState(state, other);
         }
         else
         {
@@ -170,7 +170,7 @@ public class Unit20001 : Unit
     /// Runs only for this player's own units, or when the game is AI-driven. It applies side
     /// effects and then reports the new state through Fire.
     /// </summary>
-    private void SelfSate(SoldierState state,Unit other = null)
+    private void SelfState(SoldierState state,Unit other = null)
     {
         // Any state other than Attack stops the repeating attack timer.
         if (!state.Equals(SoldierState.Attack))

@@ -132,7 +132,7 @@ public class Unit21001 : Unit
         // server; other units only mirror the state received.
         if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
         {
-            SelfSate(state, other);
+            SelfState(state, other);
         }
         else
         {
@@ -140,7 +140,7 @@ public class Unit21001 : Unit
         }
     }
 
-    private void SelfSate(SoldierState state, Unit other = null)
+    private void SelfState(SoldierState state, Unit other = null)
     {
         // Any state other than Attack ends the repeating attack timer, so no attack messages are
         // sent after leaving Attack.

@@ -149,7 +149,7 @@ public class Unit30001 : Unit
         // locally and report it to the server; other units only mirror it.
         if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
         {
-            SelfSate(state, other);
+            SelfState(state, other);
         }
         else
         {
@@ -157,7 +157,7 @@ public class Unit30001 : Unit
         }
     }
 
-    private void SelfSate(SoldierState state, Unit other = null)
+    private void SelfState(SoldierState state, Unit other = null)
     {
         if (!state.Equals(SoldierState.Attack))
         {

@@ -146,14 +146,14 @@ public class Unit32001 : Unit
 		// only apply what they are told.
 		if (this.SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 		{
-			this.SelfSate(state, other);
+			this.SelfState(state, other);
 			return;
 		}
 		this.OtherState(state, other);
 	}
 
 	// Token: 0x06000B9F RID: 2975 RVA: 0x00040784 File Offset: 0x0003E984
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// Any state other than Attack stops the repeating attack timer.
 		if (!state.Equals(SoldierState.Attack))
@@ -263,7 +263,7 @@ public class Unit32001 : Unit
 		default:
 			break;
 		}
-		// In an AI game, this takes the same once-per-change, delayed-BeginAttack path as SelfSate
+		// In an AI game, this takes the same once-per-change, delayed-BeginAttack path as SelfState
 		// but sends nothing. Otherwise the state is applied at once.
 		if (GameManager.Instance.IsAI)
 		{
