@@ -333,7 +333,7 @@ public class Unit10001 : Unit
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -528,7 +528,7 @@ public class Unit10001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 

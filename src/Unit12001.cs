@@ -402,7 +402,7 @@ public class Unit12001 : Unit
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		if (m_Animator.enabled)
 		{
@@ -597,7 +597,7 @@ public class Unit12001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 

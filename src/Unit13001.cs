@@ -369,7 +369,7 @@ public class Unit13001 : Unit
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -559,7 +559,7 @@ public class Unit13001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 

@@ -364,7 +364,7 @@ public class Unit15001 : Unit
         }
     }
 
-    public void SotpAnim()
+    public void StopAnim()
     {
         m_Animator.enabled = false;
     }
@@ -593,7 +593,7 @@ public class Unit15001 : Unit
         else
         {
             // Frozen pauses the animator. Every other buff type turns it back on.
-            SotpAnim();
+            StopAnim();
         }
     }
 

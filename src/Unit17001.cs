@@ -319,7 +319,7 @@ public class Unit17001 : Unit
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -501,7 +501,7 @@ public class Unit17001 : Unit
 		{
 			// A frozen unit has its Animator disabled, and Update also returns before any state
 			// handling while Frozen.
-			SotpAnim();
+			StopAnim();
 		}
 	}
 

@@ -391,7 +391,7 @@ public class Unit19001:Unit
 		}
 	}
 	
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -623,7 +623,7 @@ public class Unit19001:Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 

@@ -394,7 +394,7 @@ public class Unit20001 : Unit
     /// <summary>
     /// 暂停播放动画
     /// </summary>
-    public void SotpAnim()
+    public void StopAnim()
     {
         m_Animator.enabled = false;
     }
@@ -599,7 +599,7 @@ public class Unit20001 : Unit
         }
         else
         {
-            SotpAnim();
+            StopAnim();
         }
     }
     private void RestoreAnimState()

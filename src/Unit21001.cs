@@ -368,7 +368,7 @@ public class Unit21001 : Unit
     /// <summary>
     /// Stopping the animator holds the current pose, which is how frozen is shown.
     /// </summary>
-    public void SotpAnim()
+    public void StopAnim()
     {
         m_Animator.enabled = false;
     }
@@ -569,7 +569,7 @@ public class Unit21001 : Unit
         }
         else
         {
-            SotpAnim();
+            StopAnim();
         }
     }
     private void RestoreAnimState()

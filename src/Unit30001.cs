@@ -406,7 +406,7 @@ public class Unit30001 : Unit
         }
     }
 
-    public void SotpAnim()
+    public void StopAnim()
     {
         m_Animator.enabled = false;
     }
@@ -598,7 +598,7 @@ public class Unit30001 : Unit
         }
         else
         {
-            SotpAnim();
+            StopAnim();
         }
     }
 

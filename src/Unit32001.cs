@@ -371,7 +371,7 @@ public class Unit32001 : Unit
 	}
 
 	// Token: 0x06000BA9 RID: 2985 RVA: 0x00040CE3 File Offset: 0x0003EEE3
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		this.m_Animator.enabled = false;
 	}
@@ -570,7 +570,7 @@ public class Unit32001 : Unit
 		}
 		else
 		{
-			this.SotpAnim();
+			this.StopAnim();
 		}
 	}
 
