@@ -7,7 +7,7 @@ public enum BuffType
     Captive = 1,
     Frozen = 2,
     Dizziness = 3,
-    RrunAway = 4,
+    RunAway = 4,
     SlowDown = 5,
     DropBlood = 6
 }

@@ -227,7 +227,7 @@ public class Unit : MonoBehaviour
         }
     }
     
-    protected void RrunAway()
+    protected void RunAway()
     {
         // Movement and position reports run only on the client that owns this unit (or when the AI
         // drives it); other clients receive positions and interpolate in MoveTowards.
@@ -367,7 +367,7 @@ public class Unit : MonoBehaviour
         {
             // Retargeting also happens when the enemy's hp is at or below zero or it is running
             // away, which Idle does not check.
-            if (Enemy == null || Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf || Enemy.SoldierInfo.CurHp <= 0 || Enemy.m_State == SoldierState.Roll || Enemy.m_BuffType == BuffType.RrunAway)
+            if (Enemy == null || Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf || Enemy.SoldierInfo.CurHp <= 0 || Enemy.m_State == SoldierState.Roll || Enemy.m_BuffType == BuffType.RunAway)
             {
                 if (GameManager.Instance.IsHabeSoldierUnit(this))
                 {

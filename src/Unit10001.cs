@@ -38,9 +38,9 @@ public class Unit10001 : Unit
 		{
 			return;
 		}
-		if (m_BuffType == BuffType.RrunAway)
+		if (m_BuffType == BuffType.RunAway)
 		{
-			RrunAway();
+			RunAway();
 			return;
 		}
 		switch (m_State)
@@ -446,9 +446,9 @@ public class Unit10001 : Unit
 			}
 			else
 			{
-				// Leaving RrunAway sends the unit back toward the flag before the new active buff
+				// Leaving RunAway sends the unit back toward the flag before the new active buff
 				// is chosen.
-				if (m_BuffType.Equals(BuffType.RrunAway))
+				if (m_BuffType.Equals(BuffType.RunAway))
 				{
 					MoveToFlag();
 					SetState(SoldierState.Run);
@@ -460,7 +460,7 @@ public class Unit10001 : Unit
 				else
 				{
 					// The active type is chosen by priority: Frozen first, then Dizziness, then
-					// RrunAway. Otherwise a buff's own type is used.
+					// RunAway. Otherwise a buff's own type is used.
 					foreach (System.Collections.Generic.KeyValuePair<string, SoldierBuffItem> soldierBuff in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
@@ -488,9 +488,9 @@ public class Unit10001 : Unit
 							foreach (System.Collections.Generic.KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-								if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+								if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 								{
-									m_BuffType = BuffType.RrunAway;
+									m_BuffType = BuffType.RunAway;
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
@@ -512,7 +512,7 @@ public class Unit10001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// Both fields are set to Run here. Because of this, a later SetState(Run) counts

@@ -42,9 +42,9 @@ public class Unit12001 : Unit
 			{
 				return;
 			}
-			if (m_BuffType == BuffType.RrunAway)
+			if (m_BuffType == BuffType.RunAway)
 			{
-				RrunAway();
+				RunAway();
 				return;
 			}
 			switch (m_State)
@@ -489,7 +489,7 @@ public class Unit12001 : Unit
 			AddBuffPS(data);
 			SoldierBuffs.Add(buffId, soldierBuffItem);
 			// A newer buff only takes the active type when the current one is None or Captive, so
-			// an active Frozen, Dizziness or RrunAway is not replaced.
+			// an active Frozen, Dizziness or RunAway is not replaced.
 			if (m_BuffType == BuffType.None || m_BuffType == BuffType.Captive)
 			{
 				m_BuffType = (BuffType)data.m_Type;
@@ -515,8 +515,8 @@ public class Unit12001 : Unit
 			return;
 		}
 		// When a fleeing unit loses a buff, it is first sent back toward the flag. BuffState below
-		// may override this if another RrunAway buff remains.
-		if (m_BuffType.Equals(BuffType.RrunAway))
+		// may override this if another RunAway buff remains.
+		if (m_BuffType.Equals(BuffType.RunAway))
 		{
 			MoveToFlag();
 			SetState(SoldierState.Run);
@@ -527,7 +527,7 @@ public class Unit12001 : Unit
 		}
 		else
 		{
-			// The active type is picked by priority: Frozen, then Dizziness, then RrunAway. When
+			// The active type is picked by priority: Frozen, then Dizziness, then RunAway. When
 			// none match, the last buff type seen is used.
 			foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff in SoldierBuffs)
 			{
@@ -556,9 +556,9 @@ public class Unit12001 : Unit
 					foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-						if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+						if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 						{
-							m_BuffType = BuffType.RrunAway;
+							m_BuffType = BuffType.RunAway;
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
@@ -582,7 +582,7 @@ public class Unit12001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// Fleeing sets the state directly instead of calling SetState, so no server
@@ -696,7 +696,7 @@ public class Unit12001 : Unit
 			break;
 		case BuffType.None:
 		case BuffType.Captive:
-		case BuffType.RrunAway:
+		case BuffType.RunAway:
 			break;
 		}
 	}

@@ -47,10 +47,10 @@ public class Unit13001 : Unit
 		{
 			return;
 		}
-		// Fleeing overrides the current state until the RrunAway buff is removed.
-		if (m_BuffType == BuffType.RrunAway)
+		// Fleeing overrides the current state until the RunAway buff is removed.
+		if (m_BuffType == BuffType.RunAway)
 		{
-			RrunAway();
+			RunAway();
 			return;
 		}
 		switch (m_State)
@@ -477,7 +477,7 @@ public class Unit13001 : Unit
 			else
 			{
 				// Ending a flee sends the soldier back toward the flag.
-				if (m_BuffType.Equals(BuffType.RrunAway))
+				if (m_BuffType.Equals(BuffType.RunAway))
 				{
 					MoveToFlag();
 					SetState(SoldierState.Run);
@@ -517,9 +517,9 @@ public class Unit13001 : Unit
 							foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-								if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+								if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 								{
-									m_BuffType = BuffType.RrunAway;
+									m_BuffType = BuffType.RunAway;
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
@@ -545,7 +545,7 @@ public class Unit13001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// Both fields are set so Fire/OtherFire will not later see Run as a new state.

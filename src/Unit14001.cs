@@ -47,9 +47,9 @@ public class Unit14001 : Unit
 			}
 			else if (m_BuffType != BuffType.Frozen)
 			{
-				if (m_BuffType == BuffType.RrunAway)
+				if (m_BuffType == BuffType.RunAway)
 				{
-					RrunAway();
+					RunAway();
 					return;
 				}
 				// Dizziness falls out of the switch to the call below; every other state returns
@@ -621,7 +621,7 @@ public class Unit14001 : Unit
 					SetState(SoldierState.Idle);
 					return;
 				}
-				if (m_BuffType.Equals(BuffType.RrunAway))
+				if (m_BuffType.Equals(BuffType.RunAway))
 				{
 					MoveToFlag();
 					SetState(SoldierState.Run);
@@ -665,9 +665,9 @@ public class Unit14001 : Unit
 							foreach (string item3 in keys3)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(item3);
-								if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+								if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 								{
-									m_BuffType = BuffType.RrunAway;
+									m_BuffType = BuffType.RunAway;
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
@@ -693,7 +693,7 @@ public class Unit14001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				m_State = SoldierState.Run;
@@ -764,7 +764,7 @@ public class Unit14001 : Unit
 			case BuffType.None:
 			case BuffType.Captive:
 			case BuffType.Dizziness:
-			case BuffType.RrunAway:
+			case BuffType.RunAway:
 			case BuffType.DropBlood:
 				break;
 			}
@@ -813,7 +813,7 @@ public class Unit14001 : Unit
 			break;
 		case BuffType.None:
 		case BuffType.Captive:
-		case BuffType.RrunAway:
+		case BuffType.RunAway:
 			break;
 		}
 	}

@@ -32,14 +32,14 @@ public class Unit15001 : Unit
         }
         else
         {
-            // Frozen stops all state handling, and RrunAway takes the place of the normal state
+            // Frozen stops all state handling, and RunAway takes the place of the normal state
             // machine until the buff is removed.
             switch (m_BuffType)
             {
                 case BuffType.Frozen:
                     return;
-                case BuffType.RrunAway:
-                    RrunAway();
+                case BuffType.RunAway:
+                    RunAway();
                     return;
             }
 
@@ -490,7 +490,7 @@ public class Unit15001 : Unit
                 return;
             }
 
-            if (m_BuffType.Equals(BuffType.RrunAway))
+            if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToFlag();
                 SetState(SoldierState.Run);
@@ -536,9 +536,9 @@ public class Unit15001 : Unit
                         {
                             //替代状态_落荒类型
                             buffData = DataGenerateManager<BuffTableGenerate>.GetData(kv3.Key);
-                            if (BuffType.RrunAway.Equals((BuffType) buffData.m_Type))
+                            if (BuffType.RunAway.Equals((BuffType) buffData.m_Type))
                             {
-                                m_BuffType = BuffType.RrunAway;
+                                m_BuffType = BuffType.RunAway;
                                 break;
                             }
 
@@ -575,7 +575,7 @@ public class Unit15001 : Unit
                 SetState(SoldierState.Dizziness);
             }
             //落荒状态
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 // Fleeing sets all three state values directly instead of calling SetState, so
                 // nothing is sent to the server.

@@ -45,9 +45,9 @@ public class Unit16001 : Unit
 		// above.
 		if (!m_BuffType.Equals(BuffType.Frozen))
 		{
-			if (m_BuffType.Equals(BuffType.RrunAway))
+			if (m_BuffType.Equals(BuffType.RunAway))
 			{
-				RrunAway();
+				RunAway();
 				return;
 			}
 			switch (m_State)
@@ -446,7 +446,7 @@ public class Unit16001 : Unit
 			}
 			// The soldier returns to the flag when RunAway was active and any other buff is
 			// removed, not only the RunAway buff itself.
-			if (m_BuffType.Equals(BuffType.RrunAway))
+			if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToFlag();
 				SetState(SoldierState.Run);
@@ -489,9 +489,9 @@ public class Unit16001 : Unit
 						while (enumerator3.MoveNext())
 						{
 							data = DataGenerateManager<BuffTableGenerate>.GetData(enumerator3.Current.Key);
-							if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+							if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 							{
-								m_BuffType = BuffType.RrunAway;
+								m_BuffType = BuffType.RunAway;
 								break;
 							}
 							m_BuffType = (BuffType)data.m_Type;
@@ -514,7 +514,7 @@ public class Unit16001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// The state is written directly, bypassing SetState, so no server message is sent
@@ -584,7 +584,7 @@ public class Unit16001 : Unit
 		case BuffType.None:
 		case BuffType.Captive:
 		case BuffType.Dizziness:
-		case BuffType.RrunAway:
+		case BuffType.RunAway:
 		case BuffType.DropBlood:
 			break;
 		}
@@ -636,7 +636,7 @@ public class Unit16001 : Unit
 			break;
 		case BuffType.None:
 		case BuffType.Captive:
-		case BuffType.RrunAway:
+		case BuffType.RunAway:
 			break;
 		}
 	}

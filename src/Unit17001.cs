@@ -37,9 +37,9 @@ public class Unit17001 : Unit
 		{
 			return;
 		}
-		if (m_BuffType == BuffType.RrunAway)
+		if (m_BuffType == BuffType.RunAway)
 		{
-			RrunAway();
+			RunAway();
 			return;
 		}
 		switch (m_State)
@@ -421,7 +421,7 @@ public class Unit17001 : Unit
 		}
 		// Checked before the active type is recomputed, so leaving a fleeing buff sends the unit
 		// back toward the flag whatever buffs remain.
-		if (m_BuffType.Equals(BuffType.RrunAway))
+		if (m_BuffType.Equals(BuffType.RunAway))
 		{
 			MoveToFlag();
 			SetState(SoldierState.Run);
@@ -461,9 +461,9 @@ public class Unit17001 : Unit
 					foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-						if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+						if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 						{
-							m_BuffType = BuffType.RrunAway;
+							m_BuffType = BuffType.RunAway;
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
@@ -483,7 +483,7 @@ public class Unit17001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				// Fleeing sets the fields and the animator directly and skips SetState, so nothing
 				// is sent to the server.

@@ -45,9 +45,9 @@ public class Unit18001 : Unit
 		{
 			// Fleeing overrides the state machine entirely; the unit only runs away until the buff
 			// ends.
-			if (m_BuffType == BuffType.RrunAway)
+			if (m_BuffType == BuffType.RunAway)
 			{
-				RrunAway();
+				RunAway();
 				return;
 			}
 			switch (m_State)
@@ -484,7 +484,7 @@ public class Unit18001 : Unit
 			return;
 		}
 		// Ending a fleeing buff sends the soldier back towards the flag.
-		if (m_BuffType.Equals(BuffType.RrunAway))
+		if (m_BuffType.Equals(BuffType.RunAway))
 		{
 			MoveToFlag();
 			SetState(SoldierState.Run);
@@ -524,9 +524,9 @@ public class Unit18001 : Unit
 					foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-						if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+						if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 						{
-							m_BuffType = BuffType.RrunAway;
+							m_BuffType = BuffType.RunAway;
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
@@ -546,7 +546,7 @@ public class Unit18001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// m_State and m_StateTemp are set directly, with no report, so a fleeing unit does

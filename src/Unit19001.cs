@@ -47,9 +47,9 @@ public class Unit19001:Unit
 		// Frozen skips all state handling, and fleeing takes the place of it.
 		if (m_BuffType != BuffType.Frozen)
 		{
-			if (m_BuffType == BuffType.RrunAway)
+			if (m_BuffType == BuffType.RunAway)
 			{
-				RrunAway();
+				RunAway();
 				return;
 			}
 
@@ -521,7 +521,7 @@ public class Unit19001:Unit
 				return;
 			}
 			
-			if (m_BuffType.Equals(BuffType.RrunAway))
+			if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToFlag();
 				
@@ -535,7 +535,7 @@ public class Unit19001:Unit
 			else
 			{
 				// Remaining buffs are checked in priority order, Frozen first, then Dizziness,
-				// then RrunAway.
+				// then RunAway.
 				foreach (var soldierBuff in SoldierBuffs)
 				{
 					buffTable = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
@@ -574,9 +574,9 @@ public class Unit19001:Unit
 						{
 							buffTable = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
 
-							if (BuffType.RrunAway.Equals((BuffType) buffTable.m_Type))
+							if (BuffType.RunAway.Equals((BuffType) buffTable.m_Type))
 							{
-								m_BuffType = BuffType.RrunAway;
+								m_BuffType = BuffType.RunAway;
 								break;
 							}
 							else
@@ -605,7 +605,7 @@ public class Unit19001:Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 					
@@ -682,7 +682,7 @@ public class Unit19001:Unit
 					// it to 1 rather than doubling it back.
 					SlowDown /= 2;
 					break;
-				case BuffType.RrunAway:
+				case BuffType.RunAway:
 					break;
 				case BuffType.DropBlood:
 					break;
@@ -726,7 +726,7 @@ public class Unit19001:Unit
 			case BuffType.SlowDown:
 				SlowDown = 1;
 				break;
-			case BuffType.RrunAway:
+			case BuffType.RunAway:
 				break;
 			case BuffType.DropBlood:
 				if (buffTable.m_Name.Equals("嗜咬者"))

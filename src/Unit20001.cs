@@ -46,8 +46,8 @@ public class Unit20001 : Unit
                 return;
             case BuffType.Dizziness:
                 break;
-            case BuffType.RrunAway:
-                RrunAway();
+            case BuffType.RunAway:
+                RunAway();
                 return;
             case BuffType.SlowDown:
                 break;
@@ -507,14 +507,14 @@ public class Unit20001 : Unit
                 // here.
                 return;
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToFlag();
                 SetState(SoldierState.Run);
             }
             
             // With buffs remaining, the active type is chosen with priority Frozen over Dizziness
-            // over RrunAway. Otherwise the last remaining buff's type is used.
+            // over RunAway. Otherwise the last remaining buff's type is used.
             if (SoldierBuffs.Count == 0)
             {
                 m_BuffType = BuffType.None;
@@ -554,9 +554,9 @@ public class Unit20001 : Unit
                         foreach (KeyValuePair<string, SoldierBuffItem> kvp in SoldierBuffs)
                         {
                             buffTableGen = DataGenerateManager<BuffTableGenerate>.GetData(kvp.Key);
-                            if (BuffType.RrunAway.Equals((BuffType)buffTableGen.m_Type))
+                            if (BuffType.RunAway.Equals((BuffType)buffTableGen.m_Type))
                             {
-                                m_BuffType = BuffType.RrunAway;
+                                m_BuffType = BuffType.RunAway;
                                 break;
                             }
                             else
@@ -583,7 +583,7 @@ public class Unit20001 : Unit
             {
                 SetState(SoldierState.Dizziness);
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToHome();
                 // Fleeing sets both m_State and m_StateTemp directly, so no state change is
@@ -655,7 +655,7 @@ public class Unit20001 : Unit
                     break;
                 case BuffType.Dizziness:
                     break;
-                case BuffType.RrunAway:
+                case BuffType.RunAway:
                     break;
                 case BuffType.SlowDown:
                     // Each SlowDown application halves the value. Example: 1 becomes 0.5, and a
@@ -700,7 +700,7 @@ public class Unit20001 : Unit
                     Destroy(ppp.gameObject);
                 }
                 break;
-            case BuffType.RrunAway:
+            case BuffType.RunAway:
                 break;
             case BuffType.SlowDown:
                 SlowDown = 1;

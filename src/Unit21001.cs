@@ -34,9 +34,9 @@ public class Unit21001 : Unit
             // both come after movement and the health bar update.
             if (m_BuffType == BuffType.Frozen)
                 return;
-            else if (m_BuffType == BuffType.RrunAway)
+            else if (m_BuffType == BuffType.RunAway)
             {
-                RrunAway();
+                RunAway();
                 return;
             }
             switch (m_State)
@@ -478,7 +478,7 @@ public class Unit21001 : Unit
                 SetState(SoldierState.Idle);
                 return;
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToFlag();
                 SetState(SoldierState.Run);
@@ -523,9 +523,9 @@ public class Unit21001 : Unit
                         foreach (KeyValuePair<string, SoldierBuffItem> buff in SoldierBuffs)
                         {
                             buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buff.Key);
-                            if (BuffType.RrunAway.Equals((BuffType)buffTable.m_Type))
+                            if (BuffType.RunAway.Equals((BuffType)buffTable.m_Type))
                             {
-                                m_BuffType = BuffType.RrunAway;
+                                m_BuffType = BuffType.RunAway;
                                 break;
                             }
                             else
@@ -553,7 +553,7 @@ public class Unit21001 : Unit
             {
                 SetState(SoldierState.Dizziness);
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 // Fleeing sets the state fields and animator directly rather than through
                 // SetState, so nothing is reported to the server.

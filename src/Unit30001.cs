@@ -43,9 +43,9 @@ public class Unit30001 : Unit
             Death();
         }else if(m_BuffType != BuffType.Frozen)
         {
-            if(m_BuffType == BuffType.RrunAway)
+            if(m_BuffType == BuffType.RunAway)
             {
-                RrunAway();
+                RunAway();
                 return;
             }
             switch (m_State)
@@ -513,12 +513,12 @@ public class Unit30001 : Unit
                 SetState(SoldierState.Idle);
                 return;
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToFlag();
                 SetState(SoldierState.Run);
             }
-            // The active type is picked again by priority: Frozen, then Dizziness, then RrunAway.
+            // The active type is picked again by priority: Frozen, then Dizziness, then RunAway.
             // If none of these is present, it falls to the type of the last buff checked.
             if (SoldierBuffs.Count == 0)
             {
@@ -555,9 +555,9 @@ public class Unit30001 : Unit
                         foreach (var item in SoldierBuffs)
                         {
                             buffTable = DataGenerateManager<BuffTableGenerate>.GetData(item.Key);
-                            if (BuffType.RrunAway.Equals((BuffType)buffTable.m_Type))
+                            if (BuffType.RunAway.Equals((BuffType)buffTable.m_Type))
                             {
-                                m_BuffType = BuffType.RrunAway;
+                                m_BuffType = BuffType.RunAway;
                                 break;
                             }
                             else
@@ -583,7 +583,7 @@ public class Unit30001 : Unit
             {
                 SetState(SoldierState.Dizziness);
             }
-            else if(m_BuffType.Equals(BuffType.RrunAway))
+            else if(m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToHome();
                 m_State = SoldierState.Run;
@@ -659,7 +659,7 @@ public class Unit30001 : Unit
                     break;
                 case BuffType.Dizziness:
                     break;
-                case BuffType.RrunAway:
+                case BuffType.RunAway:
                     break;
                 case BuffType.DropBlood:
                     break;
@@ -704,7 +704,7 @@ public class Unit30001 : Unit
                     Destroy(dizziness.gameObject);
                 }
                 break;
-            case BuffType.RrunAway:
+            case BuffType.RunAway:
                 break;
             case BuffType.DropBlood:
                 if (buffTable.m_Name.Equals("嗜咬者"))

@@ -43,14 +43,14 @@ public class Unit32001 : Unit
 			this.Death();
 			return;
 		}
-		// Frozen skips the state machine entirely; RrunAway replaces it.
+		// Frozen skips the state machine entirely; RunAway replaces it.
 		if (this.m_BuffType == BuffType.Frozen)
 		{
 			return;
 		}
-		if (this.m_BuffType == BuffType.RrunAway)
+		if (this.m_BuffType == BuffType.RunAway)
 		{
-			this.RrunAway();
+			this.RunAway();
 			return;
 		}
 		switch (this.m_State)
@@ -489,12 +489,12 @@ public class Unit32001 : Unit
 				return;
 			}
 			// Checked before m_BuffType is recomputed, so this tests the type held until now.
-			if (this.m_BuffType.Equals(BuffType.RrunAway))
+			if (this.m_BuffType.Equals(BuffType.RunAway))
 			{
 				this.MoveToFlag();
 				this.SetState(SoldierState.Run, null);
 			}
-			// Frozen takes priority over everything, then Dizziness, then RrunAway. Otherwise
+			// Frozen takes priority over everything, then Dizziness, then RunAway. Otherwise
 			// m_BuffType becomes the last remaining buff's type.
 			if (this.SoldierBuffs.Count == 0)
 			{
@@ -529,9 +529,9 @@ public class Unit32001 : Unit
 						foreach (KeyValuePair<string, SoldierBuffItem> keyValuePair3 in this.SoldierBuffs)
 						{
 							data = DataGenerateManager<BuffTableGenerate>.GetData(keyValuePair3.Key);
-							if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+							if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 							{
-								this.m_BuffType = BuffType.RrunAway;
+								this.m_BuffType = BuffType.RunAway;
 								break;
 							}
 							this.m_BuffType = (BuffType)data.m_Type;
@@ -555,7 +555,7 @@ public class Unit32001 : Unit
 				this.SetState(SoldierState.Dizziness, null);
 				return;
 			}
-			if (this.m_BuffType.Equals(BuffType.RrunAway))
+			if (this.m_BuffType.Equals(BuffType.RunAway))
 			{
 				// Sets m_State and m_StateTemp directly to Run, so no state message is sent for
 				// this change.
