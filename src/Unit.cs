@@ -68,7 +68,7 @@ public class Unit : MonoBehaviour
 
     [HideInInspector]
     public List<Unit> Enemys = new List<Unit>();
-    protected Texture OriginalSkill;
+    protected Texture OriginalSkin;
 
     protected LineRenderer LineRenderer;
     protected Unit Enemy;
@@ -105,7 +105,7 @@ public class Unit : MonoBehaviour
         }
 
         LineRenderer = GetComponent<LineRenderer>();
-        OriginalSkill = SoldierRenderer.material.mainTexture;
+        OriginalSkin = SoldierRenderer.material.mainTexture;
     }
 
     public void InitInfo(InputNetworkMessageEvent networkData)
@@ -201,7 +201,7 @@ public class Unit : MonoBehaviour
         m_Animator.SetInteger("State", 2);
         enabled = false;
         GetComponent<CapsuleCollider>().enabled = true;
-        SoldierRenderer.material.mainTexture = OriginalSkill;
+        SoldierRenderer.material.mainTexture = OriginalSkin;
         gameObject.SetActive(false);
         SoldierBuffs.Clear();
         BuffPS.Clear();
@@ -662,7 +662,7 @@ public class Unit : MonoBehaviour
             //加载图片
             SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>(skinTable.m_Source);
             // The new texture is remembered so Recover restores the skin instead of the default.
-            OriginalSkill = SoldierRenderer.material.mainTexture;
+            OriginalSkin = SoldierRenderer.material.mainTexture;
         }
     }
 

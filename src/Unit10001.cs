@@ -568,7 +568,7 @@ public class Unit10001 : Unit
 			{
 			case BuffType.Frozen:
 				// The texture is saved here so RemoveBuffPS can restore it when Frozen ends.
-				OriginalSkill = SoldierRenderer.material.mainTexture;
+				OriginalSkin = SoldierRenderer.material.mainTexture;
 				SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 				break;
 			case BuffType.SlowDown:
@@ -590,7 +590,7 @@ public class Unit10001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
+			SoldierRenderer.material.mainTexture = OriginalSkin;
 			Transform transform2 = base.transform.Find("Skill_Res_12001");
 			if (transform2 != null)
 			{

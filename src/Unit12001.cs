@@ -639,7 +639,7 @@ public class Unit12001 : Unit
 		switch ((BuffType)buffTable.m_Type)
 		{
 		case BuffType.Frozen:
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -662,7 +662,7 @@ public class Unit12001 : Unit
 		case BuffType.Frozen:
 		{
 			// Puts back the texture saved when the unit was frozen.
-			SoldierRenderer.material.mainTexture = OriginalSkill;
+			SoldierRenderer.material.mainTexture = OriginalSkin;
 			Transform transform3 = base.transform.Find("Skill_Res_12001");
 			if (transform3 != null)
 			{

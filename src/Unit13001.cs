@@ -601,7 +601,7 @@ public class Unit13001 : Unit
 		{
 		case BuffType.Frozen:
 			// The original texture is kept so it can be restored when Frozen ends.
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -622,7 +622,7 @@ public class Unit13001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
+			SoldierRenderer.material.mainTexture = OriginalSkin;
 			Transform transform2 = base.transform.Find("Skill_Res_12001");
 			if (transform2 != null)
 			{

@@ -754,7 +754,7 @@ public class Unit14001 : Unit
 				return;
 			case BuffType.Frozen:
 				// The current texture is stored first so that removing Frozen can put it back.
-				OriginalSkill = SoldierRenderer.material.mainTexture;
+				OriginalSkin = SoldierRenderer.material.mainTexture;
 				SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 				break;
 			case BuffType.SlowDown:
@@ -782,7 +782,7 @@ public class Unit14001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
+			SoldierRenderer.material.mainTexture = OriginalSkin;
 			Transform transform2 = base.transform.Find("Skill_Res_12001");
 			if (transform2 != null)
 			{

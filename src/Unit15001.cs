@@ -655,7 +655,7 @@ public class Unit15001 : Unit
                 }
                 case BuffType.Frozen:
                     // The texture in use is kept so that removing Frozen can put it back.
-                    OriginalSkill = SoldierRenderer.material.mainTexture;
+                    OriginalSkin = SoldierRenderer.material.mainTexture;
                     SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
                     break;
                 case BuffType.SlowDown:
@@ -683,7 +683,7 @@ public class Unit15001 : Unit
         switch ((BuffType) buffTable.m_Type)
         {
             case BuffType.Frozen:
-                SoldierRenderer.material.mainTexture = OriginalSkill;
+                SoldierRenderer.material.mainTexture = OriginalSkin;
                 var tansChuang = transform.Find("Skill_Res_12001");
                 if (tansChuang != null)
                 {

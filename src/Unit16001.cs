@@ -573,7 +573,7 @@ public class Unit16001 : Unit
 		{
 		case BuffType.Frozen:
 			// The current texture is saved here so RemoveBuffPS can restore it when the buff ends.
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -602,7 +602,7 @@ public class Unit16001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
+			SoldierRenderer.material.mainTexture = OriginalSkin;
 			Transform transform = base.transform.Find("Skill_Res_12001");
 			if ((bool)transform)
 			{

@@ -544,7 +544,7 @@ public class Unit17001 : Unit
 		case BuffType.Frozen:
 			// The normal texture is saved here so RemoveBuffPS can put it back when the freeze
 			// ends.
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -566,7 +566,7 @@ public class Unit17001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
+			SoldierRenderer.material.mainTexture = OriginalSkin;
 			Transform transform5 = base.transform.Find("Skill_Res_12001");
 			if (transform5 != null)
 			{

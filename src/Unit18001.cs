@@ -604,7 +604,7 @@ public class Unit18001 : Unit
 		switch ((BuffType)buffTable.m_Type)
 		{
 		case BuffType.Frozen:
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -628,7 +628,7 @@ public class Unit18001 : Unit
 		case BuffType.Frozen:
 		{
 			// The texture saved when the freeze began is put back onto the soldier.
-			SoldierRenderer.material.mainTexture = OriginalSkill;
+			SoldierRenderer.material.mainTexture = OriginalSkin;
 			Transform transform5 = base.transform.Find("Skill_Res_12001");
 			if (transform5 != null)
 			{

@@ -670,7 +670,7 @@ public class Unit19001:Unit
 					break;
 				case BuffType.Frozen:
 					// The current texture is kept so that removing the freeze can restore it.
-					OriginalSkill = SoldierRenderer.material.mainTexture;
+					OriginalSkin = SoldierRenderer.material.mainTexture;
 					SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 					break;
 				case BuffType.Captive:
@@ -706,7 +706,7 @@ public class Unit19001:Unit
 			case BuffType.None:
 				break;
 			case BuffType.Frozen:
-				SoldierRenderer.material.mainTexture = OriginalSkill;
+				SoldierRenderer.material.mainTexture = OriginalSkin;
 
 				Transform skill5 = transform.Find("Skill_Res_12001");
 				if (skill5 != null)

@@ -650,7 +650,7 @@ public class Unit20001 : Unit
                     break;
                 case BuffType.Frozen:
                     // The original texture is saved so that removing Frozen can restore it.
-                    OriginalSkill = SoldierRenderer.material.mainTexture;
+                    OriginalSkin = SoldierRenderer.material.mainTexture;
                     SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
                     break;
                 case BuffType.Dizziness:
@@ -686,7 +686,7 @@ public class Unit20001 : Unit
             case BuffType.Captive:
                 break;
             case BuffType.Frozen:
-                SoldierRenderer.material.mainTexture = OriginalSkill;
+                SoldierRenderer.material.mainTexture = OriginalSkin;
                 var pp = transform.Find("Skill_Res_12001");
                 if (pp != null)
                 {

@@ -618,7 +618,7 @@ public class Unit21001 : Unit
             switch (buffTable.m_Type)
             {
                 case (int)BuffType.Frozen:
-                    OriginalSkill = SoldierRenderer.material.mainTexture;
+                    OriginalSkin = SoldierRenderer.material.mainTexture;
                     SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
                     break;
                 case (int)BuffType.SlowDown:
@@ -642,7 +642,7 @@ public class Unit21001 : Unit
         {
             case (int)BuffType.Frozen:
                 {
-                    SoldierRenderer.material.mainTexture = OriginalSkill;
+                    SoldierRenderer.material.mainTexture = OriginalSkin;
                     Transform particleSystem = transform.Find("Skill_Res_12001");
                     if (particleSystem != null)
                     {

@@ -649,7 +649,7 @@ public class Unit30001 : Unit
                     break;
                 case BuffType.Frozen:
                     // The original texture is saved so RemoveBuffPS can put it back.
-                    OriginalSkill = SoldierRenderer.material.mainTexture;
+                    OriginalSkin = SoldierRenderer.material.mainTexture;
                     SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
                     break;
                 case BuffType.SlowDown:
@@ -687,7 +687,7 @@ public class Unit30001 : Unit
             case BuffType.Captive:
                 break;
             case BuffType.Frozen:
-                SoldierRenderer.material.mainTexture = OriginalSkill;
+                SoldierRenderer.material.mainTexture = OriginalSkin;
                 Transform ice = transform.Find("Skill_Res_12001");
                 if (ice != null)
                 {

@@ -616,7 +616,7 @@ public class Unit32001 : Unit
 			{
 			case BuffType.Frozen:
 				// The current texture is saved so RemoveBuffPS can restore it.
-				this.OriginalSkill = this.SoldierRenderer.material.mainTexture;
+				this.OriginalSkin = this.SoldierRenderer.material.mainTexture;
 				this.SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 				return;
 			case BuffType.SlowDown:
@@ -641,7 +641,7 @@ public class Unit32001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			this.SoldierRenderer.material.mainTexture = this.OriginalSkill;
+			this.SoldierRenderer.material.mainTexture = this.OriginalSkin;
 			Transform transform = base.transform.Find("Skill_Res_12001");
 			if (transform != null)
 			{
