@@ -96,7 +96,7 @@ public class Unit : MonoBehaviour
     /// <summary>
     /// 飞行目标点
     /// </summary>
-    private Vector3 flyPos;
+    private Vector3 flyTarget;
     private void Awake()
     {
         if (m_Animator == null)
@@ -695,7 +695,7 @@ public class Unit : MonoBehaviour
     /// <param name="pos">飞行目标点</param>
     public void Fly(Vector3 pos)
     {
-        flyPos = pos;
+        flyTarget = pos;
         CancelInvoke("FlyaDelay");
         // The knockback starts 0.8 seconds later; a repeated call restarts the delay and replaces
         // the target point.
@@ -737,8 +737,8 @@ public class Unit : MonoBehaviour
             return;
         }
         CancelInvoke("SoldierAttackSpeed");
-        float distance =(transform.position - flyPos).magnitude;
-        FlyDic = (flyPos - transform.position).normalized;
+        float distance =(transform.position - flyTarget).magnitude;
+        FlyDic = (flyTarget - transform.position).normalized;
         FlySpeed = distance / FlyTime;
         FlyVerticalSpeed = 9.8f * FlyTime / 2;
         CurFlyTime = FlyTime;
