@@ -14,7 +14,7 @@ public class SoldierPoolManager : MonoBehaviour
     }
 
     // 存储所有的队列, Dictionary<字符串，士兵队列>， 如：Dictionary<”10001“，Queue<Unit 10001>
-    private Dictionary<string, Queue<Unit>> soldierPoll = new Dictionary<string, Queue<Unit>>();
+    private Dictionary<string, Queue<Unit>> soldierPool = new Dictionary<string, Queue<Unit>>();
 
     void Awake()
     {
@@ -32,15 +32,15 @@ public class SoldierPoolManager : MonoBehaviour
         // A returned soldier is parented to the pool and reset with Recover before it is queued.
         unit.transform.parent = transform;
         unit.Recover();
-        if (soldierPoll.ContainsKey(unit.SoldierInfo.SoldierId))
+        if (soldierPool.ContainsKey(unit.SoldierInfo.SoldierId))
         {
-            soldierPoll[unit.SoldierInfo.SoldierId].Enqueue(unit);
+            soldierPool[unit.SoldierInfo.SoldierId].Enqueue(unit);
         }
         else
         {
             Queue<Unit> queue = new Queue<Unit>();
             queue.Enqueue(unit);
-            soldierPoll.Add(unit.SoldierInfo.SoldierId, queue);
+            soldierPool.Add(unit.SoldierInfo.SoldierId, queue);
         }
     }
 
@@ -49,11 +49,11 @@ public class SoldierPoolManager : MonoBehaviour
     /// </summary>
     public GameObject PeekPoolUnit(string soldierId)
     {
-        if (soldierPoll.ContainsKey(soldierId))
+        if (soldierPool.ContainsKey(soldierId))
         {
-            if (soldierPoll[soldierId].Count > 0)
+            if (soldierPool[soldierId].Count > 0)
             {
-                return soldierPoll[soldierId].Dequeue().gameObject;
+                return soldierPool[soldierId].Dequeue().gameObject;
             }
             else
             {
