@@ -682,7 +682,7 @@ public class GameManager : MonoBehaviour
 		if (playerId.Equals(PlayerManager.GetInstance().PlayerId))
 			AudioPlayManager.PlaySFX2D(SoldierTable.m_CreateAS, 1f);
 
-		GameObject obj = SoldierPoolManager.Instance.PeekPoolUnit(soldierId);
+		GameObject obj = SoldierPoolManager.Instance.DequeuePoolUnit(soldierId);
 
 		if (obj == null)
 		{

@@ -47,7 +47,7 @@ public class SoldierPoolManager : MonoBehaviour
     /// <summary>
     /// 从对象池取出对象
     /// </summary>
-    public GameObject PeekPoolUnit(string soldierId)
+    public GameObject DequeuePoolUnit(string soldierId)
     {
         if (soldierPool.ContainsKey(soldierId))
         {
