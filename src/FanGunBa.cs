@@ -49,7 +49,7 @@ public class FanGunBa : MonoBehaviour
     private Vector3 GetDir()
     {
         Vector3 dir = Vector3.zero;
-        float angel;
+        float angle;
 
         // The fling arc faces the side away from the striker's group: 20 to 160 degrees, or 160 to
         // 340 degrees. Which range applies depends on both the player's group and isSelf.
@@ -57,24 +57,24 @@ public class FanGunBa : MonoBehaviour
         {
             if(isSelf == false)
             {
-                angel = Random.Range(20f, 160f);
+                angle = Random.Range(20f, 160f);
             }else
             {
-                angel = Random.Range(160f, 340f);
+                angle = Random.Range(160f, 340f);
             }
            
         }else 
             if(isSelf == false)
             {
-                angel = Random.Range(160f, 340f);
+                angle = Random.Range(160f, 340f);
             }else
             {
-                angel = Random.Range(20f, 160f);
+                angle = Random.Range(20f, 160f);
             }
         // The direction stays on the ground plane. For example, 90 degrees gives (0, 0, 1).
-        dir.x = Mathf.Cos(angel * Mathf.Deg2Rad);
+        dir.x = Mathf.Cos(angle * Mathf.Deg2Rad);
         dir.y = 0;
-        dir.z = Mathf.Sin(angel * Mathf.Deg2Rad);
+        dir.z = Mathf.Sin(angle * Mathf.Deg2Rad);
 
         return dir;
     }
