@@ -14,22 +14,22 @@ public class SoldierBuffItem : MonoBehaviour
     /// <summary>
     /// 初始化
     /// </summary>
-    /// <param name="f">持续时间</param>
+    /// <param name="duration">持续时间</param>
     /// <param name="unit">所在的单元</param>
-    public void InitTime(float f, Unit unit, BuffTableGenerate buffTable)
+    public void InitTime(float duration, Unit unit, BuffTableGenerate buffTable)
     {
         Icon.sprite = ResManager.GetItemAtlas().GetSprite(buffTable.m_Icon);
         this.GetComponent<UnityEngine.UI.Image>().sprite = Icon.sprite;
         soldierUnit = unit;
-        time = f;
-        maxTime = f;
+        time = duration;
+        maxTime = duration;
     }
     /// <summary>
     /// 增加持续时间
     /// </summary>
-    public void AddTime(float f)
+    public void AddTime(float duration)
     {
-        time += f;
+        time += duration;
     }
     /// <summary>
     /// 每0.1秒刷新
