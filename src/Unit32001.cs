@@ -4,17 +4,14 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-// Token: 0x02000192 RID: 402
 public class Unit32001 : Unit
 {
-	// Token: 0x06000B99 RID: 2969 RVA: 0x00040590 File Offset: 0x0003E790
 	private void OnDestroy()
 	{
 		// Stops the repeating attack timer so it cannot run after this unit is destroyed.
 		base.CancelInvoke("SoldierAttackSpeed");
 	}
 
-	// Token: 0x06000B9A RID: 2970 RVA: 0x000405A0 File Offset: 0x0003E7A0
 	private void Update()
 	{
 		// Nothing is driven while the clearing window is open; SoldierAttackSpeed makes the same
@@ -84,22 +81,18 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000B9B RID: 2971 RVA: 0x00040010 File Offset: 0x0003E210
 	private void BeginAttack()
 	{
 	}
 
-	// Token: 0x06000B9C RID: 2972 RVA: 0x00040010 File Offset: 0x0003E210
 	private void EndAttack()
 	{
 	}
 
-	// Token: 0x06000B9D RID: 2973 RVA: 0x00040010 File Offset: 0x0003E210
 	private void Dizziness()
 	{
 	}
 
-	// Token: 0x06000B9E RID: 2974 RVA: 0x00040688 File Offset: 0x0003E888
 	public override void SetState(SoldierState state, Unit other = null)
 	{
 		// Death is applied at once, with no self/other split and no network message.
@@ -152,7 +145,6 @@ public class Unit32001 : Unit
 		this.OtherState(state, other);
 	}
 
-	// Token: 0x06000B9F RID: 2975 RVA: 0x00040784 File Offset: 0x0003E984
 	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// Any state other than Attack stops the repeating attack timer.
@@ -220,7 +212,6 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BA0 RID: 2976 RVA: 0x00040904 File Offset: 0x0003EB04
 	private void Fire()
 	{
 		// Reads m_StateTemp rather than a parameter, because a delayed Invoke may run after it has
@@ -242,7 +233,6 @@ public class Unit32001 : Unit
 		this.m_State = this.m_StateTemp;
 	}
 
-	// Token: 0x06000BA1 RID: 2977 RVA: 0x000409B0 File Offset: 0x0003EBB0
 	private void OtherState(SoldierState state, Unit other = null)
 	{
 		switch (state)
@@ -285,14 +275,12 @@ public class Unit32001 : Unit
 		 }
 	}
 
-	// Token: 0x06000BA2 RID: 2978 RVA: 0x00040A98 File Offset: 0x0003EC98
 	private void OtherFire()
 	{
 		this.m_Animator.SetInteger("State", (int)this.m_StateTemp);
 		this.m_State = this.m_StateTemp;
 	}
 
-	// Token: 0x06000BA3 RID: 2979 RVA: 0x00040AC4 File Offset: 0x0003ECC4
 	public void OnDead()
 	{
 		base.CancelInvoke("SoldierAttackSpeed");
@@ -306,7 +294,6 @@ public class Unit32001 : Unit
 		this.PlayDeathPS();
 	}
 
-	// Token: 0x06000BA4 RID: 2980 RVA: 0x00040B30 File Offset: 0x0003ED30
 	public void OnAttack()
 	{
 		// Runs 0.8 s after the latest Throw. It clears isAttack and sets the animator to 9 if
@@ -319,19 +306,16 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BA5 RID: 2981 RVA: 0x00040B65 File Offset: 0x0003ED65
 	public void OnBeginAttack()
 	{
 		this.SetState(SoldierState.Attack, null);
 	}
 
-	// Token: 0x06000BA6 RID: 2982 RVA: 0x00040B6F File Offset: 0x0003ED6F
 	public void OnEndAttack()
 	{
 		this.SetState(SoldierState.Idle, null);
 	}
 
-	// Token: 0x06000BA7 RID: 2983 RVA: 0x00040B7C File Offset: 0x0003ED7C
 	public void BeginThrow()
 	{
 		// Setting isAttack here blocks EndAttack until OnAttack. The muzzle object is destroyed
@@ -343,7 +327,6 @@ public class Unit32001 : Unit
 		UnityEngine.Object.Destroy(gameObject, 1f);
 	}
 
-	// Token: 0x06000BA8 RID: 2984 RVA: 0x00040BC8 File Offset: 0x0003EDC8
 	public void Throw()
 	{
 		if (this.Enemy != null)
@@ -370,19 +353,16 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BA9 RID: 2985 RVA: 0x00040CE3 File Offset: 0x0003EEE3
 	public void StopAnim()
 	{
 		this.m_Animator.enabled = false;
 	}
 
-	// Token: 0x06000BAA RID: 2986 RVA: 0x00040CF1 File Offset: 0x0003EEF1
 	public void ContinuePlayAnim()
 	{
 		this.m_Animator.enabled = true;
 	}
 
-	// Token: 0x06000BAB RID: 2987 RVA: 0x00040D00 File Offset: 0x0003EF00
 	private void SoldierAttackSpeed()
 	{
 		if (ClearingWindow.Instance != null)
@@ -422,12 +402,10 @@ public class Unit32001 : Unit
 		base.CancelInvoke("SoldierAttackSpeed");
 	}
 
-	// Token: 0x06000BAC RID: 2988 RVA: 0x00040010 File Offset: 0x0003E210
 	public void CreatePS(string psId)
 	{
 	}
 
-	// Token: 0x06000BAD RID: 2989 RVA: 0x00040DCC File Offset: 0x0003EFCC
 	public void DestroyPS()
 	{
 		if (this.PSObj != null)
@@ -437,7 +415,6 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BAE RID: 2990 RVA: 0x00040010 File Offset: 0x0003E210
 	public override void AddBuff(string buffId, string skillLvId, float time)
 	{
 		DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
@@ -471,7 +448,6 @@ public class Unit32001 : Unit
 		this.BuffState();
 	}
 
-	// Token: 0x06000BAF RID: 2991 RVA: 0x00040010 File Offset: 0x0003E210
 	public override void RemoveBuff(string buffId)
 	{
 		if (this.SoldierBuffs.ContainsKey(buffId))
@@ -543,7 +519,6 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BB0 RID: 2992 RVA: 0x00040FE8 File Offset: 0x0003F1E8
 	private void BuffState()
 	{
 		// Frozen stops the animator; any other type restarts it first.
@@ -574,7 +549,6 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BB1 RID: 2993 RVA: 0x0004106C File Offset: 0x0003F26C
 	private void RestoreAnimState()
 	{
 		switch (this.m_State)
@@ -606,7 +580,6 @@ public class Unit32001 : Unit
 		this.m_Animator.SetInteger("State", (int)this.m_State);
 	}
 
-	// Token: 0x06000BB2 RID: 2994 RVA: 0x00040010 File Offset: 0x0003E210
 	private void AddBuffPS(BuffTableGenerate buffTable)
 	{
 		// Applies only when no effect is stored for this type.
@@ -629,7 +602,6 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BB3 RID: 2995 RVA: 0x000411A4 File Offset: 0x0003F3A4
 	private void RemoveBuffPS(BuffTableGenerate buffTable)
 	{
 		if (this.BuffPS.ContainsKey((BuffType)buffTable.m_Type))
