@@ -104,7 +104,7 @@ public class Unit15001 : Unit
         }
 
         //当前状态和目标状态相同时 如果状态为Attack就打断当前Attack
-        if (state == m_State || (int)state == 0)
+        if (state == m_State || state == SoldierState.None)
         {
             if (state.Equals(SoldierState.Attack))
             {
@@ -460,7 +460,7 @@ public class Unit15001 : Unit
             SoldierBuffs.Add(buffId, soldierBuffItem);
             // A new buff only sets the controlling type when there is none yet or the current one
             // is Captive.
-            if ((int) m_BuffType == 0 || m_BuffType == BuffType.Captive)
+            if (m_BuffType == BuffType.None || m_BuffType == BuffType.Captive)
             {
                 m_BuffType = (BuffType) buffTable.m_Type;
             }

@@ -101,9 +101,9 @@ public class Unit17001 : Unit
 			SetState(SoldierState.Death);
 			return;
 		}
-		// Asking for the current state again, or for state 0, does nothing unless it is Attack. A
+		// Asking for the current state again, or for None, does nothing unless it is Attack. A
 		// repeated Attack restarts the attack animation.
-		if (state == m_State || state == (SoldierState)0)
+		if (state == m_State || state == SoldierState.None)
 		{
 			if (!state.Equals(SoldierState.Attack))
 			{
@@ -393,7 +393,7 @@ public class Unit17001 : Unit
 			SoldierBuffs.Add(buffId, component);
 			// The first buff to arrive sets the active type, and a Captive type can be replaced by
 			// a later buff. Other active types stay until RemoveBuff recomputes them.
-			if ((int)m_BuffType == 0 || m_BuffType == BuffType.Captive)
+			if (m_BuffType == BuffType.None || m_BuffType == BuffType.Captive)
 			{
 				m_BuffType = (BuffType)data.m_Type;
 			}

@@ -127,9 +127,9 @@ public class Unit20001 : Unit
             SetState(SoldierState.Death);
             return;
         }
-        // A repeat of the current state, or state 0, causes no transition. A repeated Attack only
+        // A repeat of the current state, or None, causes no transition. A repeated Attack only
         // retriggers the attack animation.
-        if (state == m_State || (int)state == 0)
+        if (state == m_State || state == SoldierState.None)
         {
             if (state.Equals(SoldierState.Attack))
             {
