@@ -313,7 +313,7 @@ public class Unit21001 : Unit
         {
             if (Enemy.Enemys.Contains(this))
             {
-                (Enemy as Unit).Enemys.Remove(this);
+                Enemy.Enemys.Remove(this);
             }
         }
         PlayDeathPS();
