@@ -414,8 +414,7 @@ public class Unit10001 : Unit
 		}
 		else
 		{
-			GameObject original = Object.Instantiate(Original, BuffContent);
-			SoldierBuffItem component = original.GetComponent<SoldierBuffItem>();
+			SoldierBuffItem component = Object.Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			component.buffId = buffId;
 			component.NameText.text = data.m_Name;
 			component.InitTime(time / 1000f, this, data);

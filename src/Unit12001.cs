@@ -481,8 +481,7 @@ public class Unit12001 : Unit
 		}
 		else
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Original, BuffContent);
-			SoldierBuffItem soldierBuffItem = gameObject.GetComponent<SoldierBuffItem>();
+			SoldierBuffItem soldierBuffItem = UnityEngine.Object.Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			soldierBuffItem.buffId = buffId;
 			soldierBuffItem.NameText.text = data.m_Name;
 			soldierBuffItem.InitTime(time / 1000f, this, data);

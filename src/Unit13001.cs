@@ -86,14 +86,12 @@ public class Unit13001 : Unit
 
 	private void BeginAttack()
 	{
-		Unit other = null;
-		SetState(SoldierState.Attack, other);
+		SetState(SoldierState.Attack, null);
 	}
 
 	private void EndAttack()
 	{
-		Unit other = null;
-		SetState(SoldierState.Idle, other);
+		SetState(SoldierState.Idle, null);
 	}
 
 	private void Dizziness()
@@ -327,14 +325,12 @@ public class Unit13001 : Unit
 
 	public void OnBeginAttack()
 	{
-		Unit other = null;
-		SetState(SoldierState.Attack, other);
+		SetState(SoldierState.Attack, null);
 	}
 
 	public void OnEndAttack()
 	{
-		Unit other = null;
-		SetState(SoldierState.Idle, other);
+		SetState(SoldierState.Idle, null);
 	}
 
 	public void BeginThrow()

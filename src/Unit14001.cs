@@ -482,14 +482,13 @@ public class Unit14001 : Unit
 				base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
 				if ((SoldierInfo.IsSelf || GameManager.Instance.IsAI) && (bool)Enemy && Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp < Enemy.SoldierInfo.MaxHp)
 				{
-					System.Collections.Generic.Dictionary<string, object> dictionary = new System.Collections.Generic.Dictionary<string, object>
+					NetworkManager.SendMessage(new System.Collections.Generic.Dictionary<string, object>
 					{
 						{ "actionId", "10175" },
 						{ "soldierUid", SoldierInfo.UUID },
 						{ "targetUid", Enemy.SoldierInfo.UUID },
 						{ "playerId", SoldierInfo.PlayerId }
-					};
-					NetworkManager.SendMessage(dictionary);
+					});
 				}
 				fireObjPS.SetActive(true);
 				StopGun_AS();
@@ -526,14 +525,13 @@ public class Unit14001 : Unit
 				{
 					if ((bool)Enemy && Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp < Enemy.SoldierInfo.MaxHp)
 					{
-						System.Collections.Generic.Dictionary<string, object> dictionary = new System.Collections.Generic.Dictionary<string, object>
+						NetworkManager.SendMessage(new System.Collections.Generic.Dictionary<string, object>
 						{
 							{ "actionId", "10165" },
 							{ "soldierId", SoldierInfo.UUID },
 							{ "state", 4 },
 							{ "enemyUid", Enemy.SoldierInfo.UUID }
-						};
-						NetworkManager.SendMessage(dictionary);
+						});
 						SetState(SoldierState.Attack, Enemy);
 					}
 					else
@@ -635,8 +633,7 @@ public class Unit14001 : Unit
 				}
 				else
 				{
-					Dictionary<string, SoldierBuffItem>.KeyCollection keys = SoldierBuffs.Keys;
-					foreach (string item in keys)
+					foreach (string item in SoldierBuffs.Keys)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(item);
 						if (BuffType.Frozen.Equals((BuffType)data.m_Type))
@@ -648,8 +645,7 @@ public class Unit14001 : Unit
 					}
 					if (!m_BuffType.Equals(BuffType.Frozen))
 					{
-						Dictionary<string, SoldierBuffItem>.KeyCollection keys2 = SoldierBuffs.Keys;
-						foreach (string item2 in keys2)
+						foreach (string item2 in SoldierBuffs.Keys)
 						{
 							data = DataGenerateManager<BuffTableGenerate>.GetData(item2);
 							if (BuffType.Dizziness.Equals((BuffType)data.m_Type))
@@ -661,8 +657,7 @@ public class Unit14001 : Unit
 						}
 						if (!m_BuffType.Equals(BuffType.Dizziness))
 						{
-							Dictionary<string, SoldierBuffItem>.KeyCollection keys3 = SoldierBuffs.Keys;
-							foreach (string item3 in keys3)
+							foreach (string item3 in SoldierBuffs.Keys)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(item3);
 								if (BuffType.RunAway.Equals((BuffType)data.m_Type))

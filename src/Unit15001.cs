@@ -385,15 +385,13 @@ public class Unit15001 : Unit
                 // sending it, the animation is restarted through SetState.
                 if (Enemy && Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp > 0f)
                 {
-                    var sdata = new Dictionary<string, object>
+                    NetworkManager.SendMessage(new Dictionary<string, object>
                             {
                                 {"actionId", "10165"},
                                 {"soldierId", SoldierInfo.UUID},
                                 {"state", (int) SoldierState.Attack},
                                 {"enemyUid", Enemy.SoldierInfo.UUID}
-                            };
-
-                    NetworkManager.SendMessage(sdata);
+                            });
                     SetState(SoldierState.Attack, Enemy);
                 }
             }

@@ -413,8 +413,7 @@ public class Unit16001 : Unit
 		}
 		else
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Original, BuffContent);
-			SoldierBuffItem component = gameObject.GetComponent<SoldierBuffItem>();
+			SoldierBuffItem component = UnityEngine.Object.Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			component.buffId = buffId;
 			component.NameText.text = data.m_Name;
 			component.InitTime(time / 1000f, this, data);
@@ -597,8 +596,7 @@ public class Unit16001 : Unit
 			UnityEngine.Object.Destroy(BuffPS[(BuffType)buffTable.m_Type]);
 			BuffPS.Remove((BuffType)buffTable.m_Type);
 		}
-		BuffType type = (BuffType)buffTable.m_Type;
-		switch (type)
+		switch ((BuffType)buffTable.m_Type)
 		{
 		case BuffType.Frozen:
 		{

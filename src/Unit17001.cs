@@ -384,8 +384,7 @@ public class Unit17001 : Unit
 		}
 		else
 		{
-			GameObject original = Original;
-			SoldierBuffItem component = UnityEngine.Object.Instantiate(original, BuffContent).GetComponent<SoldierBuffItem>();
+			SoldierBuffItem component = UnityEngine.Object.Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			component.buffId = buffId;
 			component.NameText.text = data.m_Name;
 			component.InitTime(time / 1000f, this, data);

@@ -622,8 +622,7 @@ public class Unit18001 : Unit
 			UnityEngine.Object.Destroy(BuffPS[(BuffType)buffTable.m_Type]);
 			BuffPS.Remove((BuffType)buffTable.m_Type);
 		}
-		BuffType type = (BuffType)buffTable.m_Type;
-		switch (type)
+		switch ((BuffType)buffTable.m_Type)
 		{
 		case BuffType.Frozen:
 		{

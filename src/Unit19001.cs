@@ -415,15 +415,13 @@ public class Unit19001:Unit
 			// enemy whose IsSelf differs from this unit's.
 			if ((SoldierInfo.IsSelf || GameManager.Instance.IsAI) && Enemy && Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp > 0)
 			{
-				var hashtable = new Dictionary<string, object>
+				NetworkManager.SendMessage(new Dictionary<string, object>
 				{
 					{ "actionId","10165"},
 					{ "soldierId", SoldierInfo.UUID },
 					{ "state", (int)SoldierState.Attack },
 					{ "enemyUid", Enemy.SoldierInfo.UUID},
-				};
-		
-				NetworkManager.SendMessage(hashtable);
+				});
 				
 				// Resending Attack while m_State is already Attack takes the repeat path in
 				// SetState, which replays the animation without sending a second message.
@@ -451,7 +449,7 @@ public class Unit19001:Unit
 
 	public override void AddBuff(string buffId,string skillLvId, float time)
 	{
-		SkillLvTableGenerate skillLv = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
+		DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
 		
 		BuffTableGenerate buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
 
@@ -472,9 +470,7 @@ public class Unit19001:Unit
 		}
 		else
 		{
-			GameObject obj = Instantiate(Original, BuffContent);
-
-			SoldierBuffItem item = obj.GetComponent<SoldierBuffItem>();
+			SoldierBuffItem item = Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			
 			item.buffId = buffId;
             

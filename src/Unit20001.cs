@@ -418,14 +418,13 @@ public class Unit20001 : Unit
         {
             if ((SoldierInfo.IsSelf || GameManager.Instance.IsAI) && Enemy && Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp > 0)
             {
-                Dictionary<string, object> dict = new Dictionary<string, object>()
+                NetworkManager.SendMessage(new Dictionary<string, object>()
                 {
                     { "actionId", "10165" },
                     { "soldierId", SoldierInfo.UUID },
                     { "state", (int)SoldierState.Attack },
                     { "enemyUid", Enemy.SoldierInfo.UUID }
-                };
-                NetworkManager.SendMessage(dict);
+                });
                 SetState(SoldierState.Attack, Enemy);
             }
         }
@@ -452,7 +451,7 @@ public class Unit20001 : Unit
     /// </summary>
     public override void AddBuff(string buffId, string skillLvId, float time)
     {
-        SkillLvTableGenerate skillLvGenerate = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
+        DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
         BuffTableGenerate buffTableGenerate = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
 
         // Captive calls GameManager.Captive both when added and when removed, and idles the unit
@@ -472,8 +471,7 @@ public class Unit20001 : Unit
         }
         else
         {
-            GameObject obj = Instantiate(Original, BuffContent);
-            SoldierBuffItem item = obj.GetComponent<SoldierBuffItem>();
+            SoldierBuffItem item = Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
             item.buffId = buffId;
             item.NameText.text = buffTableGenerate.m_Name;
             item.InitTime(time / 1000f, this, buffTableGenerate);
@@ -483,7 +481,7 @@ public class Unit20001 : Unit
             // active. Otherwise the current type stays in effect.
             if (m_BuffType.Equals(BuffType.None) || m_BuffType.Equals(BuffType.Captive))
             {
-                m_BuffType = (BuffType)buffTableGenerate.m_Type; ;
+                m_BuffType = (BuffType)buffTableGenerate.m_Type;
             }
         }
         BuffState();

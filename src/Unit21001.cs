@@ -427,7 +427,7 @@ public class Unit21001 : Unit
     /// </summary>
     public override void AddBuff(string buffId, string skillLvId, float time)
     {
-        SkillLvTableGenerate skillLvTable = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
+        DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
         BuffTableGenerate buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
         // Captive is reported and forces Idle on every add, including a refresh of an existing
         // buff.
@@ -442,8 +442,7 @@ public class Unit21001 : Unit
         }
         else
         {
-            GameObject go = Instantiate(Original, BuffContent);
-            SoldierBuffItem soldierBuffItem = go.GetComponent<SoldierBuffItem>();
+            SoldierBuffItem soldierBuffItem = Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
             soldierBuffItem.buffId = buffId;
             soldierBuffItem.NameText.text = buffTable.m_Name;
             soldierBuffItem.InitTime(time / 1000, this, buffTable);

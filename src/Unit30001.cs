@@ -390,15 +390,14 @@ public class Unit30001 : Unit
                     {
                         targetList.Add(Enemy.SoldierInfo.UUID);
                     }
-                    Dictionary<string, object> paylaodDic = new Dictionary<string, object>
+                    NetworkManager.SendMessage(new Dictionary<string, object>
                     {
                         { "actionId", "10061" },
                         { "objUid", SoldierInfo.UUID },
                         { "targetUid", targetList },
                         { "playerId", SoldierInfo.PlayerId },
                         { "skillid", System.Convert.ToInt32(FightBack) }
-                    };
-                    NetworkManager.SendMessage(paylaodDic);
+                    });
                     targetList.Clear();
                     targetList = null;
                 }
@@ -432,14 +431,13 @@ public class Unit30001 : Unit
             {
                 if (Enemy && Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp > 0)
                 {
-                    Dictionary<string, object> textDic = new Dictionary<string, object>
+                    NetworkManager.SendMessage(new Dictionary<string, object>
                 {
                     { "actionId", "10165" },
                     { "soldierId", SoldierInfo.UUID },
                     { "state", (int)SoldierState.Attack },
                     { "enemyUid", Enemy.SoldierInfo.UUID }
-                };
-                    NetworkManager.SendMessage(textDic);
+                });
                     SetState(SoldierState.Attack, Enemy);
                 }
             }
@@ -471,7 +469,7 @@ public class Unit30001 : Unit
     /// </summary>
     public override void AddBuff(string buffId, string skillLvId, float time)
     {
-        SkillLvTableGenerate skillLvTableGenerate = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
+        DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
         BuffTableGenerate buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
         // Captive calls GameManager.Captive here and again on removal.
         if (BuffType.Captive.Equals((BuffType)buffTable.m_Type))
