@@ -662,19 +662,19 @@ public class Unit12001 : Unit
 		{
 			// Puts back the texture saved when the unit was frozen.
 			SoldierRenderer.material.mainTexture = OriginalSkin;
-			Transform transform3 = base.transform.Find("Skill_Res_12001");
-			if (transform3 != null)
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform3.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform2 = base.transform.Find("Skill_Res_14001");
-			if (transform2 != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}
@@ -684,9 +684,9 @@ public class Unit12001 : Unit
 			{
 				break;
 			}
-			foreach (Transform transform in HeadTF)
+			foreach (Transform item in HeadTF)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(item.gameObject);
 			}
 			break;
 		}

@@ -778,19 +778,19 @@ public class Unit14001 : Unit
 		case BuffType.Frozen:
 		{
 			SoldierRenderer.material.mainTexture = OriginalSkin;
-			Transform transform2 = base.transform.Find("Skill_Res_12001");
-			if (transform2 != null)
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform = base.transform.Find("Skill_Res_14001");
-			if (transform != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}

@@ -601,19 +601,19 @@ public class Unit16001 : Unit
 		case BuffType.Frozen:
 		{
 			SoldierRenderer.material.mainTexture = OriginalSkin;
-			Transform transform = base.transform.Find("Skill_Res_12001");
-			if ((bool)transform)
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if ((bool)ice)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform2 = base.transform.Find("Skill_Res_14001");
-			if ((bool)transform2)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if ((bool)dizziness)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}

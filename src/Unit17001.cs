@@ -566,19 +566,19 @@ public class Unit17001 : Unit
 		case BuffType.Frozen:
 		{
 			SoldierRenderer.material.mainTexture = OriginalSkin;
-			Transform transform5 = base.transform.Find("Skill_Res_12001");
-			if (transform5 != null)
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform5.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform4 = base.transform.Find("Skill_Res_14001");
-			if (transform4 != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform4.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}

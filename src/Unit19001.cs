@@ -704,19 +704,19 @@ public class Unit19001:Unit
 			case BuffType.Frozen:
 				SoldierRenderer.material.mainTexture = OriginalSkin;
 
-				Transform skill5 = transform.Find("Skill_Res_12001");
-				if (skill5 != null)
+				Transform ice = transform.Find("Skill_Res_12001");
+				if (ice != null)
 				{
-					Destroy(skill5.gameObject);
+					Destroy(ice.gameObject);
 				}
 				break;
 			case BuffType.Captive:
 				break;
 			case BuffType.Dizziness:
-				Transform skill6 = transform.Find("Skill_Res_14001");
-				if (skill6 != null)
+				Transform dizziness = transform.Find("Skill_Res_14001");
+				if (dizziness != null)
 				{
-					Destroy(skill6.gameObject);
+					Destroy(dizziness.gameObject);
 				}
 				break;
 			case BuffType.SlowDown:

@@ -685,17 +685,17 @@ public class Unit20001 : Unit
                 break;
             case BuffType.Frozen:
                 SoldierRenderer.material.mainTexture = OriginalSkin;
-                var pp = transform.Find("Skill_Res_12001");
-                if (pp != null)
+                var ice = transform.Find("Skill_Res_12001");
+                if (ice != null)
                 {
-                    Destroy(pp.gameObject);
+                    Destroy(ice.gameObject);
                 }
                 break;
             case BuffType.Dizziness:
-                var ppp = transform.Find("Skill_Res_14001");
-                if (ppp != null)
+                var dizziness = transform.Find("Skill_Res_14001");
+                if (dizziness != null)
                 {
-                    Destroy(ppp.gameObject);
+                    Destroy(dizziness.gameObject);
                 }
                 break;
             case BuffType.RunAway:

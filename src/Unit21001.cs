@@ -642,19 +642,19 @@ public class Unit21001 : Unit
             case (int)BuffType.Frozen:
                 {
                     SoldierRenderer.material.mainTexture = OriginalSkin;
-                    Transform particleSystem = transform.Find("Skill_Res_12001");
-                    if (particleSystem != null)
+                    Transform ice = transform.Find("Skill_Res_12001");
+                    if (ice != null)
                     {
-                        Destroy(particleSystem.gameObject);
+                        Destroy(ice.gameObject);
                     }
                 }
                 break;
             case (int)BuffType.Dizziness:
                 {
-                    Transform particleSystem = transform.Find("Skill_Res_14001");
-                    if (particleSystem != null)
+                    Transform dizziness = transform.Find("Skill_Res_14001");
+                    if (dizziness != null)
                     {
-                        Destroy(particleSystem.gameObject);
+                        Destroy(dizziness.gameObject);
                     }
                 }
                 break;

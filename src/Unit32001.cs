@@ -614,19 +614,19 @@ public class Unit32001 : Unit
 		case BuffType.Frozen:
 		{
 			this.SoldierRenderer.material.mainTexture = this.OriginalSkin;
-			Transform transform = base.transform.Find("Skill_Res_12001");
-			if (transform != null)
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform2 = base.transform.Find("Skill_Res_14001");
-			if (transform2 != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}
@@ -634,9 +634,9 @@ public class Unit32001 : Unit
 			// Head objects are removed only for the buff with this exact name.
 			if (buffTable.m_Name.Equals("嗜咬者"))
 			{
-				foreach (Transform transform3 in this.HeadTF)
+				foreach (Transform item in this.HeadTF)
 				{
-					UnityEngine.Object.Destroy(transform3.gameObject);
+					UnityEngine.Object.Destroy(item.gameObject);
 				}
 			}
 			break;
