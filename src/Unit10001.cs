@@ -325,9 +325,9 @@ public class Unit10001 : Unit
 			CancelInvoke("OnAttack");
 			Invoke("OnAttack", 0.8f);
 			base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
-			GameObject gameObject = GameObjectManager.CreateGameObject("FX_kuaiqiangxiaozi");
-			gameObject.transform.position = Gun.transform.position;
-			gameObject.transform.GetComponent<Bullet>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("FX_kuaiqiangxiaozi");
+			bullet.transform.position = Gun.transform.position;
+			bullet.transform.GetComponent<Bullet>().Attack(Enemy, this);
 			StopGun_AS();
 			PlayGun_AS();
 		}

@@ -357,9 +357,9 @@ public class Unit13001 : Unit
 			{
 				item.gameObject.SetActive(false);
 			}
-			GameObject gameObject = GameObjectManager.CreateGameObject("fx-lueshazhe", null);
-			gameObject.transform.position = Gun.transform.position;
-			gameObject.transform.GetComponent<Weapon_13001>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("fx-lueshazhe", null);
+			bullet.transform.position = Gun.transform.position;
+			bullet.transform.GetComponent<Weapon_13001>().Attack(Enemy, this);
 			StopGun_AS();
 			PlayGun_AS();
 		}

@@ -311,9 +311,9 @@ public class Unit17001 : Unit
 			// latest throw's timer runs.
 			Invoke("OnAttack", 0.8f);
 			base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
-			GameObject gameObject = GameObjectManager.CreateGameObject("fx-guangpao-dandao");
-			gameObject.transform.position = Gun.transform.position;
-			gameObject.transform.GetComponent<Weapon_17001>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("fx-guangpao-dandao");
+			bullet.transform.position = Gun.transform.position;
+			bullet.transform.GetComponent<Weapon_17001>().Attack(Enemy, this);
 			StopGun_AS();
 			PlayGun_AS();
 		}

@@ -348,9 +348,9 @@ public class Unit18001 : Unit
 			Invoke("OnAttack", 0.8f);
 			base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
 			Gun.SetActive(false);
-			GameObject gameObject = GameObjectManager.CreateGameObject("fx-18001");
-			gameObject.transform.position = Gun.transform.position;
-			gameObject.transform.GetComponent<Weapon_18001>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("fx-18001");
+			bullet.transform.position = Gun.transform.position;
+			bullet.transform.GetComponent<Weapon_18001>().Attack(Enemy, this);
 			StopGun_AS();
 			PlayGun_AS();
 		}
@@ -362,9 +362,9 @@ public class Unit18001 : Unit
 		{
 			base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
 			Gun2.SetActive(false);
-			GameObject gameObject = GameObjectManager.CreateGameObject("fx-18002");
-			gameObject.transform.position = Gun2.transform.position;
-			gameObject.transform.GetComponent<Weapon_18001>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("fx-18002");
+			bullet.transform.position = Gun2.transform.position;
+			bullet.transform.GetComponent<Weapon_18001>().Attack(Enemy, this);
 		}
 	}
 

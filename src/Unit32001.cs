@@ -321,10 +321,10 @@ public class Unit32001 : Unit
 		// Setting isAttack here blocks EndAttack until OnAttack. The muzzle object is destroyed
 		// after 1 s.
 		this.isAttack = true;
-		GameObject gameObject = GameObjectManager.CreateGameObject("PaoKou_32001", this.Gun);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localEulerAngles = Vector3.zero;
-		UnityEngine.Object.Destroy(gameObject, 1f);
+		GameObject muzzle = GameObjectManager.CreateGameObject("PaoKou_32001", this.Gun);
+		muzzle.transform.localPosition = Vector3.zero;
+		muzzle.transform.localEulerAngles = Vector3.zero;
+		UnityEngine.Object.Destroy(muzzle, 1f);
 	}
 
 	public void Throw()
@@ -338,17 +338,17 @@ public class Unit32001 : Unit
 			// FightBack uses the normal projectile prefab; otherwise the skill projectile is used.
 			if (this.FightBack)
 			{
-				GameObject gameObject = GameObjectManager.CreateGameObject("fx-pugong_32001", null);
-				gameObject.transform.position = this.Gun.transform.position;
-				gameObject.transform.eulerAngles = base.transform.eulerAngles;
-				gameObject.transform.GetComponent<Weapon_32001>().Attack(this);
+				GameObject arrow = GameObjectManager.CreateGameObject("fx-pugong_32001", null);
+				arrow.transform.position = this.Gun.transform.position;
+				arrow.transform.eulerAngles = base.transform.eulerAngles;
+				arrow.transform.GetComponent<Weapon_32001>().Attack(this);
 				AudioPlayManager.PlaySFX2D("单箭", 1f);
 				return;
 			}
-			GameObject gameObject2 = GameObjectManager.CreateGameObject("fx-skill_32001", null);
-			gameObject2.transform.position = this.Gun.transform.position;
-			gameObject2.transform.eulerAngles = base.transform.eulerAngles;
-			gameObject2.GetComponent<Weapon_Skill_32001>().Attack(this);
+			GameObject volley = GameObjectManager.CreateGameObject("fx-skill_32001", null);
+			volley.transform.position = this.Gun.transform.position;
+			volley.transform.eulerAngles = base.transform.eulerAngles;
+			volley.GetComponent<Weapon_Skill_32001>().Attack(this);
 			AudioPlayManager.PlaySFX2D("群箭", 1f);
 		}
 	}
@@ -418,8 +418,8 @@ public class Unit32001 : Unit
 	public override void AddBuff(string buffId, string skillLvId, float time)
 	{
 		DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
-		BuffTableGenerate data2 = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
-		if (BuffType.Captive.Equals((BuffType)data2.m_Type))
+		BuffTableGenerate data = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
+		if (BuffType.Captive.Equals((BuffType)data.m_Type))
 		{
 			GameManager.Instance.Captive(this.SoldierInfo.UUID);
 			this.SetState(SoldierState.Idle, null);
@@ -434,15 +434,15 @@ public class Unit32001 : Unit
 		{
 			SoldierBuffItem component = UnityEngine.Object.Instantiate<GameObject>(this.Original, this.BuffContent).GetComponent<SoldierBuffItem>();
 			component.buffId = buffId;
-			component.NameText.text = data2.m_Name;
-			component.InitTime(time / 1000f, this, data2);
-			this.AddBuffPS(data2);
+			component.NameText.text = data.m_Name;
+			component.InitTime(time / 1000f, this, data);
+			this.AddBuffPS(data);
 			this.SoldierBuffs.Add(buffId, component);
 			// Only the first buff sets m_BuffType. Later buffs replace it only while it is the
 			// default value or Captive.
 			if (this.m_BuffType == default(BuffType) || this.m_BuffType == BuffType.Captive)
 			{
-				this.m_BuffType = (BuffType)data2.m_Type;
+				this.m_BuffType = (BuffType)data.m_Type;
 			}
 		}
 		this.BuffState();
