@@ -240,7 +240,7 @@ public class Unit19001:Unit
 	/// </summary>
 	private void Fire()
 	{
-		Dictionary<string, object> hashtable = new Dictionary<string, object>
+		Dictionary<string, object> dictionary = new Dictionary<string, object>
 		{
 			{ "actionId","10165"},
 			{ "soldierId", SoldierInfo.UUID },
@@ -248,14 +248,14 @@ public class Unit19001:Unit
 		};
 		if (Enemy)
 		{
-			hashtable.Add("enemyUid", Enemy.SoldierInfo.UUID);
+			dictionary.Add("enemyUid", Enemy.SoldierInfo.UUID);
 		}
 		else
 		{
-			hashtable.Add("enemyUid", "");
+			dictionary.Add("enemyUid", "");
 		}
 		
-		NetworkManager.SendMessage(hashtable);
+		NetworkManager.SendMessage(dictionary);
 		
 		// The local state is updated only after the message has been sent.
 		m_Animator.SetInteger("State", (int)m_StateTemp);
