@@ -18,10 +18,9 @@ public class Unit14001 : Unit
 	}
 
 	/// <summary>
-	/// Hides the base Update, so per-frame work for this unit happens only here. Nothing runs while
-	/// the clearing window is open or the connection is not Connected.
+	/// Nothing runs while the clearing window is open or the connection is not Connected.
 	/// </summary>
-	private new void Update()
+	private void Update()
 	{
 		if (ClearingWindow.Instance != null)
 		{
