@@ -367,7 +367,7 @@ public class Unit10001 : Unit
 					},
 					{
 						"state",
-						4
+						(int)SoldierState.Attack
 					},
 					{
 						"enemyUid",

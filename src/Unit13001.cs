@@ -394,7 +394,7 @@ public class Unit13001 : Unit
 				{
 					{ "actionId", "10165" },
 					{ "soldierId", SoldierInfo.UUID },
-					{ "state", 4 },
+					{ "state", (int)SoldierState.Attack },
 					{
 						"enemyUid",
 						Enemy.SoldierInfo.UUID

@@ -369,7 +369,7 @@ public class Unit16001 : Unit
 				{
 					{ "actionId", "10165" },
 					{ "soldierId", SoldierInfo.UUID },
-					{ "state", 4 },
+					{ "state", (int)SoldierState.Attack },
 					{ "enemyUid", Enemy.SoldierInfo.UUID }
 				});
 				SetState(SoldierState.Attack, Enemy);

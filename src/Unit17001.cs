@@ -343,7 +343,7 @@ public class Unit17001 : Unit
 				{
 					{ "actionId", "10165" },
 					{ "soldierId", SoldierInfo.UUID },
-					{ "state", 4 },
+					{ "state", (int)SoldierState.Attack },
 					{ "enemyUid", Enemy.SoldierInfo.UUID }
 				});
 				SetState(SoldierState.Attack);

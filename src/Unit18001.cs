@@ -402,7 +402,7 @@ public class Unit18001 : Unit
 					},
 					{
 						"state",
-						4
+						(int)SoldierState.Attack
 					},
 					{
 						"enemyUid",

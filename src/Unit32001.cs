@@ -387,7 +387,7 @@ public class Unit32001 : Unit
 					},
 					{
 						"state",
-						4
+						(int)SoldierState.Attack
 					},
 					{
 						"enemyUid",
