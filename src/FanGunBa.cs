@@ -12,7 +12,7 @@ public class FanGunBa : MonoBehaviour
     void Start()
     {
         dir = GetDir();
-        gameObject.GetComponent<Animator>().SetInteger("State", 7);
+        gameObject.GetComponent<Animator>().SetInteger("State", (int)SoldierState.Roll);
         // HP is zeroed at the start, so the unit counts as dead for the whole flight.
         transform.GetComponent<Unit>().SoldierInfo.CurHp = 0;
 

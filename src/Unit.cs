@@ -198,7 +198,7 @@ public class Unit : MonoBehaviour
         m_Dic = Vector3.zero;
         // Recover resets a unit for reuse by the pool: all state, buffs and attached effects are
         // cleared before it is reactivated.
-        m_Animator.SetInteger("State", 2);
+        m_Animator.SetInteger("State", (int)SoldierState.Idle);
         enabled = false;
         GetComponent<CapsuleCollider>().enabled = true;
         SoldierRenderer.material.mainTexture = OriginalSkin;
@@ -881,7 +881,7 @@ public class Unit : MonoBehaviour
     {
         if (m_State.Equals(SoldierState.Idle))
         {
-            m_Animator.SetInteger("State", 2);
+            m_Animator.SetInteger("State", (int)SoldierState.Idle);
         }
     }
 

@@ -113,11 +113,11 @@ public class Unit10001 : Unit
 					// If the parameter already holds 4, it is set to 9 first so the value changes
 					// and the Animator registers a fresh attack request. Setting 4 again alone
 					// would not change the parameter.
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 		}

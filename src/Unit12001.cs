@@ -116,11 +116,11 @@ public class Unit12001 : Unit
 				}
 				if (Enemy != null)
 				{
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 			return;

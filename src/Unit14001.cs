@@ -261,11 +261,11 @@ public class Unit14001 : Unit
 				{
 					// If the animator is already in state 4, it is first moved to 9 so that
 					// setting 4 again starts the attack clip over.
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 		}

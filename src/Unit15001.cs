@@ -118,12 +118,12 @@ public class Unit15001 : Unit
                     // Setting 9 before setting 4 again changes the animator parameter first, so
                     // the same Attack state is entered again and the current attack is
                     // interrupted.
-                    if (m_Animator.GetInteger("State").Equals(4))
+                    if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
                     {
                         m_Animator.SetInteger("State", 9);
                     }
 
-                    m_Animator.SetInteger("State", 4);
+                    m_Animator.SetInteger("State", (int)SoldierState.Attack);
                 }
             }
 

@@ -127,11 +127,11 @@ public class Unit16001 : Unit
 					{
 						// Writing another value before 4 means the "State" integer changes on each
 						// repeated attack order, even when it already holds 4.
-						if (m_Animator.GetInteger("State").Equals(4))
+						if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 						{
 							m_Animator.SetInteger("State", 9);
 						}
-						m_Animator.SetInteger("State", 4);
+						m_Animator.SetInteger("State", (int)SoldierState.Attack);
 					}
 				}
 				return;

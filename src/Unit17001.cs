@@ -117,11 +117,11 @@ public class Unit17001 : Unit
 			{
 				// When the animator is already at 4, it is set to 9 first so that setting 4 again
 				// replays the attack.
-				if (m_Animator.GetInteger("State").Equals(4))
+				if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 				{
 					m_Animator.SetInteger("State", 9);
 				}
-				m_Animator.SetInteger("State", 4);
+				m_Animator.SetInteger("State", (int)SoldierState.Attack);
 			}
 		}
 		else

@@ -126,11 +126,11 @@ public class Unit18001 : Unit
 				{
 					// Animator state 4 is first set to 9 and then back to 4 so the animator sees a
 					// change and restarts the attack clip.
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 		}

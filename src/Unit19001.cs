@@ -131,12 +131,12 @@ public class Unit19001:Unit
 					// Writing 9 before 4 when the animator already holds 4 makes the value change,
 					// so an attack transition keyed on State becoming 4 runs again for each
 					// repeated attack.
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State",9);
 					}
 					
-					m_Animator.SetInteger("State",4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 			return;

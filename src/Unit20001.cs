@@ -141,11 +141,11 @@ public class Unit20001 : Unit
                 {
                     // If the animator already holds 4, it is set to 9 first so that writing 4
                     // again registers as a change and the attack animation restarts.
-                    if (m_Animator.GetInteger("State").Equals(4))
+                    if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
                     {
                         m_Animator.SetInteger("State", 9);
                     }
-                    m_Animator.SetInteger("State", 4);
+                    m_Animator.SetInteger("State", (int)SoldierState.Attack);
                 }
                
             }

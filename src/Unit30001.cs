@@ -125,11 +125,11 @@ public class Unit30001 : Unit
                     // Setting 9 first when the animator is already at 4 makes the change to 4 a
                     // real transition, so a repeated Attack restarts the attack animation instead
                     // of being ignored.
-                    if (m_Animator.GetInteger("State").Equals(4))
+                    if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
                     {
                         m_Animator.SetInteger("State", 9);
                     }
-                    m_Animator.SetInteger("State", 4);
+                    m_Animator.SetInteger("State", (int)SoldierState.Attack);
                 }
             }
             return;

@@ -120,11 +120,11 @@ public class Unit32001 : Unit
 				if (Enemy != null)
 				{
 					// When the parameter is already 4, it is set to 9 and then back to 4.
-					if (this.m_Animator.GetInteger("State").Equals(4))
+					if (this.m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						this.m_Animator.SetInteger("State", 9);
 					}
-					this.m_Animator.SetInteger("State", 4);
+					this.m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 			return;
