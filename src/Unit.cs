@@ -68,7 +68,7 @@ public class Unit : MonoBehaviour
 
     [HideInInspector]
     public List<Unit> Enemys = new List<Unit>();
-    protected Texture OriginalSkill;
+    protected Texture OriginalSkin;
 
     protected LineRenderer LineRenderer;
     protected Unit Enemy;
@@ -96,7 +96,7 @@ public class Unit : MonoBehaviour
     /// <summary>
     /// 飞行目标点
     /// </summary>
-    private Vector3 flyPos;
+    private Vector3 flyTarget;
     private void Awake()
     {
         if (m_Animator == null)
@@ -105,7 +105,7 @@ public class Unit : MonoBehaviour
         }
 
         LineRenderer = GetComponent<LineRenderer>();
-        OriginalSkill = SoldierRenderer.material.mainTexture;
+        OriginalSkin = SoldierRenderer.material.mainTexture;
     }
 
     public void InitInfo(InputNetworkMessageEvent networkData)
@@ -198,10 +198,10 @@ public class Unit : MonoBehaviour
         m_Dic = Vector3.zero;
         // Recover resets a unit for reuse by the pool: all state, buffs and attached effects are
         // cleared before it is reactivated.
-        m_Animator.SetInteger("State", 2);
+        m_Animator.SetInteger("State", (int)SoldierState.Idle);
         enabled = false;
         GetComponent<CapsuleCollider>().enabled = true;
-        SoldierRenderer.material.mainTexture = OriginalSkill;
+        SoldierRenderer.material.mainTexture = OriginalSkin;
         gameObject.SetActive(false);
         SoldierBuffs.Clear();
         BuffPS.Clear();
@@ -227,7 +227,7 @@ public class Unit : MonoBehaviour
         }
     }
     
-    protected void RrunAway()
+    protected void RunAway()
     {
         // Movement and position reports run only on the client that owns this unit (or when the AI
         // drives it); other clients receive positions and interpolate in MoveTowards.
@@ -367,7 +367,7 @@ public class Unit : MonoBehaviour
         {
             // Retargeting also happens when the enemy's hp is at or below zero or it is running
             // away, which Idle does not check.
-            if (Enemy == null || Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf || Enemy.SoldierInfo.CurHp <= 0 || Enemy.m_State == SoldierState.Roll || Enemy.m_BuffType == BuffType.RrunAway)
+            if (Enemy == null || Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf || Enemy.SoldierInfo.CurHp <= 0 || Enemy.m_State == SoldierState.Roll || Enemy.m_BuffType == BuffType.RunAway)
             {
                 if (GameManager.Instance.IsHaveSoldierUnit(this))
                 {
@@ -662,7 +662,7 @@ public class Unit : MonoBehaviour
             //加载图片
             SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>(skinTable.m_Source);
             // The new texture is remembered so Recover restores the skin instead of the default.
-            OriginalSkill = SoldierRenderer.material.mainTexture;
+            OriginalSkin = SoldierRenderer.material.mainTexture;
         }
     }
 
@@ -695,7 +695,7 @@ public class Unit : MonoBehaviour
     /// <param name="pos">飞行目标点</param>
     public void Fly(Vector3 pos)
     {
-        flyPos = pos;
+        flyTarget = pos;
         CancelInvoke("FlyaDelay");
         // The knockback starts 0.8 seconds later; a repeated call restarts the delay and replaces
         // the target point.
@@ -737,8 +737,8 @@ public class Unit : MonoBehaviour
             return;
         }
         CancelInvoke("SoldierAttackSpeed");
-        float distance =(transform.position - flyPos).magnitude;
-        FlyDic = (flyPos - transform.position).normalized;
+        float distance =(transform.position - flyTarget).magnitude;
+        FlyDic = (flyTarget - transform.position).normalized;
         FlySpeed = distance / FlyTime;
         FlyVerticalSpeed = 9.8f * FlyTime / 2;
         CurFlyTime = FlyTime;
@@ -881,7 +881,7 @@ public class Unit : MonoBehaviour
     {
         if (m_State.Equals(SoldierState.Idle))
         {
-            m_Animator.SetInteger("State", 2);
+            m_Animator.SetInteger("State", (int)SoldierState.Idle);
         }
     }
 

@@ -38,9 +38,9 @@ public class Unit10001 : Unit
 		{
 			return;
 		}
-		if (m_BuffType == BuffType.RrunAway)
+		if (m_BuffType == BuffType.RunAway)
 		{
-			RrunAway();
+			RunAway();
 			return;
 		}
 		switch (m_State)
@@ -113,11 +113,11 @@ public class Unit10001 : Unit
 					// If the parameter already holds 4, it is set to 9 first so the value changes
 					// and the Animator registers a fresh attack request. Setting 4 again alone
 					// would not change the parameter.
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 		}
@@ -131,14 +131,14 @@ public class Unit10001 : Unit
 			}
 			if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 			{
-				SelfSate(state, other);
+				SelfState(state, other);
 				return;
 			}
 			OtherState(state, other);
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		switch (state)
 		{
@@ -325,15 +325,15 @@ public class Unit10001 : Unit
 			CancelInvoke("OnAttack");
 			Invoke("OnAttack", 0.8f);
 			base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
-			GameObject gameObject = GameObjectManager.CreateGameObject("FX_kuaiqiangxiaozi");
-			gameObject.transform.position = Gun.transform.position;
-			gameObject.transform.GetComponent<Bullet>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("FX_kuaiqiangxiaozi");
+			bullet.transform.position = Gun.transform.position;
+			bullet.transform.GetComponent<Bullet>().Attack(Enemy, this);
 			StopGun_AS();
 			PlayGun_AS();
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -367,7 +367,7 @@ public class Unit10001 : Unit
 					},
 					{
 						"state",
-						4
+						(int)SoldierState.Attack
 					},
 					{
 						"enemyUid",
@@ -414,8 +414,7 @@ public class Unit10001 : Unit
 		}
 		else
 		{
-			GameObject original = Object.Instantiate(Original, BuffContent);
-			SoldierBuffItem component = original.GetComponent<SoldierBuffItem>();
+			SoldierBuffItem component = Object.Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			component.buffId = buffId;
 			component.NameText.text = data.m_Name;
 			component.InitTime(time / 1000f, this, data);
@@ -446,9 +445,9 @@ public class Unit10001 : Unit
 			}
 			else
 			{
-				// Leaving RrunAway sends the unit back toward the flag before the new active buff
+				// Leaving RunAway sends the unit back toward the flag before the new active buff
 				// is chosen.
-				if (m_BuffType.Equals(BuffType.RrunAway))
+				if (m_BuffType.Equals(BuffType.RunAway))
 				{
 					MoveToFlag();
 					SetState(SoldierState.Run);
@@ -460,7 +459,7 @@ public class Unit10001 : Unit
 				else
 				{
 					// The active type is chosen by priority: Frozen first, then Dizziness, then
-					// RrunAway. Otherwise a buff's own type is used.
+					// RunAway. Otherwise a buff's own type is used.
 					foreach (System.Collections.Generic.KeyValuePair<string, SoldierBuffItem> soldierBuff in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
@@ -488,9 +487,9 @@ public class Unit10001 : Unit
 							foreach (System.Collections.Generic.KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-								if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+								if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 								{
-									m_BuffType = BuffType.RrunAway;
+									m_BuffType = BuffType.RunAway;
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
@@ -512,7 +511,7 @@ public class Unit10001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// Both fields are set to Run here. Because of this, a later SetState(Run) counts
@@ -528,7 +527,7 @@ public class Unit10001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 
@@ -568,7 +567,7 @@ public class Unit10001 : Unit
 			{
 			case BuffType.Frozen:
 				// The texture is saved here so RemoveBuffPS can restore it when Frozen ends.
-				OriginalSkill = SoldierRenderer.material.mainTexture;
+				OriginalSkin = SoldierRenderer.material.mainTexture;
 				SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 				break;
 			case BuffType.SlowDown:
@@ -590,20 +589,20 @@ public class Unit10001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
-			Transform transform2 = base.transform.Find("Skill_Res_12001");
-			if (transform2 != null)
+			SoldierRenderer.material.mainTexture = OriginalSkin;
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				Object.Destroy(transform2.gameObject);
+				Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform = base.transform.Find("Skill_Res_14001");
-			if (transform != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				Object.Destroy(transform.gameObject);
+				Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}

@@ -42,9 +42,9 @@ public class Unit12001 : Unit
 			{
 				return;
 			}
-			if (m_BuffType == BuffType.RrunAway)
+			if (m_BuffType == BuffType.RunAway)
 			{
-				RrunAway();
+				RunAway();
 				return;
 			}
 			switch (m_State)
@@ -116,11 +116,11 @@ public class Unit12001 : Unit
 				}
 				if (Enemy != null)
 				{
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 			return;
@@ -150,7 +150,7 @@ public class Unit12001 : Unit
 		// just mirror the state they are given.
 		if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 		{
-			SelfSate(state, other);
+			SelfState(state, other);
 		}
 		else
 		{
@@ -158,7 +158,7 @@ public class Unit12001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		if (!state.Equals(SoldierState.Attack))
 		{
@@ -402,7 +402,7 @@ public class Unit12001 : Unit
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		if (m_Animator.enabled)
 		{
@@ -436,7 +436,7 @@ public class Unit12001 : Unit
 				{
 					{ "actionId", "10165" },
 					{ "soldierId", SoldierInfo.UUID },
-					{ "state", 4 },
+					{ "state", (int)SoldierState.Attack },
 					{ "enemyUid", Enemy.SoldierInfo.UUID }
 				});
 				SetState(SoldierState.Attack, Enemy);
@@ -481,15 +481,14 @@ public class Unit12001 : Unit
 		}
 		else
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Original, BuffContent);
-			SoldierBuffItem soldierBuffItem = gameObject.GetComponent<SoldierBuffItem>();
+			SoldierBuffItem soldierBuffItem = UnityEngine.Object.Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			soldierBuffItem.buffId = buffId;
 			soldierBuffItem.NameText.text = data.m_Name;
 			soldierBuffItem.InitTime(time / 1000f, this, data);
 			AddBuffPS(data);
 			SoldierBuffs.Add(buffId, soldierBuffItem);
 			// A newer buff only takes the active type when the current one is None or Captive, so
-			// an active Frozen, Dizziness or RrunAway is not replaced.
+			// an active Frozen, Dizziness or RunAway is not replaced.
 			if (m_BuffType == BuffType.None || m_BuffType == BuffType.Captive)
 			{
 				m_BuffType = (BuffType)data.m_Type;
@@ -515,8 +514,8 @@ public class Unit12001 : Unit
 			return;
 		}
 		// When a fleeing unit loses a buff, it is first sent back toward the flag. BuffState below
-		// may override this if another RrunAway buff remains.
-		if (m_BuffType.Equals(BuffType.RrunAway))
+		// may override this if another RunAway buff remains.
+		if (m_BuffType.Equals(BuffType.RunAway))
 		{
 			MoveToFlag();
 			SetState(SoldierState.Run);
@@ -527,7 +526,7 @@ public class Unit12001 : Unit
 		}
 		else
 		{
-			// The active type is picked by priority: Frozen, then Dizziness, then RrunAway. When
+			// The active type is picked by priority: Frozen, then Dizziness, then RunAway. When
 			// none match, the last buff type seen is used.
 			foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff in SoldierBuffs)
 			{
@@ -556,9 +555,9 @@ public class Unit12001 : Unit
 					foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-						if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+						if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 						{
-							m_BuffType = BuffType.RrunAway;
+							m_BuffType = BuffType.RunAway;
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
@@ -582,7 +581,7 @@ public class Unit12001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// Fleeing sets the state directly instead of calling SetState, so no server
@@ -597,7 +596,7 @@ public class Unit12001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 
@@ -639,7 +638,7 @@ public class Unit12001 : Unit
 		switch ((BuffType)buffTable.m_Type)
 		{
 		case BuffType.Frozen:
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -662,20 +661,20 @@ public class Unit12001 : Unit
 		case BuffType.Frozen:
 		{
 			// Puts back the texture saved when the unit was frozen.
-			SoldierRenderer.material.mainTexture = OriginalSkill;
-			Transform transform3 = base.transform.Find("Skill_Res_12001");
-			if (transform3 != null)
+			SoldierRenderer.material.mainTexture = OriginalSkin;
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform3.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform2 = base.transform.Find("Skill_Res_14001");
-			if (transform2 != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}
@@ -685,9 +684,9 @@ public class Unit12001 : Unit
 			{
 				break;
 			}
-			foreach (Transform transform in HeadTF)
+			foreach (Transform item in HeadTF)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(item.gameObject);
 			}
 			break;
 		}
@@ -696,7 +695,7 @@ public class Unit12001 : Unit
 			break;
 		case BuffType.None:
 		case BuffType.Captive:
-		case BuffType.RrunAway:
+		case BuffType.RunAway:
 			break;
 		}
 	}

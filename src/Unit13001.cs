@@ -47,10 +47,10 @@ public class Unit13001 : Unit
 		{
 			return;
 		}
-		// Fleeing overrides the current state until the RrunAway buff is removed.
-		if (m_BuffType == BuffType.RrunAway)
+		// Fleeing overrides the current state until the RunAway buff is removed.
+		if (m_BuffType == BuffType.RunAway)
 		{
-			RrunAway();
+			RunAway();
 			return;
 		}
 		switch (m_State)
@@ -86,14 +86,12 @@ public class Unit13001 : Unit
 
 	private void BeginAttack()
 	{
-		Unit other = null;
-		SetState(SoldierState.Attack, other);
+		SetState(SoldierState.Attack, null);
 	}
 
 	private void EndAttack()
 	{
-		Unit other = null;
-		SetState(SoldierState.Idle, other);
+		SetState(SoldierState.Idle, null);
 	}
 
 	private void Dizziness()
@@ -126,11 +124,11 @@ public class Unit13001 : Unit
 				}
 				if (Enemy != null)
 				{
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 			return;
@@ -149,7 +147,7 @@ public class Unit13001 : Unit
 		// just mirrors them.
 		if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 		{
-			SelfSate(state, other);
+			SelfState(state, other);
 		}
 		else
 		{
@@ -157,7 +155,7 @@ public class Unit13001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// The repeating attack timer exists only while attacking; any other state stops it.
 		if (!state.Equals(SoldierState.Attack))
@@ -327,14 +325,12 @@ public class Unit13001 : Unit
 
 	public void OnBeginAttack()
 	{
-		Unit other = null;
-		SetState(SoldierState.Attack, other);
+		SetState(SoldierState.Attack, null);
 	}
 
 	public void OnEndAttack()
 	{
-		Unit other = null;
-		SetState(SoldierState.Idle, other);
+		SetState(SoldierState.Idle, null);
 	}
 
 	public void BeginThrow()
@@ -361,15 +357,15 @@ public class Unit13001 : Unit
 			{
 				item.gameObject.SetActive(false);
 			}
-			GameObject gameObject = GameObjectManager.CreateGameObject("fx-lueshazhe", null);
-			gameObject.transform.position = Gun.transform.position;
-			gameObject.transform.GetComponent<Weapon_13001>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("fx-lueshazhe", null);
+			bullet.transform.position = Gun.transform.position;
+			bullet.transform.GetComponent<Weapon_13001>().Attack(Enemy, this);
 			StopGun_AS();
 			PlayGun_AS();
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -398,7 +394,7 @@ public class Unit13001 : Unit
 				{
 					{ "actionId", "10165" },
 					{ "soldierId", SoldierInfo.UUID },
-					{ "state", 4 },
+					{ "state", (int)SoldierState.Attack },
 					{
 						"enemyUid",
 						Enemy.SoldierInfo.UUID
@@ -477,7 +473,7 @@ public class Unit13001 : Unit
 			else
 			{
 				// Ending a flee sends the soldier back toward the flag.
-				if (m_BuffType.Equals(BuffType.RrunAway))
+				if (m_BuffType.Equals(BuffType.RunAway))
 				{
 					MoveToFlag();
 					SetState(SoldierState.Run);
@@ -517,9 +513,9 @@ public class Unit13001 : Unit
 							foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-								if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+								if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 								{
-									m_BuffType = BuffType.RrunAway;
+									m_BuffType = BuffType.RunAway;
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
@@ -545,7 +541,7 @@ public class Unit13001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// Both fields are set so Fire/OtherFire will not later see Run as a new state.
@@ -559,7 +555,7 @@ public class Unit13001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 
@@ -601,7 +597,7 @@ public class Unit13001 : Unit
 		{
 		case BuffType.Frozen:
 			// The original texture is kept so it can be restored when Frozen ends.
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -622,20 +618,20 @@ public class Unit13001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
-			Transform transform2 = base.transform.Find("Skill_Res_12001");
-			if (transform2 != null)
+			SoldierRenderer.material.mainTexture = OriginalSkin;
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform = base.transform.Find("Skill_Res_14001");
-			if (transform != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}

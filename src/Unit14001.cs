@@ -18,10 +18,9 @@ public class Unit14001 : Unit
 	}
 
 	/// <summary>
-	/// Hides the base Update, so per-frame work for this unit happens only here. Nothing runs while
-	/// the clearing window is open or the connection is not Connected.
+	/// Nothing runs while the clearing window is open or the connection is not Connected.
 	/// </summary>
-	private new void Update()
+	private void Update()
 	{
 		if (ClearingWindow.Instance != null)
 		{
@@ -47,9 +46,9 @@ public class Unit14001 : Unit
 			}
 			else if (m_BuffType != BuffType.Frozen)
 			{
-				if (m_BuffType == BuffType.RrunAway)
+				if (m_BuffType == BuffType.RunAway)
 				{
-					RrunAway();
+					RunAway();
 					return;
 				}
 				// Dizziness falls out of the switch to the call below; every other state returns
@@ -245,7 +244,7 @@ public class Unit14001 : Unit
 				}
 				if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 				{
-					SelfSate(state, other);
+					SelfState(state, other);
 				}
 				else
 				{
@@ -262,11 +261,11 @@ public class Unit14001 : Unit
 				{
 					// If the animator is already in state 4, it is first moved to 9 so that
 					// setting 4 again starts the attack clip over.
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 		}
@@ -275,7 +274,7 @@ public class Unit14001 : Unit
 	/// <summary>
 	/// Owning side of a state change. Every state other than Attack stops the repeating tend timer.
 	/// </summary>
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		if (!state.Equals(SoldierState.Attack))
 		{
@@ -369,7 +368,7 @@ public class Unit14001 : Unit
 	}
 
 	/// <summary>
-	/// State change for a copy this client does not own. With AI it mirrors SelfSate's timing but
+	/// State change for a copy this client does not own. With AI it mirrors SelfState's timing but
 	/// sends nothing.
 	/// </summary>
 	private void OtherState(SoldierState state, Unit other = null)
@@ -482,14 +481,13 @@ public class Unit14001 : Unit
 				base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
 				if ((SoldierInfo.IsSelf || GameManager.Instance.IsAI) && (bool)Enemy && Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp < Enemy.SoldierInfo.MaxHp)
 				{
-					System.Collections.Generic.Dictionary<string, object> dictionary = new System.Collections.Generic.Dictionary<string, object>
+					NetworkManager.SendMessage(new System.Collections.Generic.Dictionary<string, object>
 					{
 						{ "actionId", "10175" },
 						{ "soldierUid", SoldierInfo.UUID },
 						{ "targetUid", Enemy.SoldierInfo.UUID },
 						{ "playerId", SoldierInfo.PlayerId }
-					};
-					NetworkManager.SendMessage(dictionary);
+					});
 				}
 				fireObjPS.SetActive(true);
 				StopGun_AS();
@@ -498,7 +496,7 @@ public class Unit14001 : Unit
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -526,14 +524,13 @@ public class Unit14001 : Unit
 				{
 					if ((bool)Enemy && Enemy.SoldierInfo.IsSelf == SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp < Enemy.SoldierInfo.MaxHp)
 					{
-						System.Collections.Generic.Dictionary<string, object> dictionary = new System.Collections.Generic.Dictionary<string, object>
+						NetworkManager.SendMessage(new System.Collections.Generic.Dictionary<string, object>
 						{
 							{ "actionId", "10165" },
 							{ "soldierId", SoldierInfo.UUID },
-							{ "state", 4 },
+							{ "state", (int)SoldierState.Attack },
 							{ "enemyUid", Enemy.SoldierInfo.UUID }
-						};
-						NetworkManager.SendMessage(dictionary);
+						});
 						SetState(SoldierState.Attack, Enemy);
 					}
 					else
@@ -621,7 +618,7 @@ public class Unit14001 : Unit
 					SetState(SoldierState.Idle);
 					return;
 				}
-				if (m_BuffType.Equals(BuffType.RrunAway))
+				if (m_BuffType.Equals(BuffType.RunAway))
 				{
 					MoveToFlag();
 					SetState(SoldierState.Run);
@@ -635,8 +632,7 @@ public class Unit14001 : Unit
 				}
 				else
 				{
-					Dictionary<string, SoldierBuffItem>.KeyCollection keys = SoldierBuffs.Keys;
-					foreach (string item in keys)
+					foreach (string item in SoldierBuffs.Keys)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(item);
 						if (BuffType.Frozen.Equals((BuffType)data.m_Type))
@@ -648,8 +644,7 @@ public class Unit14001 : Unit
 					}
 					if (!m_BuffType.Equals(BuffType.Frozen))
 					{
-						Dictionary<string, SoldierBuffItem>.KeyCollection keys2 = SoldierBuffs.Keys;
-						foreach (string item2 in keys2)
+						foreach (string item2 in SoldierBuffs.Keys)
 						{
 							data = DataGenerateManager<BuffTableGenerate>.GetData(item2);
 							if (BuffType.Dizziness.Equals((BuffType)data.m_Type))
@@ -661,13 +656,12 @@ public class Unit14001 : Unit
 						}
 						if (!m_BuffType.Equals(BuffType.Dizziness))
 						{
-							Dictionary<string, SoldierBuffItem>.KeyCollection keys3 = SoldierBuffs.Keys;
-							foreach (string item3 in keys3)
+							foreach (string item3 in SoldierBuffs.Keys)
 							{
 								data = DataGenerateManager<BuffTableGenerate>.GetData(item3);
-								if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+								if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 								{
-									m_BuffType = BuffType.RrunAway;
+									m_BuffType = BuffType.RunAway;
 									break;
 								}
 								m_BuffType = (BuffType)data.m_Type;
@@ -693,7 +687,7 @@ public class Unit14001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				m_State = SoldierState.Run;
@@ -707,7 +701,7 @@ public class Unit14001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 
@@ -754,7 +748,7 @@ public class Unit14001 : Unit
 				return;
 			case BuffType.Frozen:
 				// The current texture is stored first so that removing Frozen can put it back.
-				OriginalSkill = SoldierRenderer.material.mainTexture;
+				OriginalSkin = SoldierRenderer.material.mainTexture;
 				SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 				break;
 			case BuffType.SlowDown:
@@ -764,7 +758,7 @@ public class Unit14001 : Unit
 			case BuffType.None:
 			case BuffType.Captive:
 			case BuffType.Dizziness:
-			case BuffType.RrunAway:
+			case BuffType.RunAway:
 			case BuffType.DropBlood:
 				break;
 			}
@@ -782,20 +776,20 @@ public class Unit14001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
-			Transform transform2 = base.transform.Find("Skill_Res_12001");
-			if (transform2 != null)
+			SoldierRenderer.material.mainTexture = OriginalSkin;
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform = base.transform.Find("Skill_Res_14001");
-			if (transform != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}
@@ -813,7 +807,7 @@ public class Unit14001 : Unit
 			break;
 		case BuffType.None:
 		case BuffType.Captive:
-		case BuffType.RrunAway:
+		case BuffType.RunAway:
 			break;
 		}
 	}

@@ -32,14 +32,14 @@ public class Unit15001 : Unit
         }
         else
         {
-            // Frozen stops all state handling, and RrunAway takes the place of the normal state
+            // Frozen stops all state handling, and RunAway takes the place of the normal state
             // machine until the buff is removed.
             switch (m_BuffType)
             {
                 case BuffType.Frozen:
                     return;
-                case BuffType.RrunAway:
-                    RrunAway();
+                case BuffType.RunAway:
+                    RunAway();
                     return;
             }
 
@@ -104,7 +104,7 @@ public class Unit15001 : Unit
         }
 
         //当前状态和目标状态相同时 如果状态为Attack就打断当前Attack
-        if (state == m_State || (int)state == 0)
+        if (state == m_State || state == SoldierState.None)
         {
             if (state.Equals(SoldierState.Attack))
             {
@@ -118,12 +118,12 @@ public class Unit15001 : Unit
                     // Setting 9 before setting 4 again changes the animator parameter first, so
                     // the same Attack state is entered again and the current attack is
                     // interrupted.
-                    if (m_Animator.GetInteger("State").Equals(4))
+                    if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
                     {
                         m_Animator.SetInteger("State", 9);
                     }
 
-                    m_Animator.SetInteger("State", 4);
+                    m_Animator.SetInteger("State", (int)SoldierState.Attack);
                 }
             }
 
@@ -138,7 +138,7 @@ public class Unit15001 : Unit
         // players' units only copy the state they are given.
         if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
         {
-            SelfSate(state, other);
+            SelfState(state, other);
         }
         else
         {
@@ -146,7 +146,7 @@ public class Unit15001 : Unit
         }
     }
 
-    private void SelfSate(SoldierState state, Unit other = null)
+    private void SelfState(SoldierState state, Unit other = null)
     {
         // The repeating attack timer only runs while in Attack, so it is stopped on any other
         // state.
@@ -231,7 +231,7 @@ public class Unit15001 : Unit
 
     private void Fire()
     {
-        // The message carries the state last stored by SelfSate. enemyUid is sent as an empty
+        // The message carries the state last stored by SelfState. enemyUid is sent as an empty
         // string when there is no enemy.
         var sdata = new Dictionary<string, object>
             {
@@ -364,7 +364,7 @@ public class Unit15001 : Unit
         }
     }
 
-    public void SotpAnim()
+    public void StopAnim()
     {
         m_Animator.enabled = false;
     }
@@ -385,15 +385,13 @@ public class Unit15001 : Unit
                 // sending it, the animation is restarted through SetState.
                 if (Enemy && Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp > 0f)
                 {
-                    var sdata = new Dictionary<string, object>
+                    NetworkManager.SendMessage(new Dictionary<string, object>
                             {
                                 {"actionId", "10165"},
                                 {"soldierId", SoldierInfo.UUID},
                                 {"state", (int) SoldierState.Attack},
                                 {"enemyUid", Enemy.SoldierInfo.UUID}
-                            };
-
-                    NetworkManager.SendMessage(sdata);
+                            });
                     SetState(SoldierState.Attack, Enemy);
                 }
             }
@@ -460,7 +458,7 @@ public class Unit15001 : Unit
             SoldierBuffs.Add(buffId, soldierBuffItem);
             // A new buff only sets the controlling type when there is none yet or the current one
             // is Captive.
-            if ((int) m_BuffType == 0 || m_BuffType == BuffType.Captive)
+            if (m_BuffType == BuffType.None || m_BuffType == BuffType.Captive)
             {
                 m_BuffType = (BuffType) buffTable.m_Type;
             }
@@ -490,7 +488,7 @@ public class Unit15001 : Unit
                 return;
             }
 
-            if (m_BuffType.Equals(BuffType.RrunAway))
+            if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToFlag();
                 SetState(SoldierState.Run);
@@ -536,9 +534,9 @@ public class Unit15001 : Unit
                         {
                             //替代状态_落荒类型
                             buffData = DataGenerateManager<BuffTableGenerate>.GetData(kv3.Key);
-                            if (BuffType.RrunAway.Equals((BuffType) buffData.m_Type))
+                            if (BuffType.RunAway.Equals((BuffType) buffData.m_Type))
                             {
-                                m_BuffType = BuffType.RrunAway;
+                                m_BuffType = BuffType.RunAway;
                                 break;
                             }
 
@@ -575,7 +573,7 @@ public class Unit15001 : Unit
                 SetState(SoldierState.Dizziness);
             }
             //落荒状态
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 // Fleeing sets all three state values directly instead of calling SetState, so
                 // nothing is sent to the server.
@@ -593,7 +591,7 @@ public class Unit15001 : Unit
         else
         {
             // Frozen pauses the animator. Every other buff type turns it back on.
-            SotpAnim();
+            StopAnim();
         }
     }
 
@@ -655,7 +653,7 @@ public class Unit15001 : Unit
                 }
                 case BuffType.Frozen:
                     // The texture in use is kept so that removing Frozen can put it back.
-                    OriginalSkill = SoldierRenderer.material.mainTexture;
+                    OriginalSkin = SoldierRenderer.material.mainTexture;
                     SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
                     break;
                 case BuffType.SlowDown:
@@ -683,7 +681,7 @@ public class Unit15001 : Unit
         switch ((BuffType) buffTable.m_Type)
         {
             case BuffType.Frozen:
-                SoldierRenderer.material.mainTexture = OriginalSkill;
+                SoldierRenderer.material.mainTexture = OriginalSkin;
                 var tansChuang = transform.Find("Skill_Res_12001");
                 if (tansChuang != null)
                 {

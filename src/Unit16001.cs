@@ -45,9 +45,9 @@ public class Unit16001 : Unit
 		// above.
 		if (!m_BuffType.Equals(BuffType.Frozen))
 		{
-			if (m_BuffType.Equals(BuffType.RrunAway))
+			if (m_BuffType.Equals(BuffType.RunAway))
 			{
-				RrunAway();
+				RunAway();
 				return;
 			}
 			switch (m_State)
@@ -127,11 +127,11 @@ public class Unit16001 : Unit
 					{
 						// Writing another value before 4 means the "State" integer changes on each
 						// repeated attack order, even when it already holds 4.
-						if (m_Animator.GetInteger("State").Equals(4))
+						if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 						{
 							m_Animator.SetInteger("State", 9);
 						}
-						m_Animator.SetInteger("State", 4);
+						m_Animator.SetInteger("State", (int)SoldierState.Attack);
 					}
 				}
 				return;
@@ -152,7 +152,7 @@ public class Unit16001 : Unit
 			// server. Other soldiers just mirror the states they are given.
 			if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 			{
-				SelfSate(state, other);
+				SelfState(state, other);
 			}
 			else
 			{
@@ -161,7 +161,7 @@ public class Unit16001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		if (!state.Equals(SoldierState.Attack))
 		{
@@ -343,7 +343,7 @@ public class Unit16001 : Unit
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -369,7 +369,7 @@ public class Unit16001 : Unit
 				{
 					{ "actionId", "10165" },
 					{ "soldierId", SoldierInfo.UUID },
-					{ "state", 4 },
+					{ "state", (int)SoldierState.Attack },
 					{ "enemyUid", Enemy.SoldierInfo.UUID }
 				});
 				SetState(SoldierState.Attack, Enemy);
@@ -413,8 +413,7 @@ public class Unit16001 : Unit
 		}
 		else
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Original, BuffContent);
-			SoldierBuffItem component = gameObject.GetComponent<SoldierBuffItem>();
+			SoldierBuffItem component = UnityEngine.Object.Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			component.buffId = buffId;
 			component.NameText.text = data.m_Name;
 			component.InitTime(time / 1000f, this, data);
@@ -446,7 +445,7 @@ public class Unit16001 : Unit
 			}
 			// The soldier returns to the flag when RunAway was active and any other buff is
 			// removed, not only the RunAway buff itself.
-			if (m_BuffType.Equals(BuffType.RrunAway))
+			if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToFlag();
 				SetState(SoldierState.Run);
@@ -489,9 +488,9 @@ public class Unit16001 : Unit
 						while (enumerator3.MoveNext())
 						{
 							data = DataGenerateManager<BuffTableGenerate>.GetData(enumerator3.Current.Key);
-							if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+							if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 							{
-								m_BuffType = BuffType.RrunAway;
+								m_BuffType = BuffType.RunAway;
 								break;
 							}
 							m_BuffType = (BuffType)data.m_Type;
@@ -514,7 +513,7 @@ public class Unit16001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// The state is written directly, bypassing SetState, so no server message is sent
@@ -530,7 +529,7 @@ public class Unit16001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 
@@ -573,7 +572,7 @@ public class Unit16001 : Unit
 		{
 		case BuffType.Frozen:
 			// The current texture is saved here so RemoveBuffPS can restore it when the buff ends.
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -584,7 +583,7 @@ public class Unit16001 : Unit
 		case BuffType.None:
 		case BuffType.Captive:
 		case BuffType.Dizziness:
-		case BuffType.RrunAway:
+		case BuffType.RunAway:
 		case BuffType.DropBlood:
 			break;
 		}
@@ -597,25 +596,24 @@ public class Unit16001 : Unit
 			UnityEngine.Object.Destroy(BuffPS[(BuffType)buffTable.m_Type]);
 			BuffPS.Remove((BuffType)buffTable.m_Type);
 		}
-		BuffType type = (BuffType)buffTable.m_Type;
-		switch (type)
+		switch ((BuffType)buffTable.m_Type)
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
-			Transform transform = base.transform.Find("Skill_Res_12001");
-			if ((bool)transform)
+			SoldierRenderer.material.mainTexture = OriginalSkin;
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if ((bool)ice)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform2 = base.transform.Find("Skill_Res_14001");
-			if ((bool)transform2)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if ((bool)dizziness)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}
@@ -636,7 +634,7 @@ public class Unit16001 : Unit
 			break;
 		case BuffType.None:
 		case BuffType.Captive:
-		case BuffType.RrunAway:
+		case BuffType.RunAway:
 			break;
 		}
 	}

@@ -37,9 +37,9 @@ public class Unit17001 : Unit
 		{
 			return;
 		}
-		if (m_BuffType == BuffType.RrunAway)
+		if (m_BuffType == BuffType.RunAway)
 		{
-			RrunAway();
+			RunAway();
 			return;
 		}
 		switch (m_State)
@@ -101,9 +101,9 @@ public class Unit17001 : Unit
 			SetState(SoldierState.Death);
 			return;
 		}
-		// Asking for the current state again, or for state 0, does nothing unless it is Attack. A
+		// Asking for the current state again, or for None, does nothing unless it is Attack. A
 		// repeated Attack restarts the attack animation.
-		if (state == m_State || state == (SoldierState)0)
+		if (state == m_State || state == SoldierState.None)
 		{
 			if (!state.Equals(SoldierState.Attack))
 			{
@@ -117,11 +117,11 @@ public class Unit17001 : Unit
 			{
 				// When the animator is already at 4, it is set to 9 first so that setting 4 again
 				// replays the attack.
-				if (m_Animator.GetInteger("State").Equals(4))
+				if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 				{
 					m_Animator.SetInteger("State", 9);
 				}
-				m_Animator.SetInteger("State", 4);
+				m_Animator.SetInteger("State", (int)SoldierState.Attack);
 			}
 		}
 		else
@@ -136,7 +136,7 @@ public class Unit17001 : Unit
 			// the server. Other units only mirror the state they are given.
 			if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 			{
-				SelfSate(state, other);
+				SelfState(state, other);
 			}
 			else
 			{
@@ -145,7 +145,7 @@ public class Unit17001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		switch (state)
 		{
@@ -311,15 +311,15 @@ public class Unit17001 : Unit
 			// latest throw's timer runs.
 			Invoke("OnAttack", 0.8f);
 			base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
-			GameObject gameObject = GameObjectManager.CreateGameObject("fx-guangpao-dandao");
-			gameObject.transform.position = Gun.transform.position;
-			gameObject.transform.GetComponent<Weapon_17001>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("fx-guangpao-dandao");
+			bullet.transform.position = Gun.transform.position;
+			bullet.transform.GetComponent<Weapon_17001>().Attack(Enemy, this);
 			StopGun_AS();
 			PlayGun_AS();
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -343,7 +343,7 @@ public class Unit17001 : Unit
 				{
 					{ "actionId", "10165" },
 					{ "soldierId", SoldierInfo.UUID },
-					{ "state", 4 },
+					{ "state", (int)SoldierState.Attack },
 					{ "enemyUid", Enemy.SoldierInfo.UUID }
 				});
 				SetState(SoldierState.Attack);
@@ -384,8 +384,7 @@ public class Unit17001 : Unit
 		}
 		else
 		{
-			GameObject original = Original;
-			SoldierBuffItem component = UnityEngine.Object.Instantiate(original, BuffContent).GetComponent<SoldierBuffItem>();
+			SoldierBuffItem component = UnityEngine.Object.Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			component.buffId = buffId;
 			component.NameText.text = data.m_Name;
 			component.InitTime(time / 1000f, this, data);
@@ -393,7 +392,7 @@ public class Unit17001 : Unit
 			SoldierBuffs.Add(buffId, component);
 			// The first buff to arrive sets the active type, and a Captive type can be replaced by
 			// a later buff. Other active types stay until RemoveBuff recomputes them.
-			if ((int)m_BuffType == 0 || m_BuffType == BuffType.Captive)
+			if (m_BuffType == BuffType.None || m_BuffType == BuffType.Captive)
 			{
 				m_BuffType = (BuffType)data.m_Type;
 			}
@@ -421,7 +420,7 @@ public class Unit17001 : Unit
 		}
 		// Checked before the active type is recomputed, so leaving a fleeing buff sends the unit
 		// back toward the flag whatever buffs remain.
-		if (m_BuffType.Equals(BuffType.RrunAway))
+		if (m_BuffType.Equals(BuffType.RunAway))
 		{
 			MoveToFlag();
 			SetState(SoldierState.Run);
@@ -461,9 +460,9 @@ public class Unit17001 : Unit
 					foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-						if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+						if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 						{
-							m_BuffType = BuffType.RrunAway;
+							m_BuffType = BuffType.RunAway;
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
@@ -483,7 +482,7 @@ public class Unit17001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				// Fleeing sets the fields and the animator directly and skips SetState, so nothing
 				// is sent to the server.
@@ -501,7 +500,7 @@ public class Unit17001 : Unit
 		{
 			// A frozen unit has its Animator disabled, and Update also returns before any state
 			// handling while Frozen.
-			SotpAnim();
+			StopAnim();
 		}
 	}
 
@@ -544,7 +543,7 @@ public class Unit17001 : Unit
 		case BuffType.Frozen:
 			// The normal texture is saved here so RemoveBuffPS can put it back when the freeze
 			// ends.
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -566,20 +565,20 @@ public class Unit17001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			SoldierRenderer.material.mainTexture = OriginalSkill;
-			Transform transform5 = base.transform.Find("Skill_Res_12001");
-			if (transform5 != null)
+			SoldierRenderer.material.mainTexture = OriginalSkin;
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform5.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform4 = base.transform.Find("Skill_Res_14001");
-			if (transform4 != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform4.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}

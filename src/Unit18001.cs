@@ -45,9 +45,9 @@ public class Unit18001 : Unit
 		{
 			// Fleeing overrides the state machine entirely; the unit only runs away until the buff
 			// ends.
-			if (m_BuffType == BuffType.RrunAway)
+			if (m_BuffType == BuffType.RunAway)
 			{
-				RrunAway();
+				RunAway();
 				return;
 			}
 			switch (m_State)
@@ -126,11 +126,11 @@ public class Unit18001 : Unit
 				{
 					// Animator state 4 is first set to 9 and then back to 4 so the animator sees a
 					// change and restarts the attack clip.
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State", 9);
 					}
-					m_Animator.SetInteger("State", 4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 		}
@@ -140,7 +140,7 @@ public class Unit18001 : Unit
 			// the server; remote units only mirror state.
 			if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 			{
-				SelfSate(state, other);
+				SelfState(state, other);
 			}
 			else
 			{
@@ -149,7 +149,7 @@ public class Unit18001 : Unit
 		}
 	}
 
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// Any state other than Attack stops the repeating attack timer, so attacks cannot continue
 		// after leaving combat.
@@ -348,9 +348,9 @@ public class Unit18001 : Unit
 			Invoke("OnAttack", 0.8f);
 			base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
 			Gun.SetActive(false);
-			GameObject gameObject = GameObjectManager.CreateGameObject("fx-18001");
-			gameObject.transform.position = Gun.transform.position;
-			gameObject.transform.GetComponent<Weapon_18001>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("fx-18001");
+			bullet.transform.position = Gun.transform.position;
+			bullet.transform.GetComponent<Weapon_18001>().Attack(Enemy, this);
 			StopGun_AS();
 			PlayGun_AS();
 		}
@@ -362,13 +362,13 @@ public class Unit18001 : Unit
 		{
 			base.transform.eulerAngles = Vector3.up * GetRotateAngle(Enemy.transform.position - base.transform.position);
 			Gun2.SetActive(false);
-			GameObject gameObject = GameObjectManager.CreateGameObject("fx-18002");
-			gameObject.transform.position = Gun2.transform.position;
-			gameObject.transform.GetComponent<Weapon_18001>().Attack(Enemy, this);
+			GameObject bullet = GameObjectManager.CreateGameObject("fx-18002");
+			bullet.transform.position = Gun2.transform.position;
+			bullet.transform.GetComponent<Weapon_18001>().Attack(Enemy, this);
 		}
 	}
 
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -402,7 +402,7 @@ public class Unit18001 : Unit
 					},
 					{
 						"state",
-						4
+						(int)SoldierState.Attack
 					},
 					{
 						"enemyUid",
@@ -415,7 +415,7 @@ public class Unit18001 : Unit
 		else
 		{
 			// The timer cancels itself once the unit has left Attack, covering state changes that
-			// skipped SelfSate.
+			// skipped SelfState.
 			CancelInvoke("SoldierAttackSpeed");
 		}
 	}
@@ -484,7 +484,7 @@ public class Unit18001 : Unit
 			return;
 		}
 		// Ending a fleeing buff sends the soldier back towards the flag.
-		if (m_BuffType.Equals(BuffType.RrunAway))
+		if (m_BuffType.Equals(BuffType.RunAway))
 		{
 			MoveToFlag();
 			SetState(SoldierState.Run);
@@ -524,9 +524,9 @@ public class Unit18001 : Unit
 					foreach (KeyValuePair<string, SoldierBuffItem> soldierBuff3 in SoldierBuffs)
 					{
 						data = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff3.Key);
-						if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+						if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 						{
-							m_BuffType = BuffType.RrunAway;
+							m_BuffType = BuffType.RunAway;
 							break;
 						}
 						m_BuffType = (BuffType)data.m_Type;
@@ -546,7 +546,7 @@ public class Unit18001 : Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 				// m_State and m_StateTemp are set directly, with no report, so a fleeing unit does
@@ -562,7 +562,7 @@ public class Unit18001 : Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 
@@ -604,7 +604,7 @@ public class Unit18001 : Unit
 		switch ((BuffType)buffTable.m_Type)
 		{
 		case BuffType.Frozen:
-			OriginalSkill = SoldierRenderer.material.mainTexture;
+			OriginalSkin = SoldierRenderer.material.mainTexture;
 			SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 			break;
 		case BuffType.SlowDown:
@@ -622,26 +622,25 @@ public class Unit18001 : Unit
 			UnityEngine.Object.Destroy(BuffPS[(BuffType)buffTable.m_Type]);
 			BuffPS.Remove((BuffType)buffTable.m_Type);
 		}
-		BuffType type = (BuffType)buffTable.m_Type;
-		switch (type)
+		switch ((BuffType)buffTable.m_Type)
 		{
 		case BuffType.Frozen:
 		{
 			// The texture saved when the freeze began is put back onto the soldier.
-			SoldierRenderer.material.mainTexture = OriginalSkill;
-			Transform transform5 = base.transform.Find("Skill_Res_12001");
-			if (transform5 != null)
+			SoldierRenderer.material.mainTexture = OriginalSkin;
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform5.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform4 = base.transform.Find("Skill_Res_14001");
-			if (transform4 != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform4.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}

@@ -47,9 +47,9 @@ public class Unit19001:Unit
 		// Frozen skips all state handling, and fleeing takes the place of it.
 		if (m_BuffType != BuffType.Frozen)
 		{
-			if (m_BuffType == BuffType.RrunAway)
+			if (m_BuffType == BuffType.RunAway)
 			{
-				RrunAway();
+				RunAway();
 				return;
 			}
 
@@ -115,7 +115,7 @@ public class Unit19001:Unit
 			return;
 		}
 
-		// A repeated state or None only refreshes the attack animation; it never reaches SelfSate
+		// A repeated state or None only refreshes the attack animation; it never reaches SelfState
 		// or OtherState, so no message is sent.
 		if (state == m_State || state == SoldierState.None)
 		{
@@ -131,12 +131,12 @@ public class Unit19001:Unit
 					// Writing 9 before 4 when the animator already holds 4 makes the value change,
 					// so an attack transition keyed on State becoming 4 runs again for each
 					// repeated attack.
-					if (m_Animator.GetInteger("State").Equals(4))
+					if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						m_Animator.SetInteger("State",9);
 					}
 					
-					m_Animator.SetInteger("State",4);
+					m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 			return;
@@ -149,7 +149,7 @@ public class Unit19001:Unit
 		// This client decides the state of its own units, and of every unit in AI games.
 		if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 		{
-			SelfSate(state, other);
+			SelfState(state, other);
 		}
 		else
 		{
@@ -158,7 +158,7 @@ public class Unit19001:Unit
 		}
 	}
 	
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// Any state other than Attack stops the repeating attack timer.
 		if (!state.Equals(SoldierState.Attack))
@@ -240,7 +240,7 @@ public class Unit19001:Unit
 	/// </summary>
 	private void Fire()
 	{
-		Dictionary<string, object> hashtable = new Dictionary<string, object>
+		Dictionary<string, object> dictionary = new Dictionary<string, object>
 		{
 			{ "actionId","10165"},
 			{ "soldierId", SoldierInfo.UUID },
@@ -248,14 +248,14 @@ public class Unit19001:Unit
 		};
 		if (Enemy)
 		{
-			hashtable.Add("enemyUid", Enemy.SoldierInfo.UUID);
+			dictionary.Add("enemyUid", Enemy.SoldierInfo.UUID);
 		}
 		else
 		{
-			hashtable.Add("enemyUid", "");
+			dictionary.Add("enemyUid", "");
 		}
 		
-		NetworkManager.SendMessage(hashtable);
+		NetworkManager.SendMessage(dictionary);
 		
 		// The local state is updated only after the message has been sent.
 		m_Animator.SetInteger("State", (int)m_StateTemp);
@@ -391,7 +391,7 @@ public class Unit19001:Unit
 		}
 	}
 	
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		m_Animator.enabled = false;
 	}
@@ -415,15 +415,13 @@ public class Unit19001:Unit
 			// enemy whose IsSelf differs from this unit's.
 			if ((SoldierInfo.IsSelf || GameManager.Instance.IsAI) && Enemy && Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp > 0)
 			{
-				var hashtable = new Dictionary<string, object>
+				NetworkManager.SendMessage(new Dictionary<string, object>
 				{
 					{ "actionId","10165"},
 					{ "soldierId", SoldierInfo.UUID },
 					{ "state", (int)SoldierState.Attack },
 					{ "enemyUid", Enemy.SoldierInfo.UUID},
-				};
-		
-				NetworkManager.SendMessage(hashtable);
+				});
 				
 				// Resending Attack while m_State is already Attack takes the repeat path in
 				// SetState, which replays the animation without sending a second message.
@@ -451,7 +449,7 @@ public class Unit19001:Unit
 
 	public override void AddBuff(string buffId,string skillLvId, float time)
 	{
-		SkillLvTableGenerate skillLv = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
+		DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
 		
 		BuffTableGenerate buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
 
@@ -472,9 +470,7 @@ public class Unit19001:Unit
 		}
 		else
 		{
-			GameObject obj = Instantiate(Original, BuffContent);
-
-			SoldierBuffItem item = obj.GetComponent<SoldierBuffItem>();
+			SoldierBuffItem item = Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
 			
 			item.buffId = buffId;
             
@@ -521,7 +517,7 @@ public class Unit19001:Unit
 				return;
 			}
 			
-			if (m_BuffType.Equals(BuffType.RrunAway))
+			if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToFlag();
 				
@@ -535,7 +531,7 @@ public class Unit19001:Unit
 			else
 			{
 				// Remaining buffs are checked in priority order, Frozen first, then Dizziness,
-				// then RrunAway.
+				// then RunAway.
 				foreach (var soldierBuff in SoldierBuffs)
 				{
 					buffTable = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
@@ -574,9 +570,9 @@ public class Unit19001:Unit
 						{
 							buffTable = DataGenerateManager<BuffTableGenerate>.GetData(soldierBuff.Key);
 
-							if (BuffType.RrunAway.Equals((BuffType) buffTable.m_Type))
+							if (BuffType.RunAway.Equals((BuffType) buffTable.m_Type))
 							{
-								m_BuffType = BuffType.RrunAway;
+								m_BuffType = BuffType.RunAway;
 								break;
 							}
 							else
@@ -605,7 +601,7 @@ public class Unit19001:Unit
 			{
 				SetState(SoldierState.Dizziness);
 			}
-			else if (m_BuffType.Equals(BuffType.RrunAway))
+			else if (m_BuffType.Equals(BuffType.RunAway))
 			{
 				MoveToHome();
 					
@@ -623,7 +619,7 @@ public class Unit19001:Unit
 		}
 		else
 		{
-			SotpAnim();
+			StopAnim();
 		}
 	}
 
@@ -670,7 +666,7 @@ public class Unit19001:Unit
 					break;
 				case BuffType.Frozen:
 					// The current texture is kept so that removing the freeze can restore it.
-					OriginalSkill = SoldierRenderer.material.mainTexture;
+					OriginalSkin = SoldierRenderer.material.mainTexture;
 					SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 					break;
 				case BuffType.Captive:
@@ -682,7 +678,7 @@ public class Unit19001:Unit
 					// it to 1 rather than doubling it back.
 					SlowDown /= 2;
 					break;
-				case BuffType.RrunAway:
+				case BuffType.RunAway:
 					break;
 				case BuffType.DropBlood:
 					break;
@@ -706,27 +702,27 @@ public class Unit19001:Unit
 			case BuffType.None:
 				break;
 			case BuffType.Frozen:
-				SoldierRenderer.material.mainTexture = OriginalSkill;
+				SoldierRenderer.material.mainTexture = OriginalSkin;
 
-				Transform skill5 = transform.Find("Skill_Res_12001");
-				if (skill5 != null)
+				Transform ice = transform.Find("Skill_Res_12001");
+				if (ice != null)
 				{
-					Destroy(skill5.gameObject);
+					Destroy(ice.gameObject);
 				}
 				break;
 			case BuffType.Captive:
 				break;
 			case BuffType.Dizziness:
-				Transform skill6 = transform.Find("Skill_Res_14001");
-				if (skill6 != null)
+				Transform dizziness = transform.Find("Skill_Res_14001");
+				if (dizziness != null)
 				{
-					Destroy(skill6.gameObject);
+					Destroy(dizziness.gameObject);
 				}
 				break;
 			case BuffType.SlowDown:
 				SlowDown = 1;
 				break;
-			case BuffType.RrunAway:
+			case BuffType.RunAway:
 				break;
 			case BuffType.DropBlood:
 				if (buffTable.m_Name.Equals("嗜咬者"))

@@ -46,8 +46,8 @@ public class Unit20001 : Unit
                 return;
             case BuffType.Dizziness:
                 break;
-            case BuffType.RrunAway:
-                RrunAway();
+            case BuffType.RunAway:
+                RunAway();
                 return;
             case BuffType.SlowDown:
                 break;
@@ -110,7 +110,7 @@ public class Unit20001 : Unit
     }
     /// <summary>
     /// Entry point for state changes. Death is applied directly to the animator with no network
-    /// message; everything else is routed to SelfSate for local or AI-controlled units and to
+    /// message; everything else is routed to SelfState for local or AI-controlled units and to
     /// OtherState for remote units.
     /// </summary>
     public override void SetState(SoldierState state, Unit other = null)
@@ -127,9 +127,9 @@ public class Unit20001 : Unit
             SetState(SoldierState.Death);
             return;
         }
-        // A repeat of the current state, or state 0, causes no transition. A repeated Attack only
+        // A repeat of the current state, or None, causes no transition. A repeated Attack only
         // retriggers the attack animation.
-        if (state == m_State || (int)state == 0)
+        if (state == m_State || state == SoldierState.None)
         {
             if (state.Equals(SoldierState.Attack))
             {
@@ -141,11 +141,11 @@ public class Unit20001 : Unit
                 {
                     // If the animator already holds 4, it is set to 9 first so that writing 4
                     // again registers as a change and the attack animation restarts.
-                    if (m_Animator.GetInteger("State").Equals(4))
+                    if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
                     {
                         m_Animator.SetInteger("State", 9);
                     }
-                    m_Animator.SetInteger("State", 4);
+                    m_Animator.SetInteger("State", (int)SoldierState.Attack);
                 }
                
             }
@@ -159,7 +159,7 @@ public class Unit20001 : Unit
         }
         if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
         {
-            SelfSate(state, other);
+            SelfState(state, other);
         }
         else
         {
@@ -170,7 +170,7 @@ public class Unit20001 : Unit
     /// Runs only for this player's own units, or when the game is AI-driven. It applies side
     /// effects and then reports the new state through Fire.
     /// </summary>
-    private void SelfSate(SoldierState state,Unit other = null)
+    private void SelfState(SoldierState state,Unit other = null)
     {
         // Any state other than Attack stops the repeating attack timer.
         if (!state.Equals(SoldierState.Attack))
@@ -394,7 +394,7 @@ public class Unit20001 : Unit
     /// <summary>
     /// 暂停播放动画
     /// </summary>
-    public void SotpAnim()
+    public void StopAnim()
     {
         m_Animator.enabled = false;
     }
@@ -418,14 +418,13 @@ public class Unit20001 : Unit
         {
             if ((SoldierInfo.IsSelf || GameManager.Instance.IsAI) && Enemy && Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp > 0)
             {
-                Dictionary<string, object> dict = new Dictionary<string, object>()
+                NetworkManager.SendMessage(new Dictionary<string, object>()
                 {
                     { "actionId", "10165" },
                     { "soldierId", SoldierInfo.UUID },
                     { "state", (int)SoldierState.Attack },
                     { "enemyUid", Enemy.SoldierInfo.UUID }
-                };
-                NetworkManager.SendMessage(dict);
+                });
                 SetState(SoldierState.Attack, Enemy);
             }
         }
@@ -452,7 +451,7 @@ public class Unit20001 : Unit
     /// </summary>
     public override void AddBuff(string buffId, string skillLvId, float time)
     {
-        SkillLvTableGenerate skillLvGenerate = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
+        DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
         BuffTableGenerate buffTableGenerate = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
 
         // Captive calls GameManager.Captive both when added and when removed, and idles the unit
@@ -472,8 +471,7 @@ public class Unit20001 : Unit
         }
         else
         {
-            GameObject obj = Instantiate(Original, BuffContent);
-            SoldierBuffItem item = obj.GetComponent<SoldierBuffItem>();
+            SoldierBuffItem item = Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
             item.buffId = buffId;
             item.NameText.text = buffTableGenerate.m_Name;
             item.InitTime(time / 1000f, this, buffTableGenerate);
@@ -483,7 +481,7 @@ public class Unit20001 : Unit
             // active. Otherwise the current type stays in effect.
             if (m_BuffType.Equals(BuffType.None) || m_BuffType.Equals(BuffType.Captive))
             {
-                m_BuffType = (BuffType)buffTableGenerate.m_Type; ;
+                m_BuffType = (BuffType)buffTableGenerate.m_Type;
             }
         }
         BuffState();
@@ -507,14 +505,14 @@ public class Unit20001 : Unit
                 // here.
                 return;
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToFlag();
                 SetState(SoldierState.Run);
             }
             
             // With buffs remaining, the active type is chosen with priority Frozen over Dizziness
-            // over RrunAway. Otherwise the last remaining buff's type is used.
+            // over RunAway. Otherwise the last remaining buff's type is used.
             if (SoldierBuffs.Count == 0)
             {
                 m_BuffType = BuffType.None;
@@ -554,9 +552,9 @@ public class Unit20001 : Unit
                         foreach (KeyValuePair<string, SoldierBuffItem> kvp in SoldierBuffs)
                         {
                             buffTableGen = DataGenerateManager<BuffTableGenerate>.GetData(kvp.Key);
-                            if (BuffType.RrunAway.Equals((BuffType)buffTableGen.m_Type))
+                            if (BuffType.RunAway.Equals((BuffType)buffTableGen.m_Type))
                             {
-                                m_BuffType = BuffType.RrunAway;
+                                m_BuffType = BuffType.RunAway;
                                 break;
                             }
                             else
@@ -583,7 +581,7 @@ public class Unit20001 : Unit
             {
                 SetState(SoldierState.Dizziness);
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToHome();
                 // Fleeing sets both m_State and m_StateTemp directly, so no state change is
@@ -599,7 +597,7 @@ public class Unit20001 : Unit
         }
         else
         {
-            SotpAnim();
+            StopAnim();
         }
     }
     private void RestoreAnimState()
@@ -650,12 +648,12 @@ public class Unit20001 : Unit
                     break;
                 case BuffType.Frozen:
                     // The original texture is saved so that removing Frozen can restore it.
-                    OriginalSkill = SoldierRenderer.material.mainTexture;
+                    OriginalSkin = SoldierRenderer.material.mainTexture;
                     SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
                     break;
                 case BuffType.Dizziness:
                     break;
-                case BuffType.RrunAway:
+                case BuffType.RunAway:
                     break;
                 case BuffType.SlowDown:
                     // Each SlowDown application halves the value. Example: 1 becomes 0.5, and a
@@ -686,21 +684,21 @@ public class Unit20001 : Unit
             case BuffType.Captive:
                 break;
             case BuffType.Frozen:
-                SoldierRenderer.material.mainTexture = OriginalSkill;
-                var pp = transform.Find("Skill_Res_12001");
-                if (pp != null)
+                SoldierRenderer.material.mainTexture = OriginalSkin;
+                var ice = transform.Find("Skill_Res_12001");
+                if (ice != null)
                 {
-                    Destroy(pp.gameObject);
+                    Destroy(ice.gameObject);
                 }
                 break;
             case BuffType.Dizziness:
-                var ppp = transform.Find("Skill_Res_14001");
-                if (ppp != null)
+                var dizziness = transform.Find("Skill_Res_14001");
+                if (dizziness != null)
                 {
-                    Destroy(ppp.gameObject);
+                    Destroy(dizziness.gameObject);
                 }
                 break;
-            case BuffType.RrunAway:
+            case BuffType.RunAway:
                 break;
             case BuffType.SlowDown:
                 SlowDown = 1;

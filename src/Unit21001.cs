@@ -34,9 +34,9 @@ public class Unit21001 : Unit
             // both come after movement and the health bar update.
             if (m_BuffType == BuffType.Frozen)
                 return;
-            else if (m_BuffType == BuffType.RrunAway)
+            else if (m_BuffType == BuffType.RunAway)
             {
-                RrunAway();
+                RunAway();
                 return;
             }
             switch (m_State)
@@ -132,7 +132,7 @@ public class Unit21001 : Unit
         // server; other units only mirror the state received.
         if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
         {
-            SelfSate(state, other);
+            SelfState(state, other);
         }
         else
         {
@@ -140,7 +140,7 @@ public class Unit21001 : Unit
         }
     }
 
-    private void SelfSate(SoldierState state, Unit other = null)
+    private void SelfState(SoldierState state, Unit other = null)
     {
         // Any state other than Attack ends the repeating attack timer, so no attack messages are
         // sent after leaving Attack.
@@ -313,7 +313,7 @@ public class Unit21001 : Unit
         {
             if (Enemy.Enemys.Contains(this))
             {
-                (Enemy as Unit).Enemys.Remove(this);
+                Enemy.Enemys.Remove(this);
             }
         }
         PlayDeathPS();
@@ -368,7 +368,7 @@ public class Unit21001 : Unit
     /// <summary>
     /// Stopping the animator holds the current pose, which is how frozen is shown.
     /// </summary>
-    public void SotpAnim()
+    public void StopAnim()
     {
         m_Animator.enabled = false;
     }
@@ -427,7 +427,7 @@ public class Unit21001 : Unit
     /// </summary>
     public override void AddBuff(string buffId, string skillLvId, float time)
     {
-        SkillLvTableGenerate skillLvTable = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
+        DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
         BuffTableGenerate buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
         // Captive is reported and forces Idle on every add, including a refresh of an existing
         // buff.
@@ -442,8 +442,7 @@ public class Unit21001 : Unit
         }
         else
         {
-            GameObject go = Instantiate(Original, BuffContent);
-            SoldierBuffItem soldierBuffItem = go.GetComponent<SoldierBuffItem>();
+            SoldierBuffItem soldierBuffItem = Instantiate(Original, BuffContent).GetComponent<SoldierBuffItem>();
             soldierBuffItem.buffId = buffId;
             soldierBuffItem.NameText.text = buffTable.m_Name;
             soldierBuffItem.InitTime(time / 1000, this, buffTable);
@@ -478,7 +477,7 @@ public class Unit21001 : Unit
                 SetState(SoldierState.Idle);
                 return;
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToFlag();
                 SetState(SoldierState.Run);
@@ -523,9 +522,9 @@ public class Unit21001 : Unit
                         foreach (KeyValuePair<string, SoldierBuffItem> buff in SoldierBuffs)
                         {
                             buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buff.Key);
-                            if (BuffType.RrunAway.Equals((BuffType)buffTable.m_Type))
+                            if (BuffType.RunAway.Equals((BuffType)buffTable.m_Type))
                             {
-                                m_BuffType = BuffType.RrunAway;
+                                m_BuffType = BuffType.RunAway;
                                 break;
                             }
                             else
@@ -553,7 +552,7 @@ public class Unit21001 : Unit
             {
                 SetState(SoldierState.Dizziness);
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 // Fleeing sets the state fields and animator directly rather than through
                 // SetState, so nothing is reported to the server.
@@ -569,7 +568,7 @@ public class Unit21001 : Unit
         }
         else
         {
-            SotpAnim();
+            StopAnim();
         }
     }
     private void RestoreAnimState()
@@ -618,7 +617,7 @@ public class Unit21001 : Unit
             switch (buffTable.m_Type)
             {
                 case (int)BuffType.Frozen:
-                    OriginalSkill = SoldierRenderer.material.mainTexture;
+                    OriginalSkin = SoldierRenderer.material.mainTexture;
                     SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
                     break;
                 case (int)BuffType.SlowDown:
@@ -642,20 +641,20 @@ public class Unit21001 : Unit
         {
             case (int)BuffType.Frozen:
                 {
-                    SoldierRenderer.material.mainTexture = OriginalSkill;
-                    Transform particleSystem = transform.Find("Skill_Res_12001");
-                    if (particleSystem != null)
+                    SoldierRenderer.material.mainTexture = OriginalSkin;
+                    Transform ice = transform.Find("Skill_Res_12001");
+                    if (ice != null)
                     {
-                        Destroy(particleSystem.gameObject);
+                        Destroy(ice.gameObject);
                     }
                 }
                 break;
             case (int)BuffType.Dizziness:
                 {
-                    Transform particleSystem = transform.Find("Skill_Res_14001");
-                    if (particleSystem != null)
+                    Transform dizziness = transform.Find("Skill_Res_14001");
+                    if (dizziness != null)
                     {
-                        Destroy(particleSystem.gameObject);
+                        Destroy(dizziness.gameObject);
                     }
                 }
                 break;

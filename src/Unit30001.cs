@@ -43,9 +43,9 @@ public class Unit30001 : Unit
             Death();
         }else if(m_BuffType != BuffType.Frozen)
         {
-            if(m_BuffType == BuffType.RrunAway)
+            if(m_BuffType == BuffType.RunAway)
             {
-                RrunAway();
+                RunAway();
                 return;
             }
             switch (m_State)
@@ -125,11 +125,11 @@ public class Unit30001 : Unit
                     // Setting 9 first when the animator is already at 4 makes the change to 4 a
                     // real transition, so a repeated Attack restarts the attack animation instead
                     // of being ignored.
-                    if (m_Animator.GetInteger("State").Equals(4))
+                    if (m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
                     {
                         m_Animator.SetInteger("State", 9);
                     }
-                    m_Animator.SetInteger("State", 4);
+                    m_Animator.SetInteger("State", (int)SoldierState.Attack);
                 }
             }
             return;
@@ -149,7 +149,7 @@ public class Unit30001 : Unit
         // locally and report it to the server; other units only mirror it.
         if (SoldierInfo.IsSelf || GameManager.Instance.IsAI)
         {
-            SelfSate(state, other);
+            SelfState(state, other);
         }
         else
         {
@@ -157,7 +157,7 @@ public class Unit30001 : Unit
         }
     }
 
-    private void SelfSate(SoldierState state, Unit other = null)
+    private void SelfState(SoldierState state, Unit other = null)
     {
         if (!state.Equals(SoldierState.Attack))
         {
@@ -390,15 +390,14 @@ public class Unit30001 : Unit
                     {
                         targetList.Add(Enemy.SoldierInfo.UUID);
                     }
-                    Dictionary<string, object> paylaodDic = new Dictionary<string, object>
+                    NetworkManager.SendMessage(new Dictionary<string, object>
                     {
                         { "actionId", "10061" },
                         { "objUid", SoldierInfo.UUID },
                         { "targetUid", targetList },
                         { "playerId", SoldierInfo.PlayerId },
                         { "skillid", System.Convert.ToInt32(FightBack) }
-                    };
-                    NetworkManager.SendMessage(paylaodDic);
+                    });
                     targetList.Clear();
                     targetList = null;
                 }
@@ -406,7 +405,7 @@ public class Unit30001 : Unit
         }
     }
 
-    public void SotpAnim()
+    public void StopAnim()
     {
         m_Animator.enabled = false;
     }
@@ -432,14 +431,13 @@ public class Unit30001 : Unit
             {
                 if (Enemy && Enemy.SoldierInfo.IsSelf != SoldierInfo.IsSelf && Enemy.SoldierInfo.CurHp > 0)
                 {
-                    Dictionary<string, object> textDic = new Dictionary<string, object>
+                    NetworkManager.SendMessage(new Dictionary<string, object>
                 {
                     { "actionId", "10165" },
                     { "soldierId", SoldierInfo.UUID },
                     { "state", (int)SoldierState.Attack },
                     { "enemyUid", Enemy.SoldierInfo.UUID }
-                };
-                    NetworkManager.SendMessage(textDic);
+                });
                     SetState(SoldierState.Attack, Enemy);
                 }
             }
@@ -471,7 +469,7 @@ public class Unit30001 : Unit
     /// </summary>
     public override void AddBuff(string buffId, string skillLvId, float time)
     {
-        SkillLvTableGenerate skillLvTableGenerate = DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
+        DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
         BuffTableGenerate buffTable = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
         // Captive calls GameManager.Captive here and again on removal.
         if (BuffType.Captive.Equals((BuffType)buffTable.m_Type))
@@ -513,12 +511,12 @@ public class Unit30001 : Unit
                 SetState(SoldierState.Idle);
                 return;
             }
-            else if (m_BuffType.Equals(BuffType.RrunAway))
+            else if (m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToFlag();
                 SetState(SoldierState.Run);
             }
-            // The active type is picked again by priority: Frozen, then Dizziness, then RrunAway.
+            // The active type is picked again by priority: Frozen, then Dizziness, then RunAway.
             // If none of these is present, it falls to the type of the last buff checked.
             if (SoldierBuffs.Count == 0)
             {
@@ -555,9 +553,9 @@ public class Unit30001 : Unit
                         foreach (var item in SoldierBuffs)
                         {
                             buffTable = DataGenerateManager<BuffTableGenerate>.GetData(item.Key);
-                            if (BuffType.RrunAway.Equals((BuffType)buffTable.m_Type))
+                            if (BuffType.RunAway.Equals((BuffType)buffTable.m_Type))
                             {
-                                m_BuffType = BuffType.RrunAway;
+                                m_BuffType = BuffType.RunAway;
                                 break;
                             }
                             else
@@ -583,7 +581,7 @@ public class Unit30001 : Unit
             {
                 SetState(SoldierState.Dizziness);
             }
-            else if(m_BuffType.Equals(BuffType.RrunAway))
+            else if(m_BuffType.Equals(BuffType.RunAway))
             {
                 MoveToHome();
                 m_State = SoldierState.Run;
@@ -598,7 +596,7 @@ public class Unit30001 : Unit
         }
         else
         {
-            SotpAnim();
+            StopAnim();
         }
     }
 
@@ -649,7 +647,7 @@ public class Unit30001 : Unit
                     break;
                 case BuffType.Frozen:
                     // The original texture is saved so RemoveBuffPS can put it back.
-                    OriginalSkill = SoldierRenderer.material.mainTexture;
+                    OriginalSkin = SoldierRenderer.material.mainTexture;
                     SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
                     break;
                 case BuffType.SlowDown:
@@ -659,7 +657,7 @@ public class Unit30001 : Unit
                     break;
                 case BuffType.Dizziness:
                     break;
-                case BuffType.RrunAway:
+                case BuffType.RunAway:
                     break;
                 case BuffType.DropBlood:
                     break;
@@ -687,7 +685,7 @@ public class Unit30001 : Unit
             case BuffType.Captive:
                 break;
             case BuffType.Frozen:
-                SoldierRenderer.material.mainTexture = OriginalSkill;
+                SoldierRenderer.material.mainTexture = OriginalSkin;
                 Transform ice = transform.Find("Skill_Res_12001");
                 if (ice != null)
                 {
@@ -704,7 +702,7 @@ public class Unit30001 : Unit
                     Destroy(dizziness.gameObject);
                 }
                 break;
-            case BuffType.RrunAway:
+            case BuffType.RunAway:
                 break;
             case BuffType.DropBlood:
                 if (buffTable.m_Name.Equals("嗜咬者"))

@@ -4,17 +4,14 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-// Token: 0x02000192 RID: 402
 public class Unit32001 : Unit
 {
-	// Token: 0x06000B99 RID: 2969 RVA: 0x00040590 File Offset: 0x0003E790
 	private void OnDestroy()
 	{
 		// Stops the repeating attack timer so it cannot run after this unit is destroyed.
 		base.CancelInvoke("SoldierAttackSpeed");
 	}
 
-	// Token: 0x06000B9A RID: 2970 RVA: 0x000405A0 File Offset: 0x0003E7A0
 	private void Update()
 	{
 		// Nothing is driven while the clearing window is open; SoldierAttackSpeed makes the same
@@ -43,14 +40,14 @@ public class Unit32001 : Unit
 			this.Death();
 			return;
 		}
-		// Frozen skips the state machine entirely; RrunAway replaces it.
+		// Frozen skips the state machine entirely; RunAway replaces it.
 		if (this.m_BuffType == BuffType.Frozen)
 		{
 			return;
 		}
-		if (this.m_BuffType == BuffType.RrunAway)
+		if (this.m_BuffType == BuffType.RunAway)
 		{
-			this.RrunAway();
+			this.RunAway();
 			return;
 		}
 		switch (this.m_State)
@@ -84,22 +81,18 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000B9B RID: 2971 RVA: 0x00040010 File Offset: 0x0003E210
 	private void BeginAttack()
 	{
 	}
 
-	// Token: 0x06000B9C RID: 2972 RVA: 0x00040010 File Offset: 0x0003E210
 	private void EndAttack()
 	{
 	}
 
-	// Token: 0x06000B9D RID: 2973 RVA: 0x00040010 File Offset: 0x0003E210
 	private void Dizziness()
 	{
 	}
 
-	// Token: 0x06000B9E RID: 2974 RVA: 0x00040688 File Offset: 0x0003E888
 	public override void SetState(SoldierState state, Unit other = null)
 	{
 		// Death is applied at once, with no self/other split and no network message.
@@ -127,11 +120,11 @@ public class Unit32001 : Unit
 				if (Enemy != null)
 				{
 					// When the parameter is already 4, it is set to 9 and then back to 4.
-					if (this.m_Animator.GetInteger("State").Equals(4))
+					if (this.m_Animator.GetInteger("State").Equals((int)SoldierState.Attack))
 					{
 						this.m_Animator.SetInteger("State", 9);
 					}
-					this.m_Animator.SetInteger("State", 4);
+					this.m_Animator.SetInteger("State", (int)SoldierState.Attack);
 				}
 			}
 			return;
@@ -146,14 +139,13 @@ public class Unit32001 : Unit
 		// only apply what they are told.
 		if (this.SoldierInfo.IsSelf || GameManager.Instance.IsAI)
 		{
-			this.SelfSate(state, other);
+			this.SelfState(state, other);
 			return;
 		}
 		this.OtherState(state, other);
 	}
 
-	// Token: 0x06000B9F RID: 2975 RVA: 0x00040784 File Offset: 0x0003E984
-	private void SelfSate(SoldierState state, Unit other = null)
+	private void SelfState(SoldierState state, Unit other = null)
 	{
 		// Any state other than Attack stops the repeating attack timer.
 		if (!state.Equals(SoldierState.Attack))
@@ -220,7 +212,6 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BA0 RID: 2976 RVA: 0x00040904 File Offset: 0x0003EB04
 	private void Fire()
 	{
 		// Reads m_StateTemp rather than a parameter, because a delayed Invoke may run after it has
@@ -242,7 +233,6 @@ public class Unit32001 : Unit
 		this.m_State = this.m_StateTemp;
 	}
 
-	// Token: 0x06000BA1 RID: 2977 RVA: 0x000409B0 File Offset: 0x0003EBB0
 	private void OtherState(SoldierState state, Unit other = null)
 	{
 		switch (state)
@@ -263,7 +253,7 @@ public class Unit32001 : Unit
 		default:
 			break;
 		}
-		// In an AI game, this takes the same once-per-change, delayed-BeginAttack path as SelfSate
+		// In an AI game, this takes the same once-per-change, delayed-BeginAttack path as SelfState
 		// but sends nothing. Otherwise the state is applied at once.
 		if (GameManager.Instance.IsAI)
 		{
@@ -285,14 +275,12 @@ public class Unit32001 : Unit
 		 }
 	}
 
-	// Token: 0x06000BA2 RID: 2978 RVA: 0x00040A98 File Offset: 0x0003EC98
 	private void OtherFire()
 	{
 		this.m_Animator.SetInteger("State", (int)this.m_StateTemp);
 		this.m_State = this.m_StateTemp;
 	}
 
-	// Token: 0x06000BA3 RID: 2979 RVA: 0x00040AC4 File Offset: 0x0003ECC4
 	public void OnDead()
 	{
 		base.CancelInvoke("SoldierAttackSpeed");
@@ -306,7 +294,6 @@ public class Unit32001 : Unit
 		this.PlayDeathPS();
 	}
 
-	// Token: 0x06000BA4 RID: 2980 RVA: 0x00040B30 File Offset: 0x0003ED30
 	public void OnAttack()
 	{
 		// Runs 0.8 s after the latest Throw. It clears isAttack and sets the animator to 9 if
@@ -319,31 +306,27 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BA5 RID: 2981 RVA: 0x00040B65 File Offset: 0x0003ED65
 	public void OnBeginAttack()
 	{
 		this.SetState(SoldierState.Attack, null);
 	}
 
-	// Token: 0x06000BA6 RID: 2982 RVA: 0x00040B6F File Offset: 0x0003ED6F
 	public void OnEndAttack()
 	{
 		this.SetState(SoldierState.Idle, null);
 	}
 
-	// Token: 0x06000BA7 RID: 2983 RVA: 0x00040B7C File Offset: 0x0003ED7C
 	public void BeginThrow()
 	{
 		// Setting isAttack here blocks EndAttack until OnAttack. The muzzle object is destroyed
 		// after 1 s.
 		this.isAttack = true;
-		GameObject gameObject = GameObjectManager.CreateGameObject("PaoKou_32001", this.Gun);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localEulerAngles = Vector3.zero;
-		UnityEngine.Object.Destroy(gameObject, 1f);
+		GameObject muzzle = GameObjectManager.CreateGameObject("PaoKou_32001", this.Gun);
+		muzzle.transform.localPosition = Vector3.zero;
+		muzzle.transform.localEulerAngles = Vector3.zero;
+		UnityEngine.Object.Destroy(muzzle, 1f);
 	}
 
-	// Token: 0x06000BA8 RID: 2984 RVA: 0x00040BC8 File Offset: 0x0003EDC8
 	public void Throw()
 	{
 		if (this.Enemy != null)
@@ -355,34 +338,31 @@ public class Unit32001 : Unit
 			// FightBack uses the normal projectile prefab; otherwise the skill projectile is used.
 			if (this.FightBack)
 			{
-				GameObject gameObject = GameObjectManager.CreateGameObject("fx-pugong_32001", null);
-				gameObject.transform.position = this.Gun.transform.position;
-				gameObject.transform.eulerAngles = base.transform.eulerAngles;
-				gameObject.transform.GetComponent<Weapon_32001>().Attack(this);
+				GameObject arrow = GameObjectManager.CreateGameObject("fx-pugong_32001", null);
+				arrow.transform.position = this.Gun.transform.position;
+				arrow.transform.eulerAngles = base.transform.eulerAngles;
+				arrow.transform.GetComponent<Weapon_32001>().Attack(this);
 				AudioPlayManager.PlaySFX2D("单箭", 1f);
 				return;
 			}
-			GameObject gameObject2 = GameObjectManager.CreateGameObject("fx-skill_32001", null);
-			gameObject2.transform.position = this.Gun.transform.position;
-			gameObject2.transform.eulerAngles = base.transform.eulerAngles;
-			gameObject2.GetComponent<Weapon_Skill_32001>().Attack(this);
+			GameObject volley = GameObjectManager.CreateGameObject("fx-skill_32001", null);
+			volley.transform.position = this.Gun.transform.position;
+			volley.transform.eulerAngles = base.transform.eulerAngles;
+			volley.GetComponent<Weapon_Skill_32001>().Attack(this);
 			AudioPlayManager.PlaySFX2D("群箭", 1f);
 		}
 	}
 
-	// Token: 0x06000BA9 RID: 2985 RVA: 0x00040CE3 File Offset: 0x0003EEE3
-	public void SotpAnim()
+	public void StopAnim()
 	{
 		this.m_Animator.enabled = false;
 	}
 
-	// Token: 0x06000BAA RID: 2986 RVA: 0x00040CF1 File Offset: 0x0003EEF1
 	public void ContinuePlayAnim()
 	{
 		this.m_Animator.enabled = true;
 	}
 
-	// Token: 0x06000BAB RID: 2987 RVA: 0x00040D00 File Offset: 0x0003EF00
 	private void SoldierAttackSpeed()
 	{
 		if (ClearingWindow.Instance != null)
@@ -407,7 +387,7 @@ public class Unit32001 : Unit
 					},
 					{
 						"state",
-						4
+						(int)SoldierState.Attack
 					},
 					{
 						"enemyUid",
@@ -422,12 +402,10 @@ public class Unit32001 : Unit
 		base.CancelInvoke("SoldierAttackSpeed");
 	}
 
-	// Token: 0x06000BAC RID: 2988 RVA: 0x00040010 File Offset: 0x0003E210
 	public void CreatePS(string psId)
 	{
 	}
 
-	// Token: 0x06000BAD RID: 2989 RVA: 0x00040DCC File Offset: 0x0003EFCC
 	public void DestroyPS()
 	{
 		if (this.PSObj != null)
@@ -437,12 +415,11 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BAE RID: 2990 RVA: 0x00040010 File Offset: 0x0003E210
 	public override void AddBuff(string buffId, string skillLvId, float time)
 	{
 		DataGenerateManager<SkillLvTableGenerate>.GetData(skillLvId);
-		BuffTableGenerate data2 = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
-		if (BuffType.Captive.Equals((BuffType)data2.m_Type))
+		BuffTableGenerate data = DataGenerateManager<BuffTableGenerate>.GetData(buffId);
+		if (BuffType.Captive.Equals((BuffType)data.m_Type))
 		{
 			GameManager.Instance.Captive(this.SoldierInfo.UUID);
 			this.SetState(SoldierState.Idle, null);
@@ -457,21 +434,20 @@ public class Unit32001 : Unit
 		{
 			SoldierBuffItem component = UnityEngine.Object.Instantiate<GameObject>(this.Original, this.BuffContent).GetComponent<SoldierBuffItem>();
 			component.buffId = buffId;
-			component.NameText.text = data2.m_Name;
-			component.InitTime(time / 1000f, this, data2);
-			this.AddBuffPS(data2);
+			component.NameText.text = data.m_Name;
+			component.InitTime(time / 1000f, this, data);
+			this.AddBuffPS(data);
 			this.SoldierBuffs.Add(buffId, component);
 			// Only the first buff sets m_BuffType. Later buffs replace it only while it is the
 			// default value or Captive.
 			if (this.m_BuffType == default(BuffType) || this.m_BuffType == BuffType.Captive)
 			{
-				this.m_BuffType = (BuffType)data2.m_Type;
+				this.m_BuffType = (BuffType)data.m_Type;
 			}
 		}
 		this.BuffState();
 	}
 
-	// Token: 0x06000BAF RID: 2991 RVA: 0x00040010 File Offset: 0x0003E210
 	public override void RemoveBuff(string buffId)
 	{
 		if (this.SoldierBuffs.ContainsKey(buffId))
@@ -489,12 +465,12 @@ public class Unit32001 : Unit
 				return;
 			}
 			// Checked before m_BuffType is recomputed, so this tests the type held until now.
-			if (this.m_BuffType.Equals(BuffType.RrunAway))
+			if (this.m_BuffType.Equals(BuffType.RunAway))
 			{
 				this.MoveToFlag();
 				this.SetState(SoldierState.Run, null);
 			}
-			// Frozen takes priority over everything, then Dizziness, then RrunAway. Otherwise
+			// Frozen takes priority over everything, then Dizziness, then RunAway. Otherwise
 			// m_BuffType becomes the last remaining buff's type.
 			if (this.SoldierBuffs.Count == 0)
 			{
@@ -529,9 +505,9 @@ public class Unit32001 : Unit
 						foreach (KeyValuePair<string, SoldierBuffItem> keyValuePair3 in this.SoldierBuffs)
 						{
 							data = DataGenerateManager<BuffTableGenerate>.GetData(keyValuePair3.Key);
-							if (BuffType.RrunAway.Equals((BuffType)data.m_Type))
+							if (BuffType.RunAway.Equals((BuffType)data.m_Type))
 							{
-								this.m_BuffType = BuffType.RrunAway;
+								this.m_BuffType = BuffType.RunAway;
 								break;
 							}
 							this.m_BuffType = (BuffType)data.m_Type;
@@ -543,7 +519,6 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BB0 RID: 2992 RVA: 0x00040FE8 File Offset: 0x0003F1E8
 	private void BuffState()
 	{
 		// Frozen stops the animator; any other type restarts it first.
@@ -555,7 +530,7 @@ public class Unit32001 : Unit
 				this.SetState(SoldierState.Dizziness, null);
 				return;
 			}
-			if (this.m_BuffType.Equals(BuffType.RrunAway))
+			if (this.m_BuffType.Equals(BuffType.RunAway))
 			{
 				// Sets m_State and m_StateTemp directly to Run, so no state message is sent for
 				// this change.
@@ -570,11 +545,10 @@ public class Unit32001 : Unit
 		}
 		else
 		{
-			this.SotpAnim();
+			this.StopAnim();
 		}
 	}
 
-	// Token: 0x06000BB1 RID: 2993 RVA: 0x0004106C File Offset: 0x0003F26C
 	private void RestoreAnimState()
 	{
 		switch (this.m_State)
@@ -606,7 +580,6 @@ public class Unit32001 : Unit
 		this.m_Animator.SetInteger("State", (int)this.m_State);
 	}
 
-	// Token: 0x06000BB2 RID: 2994 RVA: 0x00040010 File Offset: 0x0003E210
 	private void AddBuffPS(BuffTableGenerate buffTable)
 	{
 		// Applies only when no effect is stored for this type.
@@ -616,7 +589,7 @@ public class Unit32001 : Unit
 			{
 			case BuffType.Frozen:
 				// The current texture is saved so RemoveBuffPS can restore it.
-				this.OriginalSkill = this.SoldierRenderer.material.mainTexture;
+				this.OriginalSkin = this.SoldierRenderer.material.mainTexture;
 				this.SoldierRenderer.material.mainTexture = ResourceManager.Load<Texture>("ice_color");
 				return;
 			case BuffType.SlowDown:
@@ -629,7 +602,6 @@ public class Unit32001 : Unit
 		}
 	}
 
-	// Token: 0x06000BB3 RID: 2995 RVA: 0x000411A4 File Offset: 0x0003F3A4
 	private void RemoveBuffPS(BuffTableGenerate buffTable)
 	{
 		if (this.BuffPS.ContainsKey((BuffType)buffTable.m_Type))
@@ -641,20 +613,20 @@ public class Unit32001 : Unit
 		{
 		case BuffType.Frozen:
 		{
-			this.SoldierRenderer.material.mainTexture = this.OriginalSkill;
-			Transform transform = base.transform.Find("Skill_Res_12001");
-			if (transform != null)
+			this.SoldierRenderer.material.mainTexture = this.OriginalSkin;
+			Transform ice = base.transform.Find("Skill_Res_12001");
+			if (ice != null)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(ice.gameObject);
 			}
 			break;
 		}
 		case BuffType.Dizziness:
 		{
-			Transform transform2 = base.transform.Find("Skill_Res_14001");
-			if (transform2 != null)
+			Transform dizziness = base.transform.Find("Skill_Res_14001");
+			if (dizziness != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(dizziness.gameObject);
 			}
 			break;
 		}
@@ -662,9 +634,9 @@ public class Unit32001 : Unit
 			// Head objects are removed only for the buff with this exact name.
 			if (buffTable.m_Name.Equals("嗜咬者"))
 			{
-				foreach (Transform transform3 in this.HeadTF)
+				foreach (Transform item in this.HeadTF)
 				{
-					UnityEngine.Object.Destroy(transform3.gameObject);
+					UnityEngine.Object.Destroy(item.gameObject);
 				}
 			}
 			break;
