@@ -45,7 +45,7 @@ public class FormationTipsWindow : UIWindowBase
     /// <param name="args"></param>
     private void Close2Window(params object[] args)
     {
-        UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+        UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);
         });
@@ -203,7 +203,7 @@ public class FormationTipsWindow : UIWindowBase
 
         AddOnClickListener("CloseBtn", (evt) =>
         {
-            UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+            UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
             {
                 UIManager.DestroyUI(this);
             });
@@ -216,7 +216,7 @@ public class FormationTipsWindow : UIWindowBase
     private void OnSoldierTiHuanBtnClick(InputUIOnClickEvent e)
     {
         ChooseFormationWindow.ChooseSoldierOrSkill(FormationType.Soldier, soldierGroup, null, id);
-        UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+        UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);
         });
@@ -229,7 +229,7 @@ public class FormationTipsWindow : UIWindowBase
     private void OnSkillTiHuanBtnClick(InputUIOnClickEvent e)
     {
         ChooseFormationWindow.ChooseSoldierOrSkill(FormationType.Skill, null, skillGroup, id);
-        UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+        UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);
         });
@@ -245,7 +245,7 @@ public class FormationTipsWindow : UIWindowBase
         {
             ChooseFormationWindow.Instance.Choose(id);
         }
-        UIManager.CloseUIWindow(this, true, (UIWindowBase uilWindowBase, object[] args2) =>
+        UIManager.CloseUIWindow(this, true, (UIWindowBase uiWindowBase, object[] args2) =>
         {
             UIManager.DestroyUI(this);
         });

@@ -104,9 +104,9 @@ public class MyStandingsWindow : UIWindowBase
     /// <summary>
     /// Called from StandingsItem.OnDisable, so every disabled entry goes back into the queue.
     /// </summary>
-    public void pushPoolLand(StandingsItem _land)
+    public void pushPoolLand(StandingsItem item)
     {
-        _land.gameObject.active = false;
-        this.PoolItemList.Enqueue(_land);
+        item.gameObject.active = false;
+        this.PoolItemList.Enqueue(item);
     }
 }
