@@ -116,7 +116,7 @@ public class ChooseFormationWindow : UIWindowBase
             Instance.OldId = curId;
             Instance.SoldierOrSkill(type, soldierGroup, skillGroup);
             // The guide advances after 0.1 s, and only while a guide window exists.
-            GameManager.DelayedFunc(0.1f, fund => {
+            GameManager.DelayedFunc(0.1f, args => {
                 
                 if (GuideWindow.Instance != null)
                 {

@@ -84,7 +84,7 @@ public class ChooseItem : MonoBehaviour
         // Detail info opens only when a window reference was assigned.
         if (ChooseFormationWindow != null)
         {
-            GameManager.DelayedFunc(0.1f, fund => {
+            GameManager.DelayedFunc(0.1f, args => {
                 
                 if (GuideWindow.Instance != null)
                 {

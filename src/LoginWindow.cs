@@ -1083,11 +1083,11 @@ public class LoginWindow : UIWindowBase
                 {
                     // The 0.3 second delay lets the freshly built list exist before the guide step
                     // points at it.
-                    GameManager.DelayedFunc(0.3f, delegate (object[] fund) { GuideWindow.Instance.Next(2,GuideState.three); });
+                    GameManager.DelayedFunc(0.3f, delegate (object[] args) { GuideWindow.Instance.Next(2,GuideState.three); });
                 }
                 if (GuideWindow.Instance != null && PlayerManager.GetInstance().GuiState.Equals(GuideState.five))
                 {
-                    GameManager.DelayedFunc(0.3f, delegate (object[] fund) { GuideWindow.Instance.Next(2, GuideState.five); });
+                    GameManager.DelayedFunc(0.3f, delegate (object[] args) { GuideWindow.Instance.Next(2, GuideState.five); });
                 }
             }, null);
         }
