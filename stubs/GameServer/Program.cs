@@ -11,6 +11,7 @@
 //   GAME_SERVER_PURSE    coins and diamonds of a new account as "coins,diamonds" (500,50)
 //   GAME_SERVER_BOX_OPEN ms every box takes to open (default: its OpenTime in the item table)
 //   GAME_SERVER_LEVEL    level of a new account, which opens its soldiers and skills (1)
+//   GAME_SERVER_SIGNIN   the sign-in days a new account has behind it (0)
 //   GAME_SERVER_MATCH_*, GAME_SERVER_FLAG_RATE, GAME_SERVER_RES_RATE: the match's (Match.cs)
 // Logs to standard error; standard output gets only "listening <port>" once ready.
 using System;
